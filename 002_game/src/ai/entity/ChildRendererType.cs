@@ -1,0 +1,12 @@
+namespace game.ai.entity
+{
+    /// <summary>
+    /// How child renderers are attached.
+    /// </summary>
+    public enum ChildRendererType
+    {
+        Simple,
+        Combine,
+        Mount,
+    }
+}

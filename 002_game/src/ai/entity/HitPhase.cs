@@ -1,0 +1,12 @@
+namespace game.ai.entity
+{
+    /// <summary>
+    /// Order of the stages during hit resolution.
+    /// </summary>
+    public enum HitPhase
+    {
+        OnSearch,
+        OnBeforeHit,
+        OnDamage,
+    }
+}

@@ -1,0 +1,12 @@
+namespace game.ai.entity
+{
+    /// <summary>
+    /// Callback raised when an entity wakes.
+    /// </summary>
+    public interface IEntityWatcher
+    {
+
+        void OnEntityAwake(IModelEntity entity);
+
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace game.ai.entity
+{
+	
+	/// <summary>
+	/// Gives a label its decorator.
+	/// </summary>
+	public interface ILabelDecoSource
+    {
+	
+		ILabelDeco GetDeco();
+	
+	}
+	
+}

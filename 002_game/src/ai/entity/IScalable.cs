@@ -1,0 +1,13 @@
+namespace game.ai.entity
+{
+
+	/// <summary>
+	/// Uniform scale as a single float.
+	/// </summary>
+	public interface IScalable
+	{
+
+		float scale { get; set;}
+
+	}
+}

@@ -1,0 +1,27 @@
+using game.ai.firefx.core;
+using game.ai.firefx.input;
+using pure.behavior;
+using pure.database.structure.tree;
+
+namespace game.ai.firefx.action
+{
+    public sealed class FireFxAct_StopCameraFollow: FirefxAction
+    {
+        public bool stopped;
+        protected override void OnStart(FireFxInput input, FireFxOutput output)
+        {
+            var ctx = GetContext<DefaultContext>(input);
+            var mode = input.mode;
+            // Only Immediate mode marks success here; in other modes status is left unset, though
+            // OnUpdate returns TaskOver anyway.
+            if (mode == ProcessMode.Immediate)
+                ctx.status = CompStatus.Success;
+            input.host.attackCollection.stopCameraLock = stopped;
+        }
+
+        protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
+        {
+            return BehaviorStatus.TaskOver;
+        }
+    }
+}

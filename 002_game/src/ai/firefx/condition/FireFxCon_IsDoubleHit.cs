@@ -1,0 +1,21 @@
+using pure.behavior;
+using game.ai.firefx.input;
+using core = game.ai.firefx.core;
+
+namespace game.ai.firefx.condition
+{
+    public sealed class FireFxCon_IsDoubleHit : core.FirefxAction
+    {
+        public bool compare;
+        protected override void OnStart(FireFxInput input, FireFxOutput output)
+        {
+            // Passes when the double-hit flag equals compare.
+            GetContext(input).status = output.result.isDoubleHit == compare ? pure.database.structure.tree.CompStatus.Success : pure.database.structure.tree.CompStatus.Failure;
+        }
+
+        protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
+        {
+            return GetContext(input).status == pure.database.structure.tree.CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Failure;
+        }
+    }
+}

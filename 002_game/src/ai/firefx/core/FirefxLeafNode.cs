@@ -1,0 +1,16 @@
+using pure.behavior;
+using game.ai.firefx.input;
+
+namespace game.ai.firefx.core
+{
+    /// <summary>
+    /// Base types for firefx leaves; the condition nodes below derive from FirefxAction.
+    /// </summary>
+    public abstract class FirefxAction : BehaviorTree<FireFxInput, FireFxOutput>
+    {
+    }
+
+    public abstract class FirefxCondition : BehaviorTree<FireFxInput, FireFxOutput>
+    {
+    }
+}

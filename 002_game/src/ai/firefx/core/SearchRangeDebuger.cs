@@ -1,0 +1,22 @@
+using game.ai.entity;
+using game.mono.range;
+using game.physic;
+using pure.manager;
+using pure.ticker;
+using pure.utils.attribute;
+using UnityEngine;
+using pure.utils.mathTools;
+
+namespace game.ai.firefx.core
+{
+    /// <summary>
+    /// Holds one search area (sight, center, orientation, color) for range display.
+    /// </summary>
+    public class SearchRangeDebuger 
+    {
+        public SightData sight;
+        public Vector3 center;
+        public float orient;
+        public Color color;
+    }
+}

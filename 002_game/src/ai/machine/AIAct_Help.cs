@@ -1,0 +1,36 @@
+using game.ai.entity;
+using game.ai.personality;
+using game.ai.personality.task;
+using game.ai.runner;
+using game.manager;
+using game.mono.data;
+using game.physic;
+using pure.stateMachine.machine;
+using pure.behavior;
+
+
+namespace game.ai.machine
+{
+    namespace action
+    {
+        namespace npc
+        {
+            /// <summary>
+            /// Holds only its configured parameters. No start or update behaviour is defined in
+            /// this class.
+            /// </summary>
+            public class AIAct_Help : CpxAction
+            {
+                //
+                // -----------------------------------------------------------------------
+                //
+                //                        Cpx 状态
+                //
+                // -----------------------------------------------------------------------
+
+                public float interval;
+                public float threshold;
+            }
+        }
+    }
+}

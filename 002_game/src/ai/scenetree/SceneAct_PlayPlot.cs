@@ -1,0 +1,61 @@
+using game.mono.mono;
+using pure.behavior;
+using pure.database.structure.tree;
+using pure.utils.memory;
+using UnityEngine;
+
+namespace game.ai.scenetree
+{
+    /// <summary>
+    /// Plays the plot component found by instance id on the host, and completes when the check on
+    /// Done() below is met.
+    /// </summary>
+    public sealed class SceneAct_PlayPlot : SceneActBase
+    {
+        public int plot;
+        protected override void OnStart(SceneInput input, SceneOutput output)
+        {
+            var ctx = GetContext<Context>(input);
+            var prefab = GameObjectUtils.InstanceIdToObject<Plot_Dll>(plot);
+            // If no plot component is found for the id, the node completes at once without playing
+            // anything.
+            if (!prefab)
+            {
+                ctx.status = CompStatus.Complete;
+                return;
+            }
+
+            ctx.status = CompStatus.Flow;
+            ctx.plot = prefab;
+            prefab.Play(input.host);
+        }
+
+        protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
+        {
+            var ctx = GetContext<Context>(input);
+            if (ctx.status == CompStatus.Flow)
+            {
+                // If the plot object is destroyed, the status stays Flow, so the node keeps
+                // returning Flow.
+                if (ctx.plot)
+                {
+                    if (!ctx.plot.Done())
+                        ctx.status = CompStatus.Complete;
+                }
+            }
+
+            return ctx.status == CompStatus.Complete ? BehaviorStatus.Complete : BehaviorStatus.Flow;
+        }
+
+        class Context : BTContext
+        {
+            internal Plot_Dll plot;
+            protected override void Clean()
+            {
+                base.Clean();
+
+                plot = null;
+            }
+        }
+    }
+}

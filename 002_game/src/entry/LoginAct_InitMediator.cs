@@ -1,0 +1,50 @@
+using pure.assetdb;
+using pure.behavior;
+using pure.database.structure.tree;
+using pure.stateMachine.machine;
+using pure.utils.debug;
+using pure.utils.task;
+using static game.mediator.PanelManager;
+
+namespace game.entry {
+    public class LoginAct_InitMediator : CpxLoginAction {
+        public string file;
+
+        protected override void OnStart(CpxInput input, CpxOutput output) {
+            var ctx = this.GetContext<RpxZero>(input);
+            ctx.status = CompStatus.running;
+            ThreadSystem.Run<RpxZero, string>(start, ctx, file);
+        }
+        protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
+            var ctx = this.GetContext<RpxZero>(input);
+            return ctx.status.Get();
+        }
+
+        private static void start(RpxZero ctx, string file) {
+            string fileId = Asset_Tree.FileToID(file);
+            var af = AssetDB.instance.SelectOne<Asset_Tree>(AssetType.tree, fileId);
+            // On every early return the status stays running, so this step never finishes.
+            if (af==null) {
+                GlobalLogger.Error($"{fileId} lost ");
+                return;
+            }
+            // The tree is read synchronously here when it has not been read yet.
+            if (!af.isDone) {
+                af.Read();
+            }
+            if (af.error) {
+                GlobalLogger.Error($"{fileId} parse error ");
+                return;
+            }
+
+            var trees = af.GetTrees();
+            foreach (var t in trees) {
+                // Only root panel settings are parsed, and every other tree type is ignored.
+                if (t is game.mediator.setting.PanelSetting_Root ts) {
+                    ParseRoot(ts);
+                }
+            }
+            ctx.status = CompStatus.complete;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using game.mediator.setting;
+using XLua;
+
+namespace game.mediator
+{
+    [LuaCallCSharp]
+    public class TempMediator : GameMediator
+    {
+    }
+}

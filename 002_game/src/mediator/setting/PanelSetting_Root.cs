@@ -1,0 +1,9 @@
+using game.mediator.setting;
+
+namespace game.mediator.setting
+{
+    public class PanelSetting_Root : PanelTreeCore
+    {
+
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace game.mono.data
+{
+    /// <summary>
+    /// Directions as bits; Forward | Left is 5.
+    /// </summary>
+    [Flags]
+    public enum AssistLocation
+    {
+        Forward = 1,
+        Backward = 2,
+        Left = 4,
+        Right = 8
+    }
+}

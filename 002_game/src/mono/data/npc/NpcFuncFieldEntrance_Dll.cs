@@ -1,0 +1,15 @@
+using game.ai.entity;
+using pure.database.controller;
+using UnityEngine;
+
+
+namespace game.mono.data.npc {
+    public abstract class NpcFuncFieldEntrance_Dll : NpcFuncData {
+        public int type;
+
+        /// <summary>
+        /// Field entrance NPC type, with an entrance type.
+        /// </summary>
+        public override int funcType => (int) NpcFuncType.FieldEntrance;
+    }
+}

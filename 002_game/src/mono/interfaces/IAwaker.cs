@@ -1,0 +1,10 @@
+namespace game.mono.interfaces
+{
+    /// <summary>
+    /// Called when the scene starts.
+    /// </summary>
+    public interface IAwaker
+    {
+        void OnSceneStart();
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using game.logic.misc;
+using pure.utils.mathTools;
+using pure.wObjects.map;
+using UnityEngine;
+
+namespace game.mono.range
+{
+    /// <summary>
+    /// 用于引导显示范围, 对应显示表格中的范围
+    /// 使用大致范围对应细化范围
+    /// </summary>
+    [Serializable]
+    public class Range_Guide : RangeBase
+    {
+        /// <summary>
+        /// Guide range shown for a guide entry, Map by default.
+        /// </summary>
+        public GuideType type = GuideType.Map;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace game.ui
+{
+
+    public interface IAutoPosition
+    {
+        object target { set; }
+    }
+}

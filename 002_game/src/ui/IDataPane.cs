@@ -1,0 +1,9 @@
+using pure.ui;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using pure.utils.events.simple;
+using pure.loader;
+
+namespace game.ui
+{
+}

@@ -1,0 +1,7 @@
+namespace game.ui
+{
+    public interface IFocusEffect
+    {
+        void OnSelect(bool val);
+    }
+}

@@ -1,0 +1,7 @@
+using pure.lua;
+using UnityEngine.EventSystems;
+using XLua;
+
+namespace game.ui
+{
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using System.Runtime.CompilerServices;
+#if USE_UNI_LUA
+using LuaAPI = UniLua.Lua;
+using RealStatePtr = UniLua.ILuaState;
+using LuaCSFunction = UniLua.CSharpFunctionDelegate;
+#else
+using LuaAPI = XLua.LuaDLL.Lua;
+using RealStatePtr = System.IntPtr;
+using LuaCSFunction = XLua.LuaDLL.lua_CSFunction;
+#endif
+
+
+namespace XLua.CSObjectWrap
+{
+    public class gameuiISpaceSkillListenerBridge : LuaBase, game.ui.ISpaceSkillListener
+    {
+		private List<string> _errorFunc;
+		
+        public static LuaBase __Create(int reference, LuaEnv luaenv)
+        {
+            return new gameuiISpaceSkillListenerBridge(reference, luaenv);
+        }
+        
+        public gameuiISpaceSkillListenerBridge(int reference, LuaEnv luaenv) : base(reference, luaenv)
+        {
+		}
+
+        void game.ui.ISpaceSkillListener.onComplete()
+        {
+		
+			lock (luaEnv.luaEnvLock)
+            {
+                if (_errorFunc != null && _errorFunc.Contains("onComplete")) {
+					return;
+				}
+			
+                var L = luaEnv.L;
+                var errFunc = LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
+                LuaAPI.lua_getref(L, luaReference);
+				LuaAPI.xlua_pushasciistring(L, "onComplete");
+    
+                if (0 != LuaAPI.xlua_pgettable(L, -2))
+                    luaEnv.ThrowExceptionFromError(errFunc - 1);
+                if (!LuaAPI.lua_isfunction(L, -1))
+                {
+                    LuaAPI.lua_settop(L, errFunc - 1);
+				
+					if (_errorFunc == null) {
+						_errorFunc = pure.utils.memory.ListPool<string>.Get();
+					}
+					_errorFunc.Add("onComplete");
+                    return;
+                }
+                LuaAPI.lua_pushvalue(L, -2);
+                LuaAPI.lua_remove(L, -3);
+			
+                
+                var result = LuaAPI.lua_pcall(L, 1, 0, errFunc);
+                if (result != 0)
+                    luaEnv.ThrowExceptionFromError(errFunc - 1);
+                
+                LuaAPI.lua_settop(L, errFunc - 1);
+            }
+        }
+        
+        protected override void DisposeSelf() {
+			if (_errorFunc != null) {
+				pure.utils.memory.ListPool<string>.Release(_errorFunc);
+			}	
+			_errorFunc = null;
+        }
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace dl.UI
+{
+    /// <summary>
+    /// Empty placeholder with no members.
+    /// </summary>
+    public class EmojiText  {
+    }
+}

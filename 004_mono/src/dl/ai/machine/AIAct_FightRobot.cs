@@ -1,0 +1,24 @@
+using game.ai.entity;
+using pure.behavior;
+using pure.database.structure.tree;
+using pure.stateMachine.machine;
+
+namespace dl.ai.machine
+{
+    /// <summary>
+    /// Goes dormant at start and succeeds on every update.
+    /// </summary>
+    public class AIAct_FightRobot : CpxAction
+    {
+        protected override void OnStart(CpxInput input, CpxOutput output)
+        {
+            var ctx = GetContext<RpxProgress>(input);
+            ctx.status = CompStatus.Dormancy;
+        }
+
+        protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
+        {
+            return BehaviorStatus.SUCC;
+        }
+    }
+}

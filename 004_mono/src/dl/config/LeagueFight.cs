@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dl.config
+{
+	/// <summary>
+	/// Marker component with no members.
+	/// </summary>
+	public sealed class LeagueFight : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using game.mono.data;
+using pure.utils.dlltools;
+
+namespace mono.data
+{
+	/// <summary>
+	/// Registered under the key "air_cylinder" with the Pure tag.
+	/// </summary>
+	[MonoDll("air_cylinder", game.mono.mono.MonoDllTags.Pure)]
+    public sealed class AirCylinder : AirCylinder_Dll { }
+}

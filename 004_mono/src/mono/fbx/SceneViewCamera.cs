@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace mono.fbx
+{
+    /// <summary>
+    /// An empty component with no behaviour.
+    /// </summary>
+    public class SceneViewCamera : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.Net.Sockets;
+using UnityEngine;
+
+namespace mono.test
+{
+    /// <summary>
+    /// Declares no members; the component adds no behaviour.
+    /// </summary>
+    public class TestTextureCombine:MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using XLua;
+
+using pure.algorithm;
+using pure.ui;
+
+namespace mono.ui.controls {
+    /// <summary>
+    /// Hidden from the add menu; Lua-visible and active in edit mode.
+    /// </summary>
+    [LuaCallCSharp]
+    [ExecuteInEditMode]
+    [AddComponentMenu("")]
+    public sealed class UICombobox : pure.ui.UICombobox_Dll {
+    }
+}

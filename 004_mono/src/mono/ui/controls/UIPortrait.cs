@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using pure;
+using pure.depends;
+
+using XLua;
+
+using game.data;
+
+namespace mono.ui.controls {
+    /// <summary>
+    /// Hidden from the add menu; Lua-visible portrait that runs in edit mode.
+    /// </summary>
+    [LuaCallCSharp]
+    [ExecuteInEditMode]
+    [AddComponentMenu("")]
+    public sealed class UIPortrait : game.ui.UIPortrait_Dll {
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Profiling;
+
+using XLua;
+
+using pure.algorithm;
+using pure.attributes;
+using pure.refactor.attributes;
+using pure.ui;
+
+namespace mono.ui.elements {
+    /// <summary>
+    /// Lua-visible image active in edit mode, menu order 35.
+    /// </summary>
+    [LuaCallCSharp]
+    [AddComponentMenu("UI/Image", 35)]
+    [ExecuteInEditMode]
+    public sealed class PImage : PImage_Dll {
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+using DG.Tweening;
+
+using game.mono.ui.editor;
+
+namespace mono.ui.elements {
+    /// <summary>
+    /// Lua-visible tab button active in edit mode, requiring a RectTransform.
+    /// </summary>
+    [XLua.LuaCallCSharp]
+	[ExecuteInEditMode]
+    [RequireComponent(typeof(RectTransform))]
+    [AddComponentMenu("UI/Tab Button", 37)]
+    public sealed class Tab : pure.ui.PTab_Dll {
+    }
+}

@@ -1,0 +1,20 @@
+using game.misc;
+
+using UnityEngine;
+
+using XLua;
+
+using pure.native.math;
+using pure.refactor.attributes;
+
+using game.data;
+using game.ui;
+
+namespace mono.ui.elements {
+    /// <summary>
+    /// Exposed to Lua; world map behaviour is inherited.
+    /// </summary>
+    [LuaCallCSharp]
+    public sealed class WorldMap : WorldMap_Dll {
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+using XLua;
+
+using pure.attributes;
+using pure.ui.layout.helper;
+
+using game.ui;
+
+namespace mono.ui.grid {
+    /// <summary>
+    /// File name is spelled GridFade_Efffect while the class is GridFade_Effect; the class name is
+    /// what binds.
+    /// </summary>
+    public sealed class GridFade_Effect : GridFadeEffect_Dll {
+    }
+}

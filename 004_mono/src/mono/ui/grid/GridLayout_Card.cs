@@ -1,0 +1,16 @@
+using UnityEngine;
+
+using XLua;
+
+using pure.ui.layout.helper;
+using pure.native.math;
+
+using game.ui;
+
+namespace mono.ui.grid {
+    /// <summary>
+    /// Unsealed card layout over GridLayoutCard_Dll.
+    /// </summary>
+    public class GridLayout_Card : GridLayoutCard_Dll {
+    }
+}

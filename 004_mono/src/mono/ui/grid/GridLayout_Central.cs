@@ -1,0 +1,17 @@
+using pure.ui.layout;
+using pure.ui.layout.helper;
+
+using UnityEngine;
+
+using XLua;
+
+using game.ui;
+
+namespace mono.ui.grid {
+	/// <summary>
+	/// Active in edit mode; central layout runs in the editor too.
+	/// </summary>
+	[ExecuteInEditMode]
+    public class GridLayout_Central : GridLayoutCentral_Dll {
+    }
+}

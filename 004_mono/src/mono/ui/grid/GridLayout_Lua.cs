@@ -1,0 +1,13 @@
+using UnityEngine;
+using pure.ui.layout.helper;
+using XLua;
+
+using game.ui;
+
+namespace mono.ui.grid {
+    /// <summary>
+    /// Unsealed so Lua-driven layouts can still be subclassed.
+    /// </summary>
+    public class GridLayout_Lua : GridLayoutLua_Dll {
+    }
+}

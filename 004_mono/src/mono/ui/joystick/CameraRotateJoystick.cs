@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+using XLua;
+
+using pure.native.math;
+using pure.attributes;
+
+using game.misc;
+using game.model.ui;
+using game.ui;
+
+namespace mono.ui.joystick {
+    /// <summary>
+    /// Left unsealed, unlike most siblings, so it can still be subclassed.
+    /// </summary>
+    public class CameraRotateJoystick : CameraRotateJoystick_Dll {
+    }
+}

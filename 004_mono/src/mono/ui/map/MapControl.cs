@@ -1,0 +1,14 @@
+using UnityEngine;
+
+using pure.native.math;
+using pure.refactor.attributes;
+
+using game.ui;
+
+namespace mono.ui.map {
+    /// <summary>
+    /// Sealed component over MapControl_Dll with no added members.
+    /// </summary>
+    public sealed class MapControl : MapControl_Dll {
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+using pure.native.math;
+using pure.refactor.attributes;
+
+using game;
+using game.ui;
+
+namespace mono.ui.map {
+    /// <summary>
+    /// 方形区域引导
+    /// </summary>
+    public sealed class MapGuideRange : MapGuideRange_Dll {
+    }
+}

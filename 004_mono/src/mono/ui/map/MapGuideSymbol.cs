@@ -1,0 +1,15 @@
+using UnityEngine;
+
+using pure.native.math;
+using pure.refactor.attributes;
+
+using game;
+using game.ui;
+
+namespace mono.ui.map {
+    /// <summary>
+    /// Sealed component over MapGuideSymbol_Dll with no added members.
+    /// </summary>
+    public sealed class MapGuideSymbol : MapGuideSymbol_Dll {
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+using pure.native.math;
+
+using XLua;
+
+using pure.refactor.attributes;
+using game;
+using game.ui;
+
+namespace mono.ui.map {
+    /// <summary>
+    /// Sealed component over MapSize_Dll with no added members.
+    /// </summary>
+    public sealed class MapSize : MapSize_Dll {
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+using pure.native.math;
+using pure.refactor.attributes;
+using pure.ui;
+
+using game.mono.ui;
+using game.ui;
+
+namespace mono.ui.space {
+    /// <summary>
+    /// Sealed component over SpaceRoot_Dll under a different name; the prefab-facing name is
+    /// RTSpaceRoot.
+    /// </summary>
+    public sealed class RTSpaceRoot : SpaceRoot_Dll {
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+using pure.ui.layout;
+using pure.attributes;
+
+using game.ui;
+
+namespace mono.ui.utils {
+	/// <summary>
+	/// ExecuteInEditMode makes the inherited sizing run while editing, not only in play mode.
+	/// </summary>
+	[ExecuteInEditMode]
+    public sealed class PaneContentSize : PaneContentSize_Dll {
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using pure.ui;
+using pure.attributes;
+using pure.algorithm;
+
+using game.ui;
+
+namespace mono.ui.utils {
+    /// <summary>
+    /// Sealed component over PRectExpender_Dll; it declares nothing of its own beyond the type
+    /// scenes attach.
+    /// </summary>
+    public sealed class RectExpender : PRectExpender_Dll {
+    }
+}

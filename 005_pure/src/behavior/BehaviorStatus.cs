@@ -1,0 +1,28 @@
+using pure.database.structure.tree;
+using pure.lua;
+using pure.refactor.serialize;
+using pure.scene;
+using pure.mapdata;
+using UnityEngine;
+using pure.ui;
+using pure.utils.events.simple;
+using pure.utils.unitystd;
+using pure.utils.json;
+using pure.ticker;
+using pure.refactor.@event;
+using pure.stateMachine.interfaces;
+using pure.algo;
+using pure.stateMachine.machine;
+
+namespace pure.behavior {
+    /// <summary>
+    /// BehaviorStatus is the status of behavior task
+    /// </summary>
+    public enum BehaviorStatus
+    {
+        /// <summary>
+        /// Running behavior task
+        /// </summary>
+        Running, Success, Failure
+    }
+}

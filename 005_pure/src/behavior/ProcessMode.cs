@@ -1,0 +1,12 @@
+namespace pure.behavior
+{
+    /// <summary>
+    /// Selects how a behaviour input is processed.
+    /// </summary>
+    public enum ProcessMode
+    {
+        Normal,
+
+        Quick
+    }
+}

@@ -1,0 +1,24 @@
+using pure.stateMachine.interfaces;
+using pure.utils.unitystd;
+
+namespace pure.entity.interfaces
+{
+    /// <summary>
+    /// An auxiliary that also reports a world position.
+    /// </summary>
+    public interface IAuxSidePosition : IAuxiliary
+    {
+        UnityEngine.Vector3 position { get; }
+    }
+
+    /// <summary>
+    /// SetEntity gives the owner; Enter and Exit bracket attachment.
+    /// </summary>
+    public interface IAuxiliary {
+        void SetEntity(IEntity entity);
+        
+        void Enter();
+
+        void Exit();
+    }
+}
