@@ -18,7 +18,7 @@ namespace game.asset
         private const float CHECK_INTERVAL = 30f;
         private const float DEAD = 60f*10;
         
-        public static AssetLoadMethod loadMethod = AssetLoadMethod.LoadAssetBundle;
+        public static AssetLoadMethod loadMethod = AssetLoadMethod.Read;
         
         /// <summary>
         /// One entry per override controller, keyed by controller name. It tracks each clip state
@@ -224,9 +224,9 @@ namespace game.asset
                 if (clip) return;
                 
                 if (_process != null) return;
-                // The NoAssetBundle method loads asynchronously. Every other method reads the clip
+                // The Load method loads asynchronously. Every other method reads the clip
                 // at once through the asset.
-                if (loadMethod == AssetLoadMethod.NoAssetBundle)
+                if (loadMethod == AssetLoadMethod.Load)
                 {
                     load();
                 }
@@ -246,7 +246,7 @@ namespace game.asset
             {
                 if (_asset == null) return;
             
-                setup_clip(_asset.Read(AssetLife.Level));
+                setup_clip(_asset.Read(AssetLife.SceneLife));
                 _done = true;
             }
 
@@ -259,7 +259,7 @@ namespace game.asset
             {
                 if(_asset == null) yield break;;
                 
-                var loader = _asset.Load(AssetLife.Level);
+                var loader = _asset.Load(AssetLife.SceneLife);
                 while (!loader.isDone)
                 {
                     progress = loader.progress;

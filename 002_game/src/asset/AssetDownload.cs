@@ -5,7 +5,6 @@ using System.Text;
 using pure.assetdb;
 using pure.cpp;
 using pure.net.http;
-using pure.stateMachine.structure;
 using pure.utils.fileTools;
 using pure.utils.json;
 using pure.utils.task;
@@ -100,7 +99,7 @@ namespace game.asset {
                 var table = new Dictionary<string, int>();
                 var node = Json.Parse(text) as JsonArray;
                 if (node == null) return null;
-                foreach (var item in node) {
+                foreach (JsonNode item in node) {
                     string url = (string)item["id"];
                     int version = (int)item["version"];
                     table.Add(url, version);
@@ -181,7 +180,7 @@ namespace game.asset {
         //********************************************************************
         #region 实现：流程
         public IEnumerator Start() {
-            _remoteVer = VersionGroup.GetVersion(AssetStorge.Service);
+            _remoteVer = VersionGroup.GetVersion(AssetStorge.Remote);
             read_local();
             var step = load_remote();
             while (step.MoveNext()) yield return null;
@@ -236,14 +235,14 @@ namespace game.asset {
             if (stream == null) {
                 //1. Persist 中存如果存在流数据，则判断版本
                 //2. 如果Persist也不存在或者版本落后则必须
-                return remote.storge != AssetStorge.Service;
+                return remote.storge != AssetStorge.Remote;
             }
 
             if (persist == null) {
                 //持久化没找到文件，则一定使用流数据
                 //流数据的版本比远端新，则也不用下载
                 if (remote.version > stream.version) return true;
-                return remote.storge == AssetStorge.Persistent;
+                return remote.storge == AssetStorge.Persist;
             }
 
             // On equal versions the persistent copy wins, since the test is strictly greater.
@@ -255,9 +254,9 @@ namespace game.asset {
                 return false;
             }
             //如果远端的文件是必须存在的就不用下载了
-            if (remote.storge == AssetStorge.Service) return false;
+            if (remote.storge == AssetStorge.Remote) return false;
             //当本地版本比远端落后，就需要改变地址的指向
-            remote.storge = AssetStorge.Persistent;
+            remote.storge = AssetStorge.Persist;
             return true;
         }
 
@@ -266,15 +265,15 @@ namespace game.asset {
         /// service-only.
         /// </summary>
         private static bool must_download_persist_base(IFileAsset local, IFileAsset remote) {
-            if (local == null) return remote.storge != AssetStorge.Service;
+            if (local == null) return remote.storge != AssetStorge.Remote;
             if (local.version >= remote.version) {
                 remote.storge = local.storge;
                 return false;
             }
             //如果远端的文件是必须存在的就不用下载了
-            if (remote.storge == AssetStorge.Service) return false;
+            if (remote.storge == AssetStorge.Remote) return false;
             //当本地版本比远端落后，就需要改变地址的指向
-            remote.storge = AssetStorge.Persistent;
+            remote.storge = AssetStorge.Persist;
             return true;
         }
 
@@ -305,7 +304,7 @@ namespace game.asset {
                 
                 if (!download) continue;
                 //设置资源地址
-                rf.storge = AssetStorge.Persistent;
+                rf.storge = AssetStorge.Persist;
                 var file = rf.filePath;
                 //判断断点可继续之前下载过
                 if (!_record.RequireDownload(file, rf.hashCode)) continue;
@@ -313,8 +312,8 @@ namespace game.asset {
                 //在安装的客户端首次启动的场景
                 //Action.orders.xml 之需要下载受影响的部分order的数据
                 //shaders.ab 需要下载
-                if ((VersionGroup.dirty & DirtyAsset.Shared) == 0 && file.Contains("shaders.ab")) {
-                    VersionGroup.dirty |= DirtyAsset.Shared;
+                if ((VersionGroup.dirty & DirtyAsset.kShader) == 0 && file.Contains("shaders.ab")) {
+                    VersionGroup.dirty |= DirtyAsset.kShader;
                 }
                 if ((VersionGroup.dirty & DirtyAsset.ActionOrder) == 0 && type == AssetType.OrderFile) {
                     VersionGroup.dirty |= DirtyAsset.ActionOrder;
@@ -371,9 +370,9 @@ namespace game.asset {
         }
 
         private void on_asset_loaded(IFileAsset asset, LoadStatus status) {
-            // Only OK marks a file finished; any other status leaves it idle so the next run
+            // Only Complete marks a file finished; any other status leaves it idle so the next run
             // fetches it again.
-            var download_status = status == LoadStatus.OK ? AssetDownloadStatus.Finish : AssetDownloadStatus.Idle;
+            var download_status = status == LoadStatus.Complete ? AssetDownloadStatus.Complete : AssetDownloadStatus.Idle;
             _record.Set(asset.filePath, asset.hashCode, download_status);
             if (status == LoadStatus.Error) {
                 var errmsg = string.Format("{0} download fail", asset.filePath);

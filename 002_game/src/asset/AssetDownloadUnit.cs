@@ -38,7 +38,7 @@ namespace game.asset {
                 req.url = req.url + "?" + req.version;
                 _loader = new FileLoader_Http().Set(req);
             }
-            _loader.SetThreadPolicy(LoadThreadPolicy.GlobalAndMainThread);
+            _loader.SetThreadPolicy(LoadThreadPolicy.Pooling);
         }
 
         internal void Start() {
@@ -51,7 +51,7 @@ namespace game.asset {
             if (error) {
                 GlobalLogger.Error(_loader.errmsg);    
             }
-            on_file_loaded(error ? LoadStatus.Error : LoadStatus.OK);
+            on_file_loaded(error ? LoadStatus.Error : LoadStatus.Complete);
         }
 
         /// <summary>

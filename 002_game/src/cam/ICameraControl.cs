@@ -6,7 +6,7 @@ namespace game.cam
     /// Shared contract for the isometric camera and the first/third-person camera; both register
     /// themselves as SceneCenter.camCtrl.
     /// </summary>
-    public interface ICameraControl
+    public partial interface ICameraControl
     {
         /// <summary>
         /// 当前摄像机位置

@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
 using game.ai.entity;
-using game.common;
 using game.manager;
-using game.math;
 using game.physic;
 using game.ui;
 using pure;
 using pure.scene.enumerators;
 using pure.utils.mathTools;
 using UnityEngine;
-using game.common.util;
 
 namespace game.cam
 {
@@ -117,9 +114,9 @@ namespace game.cam
             this.move_camera_to(Vector3.zero, true);
 
 
-            // Only the MAIN camera publishes itself to SceneCenter; OnDestroy clears those fields
+            // Only the SCENE camera publishes itself to SceneCenter; OnDestroy clears those fields
             // only if this instance still holds them.
-            if (this.data.type == CameraType.MAIN)
+            if (this.data.type == CameraType.SCENE)
             {
                 SceneCenter.mainCamera = _camera;
                 SceneCenter.camCtrl = this;

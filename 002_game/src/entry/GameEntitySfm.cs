@@ -87,7 +87,7 @@ namespace game.entry {
         public bool compare;
         protected override bool CheckValidate(ref TransitionContext ctx) {
             // Checks the low_critical bit of the version difference flags.
-            var hit = ((int)VersionGroup.higher & (int)VersionHigher.low_critical) != 0;
+            var hit = ((int)VersionGroup.higher & (int)VersionHigher.kApp) != 0;
             return hit == compare;
         }
     }
@@ -100,7 +100,7 @@ namespace game.entry {
     public class LoginCon_IsStreamHigh : CpxCondition {
         public bool compare;
         protected override bool CheckValidate(ref TransitionContext ctx) {
-            var hit = ((int)VersionGroup.higher & (int)VersionHigher.stream) != 0;
+            var hit = ((int)VersionGroup.higher & (int)VersionHigher.kStream) != 0;
             return hit == compare;
         }
     }
@@ -115,7 +115,7 @@ namespace game.entry {
     public class LoginCon_IsVersionUpdate : CpxCondition {
         public bool compare;
         protected override bool CheckValidate(ref TransitionContext ctx) {
-            var hit = ((int)VersionGroup.higher & (int)VersionHigher.higher) != 0;
+            var hit = ((int)VersionGroup.higher & (int)VersionHigher.kRemote) != 0;
             return hit == compare;
         }
 
@@ -145,7 +145,7 @@ namespace game.entry {
         }
         protected override void OnStart(CpxInput input, CpxOutput output) {
             var ctx = GetContext<Context>(input);
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
             ctx.st = status_t.Parsing;
             ctx.queue = new LoadQueue(1);
         }
@@ -170,7 +170,7 @@ namespace game.entry {
                     if(ast is not IFileAsset fa) {
                         continue;
                     }
-                    if(fa.storge != AssetStorge.cdn) {
+                    if(fa.storge != AssetStorge.Remote) {
                         continue;
                     }
                     var req = new Req_AssetFile(fa, db);
@@ -210,9 +210,9 @@ namespace game.entry {
                 c.Dispose();
                 // On success every file asset in the stream database is marked persistent and the
                 // database is rewritten for persistent storage.
-                if(err == ABCopier.ErrCode.NONE) {
-                    var stream = VersionGroup.GetCache(AssetStorge.stream);
-                    var persist = VersionGroup.GetCache(AssetStorge.persist);
+                if(err == ABCopier.ErrCode.None) {
+                    var stream = VersionGroup.GetCache(AssetStorge.Stream);
+                    var persist = VersionGroup.GetCache(AssetStorge.Persist);
                     persist.ver = stream.ver;
                     foreach(var at in AssetFactory.fileAssetTables) {
                         var tb = stream.db.Sheet(at);
@@ -221,7 +221,7 @@ namespace game.entry {
                                 continue;
 
                             }
-                            fa.storge = AssetStorge.persist;
+                            fa.storge = AssetStorge.Persist;
                         }
                     }
                     stream.db.SetStorage(StoragePath.Persist);
@@ -288,7 +288,7 @@ namespace game.entry {
 
         protected override void OnStart(CpxInput input, CpxOutput output) {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
             var game = input.GetEntity<GameEntity>();
 
             SetChildEnabled(game.preloader, panel, true);
@@ -312,10 +312,10 @@ namespace game.entry {
                 GameObjectUtils.SetActive(view, false);
                 UnityEngine.Object.DestroyImmediate(view);
             }
-            GetContext<RpxZero>(input).status = CompStatus.Succeeded;
+            GetContext<RpxZero>(input).status = CompStatus.COMPLETE;
         }
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
-            return BehaviorStatus.Succeeded;
+            return BehaviorStatus.Success;
         }
     }
     public sealed class LoginAct_EnterLogoShow : CpxLoginAction {
@@ -323,10 +323,10 @@ namespace game.entry {
         public float duration = 1f;
         protected override void OnStart(CpxInput input, CpxOutput output) {
             var ctx = GetContext<RpxProgress>(input);
-            ctx.status = CompStatus.Succeeded;
+            ctx.status = CompStatus.COMPLETE;
 
             var loader = new PrefabLoader();
-            loader.Read(panel, AssetLife.permanent);
+            loader.Read(panel, AssetLife.KeepForever);
             // If the prefab does not load, the step counts as succeeded with nothing shown.
             if(!loader.prefab) {
                 return;
@@ -415,7 +415,7 @@ namespace game.entry {
         }
         IEnumerator process(CpxInput input) {
             var game = input.GetEntity<GameEntity>();
-            var loader = AssetUtils.Load<GameObject>(panel, AssetLife.permanent);
+            var loader = AssetUtils.Load<GameObject>(panel, AssetLife.KeepForever);
             while(!loader.isDone)
                 yield return null;
             var o = loader.asset;
@@ -473,7 +473,7 @@ namespace game.entry {
         }
         static IEnumerator process(CpxInput input) {
             var game = input.GetEntity<GameEntity>();
-            var loader = AssetUtils.Load<ScriptableObject>(game.configFile, AssetLife.forever);
+            var loader = AssetUtils.Load<ScriptableObject>(game.configFile, AssetLife.KeepForever);
             while(!loader.isDone)
                 yield return null;
             var cgf = loader.asset as ConfigureData_Dll;

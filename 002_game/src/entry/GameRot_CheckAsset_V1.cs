@@ -5,7 +5,6 @@ using game.entry.prepare;
 using game.ui;
 using pure;
 using pure.assetdb;
-using pure.assetdb.sheet;
 using pure.utils.debug;
 using pure.utils.fileTools;
 using pure.utils.task;

@@ -1,6 +1,5 @@
 using System.Collections;
 using pure.assetdb;
-using pure.assetdb.sheet;
 using pure.utils.fileTools;
 using pure.utils.memory;
 using UnityEngine;
@@ -38,8 +37,8 @@ namespace game.entry
 
         static void clear_object_pool()
         {
-            GameObjectPool.ClearPool(LifeMode.Normal);
-            GameObjectPool.ClearPool(LifeMode.System);
+            GameObjectPool.ClearPool(LifeMode.SceneLife);
+            GameObjectPool.ClearPool(LifeMode.LongLife);
         }
 
 

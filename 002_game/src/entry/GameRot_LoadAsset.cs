@@ -5,7 +5,6 @@ using game.entry.compatible;
 using game.net;
 using pure;
 using pure.assetdb;
-using pure.extend.tools;
 using pure.net.http;
 using pure.utils.task;
 using pure.utils.debug;
@@ -127,7 +126,7 @@ namespace game.entry
                 loader = new CompatibleHttp_File().Set(req);
             }
 
-            loader.SetThreadPolicy(LoadThreadPolicy.SyncThread);
+            loader.SetThreadPolicy(LoadThreadPolicy.NonePooling);
             // A file is retried up to 3 times before its failure is reported through errno.
             loader.RetryCount(3);
             // Callbacks can run on loader threads, so the counters are changed only through

@@ -1,7 +1,5 @@
 using game.entry.compatible;
 using pure.assetdb;
-using pure.assetdb.sheet;
-using pure.extend.tools;
 using pure.net.http;
 using pure.utils.debug;
 using pure.utils.task;

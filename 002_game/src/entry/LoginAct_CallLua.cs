@@ -1,6 +1,7 @@
 using System.IO;
 
 using pure.behavior;
+using pure.database.structure.tree;
 using pure.lua;
 using pure.stateMachine.machine;
 
@@ -15,7 +16,7 @@ namespace game.entry {
             var ctx = this.GetContext<RpxZero>(input);
             // The status is complete whatever happens next, so a missing file, table or function
             // is silently skipped.
-            ctx.status = CompStatus.complete;
+            ctx.status = CompStatus.COMPLETE;
             if (string.IsNullOrEmpty(luaFile)) {
                 return;
             }

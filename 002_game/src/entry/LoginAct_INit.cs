@@ -21,15 +21,15 @@ namespace game.entry {
             var ctx = this.GetContext<Context>(input);
             // Throws here if sdkInfo has no configURL.
             ctx.progress= load((string)NativeManager.sdkInfo["configURL"]);
-            ctx.status = CompStatus.running;
+            ctx.status = CompStatus.RUNING;
         }
         protected override BehaviorStatus OnUpdate(pure.stateMachine.machine.CpxInput input, pure.stateMachine.machine.CpxOutput output) {
             var ctx = this.GetContext<Context>(input);
-            if (ctx.status==CompStatus.running) {
+            if (ctx.status==CompStatus.RUNING) {
                 // The coroutine is cleared once it ends, so it is never resumed again.
                 if (ctx.progress!=null && !ctx.progress.MoveNext()) {
                     ctx.progress = null;
-                    ctx.status = CompStatus.complete;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
             return ctx.status.Get();
@@ -71,9 +71,9 @@ namespace game.entry {
             };
             var req = new Req_Json {
                 url = $"{url}?{SystemTime.GetTimeStamp()}",
-                method =HttpMethod.get,
-                mode = LoadMode.immediate,
-                formType = FormType.JsonObject, 
+                method =HttpMethod.Get,
+                mode = LoadMode.Load,
+                formType = FormType.Json, 
                 form = jo
             };
             req.storage = RemoteAssetSite.GetStorage();
@@ -96,7 +96,7 @@ namespace game.entry {
         public bool purgeUnused;
         protected override void OnStart(pure.stateMachine.machine.CpxInput input, pure.stateMachine.machine.CpxOutput output) {
             var ctx = this.GetContext<pure.stateMachine.machine.RpxZero>(input);
-            ctx.status = CompStatus.complete;
+            ctx.status = CompStatus.COMPLETE;
             GlobalLogger.Error("LoginAct_LoadPatch is Obsolute");
         }
         protected override BehaviorStatus OnUpdate(pure.stateMachine.machine.CpxInput input, pure.stateMachine.machine.CpxOutput output) {
@@ -121,7 +121,7 @@ namespace game.entry {
 
 			Req_Bytes req = new Req_Bytes {
 				url = $"{RemoteAssetSite.ResourceRoot}/{"version.ver"}?{input.now}",
-				mode = LoadMode.immediate
+				mode = LoadMode.Load
 			};
 			req.storage = RemoteAssetSite.GetStorage();
 			if (req.storage != null) {
@@ -141,15 +141,15 @@ namespace game.entry {
 
             //read根目录版本
             var current = AssetDB.instance.version;
-            var remote = VersionGroup.GetCache(AssetStorge.remoteRoot);
+            var remote = VersionGroup.GetCache(AssetStorge.Remote);
             remote.ver.Read(req.asset);
             // Flags a resource update when the remote version is newer than the local one.
             if (remote.ver.version > current.version) {
-                VersionGroup.higher|= VersionHigher.Res;
+                VersionGroup.higher|= VersionHigher.kRemote;
             }
             // Flags an SDK update when the app is older than the minimum the remote requires.
             if (remote.ver.minimumSdk > NativeManager.appVersion) {
-                VersionGroup.higher |= VersionHigher.Sdk;
+                VersionGroup.higher |= VersionHigher.kApp;
             }
             VersionGroup.miniumnSdk = remote.ver.minimumSdk;
 

@@ -10,7 +10,7 @@ namespace game.entry {
         protected override void OnStart(CpxInput input, CpxOutput output) {
             // This step does no work and finishes on its first update.
             var ctx = this.GetContext<RpxZero>(input);
-            ctx.status = CompStatus.complete;
+            ctx.status = CompStatus.COMPLETE;
         }
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
             return BehaviorStatus.Success;

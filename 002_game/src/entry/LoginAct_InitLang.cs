@@ -38,7 +38,7 @@ namespace game.entry {
             string lang = UILangManager.GetLangSetting();
 
             // Nothing reloads when the language is unchanged and no language update is flagged.
-            if (lang==UILangManager.currentLang && VersionGroup.dirty.HasFlag(VersionHigher.Lang) == false) {
+            if (lang==UILangManager.currentLang && VersionGroup.dirty.HasFlag(DirtyAsset.kLang) == false) {
                 return;
             }
 
@@ -68,14 +68,14 @@ namespace game.entry {
             string uilangFile = UILangManager.GetUILangFile(lang);
             string id = Asset_Lang.FileToID(uilangFile);
 
-            Asset_Lang asset = AssetDB.instance.SelectOne<Asset_Lang>(AssetType.lang, id);
+            Asset_Lang asset = AssetDB.instance.SelectOne<Asset_Lang>(AssetType.Lang, id);
             if (asset != null) return asset;
 
             lang = "zh_cn";
             uilangFile = UILangManager.GetUILangFile(lang);
             id = Asset_Lang.FileToID(uilangFile);
 
-            asset = AssetDB.instance.SelectOne<Asset_Lang>(AssetType.lang, id);
+            asset = AssetDB.instance.SelectOne<Asset_Lang>(AssetType.Lang, id);
             return asset;
         }
         private static void init_lualang(GameEntity game, string lua) {

@@ -11,7 +11,7 @@ namespace game.entry {
         protected override void OnStart(pure.stateMachine.machine.CpxInput input, pure.stateMachine.machine.CpxOutput output) {
             var ctx = this.GetContext<pure.stateMachine.machine.RpxZero>(input);
 
-            ctx.status = CompStatus.running;
+            ctx.status = CompStatus.RUNING;
             // The status is set to running before the thread starts, so the first OnUpdate cannot
             // read a stale complete.
             ThreadSystem.Run<pure.stateMachine.machine.RpxZero, GameEntity>(load, ctx, input.GetEntity<GameEntity>());
@@ -26,7 +26,7 @@ namespace game.entry {
 
             string loginAsset = game.loginAsset;
 
-            var sheet = AssetDB.instance.Sheet(AssetType.bt);
+            var sheet = AssetDB.instance.Sheet(AssetType.Machine);
 
             foreach (Asset a in sheet) {
                 if (a is Asset_Machine am) {
@@ -42,7 +42,7 @@ namespace game.entry {
             }
 
             // Written from the worker thread and polled by OnUpdate.
-            ctx.status = CompStatus.complete;
+            ctx.status = CompStatus.COMPLETE;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace game.entry {
 
         protected override void OnStart(CpxInput input, CpxOutput output) {
             var ctx = this.GetContext<RpxZero>(input);
-            ctx.status = CompStatus.running;
+            ctx.status = CompStatus.RUNING;
             ThreadSystem.Run<RpxZero, string>(start, ctx, file);
         }
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
@@ -22,7 +22,7 @@ namespace game.entry {
 
         private static void start(RpxZero ctx, string file) {
             string fileId = Asset_Tree.FileToID(file);
-            var af = AssetDB.instance.SelectOne<Asset_Tree>(AssetType.tree, fileId);
+            var af = AssetDB.instance.SelectOne<Asset_Tree>(AssetType.Tree, fileId);
             // On every early return the status stays running, so this step never finishes.
             if (af==null) {
                 GlobalLogger.Error($"{fileId} lost ");
@@ -44,7 +44,7 @@ namespace game.entry {
                     ParseRoot(ts);
                 }
             }
-            ctx.status = CompStatus.complete;
+            ctx.status = CompStatus.COMPLETE;
         }
     }
 }

@@ -1,9 +1,9 @@
 using pure.behavior;
+using pure.database.structure.tree;
 using pure.cpp;
 using pure.lang;
 using pure.stateMachine.machine;
 using pure.utils.task;
-using pure.utils.encoding;
 
 namespace game.entry {
     public class LoginAct_InitSensitive : CpxLoginAction {
@@ -11,7 +11,7 @@ namespace game.entry {
         protected override void OnStart(CpxInput input, CpxOutput output) {
             var ctx = this.GetContext<RpxZero>(input);
 
-            ctx.status = CompStatus.running;
+            ctx.status = CompStatus.RUNING;
             ThreadSystem.Run(start, ctx);
         }
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
@@ -29,7 +29,7 @@ namespace game.entry {
             string file = UILangManager.GetSenstivieFile(lang);
 
             CppSensitive.Load(file, true);
-            ctx.status = CompStatus.complete;
+            ctx.status = CompStatus.COMPLETE;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace game.entry {
             return GetContext<RpxProgress>(input).MoveNext();
         }
         private static IEnumerator process(bool warm) {
-            Asset_Bundle ab = AssetDB.instance.SelectOne<Asset_Bundle>(AssetType.assetBundle, "shader/shaders.ab");
+            Asset_Bundle ab = AssetDB.instance.SelectOne<Asset_Bundle>(AssetType.Bundle, "shader/shaders.ab");
             // The bundle is kept loaded for the life of the app, because shaders are looked up
             // from it later.
             ab.keepForever = true;

@@ -34,7 +34,7 @@ namespace game.entry {
 				if (string.IsNullOrEmpty(file)){
 					file = "prefab/ui/style.ab";
 				}
-				AssetSheet tb = AssetDB.instance.Sheet(AssetType.assetBundle);
+				AssetSheet tb = AssetDB.instance.Sheet(AssetType.Bundle);
 				Asset_Bundle ab = tb.SelectOne<Asset_Bundle>(file);
 				if (ab==null) {
 					GlobalLogger.Error($"{file} lost");
@@ -68,7 +68,7 @@ namespace game.entry {
 						//svr var qty
 						int qty = o.GetComponent<ScrollRect_Dll>() ? 10 : 1;
 						for (int q = 0; q < qty; ++q) {
-							GameObject t = GameObjectPool.Get(o);
+							GameObject t = GameObjectPool.Get(o, LifeMode.LongLife);
 							t.SetActive(true);
 							openList.Add(t);
 						}

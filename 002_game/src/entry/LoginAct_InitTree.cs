@@ -9,7 +9,7 @@ namespace game.entry {
         protected override void OnStart(CpxInput input, CpxOutput output) {
             var ctx = this.GetContext<RpxZero>(input);
 
-            ctx.status = CompStatus.running;
+            ctx.status = CompStatus.RUNING;
             ThreadSystem.Run(start, ctx);
         }
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
@@ -19,7 +19,7 @@ namespace game.entry {
         }
         private static void start(IBTContext ctx) {
 
-            var sheet = pure.assetdb.AssetDB.instance.Sheet(pure.assetdb.AssetType.tree);
+            var sheet = pure.assetdb.AssetDB.instance.Sheet(pure.assetdb.AssetType.Tree);
             var trees = sheet.ToArray<pure.assetdb.Asset_Tree>();
 
             for (int i = 0; i < trees.Length; ++i) {
@@ -28,7 +28,7 @@ namespace game.entry {
                     trees[i].Read();
                 }
             }
-            ctx.status = CompStatus.complete;
+            ctx.status = CompStatus.COMPLETE;
         }
     }
 }

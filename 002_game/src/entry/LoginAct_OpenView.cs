@@ -5,6 +5,7 @@ using game.mediator;
 
 using pure.assetdb;
 using pure.behavior;
+using pure.database.structure.tree;
 using pure.lua;
 using pure.stateMachine.machine;
 
@@ -25,7 +26,7 @@ namespace game.entry {
 
 		protected override void OnStart(CpxInput input, CpxOutput output) {
 			Context ctx = this.GetContext<Context>(input);
-			ctx.status = CompStatus.running;
+			ctx.status = CompStatus.RUNING;
 
 			// The status stays running when the file or table is missing, because process is null
 			// and never completes.
@@ -41,7 +42,7 @@ namespace game.entry {
 
 		private static IEnumerator open_view(Context ctx, string prefab) {
 			PrefabLoader l = new PrefabLoader();
-			var iter = l.Load(prefab, AssetLife.sharedView);
+			var iter = l.Load(prefab, AssetLife.KeepForever);
 			while (iter.MoveNext())
 				yield return null;
 			// A prefab that fails to load ends the step without showing a view.
@@ -61,7 +62,7 @@ namespace game.entry {
 			if (ctx.process!=null && !ctx.process.MoveNext()) {
 				ctx.process = null;
 
-				ctx.status = CompStatus.complete;
+				ctx.status = CompStatus.COMPLETE;
 			}
 			return ctx.status.Get();
 		}

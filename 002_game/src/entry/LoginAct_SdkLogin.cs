@@ -20,7 +20,7 @@ namespace game.entry
             NativeManager.SetAppProperty("configInfo", NativeManager.configInfo);
             NativeManager.OnReply(new JsonObject { { "method", "startLogin" } });
             // Marked successful at once; the login itself is not awaited here.
-            GetContext<RpxZero>(input).status = CompStatus.E_Success;
+            GetContext<RpxZero>(input).status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

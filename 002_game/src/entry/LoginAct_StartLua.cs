@@ -35,7 +35,7 @@ namespace game.entry
             // launch bit is set in the dirty version flags.
             do
             {
-                if ((VersionGroup.dirty & VersionGroup.Lauch) == 0) break;
+                if ((VersionGroup.dirty & DirtyAsset.kLua) == 0) break;
 
                 var e = LuaManager.Reload();
                 while (e.MoveNext()) yield return null;

@@ -1,12 +1,9 @@
 using game.mediator.bar;
 using game.ui;
-using pure.model.gameconfig;
-using pure.model.gameconfig.bridge;
 using pure.net.http;
 using pure.utils.memory;
 using pure.utils.task;
 using UnityEngine;
-using g = pure.model.gameconfig;
 
 namespace game.entry
 {

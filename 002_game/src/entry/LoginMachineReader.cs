@@ -2,7 +2,6 @@ using System;
 using System.Text;
 
 using pure.assetdb;
-using pure.refactor.serialize.objectmode;
 
 namespace game.entry {
     /// <summary>

@@ -3,7 +3,6 @@ using System.IO;
 using pure.utils;
 using pure.utils.json;
 using pure.utils.fileTools;
-using pure.utils.crypto;
 using pure.assetdb;
 
 namespace game.entry {

@@ -10,7 +10,6 @@ using pure.lua;
 using pure.ticker;
 using pure.utils.animation;
 using pure.utils.debug;
-using pure.utils.pools;
 using pure.utils.task;
 using pure.utils.events.simple;
 using UnityEngine;
@@ -52,7 +51,7 @@ namespace game.lua
 
 		internal void Start ()
 		{
-			pure.utils.task.CoroutineTask.StartCoroutine (process (), pure.utils.memory.LifeMode.Normal);
+			pure.utils.task.CoroutineTask.StartCoroutine (process (), pure.utils.memory.LifeMode.LongLife);
 		}
 
 		System.Collections.IEnumerator process ()
@@ -69,7 +68,7 @@ namespace game.lua
 			// Subscribed only after the path resolves, so the early exit has nothing to
 			// unsubscribe.
 			game.manager.EntityManager.ClearCallback +=on_scene_clear;
-			pure.assetdb.IAssetLoader<GameObject> loader = AssetUtils.Load<GameObject> (path, AssetLife.Tiny);
+			pure.assetdb.IAssetLoader<GameObject> loader = AssetUtils.Load<GameObject> (path, AssetLife.RemoveImmediatorly);
 
 			while (!loader.isDone) {
 				yield return null;
@@ -202,8 +201,8 @@ namespace game.lua
 
 		internal void Start ()
 		{
-			// It runs with LifeMode.Late, unlike the episode runner's Normal mode.
-			pure.utils.task.CoroutineTask.StartCoroutine (process (), pure.utils.memory.LifeMode.Late);
+			// It runs with LifeMode.LongLife, so a scene change does not stop it.
+			pure.utils.task.CoroutineTask.StartCoroutine (process (), pure.utils.memory.LifeMode.LongLife);
 		}
 
 		System.Collections.IEnumerator process ()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using game.mediator.dataSource;
 using game.mediator.interfaces;
 using game.mediator.child;
 using game.mediator.comp;
@@ -9,7 +8,6 @@ using game.mediator.enums;
 using game.mediator.setting;
 using pure.lang;
 using pure.utils.debug;
-using pure.utils.math;
 using pure.utils.memory;
 using pure.utils.task;
 using UnityEngine;
@@ -18,7 +16,6 @@ using XLua;
 using pure.assetdb;
 using pure.lua;
 using pure.ui;
-using pure.ui.interfaces;
 using game.ui;
 using RenderMode = UnityEngine.RenderMode;
 using Random = UnityEngine.Random;
@@ -828,7 +825,7 @@ namespace game.mediator {
                         GameObjectUtils.DestroyImmediate(o);
                         break;
                     case MediatorType.Temporary:
-                        view = GameObjectPool.Get(_prefab, LifeMode.UntiFree2Back);
+                        view = GameObjectPool.Get(_prefab, LifeMode.LongLife);
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
@@ -898,7 +895,7 @@ namespace game.mediator {
                     }
                 }
                 if (init) {
-                    GameObject o = GameObjectPool.Get(prefab, LifeMode.UntiFree2Back);
+                    GameObject o = GameObjectPool.Get(prefab, LifeMode.LongLife);
                     o.SetActive(true);
                     o.transform.SetParent(null, false);
                     cache.Add(o);
@@ -984,7 +981,7 @@ namespace game.mediator {
                     }
                 }
                 if (init) {
-                    GameObject o = GameObjectPool.Get(prefab, LifeMode.UntiFree2Back);
+                    GameObject o = GameObjectPool.Get(prefab, LifeMode.LongLife);
                     o.SetActive(true);
                     o.transform.SetParent(null, false);
                     cache.Add(o);

@@ -11,7 +11,6 @@ using pure.lua;
 using UnityEngine;
 using game.manager;
 using game.mono.manager;
-using game.mono.types;
 
 namespace game.mediator
 {
@@ -147,7 +146,7 @@ namespace game.mediator
                     continue;
                 }
                 if (mediator.active) mediator.Hide(null);
-                if (mediator.setting.lifeMode > AssetLife.SceneTemp) continue;
+                if (mediator.setting.lifeMode > AssetLife.SceneLife) continue;
                 mediator.Dispose();
             }
         }

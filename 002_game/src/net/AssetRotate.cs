@@ -21,8 +21,8 @@ namespace game.net
 
         public void Rotate()
         {
-            // Only CacheOnly assets are rotated.
-            if (_assets.storge != AssetStorge.CacheOnly)
+            // Only persisted (cached) assets are rotated.
+            if (_assets.storge != AssetStorge.Persist)
                 return;
             var file = VerFile.cacheRoot + "/" + _assets.filePath;
             var cache = string.Format("{0}.{1}", file, _assets.hashCode);

@@ -67,7 +67,7 @@ namespace game.net
         {
             if (!CompatibleTools.HotLoadAssets()) yield break;
             // Only remote-only assets are downloaded; up to three tries, each with a new request.
-            if (_asset.storge != AssetStorge.OnlyRemote) yield break;
+            if (_asset.storge != AssetStorge.Remote) yield break;
 
             for (int i = 0; i < 3; ++i)
             {
@@ -128,7 +128,7 @@ namespace game.net
                 return;
             // The sync fallbacks only apply to local-only assets and read fileURL rather than the
             // request url.
-            if (_asset.storge != AssetStorge.OnlyLocal)
+            if (_asset.storge != AssetStorge.Persist)
                 return;
             _bundle = AssetBundle.LoadFromFile(_asset.fileURL);
             if (!_bundle)
@@ -141,7 +141,7 @@ namespace game.net
         {
             if (_bundle)
                 return;
-            if (_asset.storge != AssetStorge.OnlyLocal)
+            if (_asset.storge != AssetStorge.Persist)
                 return;
             using (var fs = new FileStream(_asset.fileURL, FileMode.Open, FileAccess.Read))
             {

@@ -59,7 +59,7 @@ namespace game.net
         }
         public void Load()
         {
-            if (_policy == LoadThreadPolicy.Multi)
+            if (_policy == LoadThreadPolicy.Pooling)
             {
                 ThreadSystem.Run(begin);
             }

@@ -33,7 +33,7 @@ namespace game.net
         {
             // Synchronous native loads read from disk through BundleLoader; every other mode goes
             // through UnityWebRequest.
-            if (req.mode == LoadMode.SyncNative)
+            if (req.mode == LoadMode.Read)
             {
                 return new BundleLoader(req);
             }

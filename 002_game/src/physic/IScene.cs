@@ -1,9 +1,4 @@
-using game.ai.firefx.impl;
 using game.ai.firefx.interfaces;
-using game.ai.graphics;
-using game.ai.state;
-using game.ai.state.impl;
-using game.data.gameobject;
 using game.mono.mono;
 using pure.physic;
 using pure.refactor.serialize;
@@ -37,7 +32,7 @@ namespace game.physic
         Matrix4x4 worldToLocal { get; }
         Matrix4x4 localToWorld { get; }
 
-        PathFoundResult FindPath(PathFindContext ctx, out NavCppPath[] path);
+        PathFoundResult FindPath(PathFindContext ctx, out NavCppPath[] path) => FindPath(ctx, default(UnsafeByteWriter), out path);
         /// <summary>
         /// Overload taking a byte writer of exclusions to leave out of the search.
         /// </summary>

@@ -122,7 +122,7 @@ namespace game.physic
 			    // speed.
 			    dst.id = e.componentId;
 			    dst.triangle = -1;
-			    dst.mode = (short)PhysicMode.Default;
+			    dst.mode = 0;
 			    dst.maxSpeed = 0f;
 			}
 		    

@@ -4,7 +4,6 @@ using pure.ticker;
 using pure.utils.memory;
 using pure.lua;
 using game.lua;
-using pure.algorithm.dataStruct;
 using XLua;
 
 namespace game.tutor

@@ -9,7 +9,7 @@ using pure.utils.mathTools;
 using pure.assetdb;
 using pure.lua;
 using game.ui;
-using pure.algorithm.dataStruct;
+using MissionStatus = game.lua.MissionStatus;
 
 namespace game.tutor
 {
@@ -307,7 +307,7 @@ namespace game.tutor
         {
             var asset = new PrefabLoader();
             // Loaded synchronously, so the arrow is ready or failed by the end of the constructor.
-            asset.Read(_prefab, AssetLife.Instant);
+            asset.Read(_prefab, AssetLife.RemoveImmediatorly);
             var pre = asset.prefab;
             if (!pre)
             {
@@ -315,7 +315,7 @@ namespace game.tutor
                 return;
             }
 
-            _go = GameObjectPool.Get(pre);
+            _go = GameObjectPool.Get(pre, LifeMode.LongLife);
             _arrow = _go.GetComponentInChildren<TutorArrow_Dll>();
             if (!_arrow)
             {

@@ -52,7 +52,7 @@ namespace game.ui
                 if (_selection != null)
                 {
                     _selection.SetSelectionIndex(dataProvider, value);
-                    Invalidate(InvalidateType.Selection);
+                    Invalidate(InvalidateType.Select);
                 }
             }
         }
@@ -67,7 +67,7 @@ namespace game.ui
                 if (_selection == null) return;
                 if (selectedData == value) return;
                 _selection.selectedData = value;
-                Invalidate(InvalidateType.Selection);
+                Invalidate(InvalidateType.Select);
             }
         }
         public object[] selectedDatas { get { return _selection != null ? _selection.selectedDatas : ZeroBuffer<object>.Buffer; } }

@@ -40,7 +40,7 @@ namespace game.ui
 
         protected override void OnDimensionChange()
         {
-            Invalidate(InvalidateType.Update);
+            Invalidate(InvalidateType.Scroll);
         }
         protected Vector2 scrollPosition { get; private set; }
         protected Vector2 scrollPreset { get; private set; }
@@ -52,7 +52,7 @@ namespace game.ui
                 // The y value is flipped so that the preset counts from the top; for example, a
                 // scroll y of 0.8 is stored as 0.2.
                 scrollPreset = new Vector2(scroll.x, 1 - scroll.y);
-                Invalidate(InvalidateType.Update);
+                Invalidate(InvalidateType.Scroll);
             }
         }
         protected virtual void DrawScrollPreset()

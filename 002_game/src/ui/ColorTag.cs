@@ -1,20 +1,14 @@
 using System.Collections;
 using System.Text;
 using System.Collections.Generic;
-using pure.mono.entity;
 using pure.ui;
-using pure.utils.collection;
 using pure.utils.debug;
 using pure.utils.memory;
 using UnityEngine;
 using UnityEngine.UI;
-using pure.text;
-using pure.config.table;
 using System.Text.RegularExpressions;
 using pure.utils.color;
-using UnityEngine.Internal;
 using pure.database.structure;
-using pure.res;
 
 namespace game.ui
 {

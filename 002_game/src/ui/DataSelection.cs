@@ -124,7 +124,7 @@ namespace game.ui
                 {
                     _selection.Clear();
                     // comp may be null, as from OnEnable, in which case no redraw is requested.
-                    if (comp != null) comp.Invalidate(InvalidateType.Selection);
+                    if (comp != null) comp.Invalidate(InvalidateType.Select);
                 }
             }
             else if (!allowMultipleSelection)
@@ -133,7 +133,7 @@ namespace game.ui
                 {
                     // Switching to single selection keeps only the first entry, the oldest one.
                     _selection.RemoveRange(1, _selection.Count - 1);
-                    if (comp != null) comp.Invalidate(InvalidateType.Selection);
+                    if (comp != null) comp.Invalidate(InvalidateType.Select);
                 }
             }
         }

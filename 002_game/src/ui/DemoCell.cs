@@ -34,7 +34,7 @@ namespace game.ui
 		/// </summary>
 		private void CreateTempRenderer(GameObject template)
 		{
-			renderer = GameObjectPool.Get(template, LifeMode.Default).GetComponent<RectTransform>();
+			renderer = GameObjectPool.Get(template, LifeMode.LongLife).GetComponent<RectTransform>();
 			if (renderer != null) {
 				renderer.gameObject.SetActive(true);
 				OnRenderInit();

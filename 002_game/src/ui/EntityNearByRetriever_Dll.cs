@@ -147,7 +147,7 @@ namespace game.ui
             }
 
             PrefabLoader loader = new PrefabLoader();
-            var e = loader.Load(_prefab, AssetLife.MEDIUM);
+            var e = loader.Load(_prefab, AssetLife.SceneLife);
             while (e.MoveNext()) yield return null;
             if (!loader.prefab)
             {
@@ -158,7 +158,7 @@ namespace game.ui
             // The loaded prefab is applied only when loading succeeded. A failure logs an error
             // and leaves the previous prefab in place.
             _ui.prefab = loader.prefab;
-            _ui.Invalidate();
+            _ui.Invalidate(InvalidateType.All);
         }
 
         private static void error(IEntity en, string prefab)

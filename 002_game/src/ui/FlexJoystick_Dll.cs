@@ -2,7 +2,6 @@ using pure.ticker;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using pure.ui;
-using pure.memory.objectpool;
 using pure.utils.memory;
 
 namespace game.ui
@@ -251,7 +250,7 @@ namespace game.ui
                 var operation = new game.ai.entity.OperationVO()
                         {                            
                                 world = _io.cameraOperator.CalcPosition(entity,_io.cameraPosition,_dir),                           
-                                        io = pure.utils.input.IOAction.MOVE,
+                                        io = pure.utils.input.IOAction.Hold,
                                         opcode = game.ai.entity.OperationCode.Move,
                             };
                 entity.operation.Set(game.ai.entity.OperationCode.Move, (game.ai.entity.OperationVO)operation);

@@ -406,7 +406,7 @@ namespace game.ui
                                 _loadError = true;
                                 yield break;
                             }
-                            u.go = GameObjectPool.Get(u.prefab, LifeMode.OnlyContext);
+                            u.go = GameObjectPool.Get(u.prefab, LifeMode.SceneLife);
                         }
 
                         if (u.process != null)
@@ -436,7 +436,7 @@ namespace game.ui
         private IEnumerator load_unit(Unit unit)
         {
             var loader = new PrefabLoader();
-            var e= loader.Load(unit.skin, AssetLife.BattleField);
+            var e= loader.Load(unit.skin, AssetLife.SceneLife);
             while (e.MoveNext())
                 yield return null;
 

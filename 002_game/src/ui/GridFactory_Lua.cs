@@ -67,7 +67,7 @@ namespace game.ui
                 {
                     // A new loader is made on every call.
                     var prefabLoader = new assetdb.PrefabLoader();
-                    prefabLoader.Read(skin, assetdb.AssetLife.DefaultLife);
+                    prefabLoader.Read(skin, assetdb.AssetLife.KeepForever);
                     go = prefabLoader.prefab;
                     if (go) return true;
                     var trans = ((Component) pane).transform;

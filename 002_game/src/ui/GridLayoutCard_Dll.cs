@@ -10,15 +10,7 @@ using pure.utils;
 using Object = UnityEngine.Object;
 using pure.utils.debug;
 using pure.utils.input;
-using pure.utils.unity;
-using pure.utils.module;
-using pure.utils.recorder.accessor;
-using pure.utils.recorder;
-using pure.utils.delegates;
-using pure.utils.configs;
-using pure.utils.data;
 using pure.utils.task;
-using pure.utils.threading;
 using pure.utils.tween;
 using UnityEngine.EventSystems;
 
@@ -329,7 +321,7 @@ namespace game.ui
             if (_currentPosition != anchor)
             {
                 _currentPosition = anchor;
-                this._scrollTarget.Invalidate(InvalidateType.Properties);
+                this._scrollTarget.Invalidate(InvalidateType.Scroll);
             }
         }
 

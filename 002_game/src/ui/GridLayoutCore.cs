@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
 using pure;
@@ -10,15 +11,7 @@ using pure.utils;
 using Object = UnityEngine.Object;
 using pure.utils.debug;
 using pure.utils.input;
-using pure.utils.unity;
-using pure.utils.recorder.accessor;
-using pure.utils.recorder;
-using pure.utils.module;
-using pure.utils.delegates;
-using pure.utils.configs;
-using pure.utils.data;
 using pure.utils.task;
-using pure.utils.threading;
 using pure.utils.tween;
 
 namespace game.ui

@@ -8,12 +8,7 @@ using pure.utils;
 using Object = UnityEngine.Object;
 using pure.utils.debug;
 using pure.utils.input;
-using pure.utils.unity;
-using pure.utils.recorder.accessor;
-using pure.utils.recorder;
-using pure.utils.module;
 using XLua;
-using game.element;
 
 namespace game.ui
 {

@@ -9,15 +9,7 @@ using pure.utils;
 using Object = UnityEngine.Object;
 using pure.utils.debug;
 using pure.utils.input;
-using pure.utils.unity;
-using pure.utils.module;
-using pure.utils.recorder.accessor;
-using pure.utils.recorder;
-using pure.utils.delegates;
-using pure.utils.configs;
-using pure.utils.data;
 using pure.utils.task;
-using pure.utils.threading;
 using pure.utils.events.simple;
 using XLua;
 

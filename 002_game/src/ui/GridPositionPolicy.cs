@@ -2,16 +2,9 @@ using game.ai;
 using UnityEngine;
 using UnityEngine.UI;
 using game.ai.entity;
-using game.data;
-using game.gos.data;
 using pure.ui;
-using pure.loader;
 using UnityEngine.Events;
-using CellFade_Dll;
 using pure.utils.events.simple;
-using game.ai.firefx.impl;
-using game.mono.op;
-using game.data.bundle;
 using pure.lua;
 using XLua;
 

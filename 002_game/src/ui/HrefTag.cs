@@ -4,8 +4,6 @@ namespace game.ui
     using System.Text.RegularExpressions;
 
     using game.manager;
-    using pure.animation;
-    using pure.modular.hub;
     using pure.utils;
     using pure.utils.color;
     using pure.utils.debug;

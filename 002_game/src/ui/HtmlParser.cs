@@ -10,9 +10,7 @@ namespace game.ui
     using pure.utils.memory;
     using pure.utils.mathTools;
     using pure.database.structure;
-    using template;
     using StringBuilder = System.Text.StringBuilder;
-    using game.ai.scene;
 
     public static class HtmlParser
     {

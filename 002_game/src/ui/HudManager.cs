@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using game.ai.entity;
 using game.manager;
-using game.param;
 using pure.database.structure;
 using pure.ticker;
 using pure.utils.mathTools;

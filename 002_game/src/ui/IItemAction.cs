@@ -1,5 +1,5 @@
-using CellFade_Dll;
 using game.mono;
+using static game.ui.CellFade_Dll;
 
 namespace game.ui
 {

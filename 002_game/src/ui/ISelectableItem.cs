@@ -1,13 +1,9 @@
 using game.ai.entity;
-using game.picker;
 using pure;
 using UnityEngine;
-using pure.loader;
 using XLua;
-using CellFade_Dll;
+using static game.ui.CellFade_Dll;
 using pure.utils.events.simple;
-using game.mono.op;
-using pure.foundation;
 using pure.utils.tween;
 using UnityEngine.EventSystems;
 using System.Collections;

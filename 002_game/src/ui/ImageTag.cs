@@ -135,7 +135,7 @@ namespace game.ui
             }
             if (!this._sprite)
             {
-                IAssetLoader<Sprite> loader = AssetUtils.Load<Sprite>(this._file, AssetLife.Block);
+                IAssetLoader<Sprite> loader = AssetUtils.Load<Sprite>(this._file, AssetLife.KeepForever);
                 while (!loader.isDone)
                 {
                     yield return null;

@@ -8,18 +8,9 @@ using pure.utils;
 using Object = UnityEngine.Object;
 using pure.utils.debug;
 using pure.utils.input;
-using pure.utils.unity;
-using pure.utils.recorder;
-using pure.utils.recorder.accessor;
-using pure.utils.module;
-using pure.utils.delegates;
-using pure.utils.configs;
-using pure.utils.data;
 using pure.utils.tween;
 using pure.utils.task;
 using game.utils;
-using game.element;
-using pure.utils.threading;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

@@ -99,7 +99,7 @@ namespace game.ui
                 if (_selection != null)
                 {
                     _selection.SetSelectionIndex(dataProvider, value);
-                    Invalidate(InvalidateType.Selection);
+                    Invalidate(InvalidateType.Select);
                 }
             }
         }
@@ -114,7 +114,7 @@ namespace game.ui
                 if (_selection != null && _selection.selectedData != value)
                 {
                     _selection.selectedData = value;
-                    Invalidate(InvalidateType.Selection);
+                    Invalidate(InvalidateType.Select);
                 }
             }
         }
@@ -197,7 +197,7 @@ namespace game.ui
         protected void SetDataList(IList<object> providers)
         {
             dataProvider.SetData(providers);
-            Invalidate(InvalidateType.RecreateChildren);
+            Invalidate(InvalidateType.Data);
         }
 
         protected void UpdateSelection()

@@ -92,7 +92,7 @@ namespace game.ui {
 				// listeners are told even if it was already empty.
 				ClearSelection ();
 
-				Invalidate (InvalidateType.SELECT);
+				Invalidate (InvalidateType.Select);
 
 				this.InvokeSelectionChangeEvent ();
 			}
@@ -102,7 +102,7 @@ namespace game.ui {
 			clear_item_list ();
 
 			//因为Data 列表发生了改变
-			Invalidate (InvalidateType.LIST);
+			Invalidate (InvalidateType.Data);
 		}
 
 		public  void SetList(LuaTable value){
@@ -123,40 +123,40 @@ namespace game.ui {
 			// Steps run in order STYLE, LAYOUT, LIST, ITEM, SELECT; each earlier step raises the
 			// later flags it invalidates, so reordering these blocks would leave items stale
 			// within a frame.
-			if (IsInvalidate (InvalidateType.STYLE)) {
+			if (IsInvalidate (InvalidateType.Style)) {
 				
 				//do not use the sizeDelta as it may not the viewport rect
 				DrawStyle ();
 				
 				
-				Invalidate (InvalidateType.LAYOUT, false);
+				Invalidate (InvalidateType.Size, false);
 				
-				Invalidate(InvalidateType.SELECT,false);
+				Invalidate(InvalidateType.Select,false);
 				//item created need to be relayout
-				Invalidate (InvalidateType.LIST, false);
+				Invalidate (InvalidateType.Data, false);
 			}
-			if (IsInvalidate (InvalidateType.LAYOUT)) {
+			if (IsInvalidate (InvalidateType.Size)) {
 				DrawLayout ();
-				Invalidate (InvalidateType.ITEM, false);
-				Invalidate (InvalidateType.LIST, false);
+				Invalidate (InvalidateType.Visible, false);
+				Invalidate (InvalidateType.Data, false);
 			}
 			
-			if (IsInvalidate (InvalidateType.LIST)) {
+			if (IsInvalidate (InvalidateType.Data)) {
 				// The layout is marked dirty before rendering so visibility tests use fresh column
 				// and row data.
 				_layout.SetDirty ();
 				render_datas ();
 				//update item visibility by scrollrect setlayout event
-				Invalidate (InvalidateType.ITEM, false);
+				Invalidate (InvalidateType.Visible, false);
 			}
 			
 			// only update,do not draw item view content 
-			if (IsInvalidate (InvalidateType.ITEM)) {
+			if (IsInvalidate (InvalidateType.Visible)) {
 				//update the object visiblility 
 				update_render_status ();
 			}
 			
-			if (IsInvalidate (InvalidateType.SELECT)) {
+			if (IsInvalidate (InvalidateType.Select)) {
 				
 				UpdateSelection ();
 			}
@@ -167,7 +167,7 @@ namespace game.ui {
 			bool changed = this.selection != null ? this.selection.ResetSelection (this.dataProvider) : false;
 			if (changed) {
 				//refresh in frame drwa
-				Invalidate(InvalidateType.SELECT);
+				Invalidate(InvalidateType.Select);
 				this.InvokeSelectionChangeEvent ();
 			}
 		}
@@ -304,7 +304,7 @@ namespace game.ui {
                 //select it
                 bool changed = selection != null ? selection.OnItemClick(item) : false;
                 if (changed) {
-                    Invalidate(InvalidateType.SELECT);
+                    Invalidate(InvalidateType.Select);
                     InvokeSelectionChangeEvent();
                 }
             }
@@ -371,7 +371,7 @@ namespace game.ui {
 				item.Value.RemoveFromParent (true);
 			renderHash.Clear ();
 			
-			Invalidate (InvalidateType.LIST);
+			Invalidate (InvalidateType.Data);
 		}
 		
 		void IDataPane.InvokeListEvent(ListEvent evt) {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using game.mediator;
 using game.mediator.comp;
-using pure.events;
-using pure.memory.objectpool;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.EventSystems;

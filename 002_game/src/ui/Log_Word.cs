@@ -55,7 +55,7 @@ namespace game.ui
         private IEnumerator show_log()
         {
             var l = new PrefabLoader();
-            var e = l.Load(prefab, AssetLife.ImmediatelyDispose);
+            var e = l.Load(prefab, AssetLife.RemoveImmediatorly);
             while (e.MoveNext())
             {
                 // Stop during loading ends the process before an object is taken from the pool.
@@ -65,7 +65,7 @@ namespace game.ui
 
             if (!l.prefab) yield break;
 
-            _go = GameObjectPool.Get(l.prefab, LifeMode.Explict);
+            _go = GameObjectPool.Get(l.prefab, LifeMode.LongLife);
 			_go.transform.SetParent(pool.transform, false);
             var rt = _go.GetComponent<RectTransform>();
 

@@ -1,4 +1,3 @@
-using Pathfinding;
 using pure.ticker;
 using game.ai.machine.action.htask;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Pathfinding;
 using pure.ui;
 using pure.utils.events;
 using pure.utils.events.simple;

@@ -1,5 +1,4 @@
 using game.ai.entity;
-using game.mono.ui;
 using pure.runtime;
 using pure.utils.memory;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using pure.lang;
 using pure.refactor.attributes;
 using pure.utils.fileTools;
-using pure.utils.security;
 using UnityEngine;
 
 namespace game.ui

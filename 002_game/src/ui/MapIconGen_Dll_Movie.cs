@@ -73,7 +73,7 @@ namespace game.ui
                 : base(en, con, rt, moduleId)
             {
                 _style = st;
-                var go = GameObjectPool.Get(st.prefab, LifeMode.Pooled);
+                var go = GameObjectPool.Get(st.prefab, LifeMode.SceneLife);
                 transform = go.GetComponent<RectTransform>();
                 var ptc = transform.GetComponentsInChildren<PImage_Dll>();
                 for (var i = 0; i < ptc.Length; i++)

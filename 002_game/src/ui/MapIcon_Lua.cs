@@ -1,4 +1,3 @@
-using game.range;
 using pure.lang;
 using pure.lua;
 using pure.utils.memory;
@@ -33,7 +32,7 @@ namespace game.ui
             _lua.TryGet("onExit", out _on_exit);
             _lua.TryGet("onUpdate", out _on_update);
 
-            var go = GameObjectPool.Get(st.prefab, LifeMode.Dispose);
+            var go = GameObjectPool.Get(st.prefab, LifeMode.SceneLife);
             transform = go.GetComponent<RectTransform>();
             var tex = go.GetComponentInChildren<Text>();
             if (tex)

@@ -1,5 +1,3 @@
-using game.commands;
-using game.input;
 using game.mono.data;
 using game.physic;
 using pure.utils.memory;
@@ -16,7 +14,7 @@ namespace game.ui
             int moduleId) : base(en, con, rt, moduleId)
         {
             _style = st;
-            var go = GameObjectPool.Get(st.prefab, LifeMode.Pooled);
+            var go = GameObjectPool.Get(st.prefab, LifeMode.SceneLife);
             transform = go.GetComponent<RectTransform>();
             // Parented to the container at once, though it stays inactive until visible.
             transform.SetParent(con.transform, false);

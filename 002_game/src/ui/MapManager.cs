@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using pure.database.structure;
 using game.ai.entity;
-using pure.localize;
 using pure.utils.memory;
 using pure.lua;
 using XLua;

@@ -1,4 +1,3 @@
-using pure.localize;
 using pure.ticker;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -3,10 +3,7 @@ namespace game.ui
     using System.Text;
     using System.Text.RegularExpressions;
 
-    using game.lua_gen;
-    using pure.animation;
     using pure.assetdb;
-    using pure.modular.hub;
     using pure.ui;
     using pure.utils.debug;
     using pure.utils.memory;
@@ -72,7 +69,7 @@ namespace game.ui
             IconType iconType;
             // Only icons registered as SpineOnly are loaded; any other type leaves the tag ready
             // with nothing to play.
-            this._asset_ok = (IconUtils.TryGet(this._name, out this._file, out iconType) && iconType == IconType.SpineOnly);
+            this._asset_ok = (IconUtils.TryGet(this._name, out this._file, out iconType) && iconType == IconType.Movie);
             return true;
         }
 
@@ -100,7 +97,7 @@ namespace game.ui
                 GlobalLogger.Error(string.Format("{0} has no Icon component", this._field.talkIcon.name));
                 return;
             }
-            GameObject val = GameObjectPool.Get(this._field.talkIcon, LifeMode.Block);
+            GameObject val = GameObjectPool.Get(this._field.talkIcon, LifeMode.LongLife);
             if (!val)
             {
                 return;
@@ -142,7 +139,7 @@ namespace game.ui
             }
             if (!this._sprite)
             {
-                IAssetLoader<ScriptableObject> loader = AssetUtils.LoadAsset<SpriteCollection_Dll>(this._file, AssetLife.Block);
+                IAssetLoader<ScriptableObject> loader = AssetUtils.LoadAsset<SpriteCollection_Dll>(this._file, AssetLife.KeepForever);
                 while (!loader.isDone)
                 {
                     yield return null;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using pure;
-using pure.time;
 using pure.utils;
 
 

@@ -3,10 +3,7 @@ namespace game.ui
     using System.Text;
     using System.Text.RegularExpressions;
 
-    using game.lua_gen;
-    using pure.animation;
     using pure.assetdb;
-    using pure.statemachine;
     using pure.ui;
     using pure.utils.debug;
     using pure.utils.memory;
@@ -88,7 +85,7 @@ namespace game.ui
             {
                 return;
             }
-            GameObject val = GameObjectPool.Get(this._prefab, LifeMode.Block);
+            GameObject val = GameObjectPool.Get(this._prefab, LifeMode.LongLife);
             if (!val)
             {
                 return;
@@ -128,7 +125,7 @@ namespace game.ui
                 // The loader's enumerator is driven here, one frame per step, and the prefab is
                 // read once it has finished.
                 PrefabLoader loader = new PrefabLoader();
-                System.Collections.IEnumerator e = loader.Load(this._file, AssetLife.Block);
+                System.Collections.IEnumerator e = loader.Load(this._file, AssetLife.KeepForever);
                 while (e.MoveNext())
                 {
                     yield return null;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using game.scene;
 using pure.utils.memory;
 using pure.utils.mathTools;
 using pure.utils.events.simple;
@@ -8,7 +7,6 @@ using pure.ui;
 using pure.assetdb;
 using pure.utils.debug;
 using pure.refactor.attributes;
-using system = pure.utils.time.Scheduler;
 using System.Collections;
 using game.ui;
 using pure.scene.asset;
@@ -111,7 +109,7 @@ namespace game.ui
 			}
 			_image.enabled = true;
 			var loader = new PrefabLoader();
-			var e = loader.Load(url,AssetLife.UIScene);
+			var e = loader.Load(url,AssetLife.SceneLife);
 			while(e.MoveNext()) yield return null;
 			if (!loader.prefab) yield break;
 
@@ -129,7 +127,7 @@ namespace game.ui
 			clear_renderer();
 
 			var go = loader.prefab;
-			_effect = GameObjectPool.Get(go);
+			_effect = GameObjectPool.Get(go, LifeMode.LongLife);
 			_effect.transform.SetParent(_image.space, false);
 			if (draggable)
 			{

@@ -1,16 +1,11 @@
 using pure.ui;
 using pure.assetdb;
-using pure.events;
 using pure.refactor.attributes;
 using pure.utils.debug;
 using pure.utils.memory;
 using pure.utils.mathTools;
-using system = pure.utils.time.Scheduler;
-using speed = pure.utils.time.Speed;
-using pure.utils.time;
 using UnityEngine;
 using UnityEngine.UI;
-using cfg;
 
 namespace game.ui
 {

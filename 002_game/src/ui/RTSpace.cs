@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using pure.utils.memory;
-using pure.ui.template;
 using pure.utils.mathTools;
 
 namespace game.ui
@@ -288,7 +287,7 @@ namespace game.ui
             }
             if (!this._space)
             {
-                var go = GameObjectPool.Get(enviorment);
+                var go = GameObjectPool.Get(enviorment, LifeMode.LongLife);
                 var tm = go.transform;
                 tm.SetParent(GameObjectUtils.longLiveObject.transform, false);
                 go.name = "__RT_SPACE__" + enviorment.name;

@@ -167,8 +167,8 @@ namespace game.ui
 
             switch (shape)
             {
-                case ImageShape.Rectangle:
-                case ImageShape.Polygon:
+                case ImageShape.Rect:
+                case ImageShape.RoundRect:
                     // These arrays come from VectorMath and are overwritten on every call, so they
                     // must not be held after the quad is added.
                     Vector3[] points = VectorMath.verts;
@@ -189,7 +189,7 @@ namespace game.ui
 
                     toFill.AddUIVertexQuad(vertex);
                     break;
-                case ImageShape.Circular:
+                case ImageShape.Round:
                     var radianPerEdge = Mathf.PI * 2 / numEdge;
 
                     var center = rL.position + rL.size * 0.5f;

@@ -55,7 +55,7 @@ namespace game.ui
 		}
 		private void create_temp(GameObject template)
 		{
-			renderer = GameObjectPool.Get(template, LifeMode.Default).GetComponent<RectTransform>();
+			renderer = GameObjectPool.Get(template, LifeMode.LongLife).GetComponent<RectTransform>();
 			if (renderer != null) {
 				renderer.gameObject.SetActive(true);
 				OnRenderInit();

@@ -9,7 +9,6 @@ using pure.utils.tween;
 using pure.utils.tween.extension;
 using game.mediator;
 using game.mono;
-using pure.asset;
 using XLua;
 
 namespace game.ui
@@ -226,7 +225,7 @@ namespace game.ui
 				if (renderer && GameObjectPool.isUsingPrefab(renderer.gameObject, template)) return;
 
 				ClearRenderer();
-				renderer = GameObjectPool.Get(template, LifeMode.Default).GetComponent<RectTransform>();
+				renderer = GameObjectPool.Get(template, LifeMode.LongLife).GetComponent<RectTransform>();
 
 				if (renderer) {
 					_pname = renderer.name;

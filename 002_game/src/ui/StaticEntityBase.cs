@@ -2,24 +2,17 @@ using UnityEngine;
 using pure.ticker;
 using pure.stateMachine.core;
 using pure.utils.task;
-using pure.database.querySupport;
 using pure.utils.debug;
-using pure.database.table;
 using pure.utils.mathTools;
 using game.manager;
 using game.utils;
-using game.inventory;
 using game.physic;
-using game.model.ability;
-using game.model.acne;
 using UnityEngine.Rendering;
-using game.npc;
 using pure.stateMachine.interfaces;
 using game.ai.entity;
 using System;
 using System.Collections.Generic;
 using Debug = UnityEngine.Debug;
-using float2 = pure.@class.float2;
 
 namespace game.ui
 {
@@ -80,6 +73,13 @@ namespace game.ui
         public float DistanceTo(IMovable tgt)
         {
             return (tgt.position - position).ToVec2().magnitude;
+        }
+        /// <summary>
+        /// Stores the new position; the next tick commits it and re-registers in the index.
+        /// </summary>
+        public void MoveTo(Vector3 coords)
+        {
+            _transformPosition = coords;
         }
         public Vector3 velocity { get; set; }
         public Vector3 preferVelocity { get; set; }

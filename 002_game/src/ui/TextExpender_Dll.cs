@@ -13,7 +13,7 @@ namespace game.ui
     /// inside at the left and top margins.
     /// </summary>
     [RequireComponent(typeof(RectTransform))]
-    public abstract class TextExpender_Dll : UIBehaviour, ILayoutGroup
+    public abstract class TextExpender_Dll : UIBehaviour, ILayoutGroup, ILayoutElement
     {
         [SerializeField]
         private Vector2 _minSize = Vector2.zero;

@@ -108,7 +108,7 @@ namespace game.ui
 			else
 			{
 				ClearSelection();
-				Invalidate(InvalidateType.SEL_CHANGE);
+				Invalidate(InvalidateType.Select);
 				InvokeSelectionChangeEvent();
 			}
 			_layout.SetDirty();
@@ -116,7 +116,7 @@ namespace game.ui
 			// items no longer present are dropped, the rest get their new index and are marked
 			// dirty.
 			clear_item_list();
-			Invalidate(InvalidateType.CONTENT);
+			Invalidate(InvalidateType.Data);
 		}
 		public void SetList(LuaTable value)
 		{
@@ -131,7 +131,7 @@ namespace game.ui
 			bool resetted = selection != null && selection.ResetSelection(dataProvider);
 			if (resetted)
 			{
-				Invalidate(InvalidateType.SEL_CHANGE);
+				Invalidate(InvalidateType.Select);
 				InvokeSelectionChangeEvent();
 			}
 		}
@@ -145,46 +145,46 @@ namespace game.ui
 			if (!_layout) return;
 			if (_factory == null) return;
 
-			if (IsInvalidate(InvalidateType.STYLE))
+			if (IsInvalidate(InvalidateType.Style))
 			{
 				DrawStyle();
 				// The false argument appears to set the flag for this same pass without queuing a
 				// new redraw.
-				Invalidate(InvalidateType.LAYOUT, false);
-				Invalidate(InvalidateType.SEL_CHANGE, false);
-				Invalidate(InvalidateType.CONTENT, false);
+				Invalidate(InvalidateType.Size, false);
+				Invalidate(InvalidateType.Select, false);
+				Invalidate(InvalidateType.Data, false);
 				_layout.SetDirty();
 			}
 
-			if (IsInvalidate(InvalidateType.LAYOUT))
+			if (IsInvalidate(InvalidateType.Size))
 			{
 				DrawLayout();
-				Invalidate(InvalidateType.SCROLL, false);
-				Invalidate(InvalidateType.CONTENT, false);
+				Invalidate(InvalidateType.Scroll, false);
+				Invalidate(InvalidateType.Data, false);
 			}
 
-			if (IsInvalidate(InvalidateType.CONTENT))
+			if (IsInvalidate(InvalidateType.Data))
 			{
 				update_content_size();
 
 				render_data_list();
 
-				Invalidate(InvalidateType.SCROLL, false);
+				Invalidate(InvalidateType.Scroll, false);
 			}
 
-			if (IsInvalidate(InvalidateType.SEL_CHANGE))
+			if (IsInvalidate(InvalidateType.Select))
 			{
 				UpdateSelection();
 			}
 
-			if (IsInvalidate(InvalidateType.SCROLL_PRESET))
+			if (IsInvalidate(InvalidateType.ScrollPreset))
 			{
 				DrawScrollPreset();
-				Invalidate(InvalidateType.SCROLL, false);
+				Invalidate(InvalidateType.Scroll, false);
 			}
 
 			/// 用最后一刻的结果 刷新可视项等
-			if (IsInvalidate(InvalidateType.SCROLL))
+			if (IsInvalidate(InvalidateType.Scroll))
 			{
 				draw_scroll();
 			}
@@ -360,7 +360,7 @@ namespace game.ui
 				bool selectionChanged = selection != null && selection.OnItemClick(item);
 				if (selectionChanged)
 				{
-					Invalidate(InvalidateType.SEL_CHANGE);
+					Invalidate(InvalidateType.Select);
 					InvokeSelectionChangeEvent();
 				}
 			}
@@ -434,7 +434,7 @@ namespace game.ui
 				item.Value.RemoveFromParent(true);
 			}
 			renderHash.Clear();
-			Invalidate(InvalidateType.CONTENT);
+			Invalidate(InvalidateType.Data);
 		}
 
 
@@ -571,7 +571,7 @@ namespace game.ui
 				base.OnScrollChanged(pos);
 				// The position is only recorded here; it is applied in the next Draw through the
 				// SCROLL_PRESET stage.
-				Invalidate(InvalidateType.SCROLL_PRESET);
+				Invalidate(InvalidateType.ScrollPreset);
 			}
 		}
 		void IValueField<object>.SetValue(object val)

@@ -1,8 +1,6 @@
 using System.Collections; 
 using pure.refactor.attributes;
 using pure.ui;
-using pure.ui.clickable;
-using pure.ui.slipper;
 using pure.utils.memory;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -95,7 +93,7 @@ namespace game.ui
         
         private IEnumerator play_fx()
         {
-            _fx = GameObjectPool.Get(prefab,LifeMode.OnlyContext);
+            _fx = GameObjectPool.Get(prefab,LifeMode.SceneLife);
             _fx.transform.SetParent(_container,false);
             _fx.transform.localPosition = Vector3.zero;
             _fx.SetActive(true); 

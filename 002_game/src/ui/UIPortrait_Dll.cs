@@ -1,6 +1,3 @@
-using game.assets;
-using game.camera;
-using game.mono.action.camera;
 using pure.ui;
 using pure.utils.events.simple;
 using pure.utils.memory;
@@ -36,7 +33,7 @@ namespace game.ui
                     _prefab3D = value;
                     // Changing the prefab only marks the 3D space dirty; it is rebuilt on the next
                     // Draw.
-                    Invalidate(InvalidateType.space3D);
+                    Invalidate(InvalidateType.Prefab);
                 }
             }
         }
@@ -55,7 +52,7 @@ namespace game.ui
             {
                 if (_dragable == value) return;
                 _dragable = value;
-                Invalidate(InvalidateType.data);
+                Invalidate(InvalidateType.Data);
             }
         }
 
@@ -66,11 +63,11 @@ namespace game.ui
             {
                 if (_clickable == value) return;
                 _clickable = value;
-                Invalidate(InvalidateType.data);
+                Invalidate(InvalidateType.Data);
             }
         }
 
-        public LifeMode lifeMode = LifeMode.Dispose;
+        public LifeMode lifeMode = LifeMode.SceneLife;
 
         public Source portraitSource = Source.Portrait;
 
@@ -85,19 +82,19 @@ namespace game.ui
         {
             // A style redraw clears the space3D and data flags, so those steps do not run again in
             // the same pass.
-            if (IsInvalidate(InvalidateType.style))
+            if (IsInvalidate(InvalidateType.Style))
             {
                 DrawStyle();
-                Invalidate(InvalidateType.space3D, false);
-                Invalidate(InvalidateType.data, false);
+                Invalidate(InvalidateType.Prefab, false);
+                Invalidate(InvalidateType.Data, false);
             }
 
-            if (IsInvalidate(InvalidateType.data))
+            if (IsInvalidate(InvalidateType.Data))
             {
                 DrawData();
             }
 
-            if (IsInvalidate(InvalidateType.space3D))
+            if (IsInvalidate(InvalidateType.Prefab))
             {
                 DrawPrefab();
             }

@@ -31,7 +31,7 @@ namespace game.ui
                 if (_text != value)
                 {
                     _text = value;
-                    Invalidate(InvalidateType.DATA);
+                    Invalidate(InvalidateType.Data);
                 }
             }
         }
@@ -40,19 +40,19 @@ namespace game.ui
 
         protected override void Draw()
         {
-            if (IsInvalidate(InvalidateType.STYLE))
+            if (IsInvalidate(InvalidateType.Style))
             {
                 DrawStyle();
-                Invalidate(InvalidateType.TEXT_FORMAT, false);
+                Invalidate(InvalidateType.TextStyle, false);
             }
 
-            if (IsInvalidate(InvalidateType.TEXT_FORMAT))
+            if (IsInvalidate(InvalidateType.TextStyle))
             {
                 DrawTextFormat();
-                Invalidate(InvalidateType.DATA, false);
+                Invalidate(InvalidateType.Data, false);
             }
 
-            if (IsInvalidate(InvalidateType.DATA))
+            if (IsInvalidate(InvalidateType.Data))
             {
                 DrawData();
             }

@@ -1,4 +1,3 @@
-using game.mono.action.camera;
 using pure.utils.memory;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using debug = pure.utils.debug.GlobalLogger;
 using UnityEngine;
 using UnityEngine.UI;
-using LayerType = pure.utils.define.LayerType;
 using Mesh = UnityEngine.Mesh;
 
 namespace game.ui

@@ -46,7 +46,7 @@ namespace game.ui
 				if (_text != value)
 				{
 					_text = value;
-					Invalidate(InvalidateType.DATA);
+					Invalidate(InvalidateType.Data);
 				}
 			}
 		}
@@ -60,27 +60,27 @@ namespace game.ui
 		{
 			// A style change flags every later stage in the same pass, since it reloads the Text
 			// component they all depend on.
-			if (IsInvalidate(InvalidateType.STYLE))
+			if (IsInvalidate(InvalidateType.Style))
 			{
 				DrawStyle();
-				Invalidate(InvalidateType.DATA, false);
-				Invalidate(InvalidateType.TEXT, false);
-				Invalidate(InvalidateType.LAYOUT, false);
+				Invalidate(InvalidateType.Data, false);
+				Invalidate(InvalidateType.TextStyle, false);
+				Invalidate(InvalidateType.Size, false);
 			}
-			if (IsInvalidate(InvalidateType.TEXT))
+			if (IsInvalidate(InvalidateType.TextStyle))
 			{
 				draw_textstyle();
-				Invalidate(InvalidateType.DATA, false);
+				Invalidate(InvalidateType.Data, false);
 			}
-			if (IsInvalidate(InvalidateType.DATA))
+			if (IsInvalidate(InvalidateType.Data))
 			{
 				DrawData();
-				Invalidate(InvalidateType.SCROLL, false);
+				Invalidate(InvalidateType.Scroll, false);
 			}
-			if (IsInvalidate(InvalidateType.LAYOUT))
+			if (IsInvalidate(InvalidateType.Size))
 			{
 				DrawLayout();
-				Invalidate(InvalidateType.SCROLL, false);
+				Invalidate(InvalidateType.Scroll, false);
 			}
 		}
 

@@ -10,10 +10,7 @@ using pure.refactor.attributes;
 using pure.lang;
 using UnityEngine.EventSystems;
 using System.Collections;
-using pure.queue;
 using XLua;
-using pure.utils.delay;
-using pure.timesource;
 using pure.assetdb;
 using pure.utils.memory;
 using pure.utils.polygen;
@@ -21,12 +18,7 @@ using pure.scene;
 using UnityEngine.Sprites;
 using UnityEngine.Rendering;
 using pure.utils.debug;
-using pure.utils.serialization.codec;
-using pure.utils.bytearr;
 using System.Linq;
-using pure.utils.math;
-using pure.foundation;
-using pure.coloring;
 //------------------------package:ui------------------------
 
 namespace game.ui

@@ -21,7 +21,7 @@ namespace XLua
     internal class InternalGlobalsWrap
     {
         
-        public static void __Register()
+        public static void Initialize()
         {
         }
         

@@ -21,7 +21,7 @@ namespace XLua
         /// <summary>
         /// Calling this forces the class, and with it the registration object, to be initialised.
         /// </summary>
-        public static void Noop()
+        public static void Init()
         {
         }
     }

@@ -9,6 +9,7 @@ using pure.utils.fileTools;
 using pure.utils.json;
 using pure.utils.mathTools;
 using UnityEngine;
+using HashCode = pure.utils.mathTools.HashCode;
 
 namespace main
 {

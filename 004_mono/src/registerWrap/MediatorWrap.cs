@@ -25,7 +25,7 @@ namespace registerWrap {
 		    MediatorFactory.Add<FreeMediator>(MediatorType.Free);
 		    MediatorFactory.Add<CoverMediator>(MediatorType.Cover);
 		    MediatorFactory.Add<ChildMediator>(MediatorType.Child);
-		    MediatorFactory.Add<TempMediator>(MediatorType.Temp);
+		    MediatorFactory.Add<TempMediator>(MediatorType.Temporary);
         }
 
     }

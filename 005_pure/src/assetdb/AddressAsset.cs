@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using pure.utils.fileTools;
 using pure.refactor.serialize;
 using pure.utils.mathTools;
-using pure.utils.unityUtil;
 using UnityEngine;
 
 namespace pure.assetdb

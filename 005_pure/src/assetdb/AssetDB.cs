@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using pure.net.http;
 using pure.refactor.serialize;
 using pure.utils.debug;
-using pure.utils.compare;
 using pure.utils.events.simple;
 using pure.utils.fileTools;
 

@@ -11,6 +11,7 @@ namespace pure.assetdb
     {
         AssetDataBase = 0,
         AssetBundle = 1,
+        AB = AssetBundle,
     }
 
     /// <summary>
@@ -20,7 +21,13 @@ namespace pure.assetdb
     {
         RemoveImmediatorly,
         SceneLife = 10,
-        KeepForever = 20
+        KeepForever = 20,
+        // the same lives under the names other code passes
+        Scene = SceneLife,
+        Session = SceneLife,
+        Forever = KeepForever,
+        Keep = KeepForever,
+        GameReady = KeepForever,
     }
 
     public enum AssetLoadMethod
@@ -34,6 +41,14 @@ namespace pure.assetdb
         Stream,
         Persist,
         Remote,
+        Memory,
+        // the same places under the names other code reads
+        Asset = Stream,
+        StreamingAssets = Stream,
+        Resources = Stream,
+        Resource = Stream,
+        Persistentdata = Persist,
+        Persistent = Persist,
     }
 
     public enum IconType
@@ -57,6 +72,10 @@ namespace pure.assetdb
         kHotfix = 1 << 2,
 
         kApp = 1 << 3,
+
+        None = 0,
+
+        kNone = None,
     }
 
     /// <summary>
@@ -72,6 +91,8 @@ namespace pure.assetdb
         Property = 1 << 2,
 
         Lua = 1 << 3,
+
+        All = Tree | Machine | Property | Lua,
     }
 
     /// <summary>
@@ -88,6 +109,8 @@ namespace pure.assetdb
         kLang = 1 << 2,
 
         kHotfix = 1 << 3,
+
+        None = 0,
     }
 
     /// <summary>
@@ -142,7 +165,14 @@ namespace pure.assetdb
 
         SpriteAtlas,
 
-        Hotfix
+        Hotfix,
+
+        // the same sheets under the names other code reads
+        TreeData = Tree,
+
+        flow_machine = Machine,
+
+        MediaFile = Video,
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using pure.database.structure;
 using pure.lua;
 using pure.refactor.serialize;
-using pure.utils.codeTools;
 
 // ReSharper disable once CheckNamespace
 namespace pure.assetdb

@@ -108,6 +108,36 @@ namespace pure.assetdb
             return 1;
         }
 
+        /// <summary>
+        /// The key a module is filed under in the index: FNV-1a (32 bit) of the UTF-8 bytes of the
+        /// name as require gets it (e.g. "Main").
+        /// </summary>
+        public static int KeyOf(string module)
+        {
+            uint hash = 2166136261;
+            foreach (var b in System.Text.Encoding.UTF8.GetBytes(module))
+            {
+                hash ^= b;
+                hash *= 16777619;
+            }
+            return (int) hash;
+        }
+
+        /// <summary>
+        /// Pushes the chunk of the module and returns 1; 0 when the index has no such module.
+        /// </summary>
+        public unsafe int LoadLua(IntPtr L, string name)
+        {
+            file_page page;
+            if (!_cache.TryGetValue(KeyOf(name), out page))
+                return 0;
+            var buf = new byte[Math.Max(page.fullSize, page.size)];
+            fixed (byte* p = buf)
+            {
+                return read_lua(L, name, page, p);
+            }
+        }
+
         public override AssetType type { get { return AssetType.Lua; } }
     }
 }

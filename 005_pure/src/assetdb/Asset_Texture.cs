@@ -1,4 +1,3 @@
-using pure.utils.codeTools;
 using pure.utils.debug;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using pure.net.http;
 using UnityEngine;
-using pure.utils.unityUtil;
 using Object = UnityEngine.Object;
 
 namespace pure.assetdb

@@ -1,7 +1,6 @@
 using pure.utils.debug;
 using pure.refactor.serialize;
 using pure.cpp;
-using pure.math;
 using pure.utils.mathTools;
 using pure.database.structure;
 

@@ -2,16 +2,12 @@ using pure.database.structure.tree;
 using pure.lua;
 using pure.refactor.serialize;
 using pure.scene;
-using pure.mapdata;
 using UnityEngine;
 using pure.ui;
 using pure.utils.events.simple;
-using pure.utils.unitystd;
 using pure.utils.json;
 using pure.ticker;
-using pure.refactor.@event;
 using pure.stateMachine.interfaces;
-using pure.algo;
 using pure.stateMachine.machine;
 
 namespace pure.behavior {

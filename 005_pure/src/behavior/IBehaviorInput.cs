@@ -1,5 +1,4 @@
 using pure.database.structure.tree;
-using pure.entity.interactive;
 using pure.stateMachine.interfaces;
 using pure.ticker;
 using pure.utils.timeScale;

@@ -48,11 +48,12 @@ namespace pure.cpp
             }
         }
 
+        // The native library keeps only the function pointer, so the delegate lives here.
+        private static readonly LogDelegate s_logger = print_string;
+
         public static void Start()
         {
-            // Passes a delegate created inline for print_string; the native library keeps only the
-            // function pointer it was given.
-            cpp_set_logger(print_string, 0);
+            cpp_set_logger(s_logger, 0);
         }
 
         /// <summary>

@@ -4,15 +4,6 @@ using UnityEngine;
 namespace pure.lua
 {
     /// <summary>
-    /// A source of script metadata that reports progress and calls back once reading has finished.
-    /// </summary>
-    interface ILuaReader
-    {
-        void ReadFile(Action onComplete);
-        float progress { get; }
-    }
-
-    /// <summary>
     /// Starts a reader, sets isDone when it finishes and calls the optional callback at most once.
     /// </summary>
     class LuaReader

@@ -1,4 +1,3 @@
-using pure.extend;
 using pure.scene;
 using pure.utils.debug;
 using pure.utils.json;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Text;
-using pure.extend;
 using pure.scene;
 using pure.utils.debug;
 using pure.utils.task;

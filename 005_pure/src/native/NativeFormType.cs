@@ -7,6 +7,14 @@ namespace pure.native
     {
         Call,
 
-        Get
+        Get,
+
+        // a form that only runs (no reply)
+        Cmd = Call,
+
+        Wait = Call,
+
+        // a form that waits for its reply
+        Suspend = Get,
     }
 }

@@ -5,7 +5,6 @@ using pure.lua;
 using pure.utils;
 using pure.utils.debug;
 using pure.utils.json;
-using pure.extend;
 using UnityEngine;
 using XLua;
 

@@ -184,6 +184,9 @@ namespace pure.physic
             return nav_anim_hash(str, -1);
         }
 
+        // The native side keeps only the function pointer, so the delegate it was given lives here.
+        static LogDelegate s_logger;
+
         static public void Start()
         {
             // Starts with the built-in logger at level 0.
@@ -200,19 +203,17 @@ namespace pure.physic
             NavDll.Start(logger, 0);
         }
 
-        /// <summary>
-        /// The delegate is handed to native code without being stored here, so the caller must keep
-        /// a reference to it.
-        /// </summary>
         static public void Start(LogDelegate logger, int logLevel)
         {
-            nav_set_logger(logger, logLevel);
+            s_logger = logger;
+            nav_set_logger(s_logger, logLevel);
         }
 
         static public void SetLogLevel(int logLevel)
         {
             // Also sets the built-in logger again, replacing any custom one.
-            nav_set_logger(print_string, logLevel);
+            s_logger = print_string;
+            nav_set_logger(s_logger, logLevel);
         }
     }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using pure.extend;
 using pure.refactor.serialize;
 using pure.utils.debug;
 using UnityEngine;

@@ -53,7 +53,15 @@ namespace pure.physic
         Success = 1 << 0,
         ReachMax = 1 << 1,
         OpenEmpty = 1 << 2,
-        Failure = 1 << 3
+        Failure = 1 << 3,
+        // failures before any search: no scene handle, no tile data
+        ScenePointError = Failure | 1 << 4,
+        NO_SUCH_DATA = Failure | 1 << 5,
+        // a path was found, under the names other code tests
+        Founded = Success,
+        FoundInScene = Success,
+        HasPath = Success,
+        PathFlag = Success,
     }
 
     /// <summary>

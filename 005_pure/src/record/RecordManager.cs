@@ -6,10 +6,8 @@ using pure.utils.task;
 using pure.ticker;
 using pure.utils.memory;
 using XLua;
-using pure.utils.serialize;
 using pure.utils.debug;
 using pure.lua;
-using pure.utils.fileTools.http;
 
 namespace pure.record
 {

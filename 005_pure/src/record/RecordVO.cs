@@ -5,7 +5,6 @@ using System.IO.Compression;
 using pure.refactor.serialize;
 using pure.utils.debug;
 using pure.utils.fileTools;
-using pure.utils.sync;
 
 namespace pure.record
 {

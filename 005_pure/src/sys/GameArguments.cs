@@ -4,7 +4,6 @@ using pure.database.config;
 using pure.net.socket;
 using pure.refactor.attributes;
 using pure.ui;
-using pure.utils.other;
 using UnityEngine;
 
 namespace pure.sys

@@ -7,14 +7,6 @@ using pure.stateMachine.core;
 namespace pure.ticker
 {
     /// <summary>
-    /// Anything driven once per frame with the current server-synchronised time in seconds.
-    /// </summary>
-    public interface ITicker
-    {
-        void Tick(double now);
-    }
-
-    /// <summary>
     /// Static frame driver: runs the scene and main-thread ticker lists, logic frames, coroutines
     /// and FPS sampling each frame once Start has registered it.
     /// </summary>

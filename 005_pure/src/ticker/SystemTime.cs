@@ -56,7 +56,7 @@ namespace pure.ticker
             get { return (long)(DateTime.Now - zero).TotalMilliseconds; }
         }
 
-        public static DateTime FromStamp(long stamp)
+        public static DateTime FromStamp(this long stamp)
         {
             // Expects milliseconds, matching timeStamp, while Stamp returns seconds.
             return zero + new TimeSpan(stamp*TimeSpan.TicksPerMillisecond);

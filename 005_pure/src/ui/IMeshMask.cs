@@ -1,4 +1,3 @@
-using pure.refactor.view;
 
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using pure.refactor.view;
 using XLua;
 
 namespace pure.ui

@@ -11,6 +11,8 @@ namespace pure.ui
 
         RoundRect,
 
-        Surround
+        Surround,
+
+        Circle = Round,
     }
 }

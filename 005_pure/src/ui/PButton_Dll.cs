@@ -1,6 +1,5 @@
 using pure.utils.events.simple;
 using pure.utils.input;
-using pure.utils.unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -28,8 +28,8 @@ namespace pure.ui
         }
         public virtual void OnCancel(BaseEventData eventData)
         {
-            // Cancel closes the nearest Dropdown ancestor. If none is found, nothing happens.
-            var dropdown = GetComponentInParent<Dropdown>();
+            // Cancel closes the nearest PDropDown_Dll ancestor. If none is found, nothing happens.
+            var dropdown = GetComponentInParent<PDropDown_Dll>();
             if (dropdown)
                 dropdown.Hide();
         }

@@ -4,7 +4,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using pure.database.config;
 using pure.lang;
-using pure.utils.assetBundle;
 using pure.utils.color;
 using UnityEngine;
 using UnityEngine.UI;

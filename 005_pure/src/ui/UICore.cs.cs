@@ -1,6 +1,4 @@
-using pure.core;
 using pure.database.structure;
-using pure.sound;
 using pure.utils;
 using pure.utils.debug;
 using pure.utils.memory;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using pure.utils.pool;
 using pure.utils.memory;
 using pure.utils.events;
 using pure.utils.debug;

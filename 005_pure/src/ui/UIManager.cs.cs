@@ -1,8 +1,4 @@
-using pure.asset;
-using pure.collection;
-using pure.core;
 using pure.database.structure;
-using pure.sound;
 using pure.utils.debug;
 using pure.utils.memory;
 using System;

@@ -3,7 +3,6 @@ using pure.utils.task;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using pure.utils.pool;
 using pure.utils.debug;
 
 namespace pure.ui {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using pure.utils.resource;
 using UnityEngine.UI;
 using pure.database.config;
 using pure.utils.memory;

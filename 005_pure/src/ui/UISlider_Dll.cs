@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System;
 using pure.utils.memory;
 using pure.utils.events;
-using pure.utils.simple;
+using pure.utils.task;
 using XLua;
 using pure.utils.events.simple;
 

@@ -1,4 +1,3 @@
-using pure.core;
 using pure.utils.memory;
 using System;
 using UnityEngine;

@@ -158,7 +158,7 @@ namespace pure.ui
 
 		private void FillSingle( VertexHelper toFill )
 		{
-			using( var verts = RecycleListVO< UIVertex >.Create() as RecycleListVO< UIVertex > )
+			using( var verts = default( RecycleListVO< UIVertex > ) )
 			{
 				var count = toFill.currentVertCount;
 				var verList = verts.list;
@@ -199,8 +199,8 @@ namespace pure.ui
 		private void FillLine( VertexHelper toFill )
 		{
 			var count = toFill.currentVertCount;
-			using( var vers = RecycleListVO< UIVertex >.Create() as RecycleListVO< UIVertex > )
-			using( var templines = RecycleListVO< UIVertex >.Create() as RecycleListVO< UIVertex > )
+			using( var vers = default( RecycleListVO< UIVertex > ) )
+			using( var templines = default( RecycleListVO< UIVertex > ) )
 			{
 				var verList = vers.list;
 				verList.Capacity = count;
@@ -270,7 +270,7 @@ namespace pure.ui
 		// 作整体的渐变
 		private void FillColorAll( VertexHelper toFill )
 		{
-			using( var verts = RecycleListVO< UIVertex >.Create() as RecycleListVO< UIVertex > )
+			using( var verts = default( RecycleListVO< UIVertex > ) )
 			{
 				var count = toFill.currentVertCount;
 				var verList = verts.list;

@@ -1,5 +1,4 @@
 using game.ai.entity;
-using pure.algorithm.dataStruct;
 using UnityEngine;
 
 namespace game.ai.auxliliary

@@ -1,4 +1,3 @@
-using pure.algorithm.dataStruct;
 using game.mono.data;
 using game.mono.mono;
 using UnityEngine;

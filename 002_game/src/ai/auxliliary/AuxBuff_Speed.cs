@@ -1,7 +1,6 @@
 using game.ai.entity;
 using game.mono.data;
 using UnityEngine;
-using pure.algorithm.dataStruct;
 
 namespace game.ai.auxliliary
 {

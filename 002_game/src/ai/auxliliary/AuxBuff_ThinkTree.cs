@@ -1,4 +1,3 @@
-using pure.algorithm.dataStruct;
 using game.ai.entity;
 using game.ai.personality;
 using pure.assetdb;

@@ -8,6 +8,7 @@ using game.mono.range;
 using game.physic;
 using pure.assetdb;
 using pure.entity.interfaces;
+using pure.stateMachine.interfaces;
 using pure.ticker;
 using pure.utils.memory;
 using pure.utils.mathTools;

@@ -1,6 +1,7 @@
 using game.ai.entity;
 using pure.assetdb;
 using pure.entity.interfaces;
+using pure.stateMachine.interfaces;
 using pure.physic;
 using pure.ticker;
 using pure.utils.material;

@@ -6,7 +6,6 @@ using game.mono.data;
 using game.mono.manager;
 using game.mono.mono;
 using pure.entity.interfaces;
-using pure.entity.runner;
 using pure.stateMachine.interfaces;
 using pure.ticker;
 using pure.utils.animation;

@@ -7,7 +7,6 @@ using game.mono.manager;
 using game.mono.mono;
 using game.mono.range;
 using pure.entity.interfaces;
-using pure.entity.runner;
 using pure.physic;
 using pure.stateMachine.interfaces;
 using pure.ticker;

@@ -8,7 +8,6 @@ using game.manager;
 using game.mono.data;
 using game.physic;
 using pure.database.structure;
-using pure.entity.collections;
 using pure.entity.interfaces;
 using pure.physic;
 using pure.stateMachine.interfaces;

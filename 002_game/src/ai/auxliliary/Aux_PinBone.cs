@@ -1,6 +1,7 @@
 using game.ai.entity;
 using game.ai.scenetree;
 using pure.entity.interfaces;
+using pure.stateMachine.interfaces;
 using pure.physic;
 using pure.ticker;
 using UnityEngine;

@@ -2,8 +2,8 @@ using game.ai.client;
 using game.ai.entity;
 using game.ai.machine.vo;
 using game.ai.runner;
-using pure.database.table.data;
 using pure.entity.interfaces;
+using pure.ticker;
 using pure.stateMachine.interfaces;
 
 namespace game.ai.auxliliary

@@ -1,6 +1,5 @@
 using game.ai.entity;
 using game.mono.data;
-using pure.algorithm.dataStruct;
 
 namespace game.ai.auxliliary
 {

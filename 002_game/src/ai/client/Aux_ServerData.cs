@@ -7,7 +7,6 @@ using game.mono.data.npc;
 using pure.assetdb;
 using pure.entity.interfaces;
 using pure.lua;
-using pure.lua.communication;
 using pure.stateMachine.interfaces;
 using pure.ticker;
 using pure.utils.color;

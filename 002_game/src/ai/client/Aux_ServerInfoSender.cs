@@ -2,7 +2,6 @@ using game.ai.entity;
 using game.lua;
 using game.physic;
 using pure.entity.interfaces;
-using pure.lua.communication;
 using pure.stateMachine.interfaces;
 using pure.ticker;
 using pure.utils.memory;

@@ -4,7 +4,6 @@ using UnityEngine;
 namespace game.ai.entity
 {
     using pure.behavior;
-    using pure.fsm;
     using pure.lua;
     using XLua;
 

@@ -4,10 +4,8 @@ using game.ai.client;
 using pure.database.structure;
 using UnityEngine;
 using game.ai.machine.vo;
-using game.ai.client.vo;
 using pure.entity.interfaces;
 using pure.ticker;
-using pure.ticker.timer;
 using pure.stateMachine.interfaces;
 
 namespace game.ai.entity {

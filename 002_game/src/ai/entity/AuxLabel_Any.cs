@@ -1,4 +1,3 @@
-using pure.entity.Property;
 using pure.stateMachine.interfaces;
 using pure.utils.memory;
 using pure.utils.task;

@@ -1,5 +1,4 @@
 using game.mono.data;
-using pure.entity.Property;
 using pure.stateMachine.interfaces;
 using pure.utils.memory;
 using UnityEngine;

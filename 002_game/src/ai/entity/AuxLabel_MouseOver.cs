@@ -1,5 +1,4 @@
 using game.manager;
-using pure.entity.render;
 using pure.utils.memory;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using XLua;
 using pure.assetdb;
 using pure.entity.interfaces;
 using pure.scene.asset;
-using pure.scene.impls;
 using pure.stateMachine.interfaces;
 using pure.ticker;
 using pure.utils.color;

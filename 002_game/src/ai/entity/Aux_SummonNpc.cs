@@ -18,7 +18,6 @@ using pure.utils.debug;
 using pure.utils.memory;
 using UnityEngine;
 using IEntity = pure.stateMachine.interfaces.IEntity;
-using IRenderer = game.mono.data.IRenderer;
 
 namespace game.ai.entity
 {

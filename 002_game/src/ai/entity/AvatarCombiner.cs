@@ -5,7 +5,6 @@ using game.ai.entity.avatar;
 using game.manager;
 using game.mono.avatar;
 using game.utils.combine;
-using game.utils.configs;
 using pure.assetdb;
 using pure.scene.asset;
 using pure.utils.debug;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using game.ai.auxliliary;
-using game.data;
 using game.lua;
 using game.mono.data;
 using pure.entity.interfaces;
 using pure.ticker;
-using pure.ticker.timer;
 using pure.utils.animation;
 using pure.utils.material;
 using UnityEngine;

@@ -68,7 +68,7 @@ namespace game.ai.entity
         }
 
         /// <summary>
-        /// Runs the active children in order, like a sequence. Inactive children are skipped. The
+        /// Runs the active children in order, like a sequence. Children already COMPLETE are skipped. The
         /// first Failure or Running is returned at once, and only an all-Success pass returns
         /// Success. With no active children the result is Success.
         /// </summary>
@@ -77,7 +77,7 @@ namespace game.ai.entity
             for (var i = 0; i < node.numChildren; i++)
             {
                 var child = node.GetChildAt(i);
-                if (child.GetStatus(input) == pure.database.structure.tree.CompStatus.Inactive)
+                if (child.GetStatus(input) == pure.database.structure.tree.CompStatus.COMPLETE)
                     continue;
 
                 var status = child.Update(input, output);

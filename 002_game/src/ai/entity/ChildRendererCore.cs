@@ -13,15 +13,6 @@ using pure.scene.asset;
 using UnityEngine;
 
 namespace game.ai.entity {
-	public enum ChildRendererSetting {
-		/// <summary>
-		/// These are bit flags combined in setting and tested with &amp;.
-		/// </summary>
-		InstantLoad		= 0b0001,
-		Collider		= 0b0010,
-		AnimatorSync	 = 0b0100
-	}
-
 	public abstract class ChildRendererCore : IChildRenderer {
 
 		public BoneBundleMode boneMode;

@@ -1,6 +1,5 @@
 using System;
 using game.physic;
-using pure.physic.interfaces;
 using pure.stateMachine.interfaces;
 using pure.utils.events.simple;
 using pure.utils.task;

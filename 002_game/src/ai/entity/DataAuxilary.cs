@@ -1,6 +1,4 @@
-using game.ai.composition;
 using pure.entity.interfaces;
-using pure.math;
 using pure.stateMachine.interfaces;
 using pure.utils.debug;
 using UnityEngine;

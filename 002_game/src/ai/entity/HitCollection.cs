@@ -8,7 +8,6 @@ namespace game.ai.entity
     using pure.entity.interfaces;
     using pure.stateMachine.interfaces;
     using pure.ticker;
-    using pure.utils.io;
     using pure.utils.mathTools;
 
     using lua;

@@ -332,7 +332,7 @@ namespace game.ai.entity
             for (var i = 0; i < node.numChildren; i++)
             {
                 var child = node.GetChildAt(i);
-                if (child.GetStatus(input) == pure.database.structure.tree.CompStatus.Inactive)
+                if (child.GetStatus(input) == pure.database.structure.tree.CompStatus.COMPLETE)
                     continue;
 
                 var status = child.Update(input, output);

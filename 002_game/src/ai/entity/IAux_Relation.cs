@@ -3,7 +3,7 @@ namespace game.ai.entity
 	/// <summary>
 	/// Split out so relation lookup can be implemented without the rest of the data auxiliary.
 	/// </summary>
-	public interface IAux_Relation
+	public interface IAux_Relation : pure.entity.interfaces.IAuxiliary
     {
 		/// <summary>
 		/// The misspelt name is the contract member; implementers must use it exactly as written.

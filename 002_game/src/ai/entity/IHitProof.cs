@@ -3,9 +3,7 @@ namespace game.ai.entity
 {
     using pure.entity.interfaces;
 	using pure.utils.events.simple;
-	using ticker;
 	using mono.data;
-    using system;
 
 	/// <summary>
 	/// Hit proofs take part in each hit phase; temp marks a proof that is dropped after use.

@@ -6,7 +6,6 @@ using game.mono.data;
 using game.physic;
 using pure.assetdb;
 using pure.entity.interfaces;
-using pure.render;
 using pure.stateMachine.core;
 using pure.stateMachine.interfaces;
 using pure.utils.color;

@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using game.mono.mono;
-using game.scene.particle;
-using pure.combat;
 using pure.database.structure;
 using pure.entity.interfaces;
 using pure.lua;
 using pure.scene;
-using pure.scene.interfaces;
 using pure.ticker;
-using pure.ticker.collections;
-using pure.ticker.timer;
 using pure.stateMachine.interfaces;
 using UnityEngine;
 

@@ -17,7 +17,7 @@ using game.mono.data;
 
 namespace game.ai.entity
 {
-    public abstract class RendererCore : IModelRenderer
+    public abstract class RendererCore : IModelRenderer, ITicker
     {
         ComponentCache _componentCache;
         

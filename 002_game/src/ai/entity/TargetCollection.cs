@@ -1,6 +1,5 @@
 using System;
 using game.ai.personality;
-using game.data;
 using game.manager;
 
 namespace game.ai.entity {

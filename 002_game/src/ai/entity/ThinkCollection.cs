@@ -4,7 +4,6 @@ using game.ai.personality;
 using game.ai.personality.actions;
 using game.ai.personality.message;
 using game.ai.personality.task;
-using game.data;
 using game.mono.data;
 using pure.database.structure;
 using pure.entity.interfaces;

@@ -125,19 +125,19 @@ namespace game.ai.machine
                         {
                             remove_tree(ctx);
                             ctx.status = call_help(ctx, model) ? 
-                                CompStatus.Running : CompStatus.Success;
+                                CompStatus.RUNING : CompStatus.COMPLETE;
                         });
 
                         ctx.runner.Enter();
                         // Running is set after Enter. A tree that completes inside Enter would
                         // have its listener's status overwritten here.
-                        ctx.status = CompStatus.Running;
+                        ctx.status = CompStatus.RUNING;
                         return;
                     }
 
                     // 如果没有查找到树，直接进行求救请求
                     if (call_help(ctx, model))
-                        ctx.status = CompStatus.Running;
+                        ctx.status = CompStatus.RUNING;
                     else
                         goto_investigate(ctx, model);
                 }
@@ -165,7 +165,7 @@ namespace game.ai.machine
                 {
                     // Once goto_investigate or the tree callback has finished the action, later
                     // ticks do nothing.
-                    if (ctx.status != CompStatus.Running) return;
+                    if (ctx.status != CompStatus.RUNING) return;
 
                     // 步进行为树
                     if (ctx.runner != null)
@@ -262,7 +262,7 @@ namespace game.ai.machine
 
                     ctx.npc.nextTask = next;
                     model.mode = next.type;
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
         }

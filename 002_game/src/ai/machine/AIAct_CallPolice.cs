@@ -82,12 +82,12 @@ namespace game.ai.machine
                         {
                             _agentIndex = 0;
                             move_to_next();
-                            status = CompStatus.Running;
+                            status = CompStatus.RUNING;
                         }
                         else
                         {
                             // With no candidate, the action succeeds without raising any alarm.
-                            status = CompStatus.Success;
+                            status = CompStatus.COMPLETE;
                         }
                     }
 
@@ -125,7 +125,7 @@ namespace game.ai.machine
                             if (_agentIndex >= _agents.Count 
                                 || _agentIndex >= _task.count)
                             {
-                                status = CompStatus.Success;
+                                status = CompStatus.COMPLETE;
                                 return;
                             }
 
@@ -161,7 +161,7 @@ namespace game.ai.machine
 
                     internal void Tick(double now)
                     {
-                        if (status != CompStatus.Running) return;
+                        if (status != CompStatus.RUNING) return;
                         switch (_phase)
                         {
                             
@@ -210,7 +210,7 @@ namespace game.ai.machine
                                 switch (_message.status)
                                 {
                                     case MessageEvent.Status.Accept:
-                                        status = CompStatus.Success;
+                                        status = CompStatus.COMPLETE;
                                         break;
                                     
                                     case MessageEvent.Status.Deny:

@@ -62,7 +62,7 @@ namespace game.ai.machine
                     // action ends at once. That task takes over the NPC.
                     if ((npc = model.data as Aux_Npc) == null || flee(model, input.now))
                     {
-                        ctx.status = CompStatus.Success;
+                        ctx.status = CompStatus.COMPLETE;
                         return;
                     }
                     var e = npc.nextTask as NpcTask_Flee;
@@ -79,14 +79,14 @@ namespace game.ai.machine
                         ctx.runner = GotoPositionRunner_RVO.Get();
                         ctx.runner.Set(model, position);
                         ctx.runner.Enter();
-                        ctx.status = CompStatus.Running;
+                        ctx.status = CompStatus.RUNING;
                     }
                     else
                     {
                         // With no reachable escape point, the NPC falls back to Back mode and this
                         // action succeeds.
                         model.mode = ActionMode.Back;
-                        ctx.status = CompStatus.Success;
+                        ctx.status = CompStatus.COMPLETE;
                     }
                 }
 
@@ -107,7 +107,7 @@ namespace game.ai.machine
                 {
                     // A Running status always comes with a runner set in OnStart, so ctx.runner is
                     // not null below.
-                    if (ctx.status != CompStatus.Running)
+                    if (ctx.status != CompStatus.RUNING)
                     {
                         return;
                     }
@@ -116,7 +116,7 @@ namespace game.ai.machine
                     {
                         ctx.runner.Exit();
                         ctx.runner = null;
-                        ctx.status = CompStatus.Success;
+                        ctx.status = CompStatus.COMPLETE;
                     }
                 }
                 protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

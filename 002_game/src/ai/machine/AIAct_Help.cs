@@ -30,6 +30,17 @@ namespace game.ai.machine
 
                 public float interval;
                 public float threshold;
+
+                // No behaviour of its own: the node completes on its first update.
+                protected override void OnStart(CpxInput input, CpxOutput output)
+                {
+                    GetContext<RpxZero>(input).status = CompStatus.COMPLETE;
+                }
+
+                protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
+                {
+                    return GetContext<RpxZero>(input).status.Get();
+                }
             }
         }
     }

@@ -55,7 +55,7 @@ namespace game.ai.machine
                             throw new Exception(string.Format("{0} No investigate range setting found", model.name));
                         }
 
-                        status = CompStatus.Running;
+                        status = CompStatus.RUNING;
                         // Status is set to Running before move_next, so a task.count of 0 can
                         // still turn it into Success straight away.
                         move_next();
@@ -63,7 +63,7 @@ namespace game.ai.machine
 
                     internal void Tick(double now)
                     {
-                        if (status == CompStatus.Running)
+                        if (status == CompStatus.RUNING)
                         {   
                             //行进
                             if (_runner != null)
@@ -86,7 +86,7 @@ namespace game.ai.machine
                                 // The mode comes from the investigate task's type, not the attack
                                 // task's.
                                 _model.mode = _task.type;
-                                status = CompStatus.Success;
+                                status = CompStatus.COMPLETE;
                             }
                         }
                     }
@@ -108,7 +108,7 @@ namespace game.ai.machine
                         // count 3 means the location plus 2 random points.
                         if (_count >= _task.count)
                         {
-                            status = CompStatus.Success;
+                            status = CompStatus.COMPLETE;
                             return;
                         }
                         

@@ -40,7 +40,7 @@ namespace game.ai.machine
                     {
                         _model = input.GetEntity<IModelEntity>();
                         _cpx = cpx;
-                        status = CompStatus.Running;
+                        status = CompStatus.RUNING;
 
                         var c = _model.actionCollection;
                         // All three trees are optional. A TryGet that misses leaves the field
@@ -75,7 +75,7 @@ namespace game.ai.machine
                     
                     internal void Tick(double now)
                     {
-                        if (status != CompStatus.Running) return;
+                        if (status != CompStatus.RUNING) return;
                         
                         // 先执行播放行为的阶段
                         if (_runner != null)
@@ -111,11 +111,11 @@ namespace game.ai.machine
 
                         if (_nextTask == null)
                         {
-                            status = create_runner(_no) ? CompStatus.Running : CompStatus.Success;
+                            status = create_runner(_no) ? CompStatus.RUNING : CompStatus.COMPLETE;
                         }
                         else
                         {
-                            status = create_runner(_yes) ? CompStatus.Running : CompStatus.Success;
+                            status = create_runner(_yes) ? CompStatus.RUNING : CompStatus.COMPLETE;
                         }
 
                         // If a result tree is now playing, status is Running and nothing runs yet.
@@ -126,7 +126,7 @@ namespace game.ai.machine
                     {
                         // The task or Idle mode is applied only when no result tree was played.
                         // After a played result tree, movenext only sets Success.
-                        if (status == CompStatus.Success)
+                        if (status == CompStatus.COMPLETE)
                         {
                             if (_nextTask != null)
                             {
@@ -150,7 +150,7 @@ namespace game.ai.machine
                         }
                         else
                         {
-                            status = CompStatus.Success;
+                            status = CompStatus.COMPLETE;
                         }
                     }
 

@@ -3,7 +3,6 @@ using game.ai.entity;
 using game.ai.scenetree;
 using game.mono.data;
 using pure.behavior;
-using pure.operation.tree;
 using pure.stateMachine.interfaces;
 using pure.database.structure.tree;
 using pure.stateMachine.machine;
@@ -72,15 +71,15 @@ namespace game.ai.machine
                                 throw new Exception(string.Format("{0} Act Tree {1} lost",
                                     model.name, mode));
                             case IgnoreMode.FailureAsNone:
-                                ctx.status = CompStatus.Failure;
+                                ctx.status = CompStatus.FAILURE;
                                 break;
                             case IgnoreMode.SuccessAsNone:
-                                ctx.status = CompStatus.Success;
+                                ctx.status = CompStatus.COMPLETE;
                                 break;
                             case IgnoreMode.RunningAsNone:
                                 // With no tree and RunningAsNone, the action stays Running
                                 // forever, because move_next returns early when runner is null.
-                                ctx.status = CompStatus.Running;
+                                ctx.status = CompStatus.RUNING;
                                 break;
                             default:
                                 throw new ArgumentOutOfRangeException();
@@ -88,7 +87,7 @@ namespace game.ai.machine
                     }
                     else
                     {
-                        ctx.status = CompStatus.Running;
+                        ctx.status = CompStatus.RUNING;
                         // A runner cached by an earlier OnStop continues from its paused state
                         // instead of starting over.
                         var record = acts.GetCachedRunner(ctx.source);
@@ -129,7 +128,7 @@ namespace game.ai.machine
 
                 private static void move_next(Context ctx, double now)
                 {
-                    if (ctx.status != CompStatus.Running)
+                    if (ctx.status != CompStatus.RUNING)
                     {
                         return;
                     }
@@ -148,7 +147,7 @@ namespace game.ai.machine
                     {
                         ctx.runner.Exit();
                         ctx.runner = null;
-                        ctx.status = CompStatus.Success;
+                        ctx.status = CompStatus.COMPLETE;
                     }
                 }
                 protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

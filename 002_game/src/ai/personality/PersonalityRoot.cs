@@ -41,7 +41,7 @@ namespace game.ai.personality
 				s_input.debuging = vo.debug;
 				var re = base.Update(s_input, s_output);
 				// Only a Succeed result yields a task; any other status gives null.
-				var task = re == BehaviorStatus.Succeed ? s_output.nextTask : null;
+				var task = re == BehaviorStatus.Success ? s_output.nextTask : null;
 				return task;
 			}
 			finally

@@ -6,7 +6,6 @@ using pure.ticker;
 using UnityEngine;
 using pure.stateMachine.interfaces;
 using pure.physic;
-using pure.utils.exceptions;
 using game.ai.auxliliary;
 using game.ai.entity;
 using game.manager;
@@ -93,19 +92,19 @@ namespace game.ai.runner
             // The coroutine is only created here; its first step, which starts the search, runs on
             // the next Tick.
             _finding = find_path(_entity.time.time, ChaseRetry.Start);
-            _status = CompStatus.Running;
+            _status = CompStatus.RUNING;
         }
 
 
         public void Tick(double now)
         {
-            if (_status != CompStatus.Running) return;
+            if (_status != CompStatus.RUNING) return;
             // While a search is pending, neither arrival nor block checks run; when it finishes,
             // find_path sets _finding to null itself.
             if (_finding != null && _finding.MoveNext()) return;
             if (_arriveDeterminat.IsArrive())
             {
-                _status = CompStatus.Completed;
+                _status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -128,7 +127,7 @@ namespace game.ai.runner
                 }
 
                 remove_runner();
-                _status = CompStatus.Completed;
+                _status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -213,7 +212,7 @@ namespace game.ai.runner
                 {
                     handler.Log();
                     // A failed search ends the whole chase rather than retrying.
-                    _status = CompStatus.Completed;
+                    _status = CompStatus.COMPLETE;
                     yield break;
                 }
 
@@ -291,7 +290,7 @@ namespace game.ai.runner
 
         public bool Done
         {
-            get { return _status == CompStatus.Completed; }
+            get { return _status == CompStatus.COMPLETE; }
         }
 
         public void Pause()

@@ -1,11 +1,9 @@
 using game.ai.auxliliary;
 using game.ai.entity;
-using pure.ai.path;
 using pure.database.structure.tree;
 using pure.ticker;
 using pure.utils.animation;
 
-using RVO;
 
 using System.Collections;
 
@@ -45,12 +43,12 @@ namespace game.ai.runner
             // The search starts on Enter, not Set, so a pooled instance re-entered with the same
             // target searches again.
             _enum = goto_destiny(_destiny);
-            _status = CompStatus.Running;
+            _status = CompStatus.RUNING;
         }
 
         public void Tick(double now)
         {
-            if (_status == CompStatus.Running)
+            if (_status == CompStatus.RUNING)
             {
                 if (_enum != null)
                 {
@@ -68,7 +66,7 @@ namespace game.ai.runner
                     if (_runner.Done)
                     {
                         remove_runner();
-                        _status = CompStatus.Finish;
+                        _status = CompStatus.COMPLETE;
                     }
                 }
             }
@@ -94,7 +92,7 @@ namespace game.ai.runner
                     handler.Log();
                     // A failed search ends this runner at once, with no movement and no animation
                     // change.
-                    _status = CompStatus.Finish;
+                    _status = CompStatus.COMPLETE;
                 }
                 else
                 {
@@ -131,7 +129,7 @@ namespace game.ai.runner
             // runner.
             RunnerPool<GotoPositionRunner_RVO>.Release(this);
         }
-        public bool Done { get { return _status == CompStatus.Finish; } }
+        public bool Done { get { return _status == CompStatus.COMPLETE; } }
 
         public void Pause()
         {

@@ -54,7 +54,7 @@ namespace game.ai.runner
         public virtual void Enter()
         {
             _pause = false;
-            status = CompStatus.Running;
+            status = CompStatus.RUNING;
 
             // An index already past the end means there is nothing to walk: finish at once at the
             // last point.
@@ -68,7 +68,7 @@ namespace game.ai.runner
             {
                 TurnPoint();
             }
-            SetRunAnimation(status != CompStatus.Finish);
+            SetRunAnimation(status != CompStatus.COMPLETE);
         }
 
         private bool _pause;
@@ -76,7 +76,7 @@ namespace game.ai.runner
         public void Tick(double now)
         {
             if (_pause) return;
-            if (path != null && status == CompStatus.Running)
+            if (path != null && status == CompStatus.RUNING)
             {
                 // -1 marks "no previous tick", set by Resume, so the paused span is not counted as
                 // movement.
@@ -131,7 +131,7 @@ namespace game.ai.runner
             if (moveToDestinty)
                 entity.MoveTo(destiny);
             SetRunAnimation(false);
-            status = CompStatus.Finish;
+            status = CompStatus.COMPLETE;
         }
         protected virtual bool moveToDestinty => true;
 
@@ -156,9 +156,9 @@ namespace game.ai.runner
             entity = null;
             path = null;
             currIndex = 0;
-            status = CompStatus.Finish;
+            status = CompStatus.COMPLETE;
         }
 
-        public bool Done { get { return status == CompStatus.Finish; } }
+        public bool Done { get { return status == CompStatus.COMPLETE; } }
     }
 }

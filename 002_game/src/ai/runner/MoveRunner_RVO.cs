@@ -1,10 +1,8 @@
 using game.ai.entity;
 using game.physic;
-using pure.qel;
 
 using pure.utils.mathTools;
 
-using RVO;
 
 using UnityEngine;
 

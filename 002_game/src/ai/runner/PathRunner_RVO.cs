@@ -84,11 +84,11 @@ namespace game.ai.runner
             // array.
             if (_path == null || _path.Length == 0 || _entity == null)
             {
-                _status = pure.database.structure.tree.CompStatus.Finish;
+                _status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
             else
             {
-                _status = pure.database.structure.tree.CompStatus.Running;
+                _status = pure.database.structure.tree.CompStatus.RUNING;
                 // -1 lets the first piece's runner take its clock from its first Tick.
                 process_next(-1);
             }
@@ -96,7 +96,7 @@ namespace game.ai.runner
 
         public void Tick(double now)
         {
-            if (_status == pure.database.structure.tree.CompStatus.Running)
+            if (_status == pure.database.structure.tree.CompStatus.RUNING)
             {
                 _runner.Tick(now);
                 if (_runner.Done)
@@ -142,7 +142,7 @@ namespace game.ai.runner
             }
             else
             {
-                _status = pure.database.structure.tree.CompStatus.Finish;
+                _status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
         }
 
@@ -160,10 +160,10 @@ namespace game.ai.runner
             clear_runner();
             _currentIndex = 0;
             _path = null;
-            _status = pure.database.structure.tree.CompStatus.Finish;
+            _status = pure.database.structure.tree.CompStatus.COMPLETE;
         }
 
-        public bool Done { get { return _status == pure.database.structure.tree.CompStatus.Finish; } }
+        public bool Done { get { return _status == pure.database.structure.tree.CompStatus.COMPLETE; } }
 
         public void Pause()
         {

@@ -1,6 +1,5 @@
 using game.ai.entity;
 using game.mono.mono;
-using pure.qel;
 using pure.ticker;
 using pure.utils.animation;
 using pure.utils.tween;

@@ -31,6 +31,12 @@ namespace game.ai.runner
         private TweenStruct<Vector3> _tween;
 
         /// <summary>
+        /// True while the WAIT phase is a landing animation (then the next segment follows) rather
+        /// than the hold before a segment's tween.
+        /// </summary>
+        private bool _landing;
+
+        /// <summary>
         /// Time when the current wait or landing phase ends.
         /// </summary>
         private double _duetime = -1;
@@ -54,7 +60,7 @@ namespace game.ai.runner
 
         public bool Done
         {
-            get { return _status == CompStatus.Succeed; }
+            get { return _status == CompStatus.COMPLETE; }
         }
 
         public void Pause()
@@ -83,6 +89,7 @@ namespace game.ai.runner
         public void Enter()
         {
             _groupIndex = 0;
+            _landing = false;
             _mode = -1;
             set_ai_parameter(_entity, true);
             _cache = _entity.physicStatus;
@@ -94,24 +101,26 @@ namespace game.ai.runner
         }
 
         /// <summary>
-        /// Waiting holds before a segment's tween starts; Executing holds a landing animation
+        /// WAIT holds before a segment's tween starts, or (landing) holds a landing animation
         /// before the next segment.
         /// </summary>
         public void Tick(double now)
         {
             switch (_status)
             {
-                case CompStatus.Waiting:
+                case CompStatus.WAIT:
                     if (now >= _duetime)
                     {
-                        start_tween(now);
-                        _status = CompStatus.Running;
-                    }
-                    break;
-                case CompStatus.Executing:
-                    if (now >= _duetime)
-                    {
-                        process_next(now);
+                        if (_landing)
+                        {
+                            _landing = false;
+                            process_next(now);
+                        }
+                        else
+                        {
+                            start_tween(now);
+                            _status = CompStatus.RUNING;
+                        }
                     }
                     break;
             }
@@ -120,10 +129,10 @@ namespace game.ai.runner
 
         private void process_next(double now)
         {
-            // Running out of groups marks the runner Succeed.
+            // Running out of groups marks the runner COMPLETE.
             if (_groupIndex >= _pathGroup.Count)
             {
-                _status = CompStatus.Succeed;
+                _status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -139,7 +148,7 @@ namespace game.ai.runner
             // tweened.
             if (_groupIndex == _pathGroup.Count)
             {
-                _status = CompStatus.Succeed;
+                _status = CompStatus.COMPLETE;
             } else
             {
                 look_at(_entity, end.ToVec3());
@@ -148,13 +157,13 @@ namespace game.ai.runner
                 // the entity waits for it first.
                 if (first.begin.move || first.begin.duration <= 0)
                 {
-                    _status = CompStatus.Running;
+                    _status = CompStatus.RUNING;
                     start_tween(now);
                 }
                 else
                 {
                     _duetime = now + first.begin.duration;
-                    _status = CompStatus.Waiting;
+                    _status = CompStatus.WAIT;
                 }
             }
         }
@@ -204,7 +213,7 @@ namespace game.ai.runner
                     set_animation(cur.anim);
                 }
             }
-            if (_tween.state == TweenState.Done)
+            if (_tween.state == TweenState.STOPPED)
             {
                 _tween = null;
 
@@ -216,7 +225,8 @@ namespace game.ai.runner
                     // The nav layer switches to the destination layer when the landing phase
                     // starts.
                     _entity.navLayer = _data.dstLayer;
-                    _status = CompStatus.Executing;
+                    _landing = true;
+                    _status = CompStatus.WAIT;
                 }
                 else
                 {
@@ -301,7 +311,7 @@ namespace game.ai.runner
             _entity.movement = Movement.Stop;
             _current = null;
             _entity = null;
-            _status = CompStatus.Succeed;
+            _status = CompStatus.COMPLETE;
             RunnerPool<TweenJumpRunner>.Release(this);
         }
     }

@@ -130,7 +130,7 @@ namespace game.ai.scenetree
                 BehaviorStatus a = update_node(_node, _input, _output);
                 // FAILURE ends the act just as SUCCESS does. disposeAtEnd forces an end even while
                 // a child is still RUNNING.
-                if (a != BehaviorStatus.RUNNING || disposeAtEnd)
+                if (a != BehaviorStatus.Running || disposeAtEnd)
                 {
                     try
                     {
@@ -188,16 +188,16 @@ namespace game.ai.scenetree
                 var result = child.Update(input, output);
                 switch (result)
                 {
-                    case BehaviorStatus.FAILURE:
-                    case BehaviorStatus.RUNNING:
+                    case BehaviorStatus.Failure:
+                    case BehaviorStatus.Running:
                         return result;
-                    case BehaviorStatus.SUCCESS:
+                    case BehaviorStatus.Success:
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
                 }
             }
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
         protected virtual void OnExit()
         {

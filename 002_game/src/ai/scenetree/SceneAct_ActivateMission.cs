@@ -13,7 +13,7 @@ namespace game.ai.scenetree
         {
 			// Fires the mission activation once and finishes in the same tick.
 			BridgeCallLua.ActivateMission(missionId);
-			GetContext<Context>(input).status = pure.database.structure.tree.CompStatus.SUCCESS;
+			GetContext<Context>(input).status = pure.database.structure.tree.CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)

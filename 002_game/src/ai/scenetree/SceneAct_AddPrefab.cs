@@ -1,5 +1,4 @@
 using game.ai.entity;
-using game.mono.asset;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.stateMachine.interfaces;
@@ -39,7 +38,7 @@ namespace game.ai.scenetree
                 };
                 input.host.Attach(renderer);
                 context.renderer = renderer;
-                context.status = CompStatus.RUNNING;
+                context.status = CompStatus.RUNING;
             }
         }
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
@@ -50,7 +49,7 @@ namespace game.ai.scenetree
                 context.status = CompStatus.COMPLETE;
             }
             // Once started in normal mode, this returns RUNNING until input.mode becomes Quick.
-            return context.status == CompStatus.COMPLETE ? BehaviorStatus.SUCCESS : BehaviorStatus.RUNNING;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
         private class Context : BTContext
         {

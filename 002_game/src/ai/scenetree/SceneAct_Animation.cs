@@ -2,7 +2,6 @@ using game.ai.entity;
 using game.manager;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.manager;
 using pure.utils.animation;
 using UnityEngine;
 namespace game.ai.scenetree
@@ -30,7 +29,7 @@ namespace game.ai.scenetree
             }
             else
             {
-                context.status = CompStatus.RUNNING;
+                context.status = CompStatus.RUNING;
                 // Example: if now is 10.0 and duration is 1.5, the act completes on the first
                 // update after 11.5, because the check is strictly greater.
                 context.duetime = input.now + duration;
@@ -68,7 +67,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             Context context = GetContext<Context>(input);
-            if (context.status == CompStatus.RUNNING && input.now > context.duetime)
+            if (context.status == CompStatus.RUNING && input.now > context.duetime)
             {
                 context.status = CompStatus.COMPLETE;
             }
@@ -76,7 +75,7 @@ namespace game.ai.scenetree
             {
                 context.status = CompStatus.COMPLETE;
             }
-            return context.status == CompStatus.COMPLETE ? BehaviorStatus.SUCCESS : BehaviorStatus.RUNNING;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
         private class Context : BTContext
         {

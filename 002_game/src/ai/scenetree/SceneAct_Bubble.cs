@@ -1,11 +1,9 @@
 using game.ai.entity;
 using game.mono.data.npc;
 using pure.assetdb;
-using pure.assetdb.structure;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.lang;
-using pure.manager;
 using pure.utils.events.simple;
 using UnityEngine;
 namespace game.ai.scenetree
@@ -30,12 +28,12 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var context = GetContext<DefaultContext>(input);
-            context.status = CompStatus.RUNNING;
+            context.status = CompStatus.RUNING;
 
         }
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
-            return BehaviorStatus.RUNNING;
+            return BehaviorStatus.Running;
         }
         public SpeakBubble GetBubble()
         {

@@ -17,7 +17,7 @@ namespace game.ai.scenetree
 			// once.
 			BridgeSkillUtils.CallBuildBuff(input.host.id, phase);
 			var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.SUCCESS;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
@@ -36,7 +36,7 @@ namespace game.ai.scenetree
 			// Notifies lua that the host was gathered, then finishes at once.
 			BridgeCallLua.Collect(input.host.id);
 			var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.SUCCESS;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)

@@ -27,7 +27,7 @@ namespace game.ai.scenetree
 			GlobalLogger.Error($"CallPathFinish:path{path} lost");
 		}
 		var ctx = GetContext<DefaultContext>(input);
-        ctx.status = CompStatus.SUCCESS;
+        ctx.status = CompStatus.COMPLETE;
     }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)

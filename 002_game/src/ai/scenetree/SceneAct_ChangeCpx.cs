@@ -1,6 +1,5 @@
 using game.ai.entity;
 using pure.assetdb;
-using pure.assetdb.structure;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.scene.asset;
@@ -26,7 +25,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<DefaultContext>(input);
-            return context.status == CompStatus.RUNNING ? BehaviorStatus.FAILURE : BehaviorStatus.SUCCESS;
+            return context.status == CompStatus.RUNING ? BehaviorStatus.Failure : BehaviorStatus.Success;
         }
     }
 }

@@ -3,10 +3,8 @@ using game.ai.machine.vo;
 using game.lua;
 using game.mono.data.npc;
 using pure.assetdb;
-using pure.assetdb.structure;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.manager;
 using pure.scene.asset;
 using pure.stateMachine.machine;
 using UnityEngine;
@@ -55,7 +53,7 @@ namespace game.ai.scenetree
         }
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
     }
 }

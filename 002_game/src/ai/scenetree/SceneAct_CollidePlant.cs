@@ -42,7 +42,7 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            ctx.status= CompStatus.Started;
+            ctx.status= CompStatus.RUNING;
 
             // The plant is looked up by instance id; a miss is logged and the node keeps running
             // without registering anything.
@@ -64,10 +64,10 @@ namespace game.ai.scenetree
             // The node finishes only once the host deactivates; until then it reports Processing.
             if (!input.host.active)
             {
-                ctx.status = CompStatus.Succeed;
+                ctx.status = CompStatus.COMPLETE;
             }
 
-            return ctx.status == CompStatus.Succeed ? BehaviorStatus.Success : BehaviorStatus.Processing;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

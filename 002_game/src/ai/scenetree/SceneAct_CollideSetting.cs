@@ -44,7 +44,7 @@ namespace game.ai.scenetree
                 if((mode & Mode.OrientInterpolate) != 0) p.orientInterpolate = orientInterpolate;
             }
 
-            GetContext<DefaultContext>(input).status = CompStatus.Success;
+            GetContext<DefaultContext>(input).status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)

@@ -38,7 +38,7 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            context.status = CompStatus.Running;
+            context.status = CompStatus.RUNING;
         }
 
         /// <summary>
@@ -65,21 +65,21 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
                 if (is_success(input.host))
                 {
-                    context.status = CompStatus.Success;
+                    context.status = CompStatus.COMPLETE;
                 }
                 else if(!untilSuccess)
                 {
-                    context.status = CompStatus.Running;
+                    context.status = CompStatus.RUNING;
                 }
             }
 
-            return context.status == CompStatus.Success
+            return context.status == CompStatus.COMPLETE
                 ? BehaviorStatus.Success
-                : context.status == CompStatus.Failure
+                : context.status == CompStatus.FAILURE
                     ? BehaviorStatus.Failure
                     : BehaviorStatus.Running;
         }

@@ -98,7 +98,7 @@ namespace game.ai.scenetree
             if (!ctx.curve)
             {
                 GlobalLogger.Error("no curve found at: "+curve);
-                ctx.status= CompStatus.Succeed;
+                ctx.status= CompStatus.COMPLETE;
                 return;
             }
 
@@ -106,7 +106,7 @@ namespace game.ai.scenetree
             // If no target position can be resolved, the node succeeds without moving.
             if (!target.FindPosition(input, out var pos, out var targetA))
             {
-                ctx.status= CompStatus.Succeed;
+                ctx.status= CompStatus.COMPLETE;
                 return;
             }
 
@@ -160,13 +160,13 @@ namespace game.ai.scenetree
             ctx.rvo = entity.physicStatus;
             entity.physicStatus = PhysicStatus.None;
             ctx.start= input.now;
-            ctx.status= CompStatus.Started;
+            ctx.status= CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Started)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if(duration<0.001f)//除0保护
                 {
@@ -177,10 +177,10 @@ namespace game.ai.scenetree
                 var perc = (float) (input.now - ctx.start) / duration;
                 if (ctx.Update(perc))
                 {
-                    ctx.status = CompStatus.Succeed;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
-            return ctx.status == CompStatus.Succeed ? BehaviorStatus.Success : BehaviorStatus.Processing;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
 
     }

@@ -1,5 +1,4 @@
 using game.ai.entity;
-using pure.assetdb.structure;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.utils.animation;
@@ -18,7 +17,7 @@ namespace game.ai.scenetree
             // for duration is skipped.
             get_hit_vo(input.host);
             context.duetime = input.now + duration;
-            context.status = input.mode == ProcessMode.Quick ? CompStatus.COMPLETE : CompStatus.RUNNING;
+            context.status = input.mode == ProcessMode.Quick ? CompStatus.COMPLETE : CompStatus.RUNING;
         }
         private static void get_hit_vo(IModelEntity en)
         {
@@ -36,13 +35,13 @@ namespace game.ai.scenetree
             {
                 context.status = CompStatus.COMPLETE;
             }
-            if (context.status != CompStatus.RUNNING)
-                return BehaviorStatus.SUCCESS;
+            if (context.status != CompStatus.RUNING)
+                return BehaviorStatus.Success;
             if (input.now > context.duetime)
             {
                 context.status = CompStatus.COMPLETE;
             }
-            return context.status == CompStatus.COMPLETE ? BehaviorStatus.SUCCESS : BehaviorStatus.RUNNING;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
         private class Context : BTContext
         {

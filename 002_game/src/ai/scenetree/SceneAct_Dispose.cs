@@ -15,7 +15,7 @@ namespace game.ai.scenetree
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -52,7 +52,7 @@ namespace game.ai.scenetree
             // In step mode the effect is skipped entirely and visibility is left untouched.
             if (input.mode == ProcessMode.Step)
             {
-                ctx.status = CompStatus.Succeed;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -67,14 +67,14 @@ namespace game.ai.scenetree
             // changes the shared node field, not just this run.
             if (duration <= 0) duration = 0.1f;
 
-            ctx.status = CompStatus.Started;
+            ctx.status = CompStatus.RUNING;
         }
 
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Started)
+            if (ctx.status == CompStatus.RUNING)
             {
                 var timePass = (float)(input .now - ctx.startTime);
                 var ratio = timePass / duration;
@@ -82,12 +82,12 @@ namespace game.ai.scenetree
                 // clamped to finish.
                 if (ratio > 1 || input.mode == ProcessMode.Step)
                 {
-                    ctx.status = CompStatus.Succeed;
+                    ctx.status = CompStatus.COMPLETE;
                     ratio = 1;
                 }
 
 
-                if (ctx.status == CompStatus.Succeed)
+                if (ctx.status == CompStatus.COMPLETE)
                 {
                     // The last frame calls Clear instead of writing threshold 1 or 0, leaving the
                     // final visibility to entity.visible.
@@ -97,7 +97,7 @@ namespace game.ai.scenetree
                     new SetShaderPropertyFloatJob().Call(input.host, ShaderProperty.DissolveThreshold, Mathf.Lerp(ctx.range.x,ctx.range.y,ratio));
                 }
             }
-            return ctx.status == CompStatus.Started?BehaviorStatus.Processing:BehaviorStatus.Success;
+            return ctx.status == CompStatus.RUNING?BehaviorStatus.Running:BehaviorStatus.Success;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace game.ai.scenetree
 			if (ri)
 			{
 				BridgeCallLua.EnterRegion(ri.id, ri.flyIcon);
-				ctx.status = CompStatus.SUCCESS;
+				ctx.status = CompStatus.COMPLETE;
 				// Only the top go-region task is checked, and it is finished and removed only when
 				// its region matches.
 				var task = HostTaskManager.Peek<HostTask_GoRegion>();
@@ -33,14 +33,14 @@ namespace game.ai.scenetree
 			}
 			else
 			{
-				ctx.status = CompStatus.SKIP;
+				ctx.status = CompStatus.FAILURE;
 			}
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<DefaultContext>(input);
-			return ctx.status == CompStatus.SUCCESS ? BehaviorStatus.Success : BehaviorStatus.Fail;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
 		}
 	}
 }

@@ -4,7 +4,6 @@ using game.ai.runner;
 using game.lua;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.manager;
 using pure.utils.debug;
 using pure.utils.mathTools;
 using UnityEngine;
@@ -30,7 +29,7 @@ namespace game.ai.scenetree
                 // across loops even after play turns the host.
                 context.orient = input.host.orientation;
                 context.vo.type = FireLocation.AssignPosition;
-                context.status = CompStatus.WAITING;
+                context.status = CompStatus.WAIT;
             }
             else
             {
@@ -42,12 +41,12 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.WAITING)
+            if (context.status == CompStatus.WAIT)
             {
                 if (input.now > context.fireTime)
                     play(input, context);
             }
-            if (context.status == CompStatus.RUNNING)
+            if (context.status == CompStatus.RUNING)
             {
                 // Tick runs on the attack runner before the null check. The runner becomes null
                 // only through Clear, and Clear also moves status away from RUNNING.
@@ -57,7 +56,7 @@ namespace game.ai.scenetree
                     on_complete(context, input.now);
                 }
             }
-            return context.status == CompStatus.COMPLETE ? BehaviorStatus.SUCCESS : BehaviorStatus.RUNNING;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
         private void play(SceneInput input, Context ctx)
         {
@@ -82,7 +81,7 @@ namespace game.ai.scenetree
             if (++ctx.currentLoop < loops || loops == -1)
             {
                 ctx.fireTime = now + interval;
-                ctx.status = CompStatus.WAITING;
+                ctx.status = CompStatus.WAIT;
             }
             else
             {
@@ -101,7 +100,7 @@ namespace game.ai.scenetree
             {
                 runner = new AttackRunner();
                 runner.SetEntity(host).SetVO(vo).Enter();
-                status = CompStatus.RUNNING;
+                status = CompStatus.RUNING;
             }
             internal void Clear()
             {

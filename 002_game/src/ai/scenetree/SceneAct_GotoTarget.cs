@@ -64,7 +64,7 @@ namespace game.ai.scenetree
             // No reachable position means there is nothing to do, so the node finishes at once
             // instead of failing.
             if (!local.FindPosition(input, out var dest, out ctx.dst)) {
-                ctx.status = CompStatus.Quick;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -72,7 +72,7 @@ namespace game.ai.scenetree
             // the destination.
             if (input.mode == ProcessMode.Quick) {
                 host.MoveTo(dest);
-                ctx.status = CompStatus.Quick;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -107,11 +107,11 @@ namespace game.ai.scenetree
                 }
                 ctx.runner.Set(input.host, ctx.speed, paths);
                 ctx.runner.Enter();
-                ctx.status = CompStatus.Active;
+                ctx.status = CompStatus.RUNING;
             }
             else {
                 // With no path the node succeeds without moving, as in the no-position case.
-                ctx.status = CompStatus.Quick;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 
@@ -176,22 +176,22 @@ namespace game.ai.scenetree
         }
         
         private static void on_complete(Context ctx) {
-            ctx.status = CompStatus.Quick;
+            ctx.status = CompStatus.COMPLETE;
             ctx.Clear();
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Active) {
+            if (ctx.status == CompStatus.RUNING) {
                 if (input.mode == ProcessMode.Quick) {
                     input.host.MoveTo(ctx.destiny);
-                    ctx.status = CompStatus.Quick;
+                    ctx.status = CompStatus.COMPLETE;
                 }
                 else update_runner(input.host,ctx,input.now);            
             }
             // Any status other than Active, including Quick, is reported as Success.
-            return ctx.status == CompStatus.Active ? BehaviorStatus.Active : BehaviorStatus.Success;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

@@ -49,7 +49,7 @@ namespace game.ai.scenetree
             {
                 SetColor(color);
                 clear();
-                status = CompStatus.Succeed;
+                status = CompStatus.COMPLETE;
             }
 
             void clear()
@@ -74,13 +74,13 @@ namespace game.ai.scenetree
             // layer.
             if (!layer)
             {
-                ctx.status= CompStatus.Succeed;
+                ctx.status= CompStatus.COMPLETE;
                 return;
             }
 
             ctx.layer = layer;
 
-            ctx.status= CompStatus.Started;
+            ctx.status= CompStatus.RUNING;
 
             // A near-zero duration or step mode applies the end colour at once instead of
             // tweening.
@@ -96,7 +96,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx= GetContext<Context>(input);
-            if (ctx.status == CompStatus.Started)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Step)
                 {
@@ -105,7 +105,7 @@ namespace game.ai.scenetree
                 else
                 {
                     ctx.SetColor(ctx.tween.Update(input.now));
-                    if(ctx.tween.state == TweenState.Finished)
+                    if(ctx.tween.state == TweenState.STOPPED)
                     {//防止出现浮点 不准确的数字 最后一次的值强制改为最终值
                         ctx.Stop(color);
                     }
@@ -114,7 +114,7 @@ namespace game.ai.scenetree
                 
             }
 
-            return ctx.status == CompStatus.Started?BehaviorStatus.Processing:BehaviorStatus.Success;
+            return ctx.status == CompStatus.RUNING?BehaviorStatus.Running:BehaviorStatus.Success;
         }
 
         protected override void OnPause(SceneInput input, SceneOutput output)

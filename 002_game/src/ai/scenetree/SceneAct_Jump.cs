@@ -42,14 +42,14 @@ namespace game.ai.scenetree
             // A missing navigator or jump path ends the node at once, and it still reports
             // Success.
             if (!nav || nav.navScene == null || !nav.navScene.GetJumpPathById(path,dir,out var jumpPath)) {
-                ctx.status = CompStatus.Quick;
+                ctx.status = CompStatus.COMPLETE;
             }
             else {
                 var runner = TweenJumpRunner.Get();
                 runner.Set(input.host,jumpPath);
                 runner.Enter();
                 ctx.runner = runner;
-                ctx.status = CompStatus.Active;
+                ctx.status = CompStatus.RUNING;
             }
         }
 
@@ -63,10 +63,10 @@ namespace game.ai.scenetree
                     // left to release.
                     ctx.runner.Exit();
                     ctx.runner = null;
-                    ctx.status = CompStatus.Quick;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
-            return ctx.status == CompStatus.Quick ? BehaviorStatus.Success : BehaviorStatus.Active;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

@@ -56,10 +56,10 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            // A missing runner cancels the node; Cancel is then reported as Success by OnUpdate.
+            // A missing runner cancels the node; FAILURE is then reported as Success by OnUpdate.
             if (!this.runner.TryGet(input.host, out ctx.runner)) {
                 GlobalLogger.Error("no host found");
-                ctx.status = CompStatus.Cancel;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
             // The source is optional: when it resolves, the runner first snaps to it plus the
@@ -70,7 +70,7 @@ namespace game.ai.scenetree
 
              if (!try_get(dst,input.host,dstOffset,out ctx.destiny,out var end)) {
                 GlobalLogger.Error("no destiny found");
-                ctx.status = CompStatus.Cancel;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
 
@@ -90,20 +90,20 @@ namespace game.ai.scenetree
             }
             else ctx.speed = speed;
             
-            ctx.status = CompStatus.Active;
+            ctx.status = CompStatus.RUNING;
         }
 
         private static void Quick(Context ctx)
         {
             ctx.Clear();
-            ctx.status = CompStatus.Quick;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
              var ctx = GetContext<Context>(input);
              
-             if (ctx.status == CompStatus.Active) {
+             if (ctx.status == CompStatus.RUNING) {
                  if (input.mode == ProcessMode.Quick) {
                      quick_ctx(ctx);
                  }
@@ -112,11 +112,11 @@ namespace game.ai.scenetree
 
              // Catches Quick mode when quick_ctx left the status Active, so the node never stays
              // active in Quick mode.
-             if (ctx.status == CompStatus.Active && input.mode == ProcessMode.Quick) {
+             if (ctx.status == CompStatus.RUNING && input.mode == ProcessMode.Quick) {
                  Quick(ctx);
              }
              
-             return ctx.status == CompStatus.Active ? BehaviorStatus.Active: BehaviorStatus.Success;
+             return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running: BehaviorStatus.Success;
              
         }
 
@@ -127,12 +127,12 @@ namespace game.ai.scenetree
                 destiny = ctx.endPosition;
             }
             else if (!tryget_position(ctx.destiny,ctx.offset,out destiny)) {
-                ctx.status = CompStatus.Cancel;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }       
             
             move_to(ctx.runner,destiny);
-            ctx.status = CompStatus.Quick;
+            ctx.status = CompStatus.COMPLETE;
         }
         
         private void update_ctx(Context ctx,SceneInput input)
@@ -142,14 +142,14 @@ namespace game.ai.scenetree
                 destiny = ctx.endPosition;
             }
             else if (!tryget_position(ctx.destiny,ctx.offset,out destiny)) {
-                ctx.status = CompStatus.Cancel;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
 
             Vector3 position;
             
             if(!tryget_position(ctx.runner,out position)) {
-                ctx.status = CompStatus.Cancel;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
             
@@ -175,7 +175,7 @@ namespace game.ai.scenetree
             position += diff;
             
             if (!move_to(ctx.runner,position)) {
-                ctx.status = CompStatus.Cancel;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
             
@@ -189,7 +189,7 @@ namespace game.ai.scenetree
                
             // Arrival is checked in full 3D here, unlike the 2D check in SceneAct_GotoTarget.
             if (sqrDis <= ctx.thresholdSqr) {
-                ctx.status = CompStatus.Quick;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 

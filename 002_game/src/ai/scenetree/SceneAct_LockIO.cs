@@ -32,11 +32,11 @@ namespace game.ai.scenetree {
 				SceneManager.RemoveLocker(stack.Pop());
 			}
 			var ctx = GetContext<DefaultContext>(input);
-			ctx.status = CompStatus.Suc;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
-			return BehaviorStatus.End;
+			return BehaviorStatus.Success;
 		}
 	}
 }

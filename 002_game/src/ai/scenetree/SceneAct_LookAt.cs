@@ -3,7 +3,6 @@ using game.manager;
 using game.physic;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.manager;
 using UnityEngine;
 namespace game.ai.scenetree
 {
@@ -32,13 +31,13 @@ namespace game.ai.scenetree
             {
                 // Once means keep tracking while RUNNING, and it never completes outside quick
                 // mode. Any other mode turns once and finishes.
-                context.status = runMode == RunMode.Once ? CompStatus.RUNNING : CompStatus.COMPLETE;
+                context.status = runMode == RunMode.Once ? CompStatus.RUNING : CompStatus.COMPLETE;
             }
         }
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.RUNNING)
+            if (context.status == CompStatus.RUNING)
             {
                 Vector3 pos = context.Get();
                 // LookAt is called again only when the target has moved.
@@ -52,7 +51,7 @@ namespace game.ai.scenetree
                     context.status = CompStatus.COMPLETE;
                 }
             }
-            return context.status == CompStatus.COMPLETE ? BehaviorStatus.SUCCESS : BehaviorStatus.RUNNING;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
         private class Context : BTContext
         {

@@ -22,7 +22,7 @@ namespace game.ai.scenetree
 
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
-            GetContext<DefaultContext>(input).status = CompStatus.Running;
+            GetContext<DefaultContext>(input).status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
@@ -34,7 +34,7 @@ namespace game.ai.scenetree
             // set to.
             if (entity == null)
             {
-                context.status = CompStatus.Running;
+                context.status = CompStatus.RUNING;
             }
             else
             {
@@ -43,21 +43,21 @@ namespace game.ai.scenetree
                 ret = ret == isOn;
                 if (ret)
                 {
-                    context.status = CompStatus.Success;
+                    context.status = CompStatus.COMPLETE;
                 }
                 else if (untilSuccess)
                 {
-                    context.status = CompStatus.Running;
+                    context.status = CompStatus.RUNING;
                 }
                 else
                 {
-                    context.status = CompStatus.Failure;
+                    context.status = CompStatus.FAILURE;
                 }
             }
 
-            return context.status == CompStatus.Success
+            return context.status == CompStatus.COMPLETE
                 ? BehaviorStatus.Success
-                : context.status == CompStatus.Failure
+                : context.status == CompStatus.FAILURE
                     ? BehaviorStatus.Failure
                     : BehaviorStatus.Running;
         }

@@ -90,13 +90,13 @@ namespace game.ai.scenetree
 
             if (!ctx.path) {
                 GlobalLogger.Error($"InstanceId {path} is not a gameObject");
-                ctx.status = CompStatus.Cancel;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
             
             if (ctx.path.paths.Count < 2) {
                 GlobalLogger.Error($"Path {path} has only one waypoint");
-                ctx.status = CompStatus.Cancel;
+                ctx.status = CompStatus.FAILURE;
             }
 
             ctx.dst = ctx.path.tailPos;
@@ -112,7 +112,7 @@ namespace game.ai.scenetree
             var target =forHost ? SceneCenter.followTarget as game.ai.entity.IModelEntity : input.host;
 
             if (target == null) {
-                ctx.status = CompStatus.Quick;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             
@@ -120,7 +120,7 @@ namespace game.ai.scenetree
 
             if (input.mode == ProcessMode.Quick) {
                 target.MoveTo(ctx.dst);
-                ctx.status = CompStatus.Quick;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             
@@ -155,7 +155,7 @@ namespace game.ai.scenetree
 
             ctx.runner.Enter();
             
-            ctx.status = CompStatus.Active;
+            ctx.status = CompStatus.RUNING;
 
            
         }
@@ -163,7 +163,7 @@ namespace game.ai.scenetree
         private static void quick_stop(Context ctx)
         {
             ctx.player.MoveTo(ctx.dst);
-            ctx.status = CompStatus.Quick;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
@@ -175,11 +175,11 @@ namespace game.ai.scenetree
             }
                         
             // Wait is set between loops; the next leg is built once the interval has passed.
-            if (ctx.status == CompStatus.Wait && input.now > ctx.moveTime) {
+            if (ctx.status == CompStatus.WAIT && input.now > ctx.moveTime) {
                 prepare_go(ctx.head2Tail,ctx);
             }
 
-            if (ctx.status == CompStatus.Active) {
+            if (ctx.status == CompStatus.RUNING) {
                 switch (ctx.pauseMode) {
                 case PauseMode.None:
                     ctx.runner.Tick(input.now);
@@ -197,9 +197,9 @@ namespace game.ai.scenetree
                 
             }
 
-            // Only Quick maps to Success; Cancel and Wait map to Failure.
-            return ctx.status == CompStatus.Active ? BehaviorStatus.Active : 
-                ctx.status == CompStatus.Quick ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            // Only COMPLETE maps to Success; FAILURE and WAIT map to Failure.
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : 
+                ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
 
         private void on_way_complete(Context ctx,double now)
@@ -219,7 +219,7 @@ namespace game.ai.scenetree
                     else ctx.head2Tail = true;
 
                     ctx.moveTime = now + interval;
-                    ctx.status = CompStatus.Wait;
+                    ctx.status = CompStatus.WAIT;
                 }
                 else {
                     on_all_complete(ctx);
@@ -232,7 +232,7 @@ namespace game.ai.scenetree
 
         private static void on_all_complete(IBTContext ctx)
         {
-            ctx.status = CompStatus.Quick;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override void OnPause(SceneInput input, SceneOutput output)

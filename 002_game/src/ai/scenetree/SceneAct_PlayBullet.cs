@@ -1,11 +1,8 @@
 using game.ai.entity;
 using game.manager;
-using game.mono.asset;
 using pure.assetdb;
-using pure.assetdb.structure;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.manager;
 using pure.scene.asset;
 using pure.ticker;
 using pure.utils.debug;
@@ -28,21 +25,21 @@ namespace game.ai.scenetree
             {
                 context.status = CompStatus.COMPLETE;
             }
-            else context.status = CompStatus.RUNNING;
+            else context.status = CompStatus.RUNING;
         }
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
             // Quick mode ends the act without firing any further effects.
-            if (context.status == CompStatus.RUNNING && input.mode == ProcessMode.Quick)
+            if (context.status == CompStatus.RUNING && input.mode == ProcessMode.Quick)
             {
                 context.status = CompStatus.COMPLETE;
             }
-            else if (context.status == CompStatus.RUNNING && input.now > context.dueTime)
+            else if (context.status == CompStatus.RUNING && input.now > context.dueTime)
             {
                 play_fx(input, context);
             }
-            return context.status == CompStatus.COMPLETE ? BehaviorStatus.SUCCESS : BehaviorStatus.RUNNING;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
 
         private void play_fx(SceneInput input, Context ctx)
@@ -67,7 +64,7 @@ namespace game.ai.scenetree
                 new Runner(prefab, entity.position, entity.orientation, duration)
                 .SetSourceKey(input.root.treeSourceKey)
                 .Start();
-                ctx.status = CompStatus.RUNNING;
+                ctx.status = CompStatus.RUNING;
             }
             else
             {

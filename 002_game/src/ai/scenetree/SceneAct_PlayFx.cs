@@ -33,7 +33,7 @@ namespace game.ai.scenetree
             if (input.mode == ProcessMode.Pure)
             {
                 //状态机流程不支持此组件
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             if (pure.assetdb.TreeFileUtils.TryGet(fx, out ctx.asset))
@@ -47,12 +47,12 @@ namespace game.ai.scenetree
                 // adds to this saved value, so shots do not pile up their offsets.
                 ctx.orient = input.host.orientation;
 
-                ctx.status = CompStatus.Pause;
+                ctx.status = CompStatus.WAIT;
             }
             else
             {
                 GlobalLogger.Error($"fx {fx} is not a FxTree ");
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 
@@ -62,16 +62,16 @@ namespace game.ai.scenetree
 
             // If the mode turns Pure while a runner is still playing, the runner is disposed and
             // the node ends, so no effect keeps running.
-            if (ctx.status == CompStatus.Flow && input.mode == ProcessMode.Pure)
+            if (ctx.status == CompStatus.RUNING && input.mode == ProcessMode.Pure)
             {
                 ctx.Clear();
-                ctx.status = CompStatus.Complete;
-                return ctx.status == CompStatus.Complete ? BehaviorStatus.Complete : BehaviorStatus.Flow;
+                ctx.status = CompStatus.COMPLETE;
+                return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
             }
 
             switch (ctx.status)
             {
-                case CompStatus.Pause:
+                case CompStatus.WAIT:
                     {
 
                         // The check is strictly greater than, so a shot fires on the first tick
@@ -82,7 +82,7 @@ namespace game.ai.scenetree
                         }
                         break;
                     }
-                case CompStatus.Flow:
+                case CompStatus.RUNING:
                     {
                         ctx.runner.Tick(input.now);
                         if (ctx.runner.Done)
@@ -92,7 +92,7 @@ namespace game.ai.scenetree
                         break;
                     }
             }
-            return ctx.status == CompStatus.Complete ? BehaviorStatus.Complete : BehaviorStatus.Flow;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
         /// <summary>
         /// Starts one shot. Both random draws consume the host random in a fixed order (distance,
@@ -129,7 +129,7 @@ namespace game.ai.scenetree
             }
 
             ctx.runner = runner;
-            ctx.status = CompStatus.Flow;
+            ctx.status = CompStatus.RUNING;
         }
 
         void move_next(Context ctx, double now)
@@ -140,11 +140,11 @@ namespace game.ai.scenetree
             if (++ctx.currentLoop < loops || loops == -1)
             {
                 ctx.fireTime = now + interval;
-                ctx.status = CompStatus.Pause;
+                ctx.status = CompStatus.WAIT;
             }
             else
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
             }
 
         }

@@ -21,11 +21,11 @@ namespace game.ai.scenetree
             // anything.
             if (!prefab)
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
-            ctx.status = CompStatus.Flow;
+            ctx.status = CompStatus.RUNING;
             ctx.plot = prefab;
             prefab.Play(input.host);
         }
@@ -33,18 +33,18 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Flow)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // If the plot object is destroyed, the status stays Flow, so the node keeps
                 // returning Flow.
                 if (ctx.plot)
                 {
                     if (!ctx.plot.Done())
-                        ctx.status = CompStatus.Complete;
+                        ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == CompStatus.Complete ? BehaviorStatus.Complete : BehaviorStatus.Flow;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
 
         class Context : BTContext

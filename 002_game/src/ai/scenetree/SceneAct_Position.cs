@@ -4,7 +4,6 @@ using game.mono.data;
 using game.mono.mono;
 using pure.behavior;
 using pure.database.structure;
-using pure.database.structure.binTree;
 using pure.database.structure.tree;
 using pure.utils.debug;
 using pure.utils.memory;
@@ -26,7 +25,7 @@ namespace game.ai.scenetree
             var go = GameObjectUtils.InstanceIdToObject<GameObject>(location);
             if (!go) {
                 GlobalLogger.Error($"InstanceId {location} is not a gameObject");
-                ctx.status=CompStatus.Cancel ;
+                ctx.status=CompStatus.FAILURE ;
                 return;
             }
 
@@ -39,14 +38,14 @@ namespace game.ai.scenetree
                 game.manager.SceneCenter.camCtrl.MoveTo(pos);                
             }
             
-              ctx.status=CompStatus.Quick ;
+              ctx.status=CompStatus.COMPLETE ;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
              var ctx = GetContext<DefaultContext>(input);
-             // Cancel from a missing location object becomes Failure here.
-             return ctx.status == CompStatus.Quick ? BehaviorStatus.Success : BehaviorStatus.Failure;
+             // FAILURE from a missing location object becomes Failure here.
+             return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
             
         }
     }

@@ -15,13 +15,13 @@ namespace game.ai.scenetree
 			var ctx = GetContext<DefaultContext>(input);
 			// The teleport is only requested; the step succeeds without waiting for it.
 			BridgeCallLua.RandomTeleport(input.host.id, moduleId);
-			ctx.status = CompStatus.SUCCESS;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<DefaultContext>(input);
-			return ctx.status == CompStatus.SUCCESS ? BehaviorStatus.Success : BehaviorStatus.Fail;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
 		}
 	}
 }

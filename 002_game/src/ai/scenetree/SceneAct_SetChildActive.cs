@@ -29,13 +29,13 @@ namespace game.ai.scenetree
                         bullet.Play();
                 }
             }
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
 
-            return BehaviorStatus.Complete;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -49,7 +49,7 @@ namespace game.ai.scenetree
             // A prefab that fails to load counts as success, so nothing is attached.
             if (!loader.prefab)
             {
-                ctx.status= CompStatus.Succeed;
+                ctx.status= CompStatus.COMPLETE;
                 return;
             }
 
@@ -62,23 +62,23 @@ namespace game.ai.scenetree
             // Use is paired with the Release in Clear; skipping either call unbalances the count.
             ctx.counter.Use();
 
-            ctx.status = CompStatus.Started;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx= GetContext<Context>(input);
-            if (ctx.status == CompStatus.Started)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // The reference is dropped as soon as the host deactivates, and the node then
                 // succeeds.
                 if (!input.host.active)
                 {
                     ctx.Clear();
-                    ctx.status = CompStatus.Succeed;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
-            return ctx.status == CompStatus.Succeed ? BehaviorStatus.Success : BehaviorStatus.Processing;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

@@ -50,7 +50,7 @@ namespace game.ai.scenetree
             // A prefab that cannot be loaded counts as success, and no renderer is created.
             if (!loader.prefab)
             {
-                ctx.status = CompStatus.Succeed;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -64,23 +64,23 @@ namespace game.ai.scenetree
             // This Use is balanced by the Release in Clear, on deactivation or on clean.
             ctx.counter.Use();
 
-            ctx.status = CompStatus.Started;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Started)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // The node ends only when the host deactivates; autoDispose is never read here.
                 if (!input.host.active)
                 {
                     ctx.Clear();
-                    ctx.status = CompStatus.Succeed;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == CompStatus.Succeed ? BehaviorStatus.Success : BehaviorStatus.Processing;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

@@ -25,13 +25,13 @@ namespace game.ai.scenetree
 
             output.fxTarget = target;
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
 
-            return BehaviorStatus.Complete;
+            return BehaviorStatus.Success;
         }
     }
 }

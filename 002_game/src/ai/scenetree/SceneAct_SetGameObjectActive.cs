@@ -17,7 +17,7 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
             // Complete is already set before the lookup, so a missing object still ends the node
             // in the same tick.
             var obj = GameObjectUtils.InstanceIdToObject<GameObject>(target);
@@ -36,7 +36,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
 
-            return BehaviorStatus.Complete;
+            return BehaviorStatus.Success;
         }
     }
 

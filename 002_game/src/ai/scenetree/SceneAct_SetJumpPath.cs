@@ -28,13 +28,13 @@ namespace game.ai.scenetree
                 if (nav.navScene!=null)
                     nav.navScene.SetJumpPathPolicy(path, dir);
             }
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Complete ? BehaviorStatus.Complete : BehaviorStatus.Flow;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
 
     }

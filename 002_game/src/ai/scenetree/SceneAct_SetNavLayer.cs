@@ -12,7 +12,7 @@ namespace game.ai.scenetree
         {
             // Cast to short, so values outside the short range wrap around.
             input.host.navLayer = (short)layer;
-            GetContext<DefaultContext>(input).status = CompStatus.Success;
+            GetContext<DefaultContext>(input).status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)

@@ -15,13 +15,13 @@ namespace game.ai.scenetree
             var ctx = GetContext<DefaultContext>(input);
 
             input.host.shaderCollection.main.occlusion = value;
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
 
-            return BehaviorStatus.Complete;
+            return BehaviorStatus.Success;
         }
     }
 

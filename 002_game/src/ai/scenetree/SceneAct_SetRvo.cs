@@ -31,7 +31,7 @@ namespace game.ai.scenetree
             if ((action & PhysicMode.UseRvo) != 0) status.useRvo = useRvo;
             if ((action & PhysicMode.UseCollide) != 0) status.useCollide = useCollide;
             input.host.physicStatus = status;
-            context.status = CompStatus.Success;
+            context.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)

@@ -49,7 +49,7 @@ namespace game.ai.scenetree
             // An unloadable prefab counts as success, so no renderer is attached.
             if (!loader.prefab)
             {
-                ctx.status = CompStatus.Succeed;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -62,23 +62,23 @@ namespace game.ai.scenetree
             // Balanced by the Release in Clear; both must stay paired.
             ctx.counter.Use();
 
-            ctx.status = CompStatus.Started;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Started)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // The reference is released when the host deactivates; autoDispose is not read.
                 if (!input.host.active)
                 {
                     ctx.Clear();
-                    ctx.status = CompStatus.Succeed;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == CompStatus.Succeed ? BehaviorStatus.Success : BehaviorStatus.Processing;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

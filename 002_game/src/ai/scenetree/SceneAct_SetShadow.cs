@@ -37,13 +37,13 @@ namespace game.ai.scenetree
             ctx.host = input.host;
             ctx.val = value;
             new SetShadowCastJob().Call(input.host, value ? ShadowCastingMode.On : ShadowCastingMode.Off);
-            ctx.status = CompStatus.Started;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             // Never finishes by itself; the shadow change lasts until the node is cleaned.
-            return BehaviorStatus.Processing;
+            return BehaviorStatus.Running;
         }
     }
 }

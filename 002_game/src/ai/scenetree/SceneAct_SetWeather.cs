@@ -31,13 +31,13 @@ namespace game.ai.scenetree
                 wea.updateMode = mode;
                 wea.currentIndex = index;
             }
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Complete ? BehaviorStatus.Complete : BehaviorStatus.Pause;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

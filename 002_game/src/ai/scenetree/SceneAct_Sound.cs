@@ -29,12 +29,12 @@ namespace game.ai.scenetree
                     source.Stop();
                 }
             }
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
-            return BehaviorStatus.Complete;
+            return BehaviorStatus.Success;
         }
     }
 }

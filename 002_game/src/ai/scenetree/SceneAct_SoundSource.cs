@@ -22,12 +22,12 @@ namespace game.ai.scenetree
             var ctx = GetContext<DefaultContext>(input);
             var playSoundJob = new PlaySoundJob();
             playSoundJob.Call(input.host, soundPart, asset);
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
-            return BehaviorStatus.Complete;
+            return BehaviorStatus.Success;
         }
     }
 }

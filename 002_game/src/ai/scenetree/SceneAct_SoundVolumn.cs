@@ -27,10 +27,10 @@ namespace game.ai.scenetree
             var source = GameObjectUtils.InstanceIdToObject<AudioSource>(sound);
             if (!source)
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
-            ctx.status = CompStatus.Flow;
+            ctx.status = CompStatus.RUNING;
             ctx.source = source;
             // A duration of 0.0001 or less, or Pure mode, sets the target volume at once with no
             // tween.
@@ -52,7 +52,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Flow)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // If the mode switches to Pure partway through, the volume jumps to the target
                 // value and the node ends.
@@ -63,7 +63,7 @@ namespace game.ai.scenetree
                 else
                 {
                     ctx.SetVolumn(ctx.tween.Update(input.now));
-                    if (ctx.tween.state == TweenState.Complete)
+                    if (ctx.tween.state == TweenState.STOPPED)
                     {
                         // When the tween completes, the exact end value is written, so a ping-pong
                         // or eased tween does not stop on a value in between.
@@ -71,7 +71,7 @@ namespace game.ai.scenetree
                     }
                 }
             }
-            return ctx.status == CompStatus.Flow ? BehaviorStatus.Flow : BehaviorStatus.Complete;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace game.ai.scenetree
             {
                 SetVolumn(val);
                 clear();
-                status = CompStatus.Complete;
+                status = CompStatus.COMPLETE;
             }
 
             void clear()

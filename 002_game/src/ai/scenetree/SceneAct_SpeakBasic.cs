@@ -27,7 +27,7 @@ namespace game.ai.scenetree
 
             if (input.mode == ProcessMode.Pure)
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             if (ctx.contents == null)
@@ -58,7 +58,7 @@ namespace game.ai.scenetree
             // If no bubble matches, the node completes at once and no listener is added.
             if (ctx.contents.Count == 0)
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
                 ctx.duetime = 0;
                 return;
             }
@@ -72,7 +72,7 @@ namespace game.ai.scenetree
             // The first bubble is shown on the very next update.
             ctx.duetime = input.now;
             ctx.index = 0;
-            ctx.status = CompStatus.Flow;
+            ctx.status = CompStatus.RUNING;
 
             // processNext moves to the next bubble early. This listener must be removed in speak
             // and in OnStop, or it would keep firing after the node ends.
@@ -83,12 +83,12 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<Context>(input);
 
-            if (ctx.status == CompStatus.Flow)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Pure)
-                    ctx.status = CompStatus.Complete;
+                    ctx.status = CompStatus.COMPLETE;
 
-                if (ctx.status == CompStatus.Flow)
+                if (ctx.status == CompStatus.RUNING)
                 {
                     if (input.now >= ctx.duetime)
                     {
@@ -96,7 +96,7 @@ namespace game.ai.scenetree
                     }
                 }
             }
-            return ctx.status == CompStatus.Flow ? BehaviorStatus.Flow : BehaviorStatus.Complete;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
 
         void process_next(SceneInput input, SceneOutput output)
@@ -114,7 +114,7 @@ namespace game.ai.scenetree
             if (!(ctx.index < ctx.contents.Count))
             {
                 input.runner.processNext.RemoveListener(process_next);
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             var sa_bub = ctx.contents[ctx.index];

@@ -21,14 +21,14 @@ namespace game.ai.scenetree
                 // opened stays false if the panel is not active right after Open. In that case
                 // OnUpdate returns Flow on every tick and never completes.
                 ctx.opened = ctx.med.active;
-                ctx.status = CompStatus.Flow;
+                ctx.status = CompStatus.RUNING;
 
             }
             else
             {
                 // If Open returns null, the status is set to Complete, but OnUpdate returns Flow
                 // while opened is false.
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 
@@ -37,15 +37,15 @@ namespace game.ai.scenetree
             var ctx = GetContext<Context>(input);
             if (!ctx.opened)
             {
-                return BehaviorStatus.Flow;
+                return BehaviorStatus.Running;
             }
             if (ctx.med != null && ctx.med.active)
             {
-                return BehaviorStatus.Flow;
+                return BehaviorStatus.Running;
             }
             ctx.med = null;
             ctx.opened = false;
-            return BehaviorStatus.Complete;
+            return BehaviorStatus.Success;
 
         }
 

@@ -20,7 +20,7 @@ namespace game.ai.scenetree
             var ctx = GetContext<DefaultContext>(input);
 
             BridgeCallLua.ActivateStation(get_station_id(input.host));
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Complete ? BehaviorStatus.Complete : BehaviorStatus.Flow;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

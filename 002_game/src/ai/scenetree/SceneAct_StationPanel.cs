@@ -2,7 +2,6 @@ using game.mono.data.npc;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.lua;
-using pure.scene.pathfinding;
 using pure.utils.memory;
 using UnityEngine;
 using XLua;
@@ -26,7 +25,7 @@ namespace game.ai.scenetree
             LuaManager.TryGet(panel, out LuaTable tab);
             var fun = tab.Get<LuaFunction>("show");
             fun.Action(get_station_id(input.host));
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         /// <summary>
@@ -51,7 +50,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Complete ? BehaviorStatus.Complete : BehaviorStatus.Flow;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

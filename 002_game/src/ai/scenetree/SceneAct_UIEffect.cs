@@ -24,7 +24,7 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            ctx.status = CompStatus.RUNNING;
+            ctx.status = CompStatus.RUNING;
             ctx.entity = input.host;
             // An empty panel name falls back to the main empty panel; the panel opens even if no
             // prefab is set.
@@ -38,7 +38,7 @@ namespace game.ai.scenetree
 		{
 			if (string.IsNullOrEmpty(prefab))
 			{
-				ctx.status = CompStatus.SUCCESS;
+				ctx.status = CompStatus.COMPLETE;
 				yield break;
 			}
 
@@ -57,7 +57,7 @@ namespace game.ai.scenetree
 
 			if (!loader.prefab)
 			{
-				ctx.status = CompStatus.SUCCESS;
+				ctx.status = CompStatus.COMPLETE;
 				yield break;
 			}
 			while (!ctx.mediator.active) yield return null;
@@ -76,24 +76,24 @@ namespace game.ai.scenetree
 					break;
 				yield return null;
 			}
-			ctx.status = CompStatus.SUCCESS;
+			ctx.status = CompStatus.COMPLETE;
 		}
 		
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			if (ctx.status == CompStatus.RUNNING)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				if (ctx.process != null)
 				{
 					if (!ctx.process.MoveNext())
 					{
 						ctx.process = null;
-						ctx.status = CompStatus.SUCCESS;
+						ctx.status = CompStatus.COMPLETE;
 					}
 				}
 			}
-			return ctx.status == CompStatus.SUCCESS ? BehaviorStatus.Success : BehaviorStatus.Running;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
 		}
 		
 		/// <summary>

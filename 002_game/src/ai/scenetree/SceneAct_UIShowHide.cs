@@ -13,7 +13,7 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
 			var ctx = GetContext<DefaultContext>(input);
-			ctx.status = pure.database.structure.tree.CompStatus.SUCCESS;
+			ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
 			// Status is set before toggling, so the step succeeds whatever SetVisible does.
 			MediatorGroup.SetVisible(show);
         }

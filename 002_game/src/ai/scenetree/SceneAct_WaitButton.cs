@@ -6,11 +6,8 @@ using System;
 using pure.utils.mathTools;
 using game.ai.entity;
 using pure.physic;
-using pure.scene.extend;
 using game.mono.data;
 using pure.scene.asset;
-using pure.scene.structure;
-using pure.utils.lib;
 
 namespace game.ai.scenetree {
 	/// <summary>
@@ -24,7 +21,7 @@ namespace game.ai.scenetree {
 
 		class Context: BTContext {
 			internal void CallBack() {
-				status = CompStatus.Suc;
+				status = CompStatus.COMPLETE;
 			}
 		}
 
@@ -35,12 +32,12 @@ namespace game.ai.scenetree {
 			// The Lua side receives the prefab name and ctx.CallBack; the node only ends once that
 			// delegate is called.
 			pop.Action<string, Action>(prefab, ctx.CallBack);
-			ctx.status = CompStatus.Running;
+			ctx.status = CompStatus.RUNING;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
 			var ctx = GetContext<Context>(input);
-			return ctx.status == CompStatus.Suc ? BehaviorStatus.End : BehaviorStatus.Process;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace game.ai.scenetree
             // A host that is not an NPC has nothing to wait for, so the node completes at once.
             if (npc == null)
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             double duration = npc.rebirthDuration;
@@ -42,7 +42,7 @@ namespace game.ai.scenetree
 
             ctx.duetime = timeStartDead + duration;
 
-            ctx.status = CompStatus.Flow;
+            ctx.status = CompStatus.RUNING;
 
         }
 
@@ -50,15 +50,15 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<Context>(input);
 
-            if (ctx.status == CompStatus.Flow)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (input.now > ctx.duetime)
                 {
-                    ctx.status = CompStatus.Complete;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == CompStatus.Complete ? BehaviorStatus.Complete : BehaviorStatus.Flow;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
 
         class Context : BTContext

@@ -22,12 +22,12 @@ namespace game.ai.scenetree
 
             input.host.Attach(ctx.multiplier);
 
-            ctx.status = CompStatus.Flow;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
-            return BehaviorStatus.Flow;
+            return BehaviorStatus.Running;
         }
 
         class Context : BTContext

@@ -50,19 +50,19 @@ namespace game.ai.scenetree
             }
             // A missing target marks the context Failed, so OnUpdate returns Failure without
             // reading any property.
-            ctx.status= ctx.target!=null?CompStatus.Started:CompStatus.Failed;
+            ctx.status= ctx.target!=null?CompStatus.RUNING:CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Started)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // The property is read fresh on every update while Started, so the result follows
                 // live changes.
                 return check(ctx)?BehaviorStatus.Success:BehaviorStatus.Failure;
             }
-            return ctx.status == CompStatus.Succeed ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
 
         bool check(Context ctx)

@@ -1,7 +1,4 @@
-using pure.ability;
-using pure.algorithm;
 using pure.behavior;
-using pure.database.flatrow.fbentity;
 using pure.database.structure.tree;
 using pure.assetdb;
 using System;

@@ -42,7 +42,7 @@ namespace game.ai.scenetree
             {
                 SetColor(matrix);
                 clear();
-                status = CompStatus.Succeed;
+                status = CompStatus.COMPLETE;
             }
 
             /// <summary>
@@ -77,7 +77,7 @@ namespace game.ai.scenetree
             if (!fx )
             {
                 GlobalLogger.Error(string.Format("{0} is not a PostFx_Color", camera));
-                ctx.status = CompStatus.Failed;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
             // The effect is enabled before reading its colour so the tween starts from the value
@@ -87,7 +87,7 @@ namespace game.ai.scenetree
             // The Vector4 form of the matrix is compared with zero to decide the final enabled
             // state.
             ctx.endActive = (Vector4) color != Vector4.zero;
-            ctx.status= CompStatus.Started;
+            ctx.status= CompStatus.RUNING;
 
 
 
@@ -106,7 +106,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Contex>(input);
-            if (ctx.status == CompStatus.Started)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Step)
                 {
@@ -116,7 +116,7 @@ namespace game.ai.scenetree
                 else
                 {
                     ctx.SetColor(ctx.tween.Update(input.now));
-                    if(ctx.tween.state == TweenState.Finished)
+                    if(ctx.tween.state == TweenState.STOPPED)
                     {//防止出现浮点 不准确的数字 最后一次的值强制改为最终值
                         ctx.Stop((Vector4) color);
                     }
@@ -125,7 +125,7 @@ namespace game.ai.scenetree
                 
             }
 
-            return ctx.status == CompStatus.Started?BehaviorStatus.Processing:BehaviorStatus.Success;
+            return ctx.status == CompStatus.RUNING?BehaviorStatus.Running:BehaviorStatus.Success;
         }
     }
 }

@@ -39,7 +39,7 @@ namespace game.ai.scenetree
             {
                 SetRatio(end);
                 clear();
-                status = CompStatus.Succeed;
+                status = CompStatus.COMPLETE;
             }
 
             /// <summary>
@@ -73,7 +73,7 @@ namespace game.ai.scenetree
             if (!fx )
             {
                 GlobalLogger.Error(string.Format("{0} is not a IsoDisper", layer));
-                ctx.status = CompStatus.Succeed;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -81,7 +81,7 @@ namespace game.ai.scenetree
             // the tween.
             GameObjectUtils.SetActive(fx.gameObject, true);
             ctx.endActive = activeAtEnd;
-            ctx.status= CompStatus.Started;                       
+            ctx.status= CompStatus.RUNING;                       
    
 
 
@@ -100,7 +100,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Contex>(input);
-            if (ctx.status == CompStatus.Started)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Step)
                 {
@@ -109,7 +109,7 @@ namespace game.ai.scenetree
                 else
                 {
                     ctx.SetRatio (ctx.tween.Update(input.now));
-                    if(ctx.tween.state == TweenState.Finished)
+                    if(ctx.tween.state == TweenState.STOPPED)
                     {//防止出现浮点 不准确的数字 最后一次的值强制改为最终值
                         // After the tween finishes, value.y is written exactly so easing rounding
                         // never leaves a stray ratio.
@@ -120,7 +120,7 @@ namespace game.ai.scenetree
                 
             }
 
-            return ctx.status == CompStatus.Started?BehaviorStatus.Processing:BehaviorStatus.Success;
+            return ctx.status == CompStatus.RUNING?BehaviorStatus.Running:BehaviorStatus.Success;
         }
     }
 }

@@ -13,11 +13,8 @@ using game.lua;
 using game.manager;
 using game.cam;
 using game.mono.data;
-using game.mono.data.character;
 using game.mono.data.npc;
 using game.mono.manager;
-using game.mono.ui;
-using pure.routine;
 
 namespace game.ai.scenetree
 {
@@ -40,7 +37,7 @@ namespace game.ai.scenetree
         {
             if (input.mode == ProcessMode.Check)
             {
-                SetStatus(input, pure.database.structure.tree.CompStatus.True);
+                SetStatus(input, pure.database.structure.tree.CompStatus.COMPLETE);
                 return BehaviorStatus.Success;
             }
             return base.OnUpdate(input, output);
@@ -248,7 +245,7 @@ namespace game.ai.scenetree
             {
                 SceneCenter.camCtrl.elaticity = elaticity;
             }
-            GetContext<DefaultContext>(input).status = pure.database.structure.tree.CompStatus.True;
+            GetContext<DefaultContext>(input).status = pure.database.structure.tree.CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
@@ -278,7 +275,7 @@ namespace game.ai.scenetree
                     SceneCenter.camCtrl.RemoveFollower(input.host);
                 }
             }
-            GetContext<DefaultContext>(input).status = pure.database.structure.tree.CompStatus.True;
+            GetContext<DefaultContext>(input).status = pure.database.structure.tree.CompStatus.COMPLETE;
         }
         
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
@@ -338,7 +335,7 @@ namespace game.ai.scenetree
             // camera.
             if (Math.Abs(ctx.camera.orthographicSize - size) < 0.0001f)
             {
-                ctx.status = pure.database.structure.tree.CompStatus.True;
+                ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
             else if (Math.Abs(duration) < 0.0001f)
             {
@@ -347,14 +344,14 @@ namespace game.ai.scenetree
             else
             {
                 ctx.startSize = ctx.camera.orthographicSize;
-                ctx.status = pure.database.structure.tree.CompStatus.Action;
+                ctx.status = pure.database.structure.tree.CompStatus.RUNING;
             }
         }
         
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == pure.database.structure.tree.CompStatus.Action)
+            if (ctx.status == pure.database.structure.tree.CompStatus.RUNING)
             {
                 // Linear progress through the duration. With a duration of 2 and 1 second elapsed,
                 // k is 0.5, so a size going from 5 to 7 is now 6.
@@ -364,7 +361,7 @@ namespace game.ai.scenetree
                 if (k >= 1f)
                 {
                     ctx.size = size;
-                    ctx.status = pure.database.structure.tree.CompStatus.True;
+                    ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
                 }
                 else
                 {
@@ -372,7 +369,7 @@ namespace game.ai.scenetree
                 }
             }
 
-            return ctx.status == pure.database.structure.tree.CompStatus.Action
+            return ctx.status == pure.database.structure.tree.CompStatus.RUNING
                 ? BehaviorStatus.Running
                 : BehaviorStatus.Success;
         }
@@ -390,7 +387,7 @@ namespace game.ai.scenetree
             var camera = input.cameraTarget;
             input.cameraTarget = null;
             if (camera != null) camera.Dispose();
-            ctx.status = pure.database.structure.tree.CompStatus.True;
+            ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
@@ -424,7 +421,7 @@ namespace game.ai.scenetree
             {
                 MoveTo(v);
                 clear();
-                status = pure.database.structure.tree.CompStatus.True;
+                status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
 
             private void clear()
@@ -457,7 +454,7 @@ namespace game.ai.scenetree
             var ctx = GetContext<Context>(input);
             // Status starts as True, so every early exit below (Check mode, no controller,
             // unresolved targets) ends as Success rather than blocking the sequence.
-            ctx.status = pure.database.structure.tree.CompStatus.True;
+            ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
             if (input.mode == ProcessMode.Check) return;
             
             var ctrl = SceneCenter.camCtrl;
@@ -502,7 +499,7 @@ namespace game.ai.scenetree
                     camera.MoveTo(p);
                     ctx.camera = camera;
                     ctx.dst = dst;
-                    ctx.status = pure.database.structure.tree.CompStatus.Action;
+                    ctx.status = pure.database.structure.tree.CompStatus.RUNING;
                     
                     // Near-zero durations skip the tween and jump straight to the destination.
                     if(duration <= 0.0001f || input.mode == ProcessMode.Check)
@@ -520,7 +517,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == pure.database.structure.tree.CompStatus.Action)
+            if (ctx.status == pure.database.structure.tree.CompStatus.RUNING)
             {
                 // A Check pass that finds a tween in progress completes it immediately at the
                 // destination.
@@ -531,13 +528,13 @@ namespace game.ai.scenetree
                 else
                 {
                     ctx.MoveTo(ctx.tween.Update(input.now));
-                    if (ctx.tween.state == TweenState.Ended)
+                    if (ctx.tween.state == TweenState.STOPPED)
                     {
                         ctx.Stop(ctx.dst);
                     }
                 }
             }
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success
                 : BehaviorStatus.Running;
         }
@@ -558,14 +555,14 @@ namespace game.ai.scenetree
             var ctx = GetContext<DefaultContext>(input);
             var m = input.host.mode == mode;
             ctx.status = m == value
-                ? pure.database.structure.tree.CompStatus.True
-                : pure.database.structure.tree.CompStatus.False;
+                ? pure.database.structure.tree.CompStatus.COMPLETE
+                : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
@@ -582,14 +579,14 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<DefaultContext>(input);
             ctx.status = BridgeCallEntity.careerId == careerId
-                ? pure.database.structure.tree.CompStatus.True
-                : pure.database.structure.tree.CompStatus.False;
+                ? pure.database.structure.tree.CompStatus.COMPLETE
+                : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
@@ -660,17 +657,17 @@ namespace game.ai.scenetree
             // A target that cannot be resolved fails immediately, even when untilSuccess is set.
             if (!targetObj.TryGet(input.host, out ctx.target))
             {
-                ctx.status = pure.database.structure.tree.CompStatus.False;
+                ctx.status = pure.database.structure.tree.CompStatus.FAILURE;
             }
             else
             {
                 if (check(ctx, input.host))
                 {
-                    ctx.status = pure.database.structure.tree.CompStatus.True;
+                    ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
                 }
                 else
                 {
-                    ctx.status = untilSuccess ? pure.database.structure.tree.CompStatus.Action : pure.database.structure.tree.CompStatus.False;
+                    ctx.status = untilSuccess ? pure.database.structure.tree.CompStatus.RUNING : pure.database.structure.tree.CompStatus.FAILURE;
                 }
             }
         }
@@ -678,17 +675,17 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == pure.database.structure.tree.CompStatus.Action)
+            if (ctx.status == pure.database.structure.tree.CompStatus.RUNING)
             {
                 if (check(ctx, input.host))
                 {
-                    ctx.status = pure.database.structure.tree.CompStatus.True;
+                    ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success
-                : ctx.status == pure.database.structure.tree.CompStatus.Action
+                : ctx.status == pure.database.structure.tree.CompStatus.RUNING
                     ? BehaviorStatus.Running
                     : BehaviorStatus.Failure;
         }
@@ -705,14 +702,14 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<DefaultContext>(input);
             ctx.status = BridgeCallEntity.gender == (int) gender
-                ? pure.database.structure.tree.CompStatus.True
-                : pure.database.structure.tree.CompStatus.False;
+                ? pure.database.structure.tree.CompStatus.COMPLETE
+                : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
@@ -773,7 +770,7 @@ namespace game.ai.scenetree
             UpdateContext(ctx, input.mode);
             // The listener is registered only while waiting. A result known at start needs no
             // subscription.
-            if (ctx.status == pure.database.structure.tree.CompStatus.Action)
+            if (ctx.status == pure.database.structure.tree.CompStatus.RUNING)
             {
                 BridgeLuaMissionManager.AddListener(ctx.OnMissionChange);
             }
@@ -784,7 +781,7 @@ namespace game.ai.scenetree
             var r = HasMission(ctx) == compare;
             if (r)
             {
-                ctx.status = pure.database.structure.tree.CompStatus.True;
+                ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
             else
             {
@@ -792,11 +789,11 @@ namespace game.ai.scenetree
                 // once.
                 if (untilSuccess && mode == ProcessMode.Full)
                 {
-                    ctx.status = pure.database.structure.tree.CompStatus.Action;
+                    ctx.status = pure.database.structure.tree.CompStatus.RUNING;
                 }
                 else
                 {
-                    ctx.status = pure.database.structure.tree.CompStatus.False;
+                    ctx.status = pure.database.structure.tree.CompStatus.FAILURE;
                 }
             }
         }
@@ -804,14 +801,14 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == pure.database.structure.tree.CompStatus.Action)
+            if (ctx.status == pure.database.structure.tree.CompStatus.RUNING)
             {
                 UpdateContext(ctx, input.mode);
             }
 
-            return ctx.status == pure.database.structure.tree.CompStatus.Action
+            return ctx.status == pure.database.structure.tree.CompStatus.RUNING
                 ? BehaviorStatus.Running
-                : ctx.status == pure.database.structure.tree.CompStatus.True
+                : ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                     ? BehaviorStatus.Success
                     : BehaviorStatus.Failure;
         }
@@ -838,14 +835,14 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<DefaultContext>(input);
             ctx.status = check()
-                ? pure.database.structure.tree.CompStatus.True
-                : pure.database.structure.tree.CompStatus.False;
+                ? pure.database.structure.tree.CompStatus.COMPLETE
+                : pure.database.structure.tree.CompStatus.FAILURE;
             }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success
                 : BehaviorStatus.Failure;
         }
@@ -878,28 +875,28 @@ namespace game.ai.scenetree
             var r = get_result(input.host);
             if (r)
             {
-                ctx.status = pure.database.structure.tree.CompStatus.True;
+                ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
             else
             {
                 ctx.status = untilSuccess
-                    ? pure.database.structure.tree.CompStatus.Action
-                    : pure.database.structure.tree.CompStatus.False;
+                    ? pure.database.structure.tree.CompStatus.RUNING
+                    : pure.database.structure.tree.CompStatus.FAILURE;
             }
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            if (ctx.status == pure.database.structure.tree.CompStatus.Action)
+            if (ctx.status == pure.database.structure.tree.CompStatus.RUNING)
             {
                 if (get_result(input.host))
                 {
-                    ctx.status = pure.database.structure.tree.CompStatus.True;
+                    ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
                 }
             }
             // While untilSuccess is set, a result that is not yet true keeps the node running.
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success
                 : untilSuccess
                     ? BehaviorStatus.Running : BehaviorStatus.Failure;
@@ -957,14 +954,14 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<DefaultContext>(input);
             ctx.status = check()
-                ? pure.database.structure.tree.CompStatus.True
-                : pure.database.structure.tree.CompStatus.False;
+                ? pure.database.structure.tree.CompStatus.COMPLETE
+                : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
 
@@ -987,14 +984,14 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<DefaultContext>(input);
             ctx.status = BridgeCallEntity.heroId == heroId
-                ? pure.database.structure.tree.CompStatus.True
-                : pure.database.structure.tree.CompStatus.False;
+                ? pure.database.structure.tree.CompStatus.COMPLETE
+                : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
@@ -1018,11 +1015,11 @@ namespace game.ai.scenetree
             var ctx = GetContext<DefaultContext>(input);
             if (is_yes(input))
             {
-                ctx.status = pure.database.structure.tree.CompStatus.True;
+                ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
             else
             {
-                ctx.status = untilSuccess ? pure.database.structure.tree.CompStatus.Action : pure.database.structure.tree.CompStatus.False;
+                ctx.status = untilSuccess ? pure.database.structure.tree.CompStatus.RUNING : pure.database.structure.tree.CompStatus.FAILURE;
             }
         }
 
@@ -1037,9 +1034,9 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            if (ctx.status == pure.database.structure.tree.CompStatus.Action && is_yes(input))
+            if (ctx.status == pure.database.structure.tree.CompStatus.RUNING && is_yes(input))
             {
-                ctx.status = pure.database.structure.tree.CompStatus.True;
+                ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
             // Status is mapped through Get, so a pending Action state reports as running while
             // waiting.
@@ -1081,7 +1078,7 @@ namespace game.ai.scenetree
             {
                 // With no entity yet, for example before a follow target exists, the node stays
                 // pending and retries every update.
-                ctx.status = pure.database.structure.tree.CompStatus.Action;
+                ctx.status = pure.database.structure.tree.CompStatus.RUNING;
                 return;
             }
             // Index 0 is the default. If every id fails to resolve, index 0 is still reported as
@@ -1110,20 +1107,20 @@ namespace game.ai.scenetree
             }
 
             ctx.status = select == index
-                ? pure.database.structure.tree.CompStatus.True
-                : pure.database.structure.tree.CompStatus.False;
+                ? pure.database.structure.tree.CompStatus.COMPLETE
+                : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            if (ctx.status == pure.database.structure.tree.CompStatus.Action)
+            if (ctx.status == pure.database.structure.tree.CompStatus.RUNING)
             {
                 do_check(input, ctx);
             }
-            return ctx.status == pure.database.structure.tree.CompStatus.True
+            return ctx.status == pure.database.structure.tree.CompStatus.COMPLETE
                 ? BehaviorStatus.Success
-                : ctx.status == pure.database.structure.tree.CompStatus.Action
+                : ctx.status == pure.database.structure.tree.CompStatus.RUNING
                     ? BehaviorStatus.Running
                     : BehaviorStatus.Failure;
         }
@@ -1145,12 +1142,12 @@ namespace game.ai.scenetree
             if (aux != null)
             {
                 ctx.status = FloatMathExtensions.Compare(aux.enterIdleCount, count, compare)
-                    ? pure.database.structure.tree.CompStatus.True
-                    : pure.database.structure.tree.CompStatus.False;
+                    ? pure.database.structure.tree.CompStatus.COMPLETE
+                    : pure.database.structure.tree.CompStatus.FAILURE;
             }
             else
             {
-                ctx.status = pure.database.structure.tree.CompStatus.False;
+                ctx.status = pure.database.structure.tree.CompStatus.FAILURE;
             }
         }
 

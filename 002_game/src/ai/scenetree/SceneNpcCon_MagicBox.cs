@@ -68,7 +68,7 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            context.status = CompStatus.Running;
+            context.status = CompStatus.RUNING;
             // Without the box data, Start is never called and the node stays Running. Update is
             // then reached with no box set.
             var npc = input.host.data as Aux_Npc;

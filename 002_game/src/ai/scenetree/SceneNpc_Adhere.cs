@@ -5,7 +5,6 @@ using game.physic;
 using game.mono.data.npc;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.mono;
 using pure.physic;
 using UnityEngine;
 using pure.utils.debug;
@@ -71,11 +70,11 @@ namespace game.ai.scenetree {
 				}
 			}
 			var ctx = GetContext<DefaultContext>(input);
-			ctx.status = CompStatus.Suc;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
-			return BehaviorStatus.End;
+			return BehaviorStatus.Success;
 		}
 	}
 }

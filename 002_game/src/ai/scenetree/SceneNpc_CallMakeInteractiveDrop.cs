@@ -13,12 +13,12 @@ namespace game.ai.scenetree {
 			DefaultContext ctx = GetContext<DefaultContext>(input);
 			// Status is set before the Lua call, so an exception from Lua leaves the node already
 			// marked successful.
-			ctx.status = CompStatus.Suc;
+			ctx.status = CompStatus.COMPLETE;
 			BridgeCallLua.MakeInteractiveDrop(input.host, lootId);
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
-			return BehaviorStatus.End;
+			return BehaviorStatus.Success;
 		}
 	}
 }

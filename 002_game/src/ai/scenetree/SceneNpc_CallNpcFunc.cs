@@ -12,20 +12,20 @@ namespace game.ai.scenetree {
 
 		class Context: BTContext {
 			internal void callback(bool suc) {
-				status = suc ? CompStatus.Suc : CompStatus.Fail;
+				status = suc ? CompStatus.COMPLETE : CompStatus.FAILURE;
 			}
 		}
 
 		protected override void OnStart(SceneInput input, SceneOutput output) {
 			var ctx = GetContext<Context>(input);
-			ctx.status = CompStatus.Running;
+			ctx.status = CompStatus.RUNING;
 			BridgeCallLua.CallNpcFunc(input.host, ctx.callback);
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
 			var ctx = GetContext<Context>(input);
 			// Running means the callback has not fired yet.
-			return ctx.status == CompStatus.Running ? BehaviorStatus.Process : ctx.status == CompStatus.Suc ? BehaviorStatus.End : BehaviorStatus.Error;
+			return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace game.ai.scenetree {
 			var ctx = GetContext<Context>(input);
 			if(!target.TryGet(host, out var hd)) {
 				GlobalLogger.Error($"No target found at {target.mode} {target.id}");
-				ctx.status = CompStatus.Suc;
+				ctx.status = CompStatus.COMPLETE;
 				return;
 			}
 			var center = hd is GameObject go ? go.transform.position : ((IMovable)hd).position;
@@ -59,7 +59,7 @@ namespace game.ai.scenetree {
 			// Stand mode teleports straight to the point instead of pathing.
 			if(input.mode == ProcessMode.Stand) {
 				input.host.MoveTo(center);
-				ctx.status = CompStatus.Suc;
+				ctx.status = CompStatus.COMPLETE;
 				return;
 			}
 			ctx.destiny = center;
@@ -89,9 +89,9 @@ namespace game.ai.scenetree {
 				}
 				ctx.runner.Set(input.host, ctx.speed, path);
 				ctx.runner.Enter();
-				ctx.status = CompStatus.Running;
+				ctx.status = CompStatus.RUNING;
 			} else {
-				ctx.status = CompStatus.Suc;
+				ctx.status = CompStatus.COMPLETE;
 			}
 		}
 
@@ -116,22 +116,22 @@ namespace game.ai.scenetree {
 		}
 
 		private static void on_complete(Context ctx) {
-			ctx.status = CompStatus.Suc;
+			ctx.status = CompStatus.COMPLETE;
 			ctx.Clear();
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
 			var ctx = GetContext<Context>(input);
-			if(ctx.status == CompStatus.Running) {
+			if(ctx.status == CompStatus.RUNING) {
 				// Switching to Stand mid-walk snaps the host to the destination and finishes.
 				if(input.mode == ProcessMode.Stand) {
 					input.host.MoveTo(ctx.destiny);
-					ctx.status = CompStatus.Suc;
+					ctx.status = CompStatus.COMPLETE;
 				} else {
 					update_runner(input.host, ctx, input.now);
 				}
 			}
-			return ctx.status == CompStatus.Running ? BehaviorStatus.Process : BehaviorStatus.End;
+			return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 	}
 }

@@ -24,11 +24,11 @@ namespace game.ai.scenetree {
 				input.host.actionCollection.Change(mode, phase, source);
 			}
 			var ctx = GetContext<DefaultContext>(input);
-			ctx.status = CompStatus.Suc;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
-			return BehaviorStatus.End;
+			return BehaviorStatus.Success;
 		}
 	}
 }

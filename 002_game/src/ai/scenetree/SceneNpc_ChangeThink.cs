@@ -20,7 +20,7 @@ namespace game.ai.scenetree {
 			var ctx = GetContext<DefaultContext>(input);
 			// Success is set first so the early return on a missing tree keeps the node
 			// non-blocking.
-			ctx.status = CompStatus.Suc;
+			ctx.status = CompStatus.COMPLETE;
 			var source = GameObjectUtils.InstanceIdToObject<TreeSource<PersonalityRoot>>(think);
 			if(!source) {
 				GlobalLogger.Error($"no think tree found by id ={think}");
@@ -30,7 +30,7 @@ namespace game.ai.scenetree {
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
-			return BehaviorStatus.End;
+			return BehaviorStatus.Success;
 		}
 	}
 }

@@ -14,11 +14,11 @@ namespace game.ai.scenetree {
 		protected override void OnStart(SceneInput input, SceneOutput output) {
 			input.host.actionCollection.RemoveCacheAt(mode, phase);
 			var ctx = GetContext<DefaultContext>(input);
-			ctx.status = CompStatus.Suc;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
-			return BehaviorStatus.End;
+			return BehaviorStatus.Success;
 		}
 	}
 }

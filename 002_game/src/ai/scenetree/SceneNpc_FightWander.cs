@@ -65,7 +65,7 @@ namespace game.ai.scenetree {
 			host.physicStatus = new PhysicStatus(host.physicStatus) { useRvo = true };
 			ctx.entity = host;
 
-			ctx.status = CompStatus.Running;
+			ctx.status = CompStatus.RUNING;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
@@ -73,10 +73,10 @@ namespace game.ai.scenetree {
 			// The timeout is checked before the tick's movement, so the last tick applies no
 			// velocity.
 			if(input.now - ctx.startTime > ctx.duration) {
-				ctx.status = CompStatus.Suc;
+				ctx.status = CompStatus.COMPLETE;
 			}
 			var host = input.host;
-			if(ctx.status == CompStatus.Running) {
+			if(ctx.status == CompStatus.RUNING) {
 				var tgt = host.targets.Get(TargetType.Current);
 				if(tgt != null) {
 					host.LookAt(tgt);
@@ -115,7 +115,7 @@ namespace game.ai.scenetree {
 				host.preferVelocity = it.normalized * 100f;
 				host.maxSpeed = ctx.speedSource.Calculate();
 			}
-			return ctx.status == CompStatus.Running ? BehaviorStatus.Process : BehaviorStatus.End;
+			return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 	}
 }

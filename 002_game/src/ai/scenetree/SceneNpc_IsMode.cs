@@ -15,11 +15,11 @@ namespace game.ai.scenetree {
 		protected override void OnStart(SceneInput input, SceneOutput output) {
 			var ctx = GetContext<DefaultContext>(input);
 			bool isEqual = input.host.mode == mode;
-			ctx.status = isEqual == equal ? CompStatus.Suc : CompStatus.Fail;
+			ctx.status = isEqual == equal ? CompStatus.COMPLETE : CompStatus.FAILURE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
-			return GetContext<DefaultContext>(input).status == CompStatus.Suc ? BehaviorStatus.End : BehaviorStatus.Error;
+			return GetContext<DefaultContext>(input).status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
 		}
 	}
 }

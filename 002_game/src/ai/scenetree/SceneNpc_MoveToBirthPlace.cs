@@ -14,12 +14,12 @@ namespace game.ai.scenetree {
 			if(input.host.data is Aux_Npc aux) {
 				input.host.MoveTo(aux.birthPoint);
 			}
-			ctx.status = CompStatus.Suc;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
 			var ctx = GetContext<DefaultContext>(input);
-			return ctx.status == CompStatus.Suc ? BehaviorStatus.End : BehaviorStatus.Process;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
 		}
 	}
 }

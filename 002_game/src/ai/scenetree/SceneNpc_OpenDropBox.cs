@@ -12,17 +12,17 @@ namespace game.ai.scenetree {
 
 		protected override void OnStart(SceneInput input, SceneOutput output) {
 			DefaultContext ctx = GetContext<DefaultContext>(input);
-			ctx.status = CompStatus.Running;
+			ctx.status = CompStatus.RUNING;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
 			DefaultContext ctx = GetContext<DefaultContext>(input);
-			if(ctx.status == CompStatus.Running) {
+			if(ctx.status == CompStatus.RUNING) {
 				IModelEntity host = input.host;
 				bool hasControler = host.runtimeController != null;
 				if(hasControler) {
 					BridgeCallLua.OpenDropBox(input.host);
-					ctx.status = CompStatus.Suc;
+					ctx.status = CompStatus.COMPLETE;
 				}
 			}
 			// Status is mapped straight to the behaviour result, so the node keeps running while

@@ -35,26 +35,26 @@ namespace game.ai.scenetree {
 				// A panel that is already active counts as opened, so the first inactive tick ends
 				// the wait.
 				ctx.alreadyOpen = ctx.view.active;
-				ctx.status = CompStatus.Running;
+				ctx.status = CompStatus.RUNING;
 			} else {
 				func.Action(input.host.id);
-				ctx.status = CompStatus.Suc;
+				ctx.status = CompStatus.COMPLETE;
 			}
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
 			var ctx = GetContext<Context>(input);
-			if(ctx.status == CompStatus.Running && waitClose) {
+			if(ctx.status == CompStatus.RUNING && waitClose) {
 				if(ctx.view.active) {
 					ctx.alreadyOpen = true;
 				}
 				// Finishes only after the panel has been seen active and then inactive, so a panel
 				// that has not appeared yet is not taken as closed.
 				if(ctx.alreadyOpen && !ctx.view.active) {
-					ctx.status = CompStatus.Suc;
+					ctx.status = CompStatus.COMPLETE;
 				}
 			}
-			return ctx.status == CompStatus.Suc ? BehaviorStatus.End : BehaviorStatus.Process;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
 		}
 	}
 }

@@ -37,29 +37,29 @@ namespace game.ai.scenetree {
 			// A null view means the panel failed to open; this is logged and the node succeeds so
 			// the scene is not blocked.
 			if(ctx.view == null) {
-				ctx.status = CompStatus.Suc;
+				ctx.status = CompStatus.COMPLETE;
 				GlobalLogger.Error($"panel {panel} lost");
 			} else if(waitClose) {
 				ctx.alreadyOpen = ctx.view.active;
-				ctx.status = CompStatus.Running;
+				ctx.status = CompStatus.RUNING;
 			} else {
-				ctx.status = CompStatus.Suc;
+				ctx.status = CompStatus.COMPLETE;
 			}
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
 			var ctx = GetContext<Context>(input);
-			if(ctx.status == CompStatus.Running && waitClose) {
+			if(ctx.status == CompStatus.RUNING && waitClose) {
 				if(ctx.view.active) {
 					ctx.alreadyOpen = true;
 				}
 				// Ends only after the panel has been active then inactive, so a panel that has not
 				// shown yet does not count as closed.
 				if(ctx.alreadyOpen && !ctx.view.active) {
-					ctx.status = CompStatus.Suc;
+					ctx.status = CompStatus.COMPLETE;
 				}
 			}
-			return ctx.status == CompStatus.Suc ? BehaviorStatus.End : BehaviorStatus.Process;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
 		}
 	}
 }

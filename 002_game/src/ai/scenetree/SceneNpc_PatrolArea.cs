@@ -67,7 +67,7 @@ namespace game.ai.scenetree
             if (!eventArea)
             {
                 GlobalLogger.Error(string.Format("{0}.{1} area {2} lost", input.host.name, this, area));
-                context.status = CompStatus.Failure;
+                context.status = CompStatus.FAILURE;
                 return;
             }
 
@@ -90,7 +90,7 @@ namespace game.ai.scenetree
             // can succeed.
             context.runner.isOnce = true;
             context.runner.Enter();
-            context.status = CompStatus.Running;
+            context.status = CompStatus.RUNING;
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
                 // Run on every tick so a speed read that failed at start, or was reset by a pause,
                 // is retried before the runner moves.
@@ -122,13 +122,13 @@ namespace game.ai.scenetree
                 if (context.runner.Done)
                 {
                     context.Clear();
-                    context.status = CompStatus.Success;
+                    context.status = CompStatus.COMPLETE;
                 }
             }
 
-            return context.status == CompStatus.Running
+            return context.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
-                : context.status == CompStatus.Success
+                : context.status == CompStatus.COMPLETE
                     ? BehaviorStatus.Success
                     : BehaviorStatus.Failure;
         }

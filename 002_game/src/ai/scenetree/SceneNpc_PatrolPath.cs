@@ -54,7 +54,7 @@ namespace game.ai.scenetree
             {
                 // The message says "area", but the id logged is the path id.
                 GlobalLogger.Error(string.Format("{0}.{1} area {2} lost", input.host.name, this, path));
-                context.status = CompStatus.Failure;
+                context.status = CompStatus.FAILURE;
                 return;
             }
 
@@ -76,25 +76,25 @@ namespace game.ai.scenetree
             context.runner.forward = forward;
             context.runner.isOnce = true;
             context.runner.Enter();
-            context.status = CompStatus.Running;
+            context.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
                 context.runner.Tick(input.now);
                 if (context.runner.Done)
                 {
                     context.Clear();
-                    context.status = CompStatus.Success;
+                    context.status = CompStatus.COMPLETE;
                 }
             }
 
-            return context.status == CompStatus.Running
+            return context.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
-                : context.status == CompStatus.Success
+                : context.status == CompStatus.COMPLETE
                     ? BehaviorStatus.Success
                     : BehaviorStatus.Failure;
         }

@@ -66,7 +66,7 @@ namespace game.ai.scenetree
             context.runner.Preset(radius, center);
             context.runner.isOnce = true;
             context.runner.Enter();
-            context.status = CompStatus.Running;
+            context.status = CompStatus.RUNING;
         }
 
         private static void fetch_speed(IModelEntity entity, Context ctx)
@@ -83,18 +83,18 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
                 fetch_speed(input.host, context);
                 context.runner.Tick(input.now);
                 if (context.runner.Done)
                 {
                     context.Clear();
-                    context.status = CompStatus.Success;
+                    context.status = CompStatus.COMPLETE;
                 }
             }
 
-            return context.status == CompStatus.Running
+            return context.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
                 : BehaviorStatus.Success;
         }

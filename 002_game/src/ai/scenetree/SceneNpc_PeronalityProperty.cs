@@ -64,7 +64,7 @@ namespace game.ai.scenetree
             // The table is disposed only after the batch call, so Lua must take what it needs
             // during that call.
             tb.Dispose();
-            GetContext<DefaultContext>(input).status = CompStatus.Success;
+            GetContext<DefaultContext>(input).status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)

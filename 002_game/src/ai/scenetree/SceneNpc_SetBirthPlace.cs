@@ -20,7 +20,7 @@ namespace game.ai.scenetree
                 npc.SetBirthPoint(input.host.position); 
             }
 
-            context.status = CompStatus.Success;
+            context.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
@@ -28,7 +28,7 @@ namespace game.ai.scenetree
             var context = GetContext<DefaultContext>(input);
             // OnStart always sets Success, so Running is returned only if OnUpdate runs before
             // OnStart.
-            return context.status == CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Running;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

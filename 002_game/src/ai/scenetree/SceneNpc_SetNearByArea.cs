@@ -31,7 +31,7 @@ namespace game.ai.scenetree
                 data.range.area = area == -1 ? null : GameObjectUtils.InstanceIdToObject<EventArea_Dll>(area);
             }
 
-            GetContext<DefaultContext>(input).status = CompStatus.Success;
+            GetContext<DefaultContext>(input).status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)

@@ -18,7 +18,7 @@ namespace game.ai.scenetree
                 data.prefab = prefab;
             }
 
-            GetContext<DefaultContext>(input).status = CompStatus.Success;
+            GetContext<DefaultContext>(input).status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)

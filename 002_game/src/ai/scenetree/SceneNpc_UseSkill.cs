@@ -72,41 +72,41 @@ namespace game.ai.scenetree
             // In BarTest mode no skill is cast, and the node succeeds at once.
             if (input.mode == ProcessMode.BarTest)
             {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
 
             if (BridgeSkillUtils.GetOrCreateTempSkill(skill, out var info))
             {
-                context.status = CompStatus.Running;
+                context.status = CompStatus.RUNING;
                 context.Start(input.host, info);
             }
-            else context.status = CompStatus.Failure;
+            else context.status = CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
                 // Checked again each tick, so switching to BarTest mid-cast disposes the runner
                 // and succeeds.
                 if (input.mode == ProcessMode.BarTest)
                 {
                     context.Clear();
-                    context.status = CompStatus.Success;
+                    context.status = CompStatus.COMPLETE;
                     return BehaviorStatus.Success;
                 }
 
                 if (!context.MoveNext(input.now))
                 {
-                    context.status = CompStatus.Success;
+                    context.status = CompStatus.COMPLETE;
                 }
             }
 
-            return context.status == CompStatus.Running
+            return context.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
-                : context.status == CompStatus.Success
+                : context.status == CompStatus.COMPLETE
                     ? BehaviorStatus.Success
                     : BehaviorStatus.Failure;
         }

@@ -40,20 +40,20 @@ namespace game.ai.scenetree
             {
                 // A missing panel counts as success so the tree is not blocked, but an error is
                 // logged.
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 GlobalLogger.Error(string.Format("panel {0} lost",panel));
                 return;
             }
 
             // A panel that is already open counts as opened, so closing it ends the wait.
             context.alreadyOpen = context.view.active;
-            context.status = CompStatus.Running;
+            context.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
                 if (context.view.active)
                 {
@@ -72,11 +72,11 @@ namespace game.ai.scenetree
 
                 if (context.alreadyOpen && !context.view.active)
                 {
-                    context.status = CompStatus.Success;
+                    context.status = CompStatus.COMPLETE;
                 }
             }
 
-            return context.status == CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Running;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 

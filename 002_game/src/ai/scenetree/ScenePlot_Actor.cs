@@ -38,7 +38,7 @@ namespace game.ai.scenetree
                 var npcMono = GameObjectUtils.InstanceIdToObject<NpcInstance_Dll>(actor);
                 if (!npcMono)
                 {
-                    ctx.status = CompStatus.SKIP;
+                    ctx.status = CompStatus.COMPLETE;
                     GlobalLogger.Error($"GameObject :instanceId ={actor} not found");
                     return;
                 }
@@ -51,7 +51,7 @@ namespace game.ai.scenetree
 			var comp = new SceneActRunner_Actor(input.root, this, locked);
             ctx.runner = ((IComplexEntity)modeler).Attach<SceneActRunner_Actor>(comp);
 			ctx.runner.SetPlot(input.plot); 
-			ctx.status = CompStatus.RUNNING;
+			ctx.status = CompStatus.RUNING;
 			// The listener is removed in on_complete, which both completion and stop reach.
 			input.runner.processNext.AddListener(process_next);
         }
@@ -65,7 +65,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			if (ctx.status == CompStatus.RUNNING)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				SceneActRunnerBase comp = ctx.runner;
 				if (comp != null)
@@ -80,10 +80,10 @@ namespace game.ai.scenetree
 					}
 				} else  // 如果这个actor 被外部调用打断移除了 则判定结束
 				{
-					ctx.status = CompStatus.SUCCESS;
+					ctx.status = CompStatus.COMPLETE;
 				}
 			}
-			return ctx.status == CompStatus.RUNNING ?  BehaviorStatus.Running : BehaviorStatus.Success;
+			return ctx.status == CompStatus.RUNING ?  BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -96,7 +96,7 @@ namespace game.ai.scenetree
 		private void on_complete(SceneInput input, Context ctx)
 		{
 			if (input.runner != null) input.runner.processNext.RemoveListener(process_next);
-			ctx.status = CompStatus.SUCCESS;
+			ctx.status = CompStatus.COMPLETE;
 			// Clearing the runner makes later pause, resume and next calls do nothing.
 			ctx.runner = null;
 		}

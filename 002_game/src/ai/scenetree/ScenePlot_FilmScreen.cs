@@ -32,7 +32,7 @@ namespace game.ai.scenetree
 			if(openPanel && input.mode==ProcessMode.Normal) luaPanel.show(plot.plotId, plot.canQuick, plot.canProcess);
 			else if(!openPanel) luaPanel.hide();
 			var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.SUCCESS;
+            ctx.status = CompStatus.COMPLETE;
         }
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
@@ -51,7 +51,7 @@ namespace game.ai.scenetree
 			// Quick mode skips the whole speech panel and finishes at once.
 			if (input.mode == ProcessMode.Quick)
 			{
-				ctx.status = CompStatus.SUCCESS;
+				ctx.status = CompStatus.COMPLETE;
 			}
 			else
 			{
@@ -68,7 +68,7 @@ namespace game.ai.scenetree
                 // Lines advance when the runner fires processNext or when the current line's due
                 // time passes in OnUpdate.
                 input.runner.processNext.AddListener(process_next);
-                ctx.status = CompStatus.RUNNING;
+                ctx.status = CompStatus.RUNING;
             }
         }
 
@@ -118,7 +118,7 @@ namespace game.ai.scenetree
 		// 强行结束流程
 		private void quick_finish(Context ctx, SceneInput input)
 		{
-			ctx.status = CompStatus.SUCCESS;
+			ctx.status = CompStatus.COMPLETE;
 			input.runner.processNext.RemoveListener(process_next);
 			ctx.panel.hide();
 		}
@@ -126,7 +126,7 @@ namespace game.ai.scenetree
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
 			var ctx = GetContext<Context>(input);
-			if (ctx.status == CompStatus.RUNNING)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				// 立即播放
 				if (input.mode == ProcessMode.Quick)
@@ -138,7 +138,7 @@ namespace game.ai.scenetree
 					process_next(input, output);
 				}
 			}
-			return ctx.status == CompStatus.SUCCESS ? BehaviorStatus.Success : BehaviorStatus.Running;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
 		}
 
 		protected override void OnStop(SceneInput input, SceneOutput output)
@@ -195,13 +195,13 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
 		{
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.RUNNING;
+            ctx.status = CompStatus.RUNING;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<DefaultContext>(input);
-			return ctx.status == CompStatus.RUNNING ? BehaviorStatus.Running : BehaviorStatus.Success;
+			return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 
 		//生成lua数据

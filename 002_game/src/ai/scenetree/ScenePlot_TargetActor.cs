@@ -23,7 +23,7 @@ namespace game.ai.scenetree
             var ctx = GetContext<Context>(input);
 			if (!target.TryGet(input.host, out var obj) || !(obj is IModelEntity modeler))
 			{
-				ctx.status = CompStatus.SKIP;
+				ctx.status = CompStatus.COMPLETE;
 				GlobalLogger.Error($"No Target find at {target.mode} {target.id}");
 				return;
 			}
@@ -31,7 +31,7 @@ namespace game.ai.scenetree
 			var comp = new SceneActRunner_Actor(input.root, this, locked);
 			ctx.runner = ((IComplexEntity)modeler).Attach<SceneActRunner_Actor>(comp);
 			ctx.runner.SetPlot(input.plot);
-			ctx.status = CompStatus.RUNNING; 
+			ctx.status = CompStatus.RUNING; 
 			input.runner.processNext.AddListener(process_next);
         }
 
@@ -44,7 +44,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			if (ctx.status == CompStatus.RUNNING)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				SceneActRunnerBase comp = ctx.runner;
 				if (comp != null)
@@ -59,10 +59,10 @@ namespace game.ai.scenetree
 					}
 				} else  // 如果这个actor 被外部调用打断移除了 则判定结束
 				{
-					ctx.status = CompStatus.SUCCESS;
+					ctx.status = CompStatus.COMPLETE;
 				}
 			}
-			return ctx.status == CompStatus.RUNNING ?  BehaviorStatus.Running : BehaviorStatus.Success;
+			return ctx.status == CompStatus.RUNING ?  BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -75,7 +75,7 @@ namespace game.ai.scenetree
 		private void on_complete(SceneInput input, Context ctx)
 		{
 			if (input.runner != null) input.runner.processNext.RemoveListener(process_next);
-			ctx.status = CompStatus.SUCCESS;
+			ctx.status = CompStatus.COMPLETE;
 			// Clearing the runner makes later pause, resume and next calls do nothing.
 			ctx.runner = null;
 		}

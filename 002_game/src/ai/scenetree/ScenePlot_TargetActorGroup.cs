@@ -28,7 +28,7 @@ namespace game.ai.scenetree
             {
                 if (!targets[i].TryGet(input.host, out var obj) || !(obj is IModelEntity modeler))
                 {
-                    ctx.status = CompStatus.SKIP;
+                    ctx.status = CompStatus.COMPLETE;
                     var scene = SceneManager.current.name;
                     GlobalLogger.Error($"No Target find at {scene} {targets[i].mode} {targets[i].id}");
                     continue;
@@ -41,9 +41,9 @@ namespace game.ai.scenetree
             // With no target found the step succeeds at once and registers no listener.
             if(ctx.runner.Count > 0)
             {
-                ctx.status = CompStatus.RUNNING;
+                ctx.status = CompStatus.RUNING;
                 input.runner.processNext.AddListener(process_next);
-            }else ctx.status = CompStatus.SUCCESS;
+            }else ctx.status = CompStatus.COMPLETE;
 
         }
 
@@ -58,7 +58,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			if (ctx.status == CompStatus.RUNNING)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				// Despite its name, allDone is true while any runner is still busy; the step
 				// completes only when none are.
@@ -80,7 +80,7 @@ namespace game.ai.scenetree
 					on_complete(input, ctx);
 				}
 			}
-			return ctx.status == CompStatus.RUNNING ?  BehaviorStatus.Running : BehaviorStatus.Success;
+			return ctx.status == CompStatus.RUNING ?  BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -107,7 +107,7 @@ namespace game.ai.scenetree
 		private void on_complete(SceneInput input, Context ctx)
 		{
 			if (input.runner != null) input.runner.processNext.RemoveListener(process_next);
-			ctx.status = CompStatus.SUCCESS;
+			ctx.status = CompStatus.COMPLETE;
 			ctx.runner.Clear();
 		}
 

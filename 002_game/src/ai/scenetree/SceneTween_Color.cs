@@ -1,7 +1,6 @@
 using game.ai.entity;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.physic.base_define;
 using pure.utils.debug;
 using pure.utils.tween;
 using UnityEngine;
@@ -42,7 +41,7 @@ namespace game.ai.scenetree
             {
                 SetColor(color);
                 clear();
-                status = CompStatus.Quick;
+                status = CompStatus.COMPLETE;
             }
 
             private void clear()
@@ -63,12 +62,12 @@ namespace game.ai.scenetree
             var ctx = GetContext<Context>(input);
             
             if (!target.TryGet(input.host, out var tar)) {
-                ctx.status = CompStatus.Cancel;
+                ctx.status = CompStatus.FAILURE;
                 GlobalLogger.Error($"No Target find at {target.mode} {target.id}");
             }
 
             ctx.target = tar;
-            ctx.status = CompStatus.Active;
+            ctx.status = CompStatus.RUNING;
             
             // A near-zero duration is treated like Quick mode and applies the end colour at once.
             if (duration <= 0.0001f ||  input.mode == ProcessMode.Quick) {
@@ -84,20 +83,20 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Active) {
+            if (ctx.status == CompStatus.RUNING) {
                 if (input.mode == ProcessMode.Quick) {
                     ctx.Stop(end);
                 }else{
                     ctx.SetColor(ctx.tween.Update(input.now));
                     // The colour is set before the completion check, then Stop forces the exact
                     // end value.
-                    if (ctx.tween.state == TweenState.Complete) {
+                    if (ctx.tween.state == TweenState.STOPPED) {
                         ctx.Stop(end);
                     }
                 }
             }
 
-            return ctx.status == CompStatus.Active ? BehaviorStatus.Active : BehaviorStatus.Success; 
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success; 
             
         }
 

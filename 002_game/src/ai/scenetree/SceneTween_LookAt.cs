@@ -39,7 +39,7 @@ namespace game.ai.scenetree
                 throw new Exception($"{target} target is null");
             }
 
-            context.status = CompStatus.Pending;
+            context.status = CompStatus.RUNING;
             // Only the horizontal direction counts, so a target above or below does not tilt the
             // heading.
             var dir = (dstPosition - first.position).ToVec2().normalized;
@@ -88,7 +88,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Pending)
+            if (context.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Fast)
                 {
@@ -97,7 +97,7 @@ namespace game.ai.scenetree
                 else
                 {
                     context.SetProgress(context.tween.Update(input.now));
-                    if (context.tween.state == TweenState.Stopped)
+                    if (context.tween.state == TweenState.STOPPED)
                     {
                         context.Stop();
                     }
@@ -106,7 +106,7 @@ namespace game.ai.scenetree
 
             // A finished step reports Failure rather than Success, and every other step here does
             // the same.
-            return context.status == CompStatus.Pending ? BehaviorStatus.Running : BehaviorStatus.Failure;
+            return context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Failure;
         }
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -209,7 +209,7 @@ namespace game.ai.scenetree
                 SetProgress(1f);
                 clear();
 
-                status = CompStatus.Finish;
+                status = CompStatus.COMPLETE;
             }
 
             protected override void Clean()

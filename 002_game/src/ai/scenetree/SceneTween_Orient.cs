@@ -34,7 +34,7 @@ namespace game.ai.scenetree
             var finalOrient = isOffset ? runner.orientation + orient : orient;
 
             context.Cache(runner, finalOrient, instant);
-            context.status = CompStatus.Pending;
+            context.status = CompStatus.RUNING;
             // Durations at or below 0.0001, or fast mode, apply the final heading at once.
             if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
             {
@@ -55,7 +55,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Pending)
+            if (context.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Fast)
                 {
@@ -64,7 +64,7 @@ namespace game.ai.scenetree
                 else
                 {
                     context.SetProgress(context.tween.Update(input.now));
-                    if (context.tween.state == TweenState.Stopped)
+                    if (context.tween.state == TweenState.STOPPED)
                     {
                         context.Stop();
                     }
@@ -72,7 +72,7 @@ namespace game.ai.scenetree
             }
 
             // A finished step reports Failure, the same as the other scene tweens.
-            return context.status == CompStatus.Pending ? BehaviorStatus.Running : BehaviorStatus.Failure;
+            return context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Failure;
         }
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -172,7 +172,7 @@ namespace game.ai.scenetree
                 }
 
                 clear();
-                status = CompStatus.Finish;
+                status = CompStatus.COMPLETE;
             }
 
             protected override void Clean()

@@ -41,7 +41,7 @@ namespace game.ai.scenetree
                 return;
             }
 
-            context.status = CompStatus.Pending;
+            context.status = CompStatus.RUNING;
             var runner = forHost ? SceneCenter.followTarget : input.host;
             // The end point follows the travel direction: the tail when going head to tail,
             // otherwise the head.
@@ -83,7 +83,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Pending)
+            if (context.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Fast)
                 {
@@ -92,7 +92,7 @@ namespace game.ai.scenetree
                 else
                 {
                     context.MoveTo(context.tween.Update(input.now));
-                    if (context.tween.state == TweenState.Stopped)
+                    if (context.tween.state == TweenState.STOPPED)
                     {
                         context.Stop(context.dst);
                     }
@@ -100,7 +100,7 @@ namespace game.ai.scenetree
             }
 
             // A finished step reports Failure, the same as the other scene tweens.
-            return context.status == CompStatus.Pending ? BehaviorStatus.Running : BehaviorStatus.Failure;
+            return context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Failure;
         }
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -191,7 +191,7 @@ namespace game.ai.scenetree
                 // its physic status.
                 MoveTo(pos);
                 clear();
-                status = CompStatus.Finish;
+                status = CompStatus.COMPLETE;
             }
 
             private void clear()

@@ -31,7 +31,7 @@ namespace game.ai.scenetree
 
             context.entity = runner;
             context.dst = delta;
-            context.status = CompStatus.Pending;
+            context.status = CompStatus.RUNING;
             // Fast mode or a near-zero duration places the character at the end point at once.
             if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
             {
@@ -53,7 +53,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Pending)
+            if (context.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Fast)
                 {
@@ -62,7 +62,7 @@ namespace game.ai.scenetree
                 else
                 {
                     context.MoveTo(context.tween.Update(input.now));
-                    if (context.tween.state == TweenState.Stopped)
+                    if (context.tween.state == TweenState.STOPPED)
                     {
                         context.Stop(context.dst);
                     }
@@ -70,7 +70,7 @@ namespace game.ai.scenetree
             }
 
             // A finished step reports Failure, the same as the other scene tweens.
-            return context.status == CompStatus.Pending ? BehaviorStatus.Running : BehaviorStatus.Failure;
+            return context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Failure;
         }
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -105,7 +105,7 @@ namespace game.ai.scenetree
                 // The end position is applied before clear drops the entity.
                 MoveTo(pos);
                 clear();
-                status = CompStatus.Finish;
+                status = CompStatus.COMPLETE;
             }
 
             private void clear()

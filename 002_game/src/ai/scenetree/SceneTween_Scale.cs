@@ -24,7 +24,7 @@ namespace game.ai.scenetree
             var runner = forHost ? game.manager.SceneCenter.followTarget : input.host;
 
             context.entity = runner;
-            context.status = CompStatus.Pending;
+            context.status = CompStatus.RUNING;
             // Fast mode or a near-zero duration sets the final scale at once.
             if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
             {
@@ -47,7 +47,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Pending)
+            if (context.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Fast)
                 {
@@ -58,7 +58,7 @@ namespace game.ai.scenetree
                 else
                 {
                     context.SetScale(context.tween.Update(input.now));
-                    if (context.tween.state == TweenState.Stopped)
+                    if (context.tween.state == TweenState.STOPPED)
                     {
                         context.Stop(scale);
                     }
@@ -66,7 +66,7 @@ namespace game.ai.scenetree
             }
 
             // A finished step reports Failure, the same as the other scene tweens.
-            return context.status == CompStatus.Pending ? BehaviorStatus.Running : BehaviorStatus.Failure;
+            return context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Failure;
         }
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -96,7 +96,7 @@ namespace game.ai.scenetree
                 // The final scale is written before clear drops the entity.
                 SetScale(val);
                 clear();
-                status = CompStatus.Finish;
+                status = CompStatus.COMPLETE;
             }
 
             private void clear()

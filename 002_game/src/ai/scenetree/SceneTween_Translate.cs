@@ -33,7 +33,7 @@ namespace game.ai.scenetree
             {
                 // If the source cannot be found, the failure is logged and the status set to
                 // Failure.
-                context.status = CompStatus.Failure;
+                context.status = CompStatus.FAILURE;
                 GlobalLogger.Error("no target found");
                 return;
             }
@@ -41,7 +41,7 @@ namespace game.ai.scenetree
             if (!dstObj.TryGet(input.host, out var target))
             {
                 // A missing destination also fails, but without a log entry.
-                context.status = CompStatus.Failure;
+                context.status = CompStatus.FAILURE;
                 return;
             }
 
@@ -67,7 +67,7 @@ namespace game.ai.scenetree
 
             // The status becomes Pending only after the tween is playing; the instant path above
             // leaves it at Finish.
-            context.status = CompStatus.Pending;
+            context.status = CompStatus.RUNING;
         }
 
         private static Vector3 get_position(object o, Vector3 offset)
@@ -85,7 +85,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Pending)
+            if (context.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Fast)
                 {
@@ -94,7 +94,7 @@ namespace game.ai.scenetree
                 else
                 {
                     context.MoveTo(context.tween.Update(input.now));
-                    if (context.tween.state == TweenState.Stopped)
+                    if (context.tween.state == TweenState.STOPPED)
                     {
                         context.Stop(context.dst);
                     }
@@ -102,7 +102,7 @@ namespace game.ai.scenetree
             }
 
             // A finished step reports Failure, the same as the other scene tweens.
-            return context.status == CompStatus.Pending ? BehaviorStatus.Running : BehaviorStatus.Failure;
+            return context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Failure;
         }
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -145,7 +145,7 @@ namespace game.ai.scenetree
             {
                 MoveTo(pos);
                 clear();
-                status = CompStatus.Finish;
+                status = CompStatus.COMPLETE;
             }
 
             private void clear()

@@ -34,7 +34,7 @@ namespace game.ai.scenetree
             if (target == null)
             {
                 GlobalLogger.Error($"{entity.name} modelRenderer lost");
-                context.status = CompStatus.Failure;
+                context.status = CompStatus.FAILURE;
             }
             else
             {
@@ -67,7 +67,7 @@ namespace game.ai.scenetree
                         .SetDuration(duration)
                         .SetEaseType(easeType)
                         .Play(input.now);
-                    context.status = CompStatus.Pending;
+                    context.status = CompStatus.RUNING;
                 }
             }
         }
@@ -75,7 +75,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Pending)
+            if (context.status == CompStatus.RUNING)
             {
                 if (input.mode == ProcessMode.Fast)
                 {
@@ -84,7 +84,7 @@ namespace game.ai.scenetree
                 else
                 {
                     context.MoveTo(context.tween.Update(input.now));
-                    if (context.tween.state == TweenState.Stopped)
+                    if (context.tween.state == TweenState.STOPPED)
                     {
                         context.Stop(context.dst);
                     }
@@ -92,7 +92,7 @@ namespace game.ai.scenetree
             }
 
             // A finished step reports Failure, the same as the other scene tweens.
-            return context.status == CompStatus.Pending ? BehaviorStatus.Running : BehaviorStatus.Failure;
+            return context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Failure;
         }
 
         protected override void OnPause(SceneInput input, SceneOutput output)
@@ -122,7 +122,7 @@ namespace game.ai.scenetree
             {
                 MoveTo(v);
                 clear();
-                status = CompStatus.Finish;
+                status = CompStatus.COMPLETE;
             }
 
             private void clear()

@@ -20,7 +20,7 @@ namespace game.entity.scene
             ett.Invoke(SceneEventType.Empty);
 
 			var context = GetContext<RpxZero>(input);
-			context.status = CompStatus.Complete;
+			context.status = CompStatus.COMPLETE;
 
 		}
 

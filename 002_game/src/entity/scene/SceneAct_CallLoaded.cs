@@ -19,7 +19,7 @@ namespace game.entity.scene
             ett.Print("SceneAct_CallLoaded OnStart");
 
             var context = GetContext<RpxZero>(input);
-            context.status = CompStatus.Complete;
+            context.status = CompStatus.COMPLETE;
 
         }
 

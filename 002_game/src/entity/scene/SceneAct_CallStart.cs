@@ -24,7 +24,7 @@ namespace game.entity.scene
             ett.Print("SceneAct_CallStart OnStart");
 
             var context = GetContext<RpxZero>(input);
-            context.status = CompStatus.Complete;
+            context.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

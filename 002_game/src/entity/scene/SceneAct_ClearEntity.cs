@@ -22,7 +22,7 @@ namespace game.entity.scene
             ett.Print("SceneAct_ClearEntity OnStart");
 
             var context = GetContext<RpxZero>(input);
-            context.status = CompStatus.Complete;
+            context.status = CompStatus.COMPLETE;
         }
 
         /// <summary>

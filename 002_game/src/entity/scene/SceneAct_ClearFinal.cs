@@ -18,7 +18,7 @@ namespace game.entity.scene
             ett.MarkWillDispose();
 
             var context = GetContext<RpxZero>(input);
-            context.status = CompStatus.Complete;
+            context.status = CompStatus.COMPLETE;
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using game.mono.manager;
 using pure.assetdb;
 using pure.behavior;
 using pure.entity;
-using pure.entity.action;
 using pure.lua;
 using pure.stateMachine.machine;
 using pure.utils.memory;
@@ -31,13 +30,13 @@ namespace game.entity.scene
                 // not cut off.
                 if (Asset.loadingCount == 0)
                 {
-                    GameObjectPool.ClearPool(LifeMode.Level);
-                    GameObjectPool.PurgePool(LifeMode.Always);
+                    GameObjectPool.ClearPool(LifeMode.SceneLife);
+                    GameObjectPool.PurgePool(LifeMode.LongLife);
                     GameObjectUtils.DestroySceneLifeObject();
                     RuntimeObject.Destory();
                     
-                    CoroutineTask.StopCoroutine(LifeMode.Level);
-                    AssetDB.FreeMemory(AssetLife.Level); // 释放内存
+                    CoroutineTask.StopCoroutine(LifeMode.SceneLife);
+                    AssetDB.FreeMemory(AssetLife.SceneLife); // 释放内存
                     LuaManager.levelLoaded();
                     
                     // Any streamed loads since the last write get the version file written once

@@ -2,7 +2,6 @@ using game.mediator;
 using game.mono.manager;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.entity.action;
 using pure.lua;
 using pure.stateMachine.machine;
 using pure.utils.debug;
@@ -59,7 +58,7 @@ namespace game.entity.scene
 
             var ctx = GetContext<Context>(input);
             ctx.duetime = input.now + delay;
-            ctx.status = CompStatus.Processing;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
@@ -68,7 +67,7 @@ namespace game.entity.scene
             // The comparison is strict, so a delay of 0 still lasts at least until now is greater
             // than the start time.
             if(input.now > ctx.duetime){
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
             return ctx.status.Get();
         }

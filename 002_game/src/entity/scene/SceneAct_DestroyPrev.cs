@@ -22,13 +22,13 @@ namespace game.entity.scene
             if (context.prev == null)
             {
                 //不存在需要卸载的场景
-                context.status = CompStatus.Properly;
+                context.status = CompStatus.COMPLETE;
             }
             else
             {
                 //等待卸载
                 context.prev.runtimeController.GetParam().SetTrigger(SceneMachineType.TRIGGER_DISPOSE);
-                context.status = CompStatus.Running;
+                context.status = CompStatus.RUNING;
             }
         }
 
@@ -40,7 +40,7 @@ namespace game.entity.scene
             // machine.
             if (context.prev != null && context.prev.isDisposed)
             {
-                context.status = CompStatus.Properly;
+                context.status = CompStatus.COMPLETE;
             }
 
             return context.status.Get();

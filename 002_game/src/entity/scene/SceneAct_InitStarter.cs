@@ -2,7 +2,6 @@ using pure.assetdb;
 using pure.lua;
 using XLua;
 using pure.stateMachine.core;
-using pure.utils.signal;
 using pure.utils.task;
 using pure.utils.task.interfaces;
 using System;
@@ -12,7 +11,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using pure.behavior;
 using pure.stateMachine.machine;
-using pure.utils.time;
 using pure.database.structure.tree;
 using game.mediator;
 using game.mediator.bar;
@@ -22,9 +20,7 @@ using game.mono.manager;
 using game.mono.mono;
 using System.Collections.Generic;
 using pure.scene;
-using game.info.groups;
 using pure.utils.memory;
-using Resource.Data;
 using pure.utils.debug;
 
 namespace game.entity.scene
@@ -137,7 +133,7 @@ namespace game.entity.scene
                     done++;
                     if (pooling[i])
                     {
-                        GameObjectPool.PreInstantiate(pooling[i], LifeMode.Temporary, size);
+                        GameObjectPool.PreInstantiate(pooling[i], LifeMode.SceneLife, size);
                     }
                     else
                     {
@@ -311,7 +307,7 @@ namespace game.entity.scene
                     count++;
                     if (pooling[i])
                     {
-                        GameObjectPool.PreInstantiate(pooling[i], LifeMode.Temporary, size);
+                        GameObjectPool.PreInstantiate(pooling[i], LifeMode.SceneLife, size);
                     }
                     else
                     {

@@ -2,7 +2,6 @@ using pure.behavior;
 using pure.database.structure.tree;
 
 using pure.stateMachine.machine;
-using pure.utils.time;
 using UnityEngine;
 
 namespace game.entity.scene
@@ -23,14 +22,14 @@ namespace game.entity.scene
             scene.Print("SceneAct_LastLoadAction OnStart");
             var c = base.GetContext<Context>(input);
             c.time = input.now;
-            c.status = CompStatus.Running;
+            c.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var c = base.GetContext<Context>(input);
 
-            if (c.status == CompStatus.Running)
+            if (c.status == CompStatus.RUNING)
             {
                 // input.now is compared against the start time recorded in OnStart, so duration is
                 // measured from the action's start.
@@ -38,7 +37,7 @@ namespace game.entity.scene
                 {
                     QualitySettings.asyncUploadBufferSize = asyncUploadBufferSize;
                     QualitySettings.asyncUploadTimeSlice = asyncUploadTimeSlice;
-                    c.status = CompStatus.Properly;
+                    c.status = CompStatus.COMPLETE;
                 }
             }
 

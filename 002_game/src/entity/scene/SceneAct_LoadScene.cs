@@ -2,7 +2,6 @@ using pure.assetdb;
 using pure.lua;
 using XLua;
 using pure.stateMachine.core;
-using pure.utils.signal;
 using pure.utils.task;
 using pure.utils.task.interfaces;
 using System;
@@ -10,7 +9,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using pure.behavior;
 using pure.stateMachine.machine;
-using pure.utils.time;
 using pure.database.structure.tree;
 using game.mediator;
 using game.mediator.bar;
@@ -19,9 +17,7 @@ using game.mono.interfaces;
 using game.mono.manager;
 using game.mono.mono;
 using pure.scene;
-using game.info.groups;
 using pure.utils.memory;
-using Resource.Data;
 
 namespace game.entity.scene
 {
@@ -37,7 +33,7 @@ namespace game.entity.scene
             var scene = input.GetEntity<SceneEntity>();
             scene.Print("SceneAct_LoadScene OnStart");
             
-            context.status = CompStatus.Running;
+            context.status = CompStatus.RUNING;
             
             var loader = get_loader(scene);
 	
@@ -47,7 +43,7 @@ namespace game.entity.scene
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var context = base.GetContext<Context>(input);
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
                 var scene = input.GetEntity<SceneEntity>();
 
@@ -57,7 +53,7 @@ namespace game.entity.scene
 
                 if (context.loader.isDone)
                 {
-                    context.status = CompStatus.Properly;
+                    context.status = CompStatus.COMPLETE;
                 }
             }
 

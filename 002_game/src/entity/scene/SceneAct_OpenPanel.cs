@@ -2,7 +2,6 @@ using game.mediator;
 using game.mono.manager;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.entity.action;
 using pure.lua;
 using pure.stateMachine.machine;
 using pure.utils.debug;
@@ -63,13 +62,13 @@ namespace game.entity.scene
             if(SceneManager.GetLockerCount() > 0)
             {
                 //等待状态
-                ctx.status = CompStatus.Processing;
+                ctx.status = CompStatus.RUNING;
                 return;
             }
 
             // Panels open before the Lua hook runs, so the hook can rely on them being open.
             PanelManager.OpenBySceneType(scene.sceneType);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
             if (GetCall(out var self, out var call))
             {
                 call.Action(self);
@@ -79,7 +78,7 @@ namespace game.entity.scene
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            if (ctx.status == CompStatus.Processing)
+            if (ctx.status == CompStatus.RUNING)
             {
                 try_open(ctx, input.GetEntity<SceneEntity>());
             }

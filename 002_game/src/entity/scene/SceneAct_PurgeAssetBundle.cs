@@ -3,7 +3,6 @@ using System.Collections;
 using game.mono.manager;
 using pure.assetdb;
 using pure.behavior;
-using pure.entity.action;
 using pure.stateMachine.machine;
 
 namespace game.entity.scene

@@ -38,7 +38,7 @@ namespace game.entity.scene
             // If the panel fails to open, the action succeeds at once with no slots and no bar.
             if (context.panel == null)
             {
-                context.status = CompStatus.Properly;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
             var ld = scene.loadData;
@@ -51,7 +51,7 @@ namespace game.entity.scene
 
             ld.transitionPanel = context.panel;
 
-            context.status = CompStatus.Running;
+            context.status = CompStatus.RUNING;
             context.process = process(context, input.GetEntity<SceneEntity>());
 
         }
@@ -74,14 +74,14 @@ namespace game.entity.scene
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var context = base.GetContext<Context>(input);
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
                 if (context.process != null)
                 {
                     if (!context.process.MoveNext())
                     {
                         context.process = null;
-                        context.status = CompStatus.Properly;
+                        context.status = CompStatus.COMPLETE;
                     }
                 }
             }

@@ -2,7 +2,6 @@ using pure.assetdb;
 using pure.lua;
 using XLua;
 using pure.stateMachine.core;
-using pure.utils.signal;
 using pure.utils.task;
 using pure.utils.task.interfaces;
 using System.Collections;
@@ -10,7 +9,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using pure.behavior;
 using pure.stateMachine.machine;
-using pure.utils.time;
 using pure.database.structure.tree;
 using game.mediator;
 using game.mediator.bar;
@@ -20,9 +18,7 @@ using game.mono.manager;
 using game.mono.mono;
 using System.Collections.Generic;
 using pure.scene;
-using game.info.groups;
 using pure.utils.memory;
-using Resource.Data;
 
 namespace game.entity.scene
 {

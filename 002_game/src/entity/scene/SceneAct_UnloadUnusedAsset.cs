@@ -2,7 +2,6 @@ using System.Collections;
 using game.mono.manager;
 using pure.assetdb;
 using pure.behavior;
-using pure.entity.action;
 using pure.stateMachine.machine;
 using pure.utils.debug;
 using pure.utils.memory;

@@ -12,13 +12,9 @@ using pure.stateMachine.core;
 using XLua;
 using pure.lua;
 using pure.utils.task.interfaces;
-using pure.utils.signal;
 using game.mono.interfaces;
 using pure.scene;
-using game.info.groups;
 using pure.utils.memory;
-using Resource.Data;
-using pure.utils.time;
 
 namespace game.entity.scene
 {
@@ -33,7 +29,7 @@ namespace game.entity.scene
             scene.Print("SceneAct_UnlockSound OnStart");
             var context = base.GetContext<RpxZero>(input);
             // This action finishes in OnStart, and its update always reports success.
-            context.status = CompStatus.Properly;
+            context.status = CompStatus.COMPLETE;
             SoloAudioListner_Dll.UnLockSound();
 
         }
@@ -41,7 +37,7 @@ namespace game.entity.scene
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
 
-            return BehaviorStatus.Successed;
+            return BehaviorStatus.Success;
         }
 
     }

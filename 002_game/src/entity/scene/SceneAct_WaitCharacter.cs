@@ -16,16 +16,16 @@ namespace game.entity.scene
             scene.Print("SceneAct_WaitCharacter OnStart");
             var context = base.GetContext<RpxZero>(input);
             // Succeeds at once if the target already exists.
-            context.status = finish ? CompStatus.Properly : CompStatus.Running;
+            context.status = finish ? CompStatus.COMPLETE : CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var context = base.GetContext<RpxZero>(input);
 
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
-                context.status = finish ? CompStatus.Properly : CompStatus.Running;
+                context.status = finish ? CompStatus.COMPLETE : CompStatus.RUNING;
             }
 
             return context.status.Get();

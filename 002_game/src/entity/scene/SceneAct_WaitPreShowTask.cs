@@ -20,16 +20,16 @@ namespace game.entity.scene
             var scene = input.GetEntity<SceneEntity>();
             scene.Print("SceneAct_WaitPreShowTask OnStart");
             var context = base.GetContext<RpxZero>(input);
-            context.status = check_mode() ? CompStatus.Properly : CompStatus.Running;
+            context.status = check_mode() ? CompStatus.COMPLETE : CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var context = base.GetContext<RpxZero>(input);
 
-            if (context.status == CompStatus.Running)
+            if (context.status == CompStatus.RUNING)
             {
-                context.status = check_mode() ? CompStatus.Properly : CompStatus.Running;
+                context.status = check_mode() ? CompStatus.COMPLETE : CompStatus.RUNING;
             }
 
             return context.status.Get();

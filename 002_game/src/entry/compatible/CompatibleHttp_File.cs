@@ -82,8 +82,8 @@ namespace game.entry.compatible
 
         public void Load()
         {
-            // A Parallel policy uses ThreadSystem.Run; every other policy uses RunClean.
-            if(_policy == LoadThreadPolicy.Parallel)
+            // A Pooling policy uses ThreadSystem.Run; every other policy uses RunClean.
+            if(_policy == LoadThreadPolicy.Pooling)
                 pure.utils.task.ThreadSystem.Run(begin);
             else
                 pure.utils.task.ThreadSystem.RunClean(begin);

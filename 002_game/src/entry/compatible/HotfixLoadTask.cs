@@ -1,9 +1,7 @@
 using game.entry.utils;
-using game.ui.loading;
 using pure.assetdb;
 using pure.net.http;
 using pure.ui;
-using pure.utils.coroutine;
 using pure.utils.debug;
 using pure.utils.memory;
 using System.Collections;
@@ -81,7 +79,7 @@ namespace game.entry.compatible
             var req = new Req_Bytes
             {
                 url = RemoteAssetSite.ResourceRoot + "/" + "bundle.ver",
-                mode = LoadMode.GameBase,
+                mode = LoadMode.Load,
                 fileSize = 1000,
             };
             // When a storage backend exists, it is given the remote version and the object name.
@@ -195,7 +193,7 @@ namespace game.entry.compatible
                 loader = req.storage.SetVersion(a.version).SetName(RemoteAssetSite.ObjectName(a.filePath)).GetFileLoader(req);
             else
                 loader = new CompatibleHttp_File().Set(req);
-            loader.SetThreadPolicy(LoadThreadPolicy.Serial);
+            loader.SetThreadPolicy(LoadThreadPolicy.NonePooling);
             loader.RetryCount(3);
             loader.SetProgress((len, done) =>
             {
@@ -211,7 +209,7 @@ namespace game.entry.compatible
                     GlobalLogger.Error(a.filePath + " load fail");
                     return;
                 }
-                a.storge = AssetStorge.Native;
+                a.storge = AssetStorge.Persist;
             });
             loader.Load();
         }

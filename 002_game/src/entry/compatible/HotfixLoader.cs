@@ -1,9 +1,7 @@
 using pure.assetdb;
-using pure.database.edit;
 using pure.utils.json;
 using pure.utils.memory;
 using pure.utils.mathTools;
-using pure.debug.diagram;
 using pure.ui;
 using UnityEngine;
 using System.Collections.Generic;
@@ -12,9 +10,7 @@ using game.entry.utils;
 using System.Collections;
 using pure.net.http;
 using pure.utils.debug;
-using pure.cs;
 using pure.utils.task;
-using pure.utils.coroutine;
 using game.mediator;
 using pure.utils.fileTools;
 
@@ -157,7 +153,7 @@ namespace game.entry.compatible
                     };
                     tb.Add(a);
                 }
-                a.storge = AssetStorge.Native;
+                a.storge = AssetStorge.Persist;
             }
             VerFile.Write(AssetDB.instance);
         }

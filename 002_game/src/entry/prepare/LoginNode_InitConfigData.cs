@@ -14,7 +14,7 @@ namespace game.entry.prepare
     {
         internal override IEnumerator Start()
         {
-            var loader = AssetUtils.Load<ScriptableObject>(entity.configFile, AssetLife.Game);
+            var loader = AssetUtils.Load<ScriptableObject>(entity.configFile, AssetLife.KeepForever);
             while (!loader.isDone) yield return null;
 
             // A missing or destroyed asset throws, which ends the coroutine.

@@ -71,7 +71,7 @@ namespace game.entry.prepare
                         int qty = o.GetComponent<ScrollRect_Dll>() ? 10 : 1;
                         for (int q = 0; q < qty; q++)
                         {
-                            var t = GameObjectPool.Get(o);
+                            var t = GameObjectPool.Get(o, LifeMode.LongLife);
                             t.SetActive(true);
                             openList.Add(t);
                         }

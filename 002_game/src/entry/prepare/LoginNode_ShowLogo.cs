@@ -24,7 +24,7 @@ namespace game.entry.prepare
             if (!entity.enterLogo)
             {
                 var loader = new PrefabLoader();
-                var e = loader.Load(prefab, AssetLife.Game);
+                var e = loader.Load(prefab, AssetLife.KeepForever);
                 while (e.MoveNext()) yield return null;
 
                 if (!loader.prefab)

@@ -22,7 +22,7 @@ namespace game.entry.prepare
 
             if (!entity.preloader)
             {
-                var loader = AssetUtils.Load<GameObject>(panel, AssetLife.View);
+                var loader = AssetUtils.Load<GameObject>(panel, AssetLife.KeepForever);
                 while (!loader.isDone) yield return null;
 
                 var o = loader.asset;

@@ -30,8 +30,8 @@ namespace game.mediator.child
 
         public override void OnHide(object obj, ShowHidePhase phase)
         {
-            // Hides only in the Immediately phase, whatever hidePhase is configured.
-            if (phase != ShowHidePhase.Immediately) return;
+            // Hides only in the BeforeFade phase, whatever hidePhase is configured.
+            if (phase != ShowHidePhase.BeforeFade) return;
             for (int i = 0, imax = children.Length; i < imax; i++)
                 children[i].Hide(obj);
         }

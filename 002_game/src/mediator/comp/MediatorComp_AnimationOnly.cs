@@ -33,7 +33,7 @@ namespace game.mediator.comp
         public override void OnShow(object obj, object position, enums.ShowHidePhase phase)
         {
             if (phase != showPhase) return;
-            CoroutineTask.StartCoroutine(_anim, play_animation(), LifeMode.StopAsDestroyed);
+            CoroutineTask.StartCoroutine(_anim, play_animation(), LifeMode.LongLife);
         }
 
         IEnumerator play_animation()

@@ -95,14 +95,14 @@ namespace game.mediator.comp
             if (_pausing) return;
             if (Time.unscaledTime - _openTime < 0.3f) return;
             // check  for press
-            if ((_setting.policy & ClosePolicy.CloseAsPressOutSide) != 0 && evt.type == TouchEventType.Down)
+            if ((_setting.policy & ClosePolicy.CloseAsPressOutSide) != 0 && evt.type == TouchEventType.Push)
             {
                 hit_test(evt.screen);
                 return;
             }
 
             // check for release
-            if ((_setting.policy & ClosePolicy.CloseAsReleaseOutSide) != 0 && evt.type == TouchEventType.Up)
+            if ((_setting.policy & ClosePolicy.CloseAsReleaseOutSide) != 0 && evt.type == TouchEventType.Release)
             {
                 hit_test(evt.screen);
                 return;
@@ -117,7 +117,7 @@ namespace game.mediator.comp
 
         public override void OnHide(object obj, ShowHidePhase phase)
         {
-            if (phase != ShowHidePhase.Start) return;
+            if (phase != ShowHidePhase.BeforeFade) return;
             _manual_close_time = _manual_close ? Time.unscaledTime : 0.0f;
             SceneIO.events.RemoveListener(on_touch);
         }

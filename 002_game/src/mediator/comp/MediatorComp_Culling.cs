@@ -5,7 +5,6 @@ using game.mediator.setting;
 using pure.utils.debug;
 using pure.utils.input;
 using pure.utils.memory;
-using pure.utils.time;
 
 using game.ai.entity;
 using game.ui;

@@ -102,7 +102,7 @@ namespace game.mediator.comp
             // _on tracks what was last played, so repeated calls with the same state play nothing.
             if (_on == value) return;
             _on = value;
-            mediator.PlayTween(_on ? UIAnimation_Dll.Mode.NarrowIn : UIAnimation_Dll.Mode.NarrowOut);
+            mediator.PlayTween(_on ? UIAnimation_Dll.Mode.EnterScreen : UIAnimation_Dll.Mode.ExistScreen);
         }
         public void Set(bool value)
         {

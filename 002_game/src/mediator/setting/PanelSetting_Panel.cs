@@ -1,5 +1,5 @@
 using game.mediator.enums;
-using game.mono.manager; using game.mono.types;
+using game.mono.manager;
 
 using pure.assetdb;
 

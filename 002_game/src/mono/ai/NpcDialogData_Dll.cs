@@ -1,6 +1,5 @@
 using pure.refactor.attributes;
 using game.ai.dialog;
-using pure.utils.rand;
 using pure.entity.interfaces;
 using pure.stateMachine.interfaces;
 using pure.lua;

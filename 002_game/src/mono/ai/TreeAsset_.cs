@@ -1,4 +1,3 @@
-using game.ai.FireFx;
 using game.ai.scenetree;
 using pure.assetdb;
 using pure.refactor.attributes;
@@ -9,7 +8,6 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using pure.database.structure.tree;
 using pure.lua;
-using game.game.data.personality;
 using pure.utils.debug;
 
 namespace game.mono.ai

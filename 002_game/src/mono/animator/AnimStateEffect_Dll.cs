@@ -55,7 +55,7 @@ namespace game.mono.animator
             }
             else
             {
-                var go = GameObjectPool.Get(prefab);
+                var go = GameObjectPool.Get(prefab, LifeMode.SceneLife);
                 var bullet = go.GetComponent<FxBulletPrefab_Dll>();
                 if (bullet)
                 {

@@ -3,15 +3,10 @@ using game.ai.entity;
 using game.ai.firefx.core;
 using pure.assetdb;
 using pure.utils.fileTools;
-using pure.utils.time;
 using System.Collections;
-using pure.utils.pool;
 using pure.refactor.attributes;
 using game.ai.runner;
 using pure.ticker;
-using pure.scene.logic.model;
-using pure.scene.number;
-using pure.entity.effects;
 
 namespace game.mono.animator
 {

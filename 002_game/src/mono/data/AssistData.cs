@@ -1,10 +1,6 @@
 using System;
 using game.manager;
-using game.procedure;
-using game.ai.model;
-using game.ai.core;
 using UnityEngine;
-using Component = game.ai.core.Component;
 using Random = System.Random;
 using pure.utils.mathTools;
 
@@ -26,7 +22,7 @@ namespace game.mono.data
             location = AssistLocation.Backward
         };
 
-        public Vector3 CalcPosition(ai.entity.IModelEntity followTarget, float radius, Random random)
+        public Vector3 CalcPosition(game.ai.entity.IModelEntity followTarget, float radius, Random random)
         {
             float angle = (360.0f * (float)random.NextDouble());
             float totalRadius = (radius + followTarget.radius);

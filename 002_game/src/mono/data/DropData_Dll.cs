@@ -8,7 +8,6 @@ using game.manager;
 using game.mono.ai;
 using game.physic;
 using pure.assetdb;
-using pure.database.controller;
 using pure.refactor.attributes;
 using pure.utils;
 using pure.utils.debug;
@@ -16,18 +15,6 @@ using pure.utils.fileTools;
 using pure.utils.mathTools;
 
 
-
-public enum DropRotateMode {
-    Random
-  , Assign
-  , Thrower
-}
-
-public enum DropFxSourceType {
-    None
-  , Data
-  , Asset
-}
 
 
 namespace game.mono.data {

@@ -19,7 +19,7 @@ namespace game.mono.data {
             Exit = 2,
         }
 
-        public Component source;
+        public UnityEngine.Component source;
         public Mode mode = Mode.Enter;
         private SceneActRoot _root;
 

@@ -1,5 +1,4 @@
 using pure.database.structure;
-using pure.master.entity;
 using pure.refactor.attributes;
 using UnityEngine;
 using pure.utils.mathTools;

@@ -92,7 +92,7 @@ namespace game.mono.fx {
 
                 // int.MinValue as a mask has only bit 31 set, so only layer 31 is hit.
                 if (Physics.Raycast(new Ray(pos, dir), out var info, maxDistance, int.MinValue)) {
-                    var go = GameObjectPool.Get(prefab, LifeMode.Recycle | LifeMode.Current);
+                    var go = GameObjectPool.Get(prefab, LifeMode.SceneLife);
                     GameObjectUtils.SetActive(go, true);
                     // Unparents so the splash stays at the hit point whatever moves this object.
                     go.transform.SetParent(null, false);

@@ -3,7 +3,6 @@ using System.Collections;
 using pure.lua;
 using pure.utils.debug;
 using UnityEngine;
-using Debug = pure.debug.Debug;
 
 namespace game.mono.isometric
 {

@@ -5,7 +5,6 @@ using game.mono.mono;
 using pure.utils.material;
 using pure.utils.mathTools;
 using pure.utils.mesh;
-using pure.utils.mono;
 using UnityEngine;
 using UnityEngine.Rendering;
 

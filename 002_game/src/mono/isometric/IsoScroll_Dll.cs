@@ -108,7 +108,7 @@ namespace game.mono.isometric
 
         private void read_assetbundle(string url)
         {
-            _asset = AssetDB.instance.SelectOne<Asset_Texture>(AssetType.Pixel, url);
+            _asset = AssetDB.instance.SelectOne<Asset_Texture>(AssetType.Texture, url);
             _texture = _asset.Read() as Texture2D;
         }
 

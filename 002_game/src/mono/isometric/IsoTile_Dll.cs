@@ -43,7 +43,7 @@ namespace game.mono.isometric
         {
             // Looks the asset up once by URL and caches it; a later URL change does not clear the
             // cache.
-            return _asset ?? (_asset = AssetDB.instance.SelectOne<Asset_Texture>(AssetType.Pixel, _textureURL));
+            return _asset ?? (_asset = AssetDB.instance.SelectOne<Asset_Texture>(AssetType.Texture, _textureURL));
         }
 
         internal IsoTile_Dll initset_FullTransparent(bool value)
@@ -51,7 +51,7 @@ namespace game.mono.isometric
             if (fullTransparent != value)
             {
                 fullTransparent = value;
-                Invalidate(InvalidateType.Reset);
+                Invalidate(InvalidateType.Style);
             }
 
             return this;
@@ -62,7 +62,7 @@ namespace game.mono.isometric
             if (_textureURL != value)
             {
                 _textureURL = value;
-                Invalidate(InvalidateType.Reset);
+                Invalidate(InvalidateType.Style);
             }
 
             return this;
@@ -151,7 +151,7 @@ namespace game.mono.isometric
 
             // A new material forces Reset, and Reset also redraws visibility so the texture state
             // is updated.
-            Invalidate(InvalidateType.Reset);
+            Invalidate(InvalidateType.Style);
             return this;
         }
 
@@ -190,7 +190,7 @@ namespace game.mono.isometric
                 update_position();
             }
 
-            if (IsInvalidate(InvalidateType.Reset))
+            if (IsInvalidate(InvalidateType.Style))
             {
                 draw_style();
                 Invalidate(InvalidateType.Visible, false);

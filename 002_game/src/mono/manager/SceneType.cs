@@ -1,11 +1,5 @@
 using game.ai.entity;
-using game.data;
-using game.data.bundle;
-using game.gos.data;
-using game.mono.image;
 using game.net;
-using game.scene;
-using pure.loader;
 using pure.lua;
 using pure.utils;
 using System;

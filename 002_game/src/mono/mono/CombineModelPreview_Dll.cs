@@ -61,7 +61,7 @@ namespace game.mono.mono
             {
                 _mainBone = value;
                 // Hidden forces a full avatar rebuild on the next draw.
-                Invalidate(InvalidateType.Hidden);
+                Invalidate(InvalidateType.Prefab);
             }
         }
 
@@ -71,7 +71,7 @@ namespace game.mono.mono
             set
             {
                 _avatars = value;
-                Invalidate(InvalidateType.Hidden);
+                Invalidate(InvalidateType.Prefab);
             }
         }
 
@@ -124,7 +124,7 @@ namespace game.mono.mono
                 _animator.Add(anim,val);
             }
 
-            Invalidate(InvalidateType.Act);
+            Invalidate(InvalidateType.State);
         }
         
         /// <summary>
@@ -157,7 +157,7 @@ namespace game.mono.mono
 
             if (update)
             {
-                Invalidate(InvalidateType.Hidden);
+                Invalidate(InvalidateType.Prefab);
                 // Play(-1) stops the running skill and leaves no current index.
                 Play(-1);
             }
@@ -206,7 +206,7 @@ namespace game.mono.mono
             {
                 if (_mainBone == null)return false;
                 // Playable only once a model exists and no full rebuild is pending.
-                return _runtime && !IsInvalidate(InvalidateType.Hidden);
+                return _runtime && !IsInvalidate(InvalidateType.Prefab);
             }
         }
         
@@ -214,15 +214,15 @@ namespace game.mono.mono
         {
             // A Hidden rebuild covers bone and animator work too, so Combine and Act are flagged
             // as well, without scheduling another draw.
-            if (IsInvalidate(InvalidateType.Hidden))
+            if (IsInvalidate(InvalidateType.Prefab))
             {
-                Invalidate(InvalidateType.Combine, false);
-                Invalidate(InvalidateType.Act,false);
+                Invalidate(InvalidateType.Mesh, false);
+                Invalidate(InvalidateType.State,false);
             }
             
             // Only Combine starts a build; Hidden reaches this point because the step above sets
             // Combine along with it.
-            if (IsInvalidate(InvalidateType.Combine))
+            if (IsInvalidate(InvalidateType.Mesh))
             {
                 draw_style();
             }
@@ -237,7 +237,7 @@ namespace game.mono.mono
         private object build_process()
         {
             // The flags are read now, because the caller clears the cache once Draw returns.
-            var co = build_process(IsInvalidate(InvalidateType.Hidden),IsInvalidate(InvalidateType.Combine),IsInvalidate(InvalidateType.Act));
+            var co = build_process(IsInvalidate(InvalidateType.Prefab),IsInvalidate(InvalidateType.Mesh),IsInvalidate(InvalidateType.State));
             return StartCoroutine(co);
         }
 

@@ -12,17 +12,17 @@ namespace game.mono.mono
     public abstract class InvalidatableMono : MonoBehaviour
     {
         protected abstract void Draw();
-        private InvalidateCache _invalidCache = new InvalidateCache(InvalidateType.Any);
+        private InvalidateCache _invalidCache = new InvalidateCache(InvalidateType.All);
         private Coroutine _coroutine;
         private bool _validateUpdating;
         protected void Invalidate()
         {
-            Invalidate(InvalidateType.Any);
+            Invalidate(InvalidateType.All);
         }
 
         protected void Invalidate(bool callLater)
         {
-            Invalidate(InvalidateType.Any,callLater);
+            Invalidate(InvalidateType.All,callLater);
         }
 
         protected internal void Invalidate(InvalidateType property)

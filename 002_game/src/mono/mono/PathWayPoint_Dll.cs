@@ -15,7 +15,7 @@ namespace game.mono.mono
     public abstract class PathWayPoint_Dll : MonoBehaviour
     {
         public float         radius = 2;
-        public EasePathType  type   = EasePathType.Line;
+        public EasePathType  type   = EasePathType.LINE;
         public bool          relative;
         public List<Vertex>  paths      = new List<Vertex>();
         public int           id;
@@ -63,7 +63,7 @@ namespace game.mono.mono
         public Vector3[] GetWaypoint3D(bool head, EasePathType t)
         {
             // Any type other than Line is treated as a curve.
-            return t == EasePathType.Line ? get_line(head) : get_curve(head);
+            return t == EasePathType.LINE ? get_line(head) : get_curve(head);
         }
 
         private Vector3[] get_line(bool head)

@@ -1,15 +1,9 @@
 using UnityEngine;
 using System;
 using pure.utils;
-using pure.utils.timer;
-using game.ai.behavior;
-using pure.utils.collection;
 using pure.database.structure;
-using pure.utils.framePass;
-using game.ai.behaviours;
 using pure.utils.mathTools;
 using game.mono.ai;
-using pure.utils.mono;
 using game.ai.entity;
 using game.mono.data;
 using game.mono.range;

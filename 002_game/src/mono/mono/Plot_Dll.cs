@@ -7,8 +7,6 @@ using pure.lua;
 using pure.stateMachine.interfaces;
 using game.mono.manager;
 using pure.refactor.attributes;
-using game.ai.behavior;
-using pure.utils.mono;
 using game.mono.ai;
 using XLua;
 using game.ai.scenetree;

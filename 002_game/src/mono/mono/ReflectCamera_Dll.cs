@@ -4,8 +4,6 @@ using game.manager;
 using pure.refactor.attributes;
 using pure.utils.mathTools;
 using pure.utils.memory;
-using pure.utils.mono;
-using pure.utils.loop;
 using XLua;
 
 namespace game.mono.mono

@@ -1,9 +1,6 @@
 using UnityEngine;
-using pure.transform;
 using game.ai.entity;
 using game.manager;
-using game.support;
-using pure.utils.mono;
 using pure.utils.memory;
 using game.mono.area;
 using game.ui;
@@ -145,7 +142,7 @@ namespace game.mono.mono
             public map_icon(MapStyle st, Region_Dll region, ISceneObject en, MapContainer_Dll con, int moduleId) : base(en, con, false, moduleId)
             {
                 _style = st;
-                GameObject o = GameObjectPool.Get(st.prefab);
+                GameObject o = GameObjectPool.Get(st.prefab, LifeMode.SceneLife);
                 transform = o.GetComponent<RectTransform>();
                 LangImage_Dll lang = o.GetComponentInChildren<LangImage_Dll>();
                 if (lang)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.Rendering;
 using game.manager;
 using pure.utils.mathTools;
-using pure.utils.pool;
 using UnityEngine.SceneManagement;
 
 namespace game.mono.mono

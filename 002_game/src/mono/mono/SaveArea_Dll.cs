@@ -1,11 +1,7 @@
 using UnityEngine;
-using game.features.record;
 using game.lua;
 using game.manager;
 using game.mono.area;
-using pure.utils.collection;
-using pure.utils.mono;
-using pure.utils.timer;
 using game.physic;
 
 namespace game.mono.mono

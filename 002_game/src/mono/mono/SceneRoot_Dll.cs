@@ -1,5 +1,4 @@
 using UnityEngine;
-using pure.utils.mono;
 
 namespace game.mono.mono
 {

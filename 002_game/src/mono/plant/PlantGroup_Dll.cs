@@ -12,7 +12,6 @@ using pure.utils.material;
 using pure.utils.memory;
 using pure.utils.mathTools;
 using pure.utils.task;
-using pure.utils.unity;
 using UnityEngine;
 using Graphics = UnityEngine.Graphics;
 using Object = UnityEngine.Object;

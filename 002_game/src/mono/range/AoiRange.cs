@@ -1,11 +1,8 @@
 using UnityEngine;
 using XLua;
 using game.ai.entity;
-using game.ai.utils;
-using game.data.spec;
 using game.ai;
 using game.ai.firefx;
-using game.ai.firefx.impl;
 using pure.utils;
 using game.utils;
 using System;
@@ -13,7 +10,6 @@ using System.ComponentModel;
 using System.Collections.Concurrent;
 using pure.lua;
 using pure;
-using Purity;
 
 namespace game.mono.range
 {

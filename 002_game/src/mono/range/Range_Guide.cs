@@ -1,7 +1,5 @@
 using System;
-using game.logic.misc;
 using pure.utils.mathTools;
-using pure.wObjects.map;
 using UnityEngine;
 
 namespace game.mono.range

@@ -41,7 +41,7 @@ namespace pure.lua
 
         internal void Start()
         {
-            CoroutineTask.StartCoroutine(process(), LifeMode.Default);
+            CoroutineTask.StartCoroutine(process(), LifeMode.SceneLife);
         }
 
         private IEnumerator process()
@@ -57,7 +57,7 @@ namespace pure.lua
             // Clearing entities stops playback on the next frame; the handler is removed again
             // once the loop exits.
             EntityManager.ClearCallback += on_scene_clear;
-            var loader = AssetUtils.Load<UnityEngine.GameObject>(path, AssetLife.Temporary);
+            var loader = AssetUtils.Load<UnityEngine.GameObject>(path, AssetLife.SceneLife);
             while (!loader.isDone) {
                 yield return null;
             }

@@ -28,7 +28,7 @@ namespace pure.lua
         {
             // Bound to the scene lifetime, so a scene change can end the coroutine before the lock
             // is removed.
-            CoroutineTask.StartCoroutine(process(), LifeMode.Scene);
+            CoroutineTask.StartCoroutine(process(), LifeMode.SceneLife);
         }
 
         private System.Collections.IEnumerator process()

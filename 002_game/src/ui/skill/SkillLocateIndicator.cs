@@ -1,7 +1,3 @@
-using game.ai.state;
-using game.ai.state.impl;
-using game.data;
-using game.data.spec;
 using pure;
 using UnityEngine;
 

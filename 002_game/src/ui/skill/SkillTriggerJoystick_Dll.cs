@@ -9,7 +9,6 @@ using game.ai.entity;
 using game.manager;
 using game.mono;
 using game.physic;
-using pure.utils.mono;
 using UnityEngine.EventSystems;
 
 namespace game.ui.skill {
@@ -208,7 +207,7 @@ namespace game.ui.skill {
                     return;
             }
             var operation = new OperationVO {
-                opcode = code, io = IOAction.Joystick, world = world, slot = slot
+                opcode = code, io = IOAction.Hold, world = world, slot = slot
             };
             en.operation.Set( code, operation );
         }

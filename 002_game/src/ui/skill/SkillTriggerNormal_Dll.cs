@@ -48,7 +48,7 @@ namespace game.ui.skill {
             var en = _io.entity;
             Vector3 worldPosition = en.position + VectorMath.Rotate( Vector3.forward, en.orientation ) * 5f;
             en.operation.Set( OperationCode.Fire, new OperationVO {
-                opcode = OperationCode.Fire, io = IOAction.Joystick, world = worldPosition, slot = slot
+                opcode = OperationCode.Fire, io = IOAction.Hold, world = worldPosition, slot = slot
             } );
         }
 

@@ -4,7 +4,6 @@ using game.manager;
 using pure.utils.atlaspack;
 using pure.utils.material;
 using pure.utils.memory;
-using pure.utils.texture;
 using UnityEngine;
 using UnityEngine.Rendering;
 

@@ -119,8 +119,6 @@ namespace XLua.CSObjectWrap
                     translator.DelayWrapLoader(typeof(mono.data.NpcFuncWash), monodataNpcFuncWashWrap.__Register);
                     translator.DelayWrapLoader(typeof(mono.data.RebirthArea), monodataRebirthAreaWrap.__Register);
                     translator.DelayWrapLoader(typeof(dl.UI.AnimatorController), dlUIAnimatorControllerWrap.__Register);
-                    translator.DelayWrapLoader(typeof(dl.UI.BossBlood), dlUIBossBloodWrap.__Register);
-                    translator.DelayWrapLoader(typeof(dl.UI.BossBloodSprite), dlUIBossBloodSpriteWrap.__Register);
                     translator.DelayWrapLoader(typeof(dl.UI.EventGroup), dlUIEventGroupWrap.__Register);
                     translator.DelayWrapLoader(typeof(dl.sequence.battle.BattleController), dlsequencebattleBattleControllerWrap.__Register);
                     translator.DelayWrapLoader(typeof(dl.runtime.DeviceInfo), dlruntimeDeviceInfoWrap.__Register);
@@ -141,13 +139,11 @@ namespace XLua.CSObjectWrap
                     translator.DelayWrapLoader(typeof(pure.utils.tween.TweenGroup), pureutilstweenTweenGroupWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.tween.TweenGroupMode), pureutilstweenTweenGroupModeWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.tween.TweenState), pureutilstweenTweenStateWrap.__Register);
-                    translator.DelayWrapLoader(typeof(pure.utils.tween.TweenWait), pureutilstweenTweenWaitWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.tween.@extension.TweenComponentExtensions), pureutilstweenextensionTweenComponentExtensionsWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.tween.@extension.TweenRectTransformExtentions), pureutilstweenextensionTweenRectTransformExtentionsWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.memory.ReportAsset), pureutilsmemoryReportAssetWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.mathTools.HashCode), pureutilsmathToolsHashCodeWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.input.ButtonStatus), pureutilsinputButtonStatusWrap.__Register);
-                    translator.DelayWrapLoader(typeof(pure.utils.fileTools.Encruption), pureutilsfileToolsEncruptionWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.caculation.Formular), pureutilscaculationFormularWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.ui.RectTransformExtensions), pureuiRectTransformExtensionsWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.ui.DataProvider), pureuiDataProviderWrap.__Register);

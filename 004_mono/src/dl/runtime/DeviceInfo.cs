@@ -1,5 +1,3 @@
-using battle;
-using core.debug;
 using UnityEngine;
 using pure.lua;
 using XLua;

@@ -1,4 +1,3 @@
-using pure.utils.path;
 using pure.utils.task;
 using System;
 using System.Text;

@@ -1,5 +1,4 @@
 using game.ai.machine.action.htask;
-using game.map;
 using pure.utils.mathTools;
 using pure.utils.task;
 using UnityEngine;

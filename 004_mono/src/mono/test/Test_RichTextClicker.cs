@@ -1,4 +1,3 @@
-using game.mono.utils.events;
 using mono.ui.controls;
 using mono.ui.elements;
 using pure.utils.debug;

@@ -19,7 +19,7 @@ namespace pure.database.config
         /// </summary>
         public void Init(IValueField<Color> comp)
         {
-            if (ColorUtils.TryGetColor(key, out var color))
+            if (ColorUtils.TryGetColor(key, out Color color))
                 comp.SetValue(color);
         }
     }

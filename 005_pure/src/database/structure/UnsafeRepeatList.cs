@@ -88,7 +88,15 @@ namespace pure.database.structure
         {
             // Writes through a pinned pointer into the slot index places past the oldest item,
             // wrapping at capacity; with capacity 8, start 6 and index 3 it writes slot 1. Count
-            // is not checked or changed here.
+            // is not checked or changed here. Reading gives the pointer to that slot, valid while
+            // the caller keeps FixBlock() pinned.
+            get
+            {
+                fixed (T* tpointer = _array)
+                {
+                    return tpointer + (index + _start) % _capacity;
+                }
+            }
             set
             {
                 fixed (T* tpointer = _array)

@@ -1,5 +1,4 @@
 using pure.stateMachine.interfaces;
-using pure.utils.unitystd;
 
 namespace pure.entity.interfaces
 {

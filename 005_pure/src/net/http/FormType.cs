@@ -6,6 +6,7 @@ namespace pure.net.http
     public enum FormType
     {
         WWW,
-        Json
+        Json,
+        JSON = Json,
     }
 }

@@ -5,13 +5,17 @@ namespace pure.net.http
     public enum LoadMode
     {
         Load,
-        Read
+        Read,
+        Web = Load,
+        Direct = Load,
+        Raw = Load,
     }
 
     public enum LoadThreadPolicy
     {
         Pooling,
-        NonePooling
+        NonePooling,
+        Normal = Pooling,
     }
 
     public delegate IStorageServiceConfig ParseStorgeConfigCallback(JsonNode jo);

@@ -6,7 +6,6 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using pure.assetdb;
-using pure.database.serializer;
 using pure.database.structure;
 using pure.utils.debug;
 using pure.utils.fileTools;

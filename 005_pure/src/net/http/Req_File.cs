@@ -2,6 +2,7 @@ namespace pure.net.http
 {
     using pure.assetdb;
     using pure.utils.mathTools;
+    using HashCode = pure.utils.mathTools.HashCode;
     using System;
     using lua;
     using oss;

@@ -6,6 +6,9 @@ namespace pure.net.socket
     public enum ServerMode
     {
         Standalone,
-        Server
+        Server,
+        // no socket at all: messages are dropped
+        None,
+        Off = None,
     }
 }

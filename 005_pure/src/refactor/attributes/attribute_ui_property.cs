@@ -129,7 +129,9 @@ namespace pure.refactor.attributes
         public enum Mode
         {
             Long,
-            String
+            String,
+            ByTransform,
+            Stable
         }
 
         public Mode mode { get; }
@@ -163,6 +165,7 @@ namespace pure.refactor.attributes
         {
         }
 
+        public AssetAttribute(Type t) : this(t , string.Empty) { }
         public AssetAttribute(Type t , string extension) : this(t , extension, string.Empty) { }
         public AssetAttribute(string extension, string labelName) : this(null , extension, labelName)
         {
@@ -224,7 +227,7 @@ namespace pure.refactor.attributes
         {
         }
         
-        public TypeLimiteAttribute(Type type, Type[] limteTypes) : this(type, limteTypes, string.Empty)
+        public TypeLimiteAttribute(Type type, params Type[] limteTypes) : this(type, limteTypes, string.Empty)
         {
         }
 

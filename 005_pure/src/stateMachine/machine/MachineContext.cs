@@ -2,7 +2,6 @@ using UnityEngine;
 using pure.behavior;
 using pure.refactor.serialize;
 using pure.database.structure.tree;
-using pure.stateMachine.builtin.action;
 using pure.stateMachine.machine;
 using pure.utils.task;
 using System.Collections;

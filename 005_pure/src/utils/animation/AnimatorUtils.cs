@@ -6,7 +6,7 @@ namespace pure.utils.animation
 {
     public static class AnimatorUtils
     {
-        public static void SetParameter(Animator animator, string name, AnimatorControllerParameterType type, float value)
+        public static void SetParameter(this Animator animator, string name, AnimatorControllerParameterType type, float value)
         {
             SetParameter(animator, Animator.StringToHash(name), type, value);
         }
@@ -15,7 +15,7 @@ namespace pure.utils.animation
         /// Writes without checking that the controller declares the parameter. The value is pushed
         /// as the given type.
         /// </summary>
-        public static void SetParameter(Animator animator, int hash, AnimatorControllerParameterType type, float value)
+        public static void SetParameter(this Animator animator, int hash, AnimatorControllerParameterType type, float value)
         {
             if (!animator || !animator.isActiveAndEnabled) return;
             // 强制参数
@@ -26,7 +26,7 @@ namespace pure.utils.animation
         /// Writes only when the controller declares this hash, and the declared type decides how
         /// the value is applied. If no such parameter exists, nothing happens.
         /// </summary>
-        public static void SetParameter(Animator animator, int nameHash, float value)
+        public static void SetParameter(this Animator animator, int nameHash, float value)
         {
             AnimatorControllerParameter p;
             if (animator.try_get_parameter(nameHash, out p))

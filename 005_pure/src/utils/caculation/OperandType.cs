@@ -12,6 +12,7 @@ namespace pure.utils.caculation
         /// <summary>
         /// 布尔型
         /// </summary>
-        BOOLEAN
+        BOOLEAN,
+        FIGURE = NUMBER,
     }
 }

@@ -12,5 +12,7 @@ namespace pure.utils.dlltools
         /// 3 is Server | ServerLib; Client is 0 and sets no bit.
         /// </summary>
         Both = 3,
+        Pure = 4,
+        Prev = 8,
     }
 }

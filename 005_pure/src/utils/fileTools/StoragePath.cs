@@ -13,5 +13,8 @@ namespace pure.utils.fileTools
         /// StreamingAssets路径
         /// </summary>
         Stream,
+        Persistent = Persist,
+        Cache = Persist,
+        Resource = Stream,
     }
 }

@@ -36,7 +36,7 @@ namespace pure.utils.mathTools
         {
             var forward = VectorMath.Rotate(Vector3.forward, orient);
             var right = new Vector3(-forward.z, 0, forward.x);
-            var center = position + forward.normalized * distance;
+            var center = this.position + forward.normalized * distance;
             var a = center - right.normalized * width * 0.5f;
             var b = center + right.normalized * width * 0.5f;
             if (VectorMath.Sign(VectorMath.ToVec2(sector.position - a), VectorMath.ToVec2(b - a)) < 0)

@@ -33,6 +33,21 @@ namespace pure.utils.memory
         }
 
         /// <summary>
+        /// A wrapper whose list is already taken, so copies of it (a using variable, an out
+        /// argument) share that one list and release it once.
+        /// </summary>
+        public static RecycleListVO<T> Create()
+        {
+            return new RecycleListVO<T> { _list = ListPool<T>.Get() };
+        }
+
+        public static RecycleListVO<T> Make(out RecycleListVO<T> vo)
+        {
+            vo = Create();
+            return vo;
+        }
+
+        /// <summary>
         /// Explicit implementation, reached through using or a cast. The list must not be touched
         /// after release.
         /// </summary>

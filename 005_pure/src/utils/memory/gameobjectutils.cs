@@ -39,7 +39,7 @@ namespace pure.utils.memory
         /// <summary>
         /// Despite the name, outside the editor this defers destruction to the end of the frame.
         /// </summary>
-        static public void DestroyImmediate(UnityEngine.Object obj)
+        static public void DestroyImmediate(this UnityEngine.Object obj)
         {
             if (obj == null || !obj) return;
             get_gameobject(ref obj);
@@ -122,7 +122,7 @@ namespace pure.utils.memory
         }
 
 
-        static public void SetLayRecruisive(Transform t, int ly)
+        static public void SetLayRecruisive(this Transform t, int ly)
         {
             if (!t)
                 return;
@@ -202,7 +202,7 @@ namespace pure.utils.memory
         /// <summary>
         /// The first collection holding the id wins, in the order the collections were added.
         /// </summary>
-        static public T InstanceIdToObject<T>(int instanceID) where T : UnityEngine.Object
+        static public T InstanceIdToObject<T>(this int instanceID) where T : UnityEngine.Object
         {
             for (int i = 0; i < instanceCollections.Count; i++)
             {

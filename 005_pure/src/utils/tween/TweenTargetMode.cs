@@ -14,5 +14,6 @@ namespace pure.utils.tween
 		From,
         ///<summary> 以终点结束缓动，需要用户设置对象的初始值</summary>
 		To,
+		Type1_From = From,
     }
 }

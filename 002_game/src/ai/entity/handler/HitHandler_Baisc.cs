@@ -188,7 +188,7 @@ namespace game.ai.entity.handler
                 Vector3 pos = _tween.Update(now);
                 _self.MoveTo(pos);
 
-                if (_tween.state == TweenState.Over) 
+                if (_tween.state == TweenState.STOPPED) 
                 {
                     dispose_tween();
                     trigger_collidebuff();

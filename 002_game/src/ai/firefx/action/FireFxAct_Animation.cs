@@ -63,7 +63,7 @@ namespace game.ai.firefx.action
 
             if (me == null)
             {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -97,21 +97,21 @@ namespace game.ai.firefx.action
             new AnimatorSpeedJob().Call(me, speed);
             // A duration under 0.001 finishes at once; otherwise OnUpdate stays Busying until
             // TimeUp reports the scaled time has passed.
-            context.status = duration < 0.001f ? CompStatus.Success : CompStatus.Busying;
+            context.status = duration < 0.001f ? CompStatus.COMPLETE : CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var context = GetContext<Context>(input);
-            if (context.status == CompStatus.Busying)
+            if (context.status == CompStatus.RUNING)
             {
                 if (input.TimeUp(timeScaleType, duration, ref context.startTime, ref context.passTime))
                 {
-                    context.status = CompStatus.Success;
+                    context.status = CompStatus.COMPLETE;
                 }
             }
 
-            return context.status == CompStatus.Success ? BehaviorStatus.Ok : BehaviorStatus.Busying;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

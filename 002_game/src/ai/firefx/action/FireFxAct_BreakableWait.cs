@@ -41,7 +41,7 @@ namespace game.ai.firefx.action
             // 仅第一帧执行
             if (input.mode == ProcessMode.RunOnce)
             {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -51,11 +51,11 @@ namespace game.ai.firefx.action
             context.due = duration + Mathf.Lerp(durationRange.x, durationRange.y, input.host.nextRandom);
             if (context.due.Equals(0))
             {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
 
-            context.status = CompStatus.Busying;
+            context.status = CompStatus.RUNING;
             context.startTime = input.now;
             context.passTime = 0;
         }
@@ -69,9 +69,9 @@ namespace game.ai.firefx.action
             timescale.CalcTime(input.now, durationScaleType, ref context.startTime, ref context.passTime);
             if (context.passTime > context.due)
             {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
             }
-            return context.status == CompStatus.Success ? BehaviorStatus.Ok : BehaviorStatus.Busying;
+            return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace game.ai.firefx.action
             var skillId = input.ctrl.skill;
             if( skillId == 0 )
             {
-                ctx.status = CompStatus.Fail;
+                ctx.status = CompStatus.FAILURE;
             }
             else
             {
@@ -35,7 +35,7 @@ namespace game.ai.firefx.action
                 if( interval < 0.5f ) interval   = .5f;
 
                 output.actionIndex = BridgeSkillUtils.CalcAnimIndex( input.host.id , input.fxSource , interval , maxActions );
-                ctx.status         = CompStatus.Success;
+                ctx.status         = CompStatus.COMPLETE;
             }
         }
 
@@ -45,7 +45,7 @@ namespace game.ai.firefx.action
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )
         {
             var ctx = GetContext<DefaultContext>( input );
-            return ctx.status == CompStatus.Fail ? BehaviorStatus.Failure : BehaviorStatus.Success;
+            return ctx.status == CompStatus.FAILURE ? BehaviorStatus.Failure : BehaviorStatus.Success;
         }
     }
 }

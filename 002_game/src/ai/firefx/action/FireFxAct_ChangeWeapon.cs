@@ -50,18 +50,18 @@ namespace game.ai.firefx.action
             // can use it later.
             if( string.IsNullOrEmpty( bone ) || !(ctx.container = input.host.boneCollection.Select( bone )) )
             {
-                ctx.status = CompStatus.Fail;
+                ctx.status = CompStatus.FAILURE;
             }
             else
             {
                 if( string.IsNullOrEmpty( prefab ) || !AssetUtils.Contains<GameObject>( prefab ) )
                 {
-                    ctx.status = CompStatus.Fail;
+                    ctx.status = CompStatus.FAILURE;
                 }
 
                 ctx.itor = Pick( ctx );
 
-                ctx.status = CompStatus.Processing;
+                ctx.status = CompStatus.RUNING;
             }
         }
 
@@ -78,19 +78,19 @@ namespace game.ai.firefx.action
 
             if( !p )
             {
-                ctx.status = CompStatus.Fail;
+                ctx.status = CompStatus.FAILURE;
                 yield break;
             }
 
             // The container can be destroyed or disabled while the load is pending.
             if( !ctx.container || ctx.container.isActiveAndEnabled == false )
             {
-                ctx.status = CompStatus.Fail;
+                ctx.status = CompStatus.FAILURE;
                 yield break;
             }
 
             ctx.container.prefab = p;
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace game.ai.firefx.action
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )
         {
             var ctx = GetContext<Context>( input );
-            if( ctx.status == CompStatus.Fail ) return BehaviorStatus.Failure;
+            if( ctx.status == CompStatus.FAILURE ) return BehaviorStatus.Failure;
 
             if( ctx.itor != null && ctx.itor.MoveNext() )
             {
@@ -108,7 +108,7 @@ namespace game.ai.firefx.action
             else
             {
                 ctx.itor = null;
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
                 return BehaviorStatus.Success;
             }
         }

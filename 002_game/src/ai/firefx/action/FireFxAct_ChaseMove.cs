@@ -87,7 +87,7 @@ namespace game.ai.firefx.action
             ctx.dueTime = input.now + maxDuration;
             ctx.prevTime = input.now;
             
-            ctx.status = CompStatus.Processing;
+            ctx.status = CompStatus.RUNING;
         }
 
         /// <summary>
@@ -98,15 +98,15 @@ namespace game.ai.firefx.action
         {
             var ctx = GetContext<Context>( input );
 
-            if( ctx.status == CompStatus.Processing )
+            if( ctx.status == CompStatus.RUNING )
             {
                 calc( input.now - ctx.prevTime , input , ctx );
                 ctx.prevTime = input.now;
 
-                if( input.now > ctx.dueTime ) ctx.status = CompStatus.Success;
+                if( input.now > ctx.dueTime ) ctx.status = CompStatus.COMPLETE;
             }
 
-            return ( ctx.status == CompStatus.Processing ) ? BehaviorStatus.Running : BehaviorStatus.Success;
+            return ( ctx.status == CompStatus.RUNING ) ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
 
         private void calc( double delta , FireFxInput input , Context ctx )
@@ -118,7 +118,7 @@ namespace game.ai.firefx.action
 
             if( ( ctx.position - ctx.GetPosition() ).magnitude < arriveThreshhold )
             {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 

@@ -18,7 +18,7 @@ namespace game.ai.firefx.action
 
             // Passes mode to the bridge as its int value and finishes at once.
             BridgeSkillUtils.ClearSkillCdOnSlot( input.host.id , slot , (int)mode );
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )

@@ -23,7 +23,7 @@ namespace game.ai.firefx.action
                 BridgeSkillUtils.ClearSkillCd( input.host.id , prevVo.source );
             }
             
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )

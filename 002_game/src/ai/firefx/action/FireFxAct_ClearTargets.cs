@@ -10,7 +10,7 @@ namespace game.ai.firefx.action
         protected override void OnStart( FireFxInput input , FireFxOutput output )
         {
             var ctx = GetContext<DefaultContext>( input );
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
 
             // Empties the input's target list, and the node finishes at once.
             input.targets.Clear();

@@ -42,7 +42,7 @@ namespace game.ai.firefx.action
                 host.LookAt( target );
             }
 
-            ctx.status                 = CompStatus.Success;
+            ctx.status                 = CompStatus.COMPLETE;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace game.ai.firefx.action
             };
             AreaSkillTrigger_Dll.triggers.Invoke( evt );
             
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )

@@ -63,7 +63,7 @@ namespace game.ai.firefx.action
                 host.attackCollection.Add( vo );
             }
             
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )

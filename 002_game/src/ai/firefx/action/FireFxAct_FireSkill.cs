@@ -26,7 +26,7 @@ namespace game.ai.firefx.action
             }
 
             var ctx = GetContext<DefaultContext>( input );
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )

@@ -23,19 +23,19 @@ namespace game.ai.firefx.action
             var skillId = input.ctrl.skill;
             if( skillId == 0 )
             {
-                ctx.status = CompStatus.Fail;
+                ctx.status = CompStatus.FAILURE;
             }
             else
             {
                 output.actionIndex = BridgeSkillUtils.GetAnimIndex( input.host.id , input.fxSource );
-                ctx.status         = CompStatus.Success;
+                ctx.status         = CompStatus.COMPLETE;
             }
         }
 
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )
         {
             var ctx = GetContext<DefaultContext>( input );
-            return ctx.status == CompStatus.Fail ? BehaviorStatus.Failure : BehaviorStatus.Success;
+            return ctx.status == CompStatus.FAILURE ? BehaviorStatus.Failure : BehaviorStatus.Success;
         }
     }
 }

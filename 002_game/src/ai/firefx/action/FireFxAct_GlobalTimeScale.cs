@@ -33,7 +33,7 @@ namespace game.ai.firefx.action
             TimeScalar.Add( new TimeScalar {scalar = scale , duetime = input.now + duration} );
 
             ctx.startTime = input.now;
-            ctx.status    = CompStatus.Processing;
+            ctx.status    = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )
@@ -44,10 +44,10 @@ namespace game.ai.firefx.action
             // duration has elapsed.
             if( input.now - ctx.startTime > duration )
             {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
 
-            return ctx.status == CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Running;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

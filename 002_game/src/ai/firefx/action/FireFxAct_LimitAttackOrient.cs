@@ -20,7 +20,7 @@ namespace game.ai.firefx.action
         protected override void OnStart( FireFxInput input , FireFxOutput output )
         {
             var ctx = GetContext<DefaultContext>( input );
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
 
             if( supportAngle != 0 )
             {

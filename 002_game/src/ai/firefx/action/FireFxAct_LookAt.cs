@@ -43,7 +43,7 @@ namespace game.ai.firefx.action
             var lookAt = target != null ? target.position : input.ctrl.targetPos;
             input.host.LookAt( lookAt );
 
-            ctx.status          = CompStatus.Success;
+            ctx.status          = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )

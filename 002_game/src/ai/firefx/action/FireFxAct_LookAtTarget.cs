@@ -31,7 +31,7 @@ namespace game.ai.firefx.action
                 meEntity.LookAt( targetEntity );
             }
 
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace game.ai.firefx.action
             // prev, when a later skill runs.
             input.ctrl.vo.cdClearFlag = clearable;
             
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )

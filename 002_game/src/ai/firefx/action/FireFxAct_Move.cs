@@ -92,11 +92,11 @@ namespace game.ai.firefx.action
             if( ctx.runner.isDone )
             {
                 ctx.runner.Exit();
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
             else
             {
-                ctx.status = CompStatus.Processing;
+                ctx.status = CompStatus.RUNING;
             }
         }
 
@@ -104,17 +104,17 @@ namespace game.ai.firefx.action
         {
             var ctx = GetContext<Context>( input );
 
-            if( ctx.status == CompStatus.Processing )
+            if( ctx.status == CompStatus.RUNING )
             {
                 // Ticks with the input's time scale, so slow motion stretches the move.
                 ctx.runner.Tick( input.now , input.GetTimeScale() );
                 if( ctx.runner.isDone )
                 {
                     ctx.runner.Exit();
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
-            return ( ctx.status == CompStatus.Processing ) ? BehaviorStatus.Running : BehaviorStatus.Success;
+            return ( ctx.status == CompStatus.RUNING ) ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

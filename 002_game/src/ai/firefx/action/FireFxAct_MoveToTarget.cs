@@ -58,7 +58,7 @@ namespace game.ai.firefx.action
             var context = GetContext<Context>(input);
             // Failure here means "still running"; OnUpdate only reports TaskOver once status
             // becomes Success.
-            context.status = CompStatus.Failure;
+            context.status = CompStatus.FAILURE;
 
             //根据目标点，朝着目标点移动
             var host = input.host;
@@ -67,7 +67,7 @@ namespace game.ai.firefx.action
             var target = input.ctrl.presetTarget ?? host.targets.Get(TargetType.Current);
             if (target == null)
             {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
             //计算朝向
@@ -84,7 +84,7 @@ namespace game.ai.firefx.action
             //已到达
             if (diff.magnitude <= threshold)
             {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
             context.source.speed = speed;
@@ -131,7 +131,7 @@ namespace game.ai.firefx.action
                     yield return null;
                 }
                 ctx.Clear();
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
             yield break;
         }
@@ -143,9 +143,9 @@ namespace game.ai.firefx.action
             // path never stalls the tree.
             if (flag && !ctx.process.MoveNext())
             {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
-            return ctx.status == CompStatus.Success ? BehaviorStatus.TaskOver : BehaviorStatus.Running;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
     }
 }

@@ -18,12 +18,12 @@ namespace game.ai.firefx.action
             input.host.interactive = interactive;
             input.host.visible = visible;
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.TaskOver;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -68,24 +68,24 @@ namespace game.ai.firefx.action
                         context.blur.lerpFactor = blur;
                         if (blur.Equals(0))
                             context.blur.enabled = false;
-                        context.status = CompStatus.Success;
+                        context.status = CompStatus.COMPLETE;
                     }
                     else
-                        context.status = CompStatus.Failure;
+                        context.status = CompStatus.RUNING;
                     return;
                 }
             }
-            context.status = CompStatus.Success;
+            context.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Failure)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (input.TimeUp(timeScaleType, duration, ref ctx.prevtime, ref ctx.pass))
                 {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                     if (ctx.blur && blur.Equals(0))
                     {
                         ctx.blur.enabled = false;
@@ -101,7 +101,7 @@ namespace game.ai.firefx.action
                     ctx.blur.lerpFactor = value;
                 }
             }
-            return ctx.status == CompStatus.Failure ? BehaviorStatus.Running : BehaviorStatus.TaskOver;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace game.ai.firefx.action
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            ctx.status = CompStatus.Failure;
+            ctx.status = CompStatus.RUNING;
             ctx.startTime = input.now;
             var host = input.host;
             var scene = host.navScene;
@@ -83,7 +83,7 @@ namespace game.ai.firefx.action
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Failure)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // Progress uses unscaled elapsed time from input.now. It is clamped to 1 on the
                 // last frame so the host lands on the final waypoint.
@@ -91,13 +91,13 @@ namespace game.ai.firefx.action
                 if (progress > 1)
                 {
                     progress = 1;
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
                 var dest = ctx.interpolate.Interpolate((float)progress);
                 input.host.MoveTo(dest);
             }
             
-            return ctx.status == CompStatus.Failure ? BehaviorStatus.Running : BehaviorStatus.TaskOver;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

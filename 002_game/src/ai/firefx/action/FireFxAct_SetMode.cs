@@ -27,7 +27,7 @@ namespace game.ai.firefx.action
             if ((targetType & SkillTargetMask.MainTarget) != 0)
                 SetMode(input.presetTarget);
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         private void SetMode(IModelEntity en)
@@ -39,7 +39,7 @@ namespace game.ai.firefx.action
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.TaskOver;
+            return BehaviorStatus.Success;
         }
     }
 }

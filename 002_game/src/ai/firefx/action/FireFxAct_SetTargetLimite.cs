@@ -31,12 +31,12 @@ namespace game.ai.firefx.action
                 src += (int)cnt;
             }
             input.maxHit = src;
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.TaskOver;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -51,10 +51,10 @@ namespace game.ai.firefx.action
             // With no camera controller the step is a no-op success.
             if (cam == null)
             {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
-            context.status = CompStatus.Failure;
+            context.status = CompStatus.RUNING;
             context.prevtime = input.now;
             context.pass = 0.0;
 
@@ -68,12 +68,12 @@ namespace game.ai.firefx.action
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Failure)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (input.TimeUp(timeScaleType, duration, ref ctx.prevtime, ref ctx.pass))
                 {
                     ctx.Clear();
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
                 else if (input.host.isRendering)
                 {
@@ -90,7 +90,7 @@ namespace game.ai.firefx.action
                 }
             }
 
-            return ctx.status == CompStatus.Failure ? BehaviorStatus.Running : BehaviorStatus.TaskOver;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

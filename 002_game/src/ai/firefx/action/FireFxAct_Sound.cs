@@ -18,7 +18,7 @@ namespace game.ai.firefx.action
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
             // Fire-and-forget; the step succeeds regardless of playback.
             PlaySoundJob job = default(PlaySoundJob);
             job.Call(input.host, soundPart, asset);
@@ -26,7 +26,7 @@ namespace game.ai.firefx.action
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.TaskOver;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -15,13 +15,13 @@ namespace game.ai.firefx.action
             // Only Immediate mode marks success here; in other modes status is left unset, though
             // OnUpdate returns TaskOver anyway.
             if (mode == ProcessMode.Immediate)
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             input.host.attackCollection.stopCameraLock = stopped;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.TaskOver;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -1,11 +1,8 @@
 using game.ai.entity;
 using game.ai.firefx.core;
 using game.ai.firefx.input;
-using game.database.tables;
 using pure.behavior;
-using pure.database.placeholder;
 using pure.database.structure.tree;
-using pure.utils.dataStruct;
 using UnityEngine;
 
 namespace game.ai.firefx.action
@@ -29,11 +26,11 @@ namespace game.ai.firefx.action
             input.host.Attach(new Aux_SummonNpc(input.host, this, input.root));
 
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.TaskOver;
+            return BehaviorStatus.Success;
         }
     }
 }

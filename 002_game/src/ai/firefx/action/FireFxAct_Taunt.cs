@@ -21,7 +21,7 @@ namespace game.ai.firefx.action
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
 
             var host = input.host;
             using (var lst = default(RecycleListVO<IModelEntity>))
@@ -46,7 +46,7 @@ namespace game.ai.firefx.action
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.TaskOver;
+            return BehaviorStatus.Success;
         }
     }
 }

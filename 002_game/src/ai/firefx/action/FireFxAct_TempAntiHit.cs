@@ -19,7 +19,7 @@ namespace game.ai.firefx.action
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
             // A missing target only logs an error; the step still succeeds.
             if (!target.TryGet(input.host, out IModelEntity en) || en.data == null)
             {
@@ -33,7 +33,7 @@ namespace game.ai.firefx.action
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.TaskOver;
+            return BehaviorStatus.Success;
         }
     }
 }

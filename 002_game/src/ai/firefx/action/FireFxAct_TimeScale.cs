@@ -29,19 +29,19 @@ namespace game.ai.firefx.action
                     };
                     input.AddTimeScale(data);
                 }
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
             else
             {
                 // With no host the step reports Failure from OnUpdate.
-                ctx.status = CompStatus.Error;
+                ctx.status = CompStatus.FAILURE;
             }
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Success ? BehaviorStatus.TaskOver : BehaviorStatus.Failure;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

@@ -47,20 +47,20 @@ namespace game.ai.firefx.action
             if (duration <= 0.0001f)
             {
                 host.orientation += orient;
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             ctx.tween.SetStartValue(host.orientation).SetEndValue(host.orientation + orient)
                 .SetDuration(duration).SetEaseType(ease).Play(input.now);
             ctx.passTime = 0;
             ctx.prevTime = input.now;
-            ctx.status = CompStatus.Failure;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Failure)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // Elapsed time uses durationScaleType, so slow-motion stretches the turn.
                 input.GetTimeScale().CalcTime(input.now, durationScaleType, ref ctx.prevTime, ref ctx.passTime, out var delta);
@@ -70,20 +70,20 @@ namespace game.ai.firefx.action
                     // frame cannot leave it short.
                     input.host.orientation = ctx.tween.endValue;
                     ctx.Clear();
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
                 else
                 {
                     input.host.orientation = ctx.tween.Forward(delta);
                     // A broken tween also counts as finished.
-                    if (ctx.tween.state == TweenState.breaked)
+                    if (ctx.tween.state == TweenState.STOPPED)
                     {
                         ctx.Clear();
-                        ctx.status = CompStatus.Success;
+                        ctx.status = CompStatus.COMPLETE;
                     }
                 }
             }
-            return ctx.status == CompStatus.Failure ? BehaviorStatus.Running : BehaviorStatus.TaskOver;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

@@ -5,7 +5,6 @@ using pure.behavior;
 using pure.utils.timeScale;
 using pure.utils.tween;
 using pure.utils.tween.calc;
-using pure.utils.tween.converter;
 using UnityEngine;
 
 namespace game.ai.firefx.action
@@ -20,6 +19,14 @@ namespace game.ai.firefx.action
             public Context()
             {
             }
+
+            internal readonly TweenStruct<Vector3> tween = new TweenStruct<Vector3>();
+
+            protected override void Clean()
+            {
+                base.Clean();
+                tween.Reset();
+            }
         }
         
         public TargetType target;
@@ -28,11 +35,35 @@ namespace game.ai.firefx.action
         public Vector3 offset;
 
         /// <summary>
-        /// Does nothing on start; no target, duration or offset is used.
+        /// Tweens the host from where it stands to the target's position plus offset over
+        /// duration; with no such target the step ends at once.
         /// </summary>
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
-            
+            var ctx = GetContext<Context>(input);
+            var host = input.host;
+            var tgt = host.targets.Get(target);
+            if (tgt == null)
+            {
+                ctx.status = CompStatus.COMPLETE;
+                return;
+            }
+            ctx.tween.Reset();
+            ctx.tween.SetStartValue(host.position).SetEndValue(tgt.position + offset)
+                .SetDuration(duration).Play(input.now);
+            ctx.status = CompStatus.RUNING;
+        }
+
+        protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
+        {
+            var ctx = GetContext<Context>(input);
+            if (ctx.status == CompStatus.RUNING)
+            {
+                input.host.MoveTo(ctx.tween.Update(input.now));
+                if (ctx.tween.state == TweenState.STOPPED) ctx.status = CompStatus.COMPLETE;
+            }
+            // Failure marks the tween as still running; the step is over once it arrives.
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace game.ai.firefx.action
             var ctx = GetContext<Context>(input);
             ctx.prevtime = input.now;
             ctx.pass = 0;
-            ctx.status = CompStatus.Action;
+            ctx.status = CompStatus.RUNING;
             // Loading is driven one step per OnUpdate rather than run to the end here, so OnStart
             // never blocks.
             ctx.runner = load_process(input, ctx);
@@ -99,7 +99,7 @@ namespace game.ai.firefx.action
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Action)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (ctx.runner != null)
                 {
@@ -115,11 +115,11 @@ namespace game.ai.firefx.action
                     if (input.TimeUp(timeScaleType, duration, ref ctx.prevtime, ref ctx.pass))
                     {
                         ctx.Clear();
-                        ctx.status = CompStatus.Complete;
+                        ctx.status = CompStatus.COMPLETE;
                     }
             }
 
-            return ctx.status == CompStatus.Action ? BehaviorStatus.Running : BehaviorStatus.Success;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace game.ai.firefx.action
 		{
 			var ctx = GetContext<DefaultContext>(input);
 			input.ctrl.bulletUnlocked = true;
-			ctx.status = CompStatus.Complete;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)

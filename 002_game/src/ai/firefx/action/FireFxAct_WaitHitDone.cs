@@ -49,28 +49,28 @@ namespace game.ai.firefx.action
 			// With no entity to watch, the action succeeds at once.
 			if (stand == null)
 			{
-				ctx.status = CompStatus.Complete;
+				ctx.status = CompStatus.COMPLETE;
 				return;
 			}
 
-			ctx.status = CompStatus.Action;
+			ctx.status = CompStatus.RUNING;
 			ctx.entity = stand;
 		}
 
 		protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			if (ctx.status == CompStatus.Action)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				var en = ctx.entity;
 				// entity is set whenever the status is Action, so it is not null here.
 				if (!en.hitCollection.running)
 				{
-					ctx.status = CompStatus.Complete;
+					ctx.status = CompStatus.COMPLETE;
 				}
 			}
 
-			return ctx.status == CompStatus.Complete ? BehaviorStatus.Success : BehaviorStatus.Running;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
 		}
 	}
 }

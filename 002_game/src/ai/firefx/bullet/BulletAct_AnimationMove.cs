@@ -76,7 +76,7 @@ namespace game.ai.firefx.bullet
                 // If the asset cannot be loaded, the node succeeds at once and the bullet does not
                 // move.
                 if (!res) {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                     return;
                 }
             }
@@ -90,18 +90,18 @@ namespace game.ai.firefx.bullet
                 ctx.position = bullet.position;
                 bullet.orientMode = orientMode;
                 ctx.startTime = input.now;
-                ctx.status   = CompStatus.Running;
+                ctx.status   = CompStatus.RUNING;
             }
             else {
                 // On a failed setup the pooled object is returned right away.
                 ctx.clear();
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 
         protected override BehaviorStatus OnUpdate(input.BulletInput input, input.BulletOutput output) {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Running) {
+            if (ctx.status == CompStatus.RUNING) {
                 var diff   = (float)(input.now - ctx.startTime);
                 if (diff > 0) {
                     var bullet = input.bullet;
@@ -116,11 +116,11 @@ namespace game.ai.firefx.bullet
                 // The node finishes only after the elapsed time passes the clip length, so the
                 // last sample may land slightly before the clip ends.
                 if (diff > ctx.clip.length) {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == CompStatus.Running ? BehaviorStatus.Running :
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running :
                        BehaviorStatus.Success;
         }
     }

@@ -42,7 +42,7 @@ namespace game.ai.firefx.bullet
                 this.bone    = string.IsNullOrEmpty(def.boneName) ? 0 : def.boneName.GetHashCode();
                 this.prevTime = input.now;
                 this.passTime = 0;
-                this.status  = CompStatus.Running;
+                this.status  = CompStatus.RUNING;
             }
 
             protected override void Clean() {
@@ -67,10 +67,10 @@ namespace game.ai.firefx.bullet
 
         protected override BehaviorStatus OnUpdate(input.BulletInput input, input.BulletOutput output) {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Running) {
+            if (ctx.status == CompStatus.RUNING) {
                 var up = input.TimeUp(durationScaleType, duration, ref ctx.prevTime, ref ctx.passTime);
                 if (up) {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
                 else if( ctx.target != null ){
                     var slot   = ctx.target.boneCollection.GetSlot(ctx.bone);
@@ -89,7 +89,7 @@ namespace game.ai.firefx.bullet
                 }
             }
 
-            return ctx.status == CompStatus.Running ? BehaviorStatus.Running :
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running :
                        BehaviorStatus.Success;
         }
     }

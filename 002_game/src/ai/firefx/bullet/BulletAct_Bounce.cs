@@ -18,7 +18,7 @@ namespace game.ai.firefx.bullet
                 em.Bounce(input, output);
             }
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(input.BulletInput input, input.BulletOutput output) {

@@ -86,7 +86,7 @@ namespace game.ai.firefx.bullet
             var ctx = GetContext<Context>(input);
             ctx.prevTime = input.now;
             ctx.passTime = 0;
-            ctx.status   = CompStatus.Running;
+            ctx.status   = CompStatus.RUNING;
         }
 
         private void search_target(Context ctx, input.BulletInput input) {
@@ -126,13 +126,13 @@ namespace game.ai.firefx.bullet
 
         protected override BehaviorStatus OnUpdate(input.BulletInput input, input.BulletOutput output) {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Running) {
+            if (ctx.status == CompStatus.RUNING) {
                 // The search runs before the timeout check, so the last update still refreshes the
                 // buffs.
                 search_target(ctx, input);
                 var up = input.TimeUp(timeScale, duration, ref ctx.prevTime, ref ctx.passTime);
                 if (up) {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 

@@ -37,23 +37,23 @@ namespace game.ai.firefx.bullet
                 // The chain starts at the launcher's position at start time; only the far end
                 // follows the target.
                 ctx.container.localPosition = ctx.position;
-                ctx.status                  = CompStatus.Running;
+                ctx.status                  = CompStatus.RUNING;
             }
             else {
-                ctx.status = CompStatus.Failure;
+                ctx.status = CompStatus.FAILURE;
             }
         }
 
         protected override BehaviorStatus OnUpdate(input.BulletInput input, input.BulletOutput output) {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Failure) return BehaviorStatus.Failure;
+            if (ctx.status == CompStatus.FAILURE) return BehaviorStatus.Failure;
 
             // When the target is gone, every link is returned to the pool and the node succeeds.
             if (ctx.target == null || ctx.target.isDisposed) {
                 build_go(0, ctx);
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
-            else if (ctx.status == CompStatus.Running) {
+            else if (ctx.status == CompStatus.RUNING) {
                 var pos = ctx.target.position;
                 ctx.container.LookAt(pos);
                 var distance = (pos - ctx.position).magnitude;
@@ -71,7 +71,7 @@ namespace game.ai.firefx.bullet
                 }
             }
 
-            return ctx.status == CompStatus.Running ? BehaviorStatus.Running :
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running :
                        BehaviorStatus.Success;
 
         }
@@ -100,7 +100,7 @@ namespace game.ai.firefx.bullet
         protected override void OnStop(input.BulletInput input, input.BulletOutput output) {
             var ctx    = GetContext<Context>(input);
             build_go(0, ctx);
-            ctx.status = CompStatus.Inactive;
+            ctx.status = CompStatus.IDLE;
         }
     }
 }

@@ -24,7 +24,7 @@ namespace game.ai.firefx.bullet
         public int                        maxCount;
         protected override void OnStart(input.BulletInput input, input.BulletOutput output) {
             var ctx = GetContext<Context>(input);
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
             var bullet = input.bullet;
             bullet.radius = radius;
             ctx.position  = bullet.position;
@@ -36,10 +36,10 @@ namespace game.ai.firefx.bullet
             var bullet = input.bullet;
             // A stopped bullet ends the node on the same update, before any further hit test runs.
             if (bullet.stopped) {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
 
-            if (ctx.status == CompStatus.Running) {
+            if (ctx.status == CompStatus.RUNING) {
                 var pted = bullet.position;
                 // Hits are tested along the segment from the previous position to the current one,
                 // so fast bullets do not skip targets between frames.
@@ -48,11 +48,11 @@ namespace game.ai.firefx.bullet
                 // Collisions are counted across updates, and the node ends once the count reaches
                 // maxCount.
                 if (ctx.total >= maxCount) {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == CompStatus.Running ? BehaviorStatus.Running :
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running :
                        BehaviorStatus.Success;
         }
 

@@ -35,7 +35,7 @@ namespace game.ai.firefx.bullet
             }
 
             // Done is set in OnStart, so OnUpdate has no work left and always returns Success.
-            ctx.status = CompStatus.Done;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)

@@ -21,7 +21,7 @@ namespace game.ai.firefx.bullet
             Context ctx = GetContext<Context>(input);
             // Done is set first so that the step still succeeds on the next update if no skill can
             // be obtained.
-            ctx.status = CompStatus.Done;
+            ctx.status = CompStatus.COMPLETE;
 
             AttackVO vo;
             if (!BridgeSkillUtils.GetOrCreateTempSkill(skillId, out vo)) return;
@@ -42,12 +42,12 @@ namespace game.ai.firefx.bullet
             Context ctx = GetContext<Context>(input);
             // Only a running context advances the runner. A skill that was never started reports
             // Success.
-            if (ctx.status == CompStatus.Running)
+            if (ctx.status == CompStatus.RUNING)
             {
                 ctx.Tick(input.now);
             }
 
-            return ctx.status == CompStatus.Done
+            return ctx.status == CompStatus.COMPLETE
                 ? BehaviorStatus.Success
                 : BehaviorStatus.Running;
         }
@@ -66,7 +66,7 @@ namespace game.ai.firefx.bullet
                 runner.SetVO(vo).SetEntity(input.ctrl.host).Enter();
 
                 _runner = runner;
-                status = CompStatus.Running;
+                status = CompStatus.RUNING;
             }
 
             private void clear()
@@ -89,7 +89,7 @@ namespace game.ai.firefx.bullet
                     // keeps a runner alive.
                     clear();
 
-                    status = CompStatus.Done;
+                    status = CompStatus.COMPLETE;
                 }
             }
 

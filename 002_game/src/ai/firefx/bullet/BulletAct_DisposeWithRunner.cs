@@ -27,14 +27,14 @@ namespace game.ai.firefx.bullet
             Context ctx = GetContext<Context>(input);
             ctx.prevTime = input.now;
             ctx.passTime = 0;
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
         {
             Context ctx = GetContext<Context>(input);
 
-            if (ctx.status == CompStatus.Running)
+            if (ctx.status == CompStatus.RUNING)
             {
                 IFireFxControl runner = input.ctrl;
 
@@ -47,18 +47,18 @@ namespace game.ai.firefx.bullet
 
                 if (input.TimeUp(durationScaleType, duration, ref ctx.prevTime, ref ctx.passTime))
                 {
-                    ctx.status = CompStatus.Done;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            if (ctx.status == CompStatus.Running
+            if (ctx.status == CompStatus.RUNING
                 && input.TimeUp(durationScaleType, duration, ref ctx.prevTime, ref ctx.passTime))
             {
-                ctx.status = CompStatus.Done;
+                ctx.status = CompStatus.COMPLETE;
             }
 
             // Both Done and any other non-running status map to Success.
-            return ctx.status == CompStatus.Running
+            return ctx.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
                 : BehaviorStatus.Success;
         }

@@ -75,7 +75,7 @@ namespace game.ai.firefx.bullet
             var attach = bullet.GetAttach<BulletDissolver>() ?? bullet.Attach<BulletDissolver>(new BulletDissolver());
             attach.Set(true, ctx.range.x);
 
-            ctx.status     = CompStatus.Running;
+            ctx.status     = CompStatus.RUNING;
             ctx.disolver   = attach;
         }
 

@@ -58,7 +58,7 @@ namespace game.ai.firefx.bullet
             ctx.dir = ctx.dir.normalized;
             bullet.MoveTo(ctx.position);
             UpdateRotate(ctx.dir, bullet);
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
             // The clock starts only after the bullet is placed, so the first update measures time
             // from this point.
             ctx.prevTime = input.now;
@@ -69,7 +69,7 @@ namespace game.ai.firefx.bullet
         {
             Context ctx = GetContext<Context>(input);
 
-            if (ctx.status == CompStatus.Running)
+            if (ctx.status == CompStatus.RUNING)
             {
                 input.bullet.timeScale.CalcTime(input.now, speedScaleType, ref ctx.prevTime, ref ctx.passTime);
                 // Distance grows linearly with scaled time. For example, a speed of 10 over 0.3 s
@@ -84,11 +84,11 @@ namespace game.ai.firefx.bullet
                 // threshold. The final position can overshoot by up to one frame's travel.
                 if (ctx.threshhold < dist)
                 {
-                    ctx.status = CompStatus.Done;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == CompStatus.Running
+            return ctx.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
                 : BehaviorStatus.Success;
         }

@@ -17,7 +17,7 @@ namespace game.ai.firefx.bullet
             DefaultContext ctx = GetContext<DefaultContext>(input);
 
             input.bullet.target = input.host.targets.Get(targetType);
-            ctx.status = CompStatus.Done;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)

@@ -53,7 +53,7 @@ namespace game.ai.firefx.bullet
 
             input.bullet.orientMode = orientMode;
 
-            ctx.status   = CompStatus.Running;
+            ctx.status   = CompStatus.RUNING;
             ctx.prevTime = input.now;
             ctx.passTime = 0;
         }
@@ -62,7 +62,7 @@ namespace game.ai.firefx.bullet
         {
             Context ctx = GetContext<Context>(input);
 
-            if (ctx.status == CompStatus.Running)
+            if (ctx.status == CompStatus.RUNING)
             {
                 IBullet bullet = input.bullet;
 
@@ -82,11 +82,11 @@ namespace game.ai.firefx.bullet
                 // that measures any elapsed time.
                 if (ctx.passTime > duration)
                 {
-                    ctx.status = CompStatus.Done;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == CompStatus.Running
+            return ctx.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
                 : BehaviorStatus.Success;
         }

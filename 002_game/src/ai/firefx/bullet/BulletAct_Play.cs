@@ -82,13 +82,13 @@ namespace game.ai.firefx.bullet
             // A duration of exactly 0 means start-and-forget: the step succeeds without waiting.
             if (duration.Equals(0))
             {
-                ctx.status = CompStatus.Done;
+                ctx.status = CompStatus.COMPLETE;
             }
             else
             {
                 ctx.prevTime = input.now;
                 ctx.passTime = 0;
-                ctx.status = CompStatus.Running;
+                ctx.status = CompStatus.RUNING;
             }
         }
 
@@ -96,7 +96,7 @@ namespace game.ai.firefx.bullet
         {
             Context ctx = GetContext<Context>(input);
 
-            if (ctx.status == CompStatus.Running)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // The disposal flag is checked only while running and only when the effect has not
                 // unlocked its bullets. While it holds, the timer is not advanced.
@@ -108,11 +108,11 @@ namespace game.ai.firefx.bullet
                 //在duration时间到后才能去除
                 else if (input.TimeUp(timeScaleType, duration, ref ctx.prevTime, ref ctx.passTime))
                 {
-                    ctx.status = CompStatus.Done;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            return ctx.status == CompStatus.Running
+            return ctx.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
                 : BehaviorStatus.Success;
         }

@@ -31,7 +31,7 @@ namespace game.ai.firefx.bullet
 
             instance.position = b.position;
 
-            ctx.status = CompStatus.Done;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)

@@ -55,7 +55,7 @@ namespace game.ai.firefx.bullet
             {
                 MoveTo(pos);
                 clear();
-                status = CompStatus.Done;
+                status = CompStatus.COMPLETE;
             }
 
             private void clear()
@@ -88,7 +88,7 @@ namespace game.ai.firefx.bullet
 
             UpdateRotate(dir, bullet);
 
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
             ctx.bullet = bullet;
             ctx.dst = target;
 
@@ -110,11 +110,11 @@ namespace game.ai.firefx.bullet
         {
             Context ctx = GetContext<Context>(input);
 
-            if (ctx.status == CompStatus.Running)
+            if (ctx.status == CompStatus.RUNING)
             {
                 ctx.MoveTo(ctx.tween.Update(input.now));
 
-                if (ctx.tween.state == TweenState.Stop)
+                if (ctx.tween.state == TweenState.STOPPED)
                 {
                     // Snapping to dst puts the bullet exactly at the end value regardless of the
                     // ease or the last sampled time.
@@ -122,7 +122,7 @@ namespace game.ai.firefx.bullet
                 }
             }
 
-            return ctx.status == CompStatus.Running
+            return ctx.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
                 : BehaviorStatus.Success;
         }

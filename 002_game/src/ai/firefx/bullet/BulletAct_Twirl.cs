@@ -96,7 +96,7 @@ namespace game.ai.firefx.bullet
             ctx.rotSpeed = Mathf.Lerp(rotateSpeed.x, rotateSpeed.y, host.nextRandom);
             ctx.moveSpeed = Mathf.Lerp(fowardSpeed.x, fowardSpeed.y, host.nextRandom);
 
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
@@ -128,10 +128,10 @@ namespace game.ai.firefx.bullet
 
             if (ctx.passTime >= ctx.duration)
             {
-                ctx.status = CompStatus.Done;
+                ctx.status = CompStatus.COMPLETE;
             }
 
-            return ctx.status == CompStatus.Running
+            return ctx.status == CompStatus.RUNING
                 ? BehaviorStatus.Running
                 : BehaviorStatus.Success;
         }

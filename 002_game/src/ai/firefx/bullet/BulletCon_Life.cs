@@ -22,13 +22,13 @@ namespace game.ai.firefx.bullet
             bool b = input.bulletLife.Compare(length, compare);
 
             // A failed comparison is stored as Lost, which OnUpdate reports as Failure.
-            ctx.status = b ? CompStatus.Done : CompStatus.Lost;
+            ctx.status = b ? CompStatus.COMPLETE : CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
         {
             DefaultContext ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Done ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

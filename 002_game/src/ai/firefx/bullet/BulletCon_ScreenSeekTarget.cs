@@ -24,7 +24,7 @@ namespace game.ai.firefx.bullet
 		{
 			// Status Ignore ends this node at once; the target is picked here in OnStart and
 			// OnUpdate only reports success.
-			GetContext<DefaultContext>(input).status = CompStatus.Ignore;
+			GetContext<DefaultContext>(input).status = CompStatus.COMPLETE;
 
 			var fx = input.bullet;
 			var target = search_target(input);

@@ -1,6 +1,7 @@
 using game.ai.entity;
 using game.ai.firefx.interfaces;
 using game.ai.firefx.input;
+using game.mono.range;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.physic;
@@ -38,7 +39,7 @@ namespace game.ai.firefx.bullet
 				// prevTime 0 makes the first OnUpdate search at once whenever now is larger than
 				// interval.
 				ctx.prevTime = 0;
-				ctx.status = CompStatus.Executing;
+				ctx.status = CompStatus.RUNING;
 			}
 		}
 
@@ -71,7 +72,7 @@ namespace game.ai.firefx.bullet
 				input.DestroyBullet(sightData);
 				// Any new target ends with Ignore (success); with none, once gives Termination
 				// (failure), otherwise searching goes on.
-				ctx.status= input.newTargets.Count>0 ? CompStatus.Ignore:(once?CompStatus.Termination:CompStatus.Executing); 
+				ctx.status= input.newTargets.Count>0 ? CompStatus.COMPLETE:(once?CompStatus.FAILURE:CompStatus.RUNING); 
 			}
 			
 		}
@@ -79,7 +80,7 @@ namespace game.ai.firefx.bullet
 		protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			if (ctx.status == CompStatus.Executing)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				if (input.now - ctx.prevTime > interval)
 				{
@@ -89,7 +90,7 @@ namespace game.ai.firefx.bullet
 
 			}
 			// Ignore maps to Success, Executing to Running, anything else to Failure.
-			return ctx.status == CompStatus.Ignore ? BehaviorStatus.Success : ctx.status==CompStatus.Executing? BehaviorStatus.Running : BehaviorStatus.Failure;
+			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : ctx.status==CompStatus.RUNING? BehaviorStatus.Running : BehaviorStatus.Failure;
 		}
 	}
 }

@@ -11,12 +11,12 @@ namespace game.ai.firefx.condition
         {
             // The result is fixed once on start; OnUpdate only reports it, so later changes to
             // actionIndex are not seen until the node restarts.
-            GetContext(input).status = output.actionIndex == index ? pure.database.structure.tree.CompStatus.Success : pure.database.structure.tree.CompStatus.Failure;
+            GetContext(input).status = output.actionIndex == index ? pure.database.structure.tree.CompStatus.COMPLETE : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return GetContext(input).status == pure.database.structure.tree.CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return GetContext(input).status == pure.database.structure.tree.CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

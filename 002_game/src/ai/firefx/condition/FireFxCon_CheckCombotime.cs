@@ -22,17 +22,17 @@ namespace game.ai.firefx.condition
             if (!combinator.TryGetComboTime(key, out t) || now - t > duration)
             {
                 combinator.SetComboTime(key, now);
-                ctx.status = pure.database.structure.tree.CompStatus.Success;
+                ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
             else
             {
-                ctx.status = pure.database.structure.tree.CompStatus.Failure;
+                ctx.status = pure.database.structure.tree.CompStatus.FAILURE;
             }
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return GetContext(input).status == pure.database.structure.tree.CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return GetContext(input).status == pure.database.structure.tree.CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

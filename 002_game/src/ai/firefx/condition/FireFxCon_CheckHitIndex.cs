@@ -14,12 +14,12 @@ namespace game.ai.firefx.condition
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             // Evaluated once at start against the bullet's current hit index.
-            GetContext(input).status = input.hitIndex.Compare(value, compare) ? pure.database.structure.tree.CompStatus.Success : pure.database.structure.tree.CompStatus.Failure;
+            GetContext(input).status = input.hitIndex.Compare(value, compare) ? pure.database.structure.tree.CompStatus.COMPLETE : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return GetContext(input).status == pure.database.structure.tree.CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return GetContext(input).status == pure.database.structure.tree.CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

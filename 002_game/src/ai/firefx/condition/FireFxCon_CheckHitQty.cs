@@ -17,12 +17,12 @@ namespace game.ai.firefx.condition
             DamageCalc damageCalc = output.damageCalc;
             // Chooses between the total victim count and the count for this hit, set by mode.
             int count = mode == HitCountMode.UseTotalVictimQty ? damageCalc.totalHitQty : damageCalc.hitQty;
-            GetContext(input).status = count.Compare(value, compare) ? pure.database.structure.tree.CompStatus.Success : pure.database.structure.tree.CompStatus.Failure;
+            GetContext(input).status = count.Compare(value, compare) ? pure.database.structure.tree.CompStatus.COMPLETE : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return GetContext(input).status == pure.database.structure.tree.CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return GetContext(input).status == pure.database.structure.tree.CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

@@ -27,7 +27,7 @@ namespace game.ai.firefx.condition
             }
             
             // Starts as Failure, so a null entity, a non-NPC or missing NPC data all fail.
-            ctx.status = pure.database.structure.tree.CompStatus.Failure;
+            ctx.status = pure.database.structure.tree.CompStatus.FAILURE;
             if (entity == null) return;
             if ((entity.entityType & EntityType.Npc) == 0) return;
             Aux_Npc npcInfo = entity.data as Aux_Npc;
@@ -36,12 +36,12 @@ namespace game.ai.firefx.condition
             // enum's numeric order.
             var actual = (int)npcInfo.monsterType;
             var expected = (int)monterType;
-            ctx.status = actual.Compare(expected, compare) ? pure.database.structure.tree.CompStatus.Success : pure.database.structure.tree.CompStatus.Failure;
+            ctx.status = actual.Compare(expected, compare) ? pure.database.structure.tree.CompStatus.COMPLETE : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return GetContext(input).status == pure.database.structure.tree.CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return GetContext(input).status == pure.database.structure.tree.CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

@@ -44,7 +44,7 @@ namespace game.ai.firefx.condition
                 }
 
                 var ok = cnt.Compare(value, compare);
-                GetContext(input).status = ok ? pure.database.structure.tree.CompStatus.Success : pure.database.structure.tree.CompStatus.Failure;
+                GetContext(input).status = ok ? pure.database.structure.tree.CompStatus.COMPLETE : pure.database.structure.tree.CompStatus.FAILURE;
             }
         }
 

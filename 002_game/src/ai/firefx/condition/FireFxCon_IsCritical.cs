@@ -11,12 +11,12 @@ namespace game.ai.firefx.condition
         {
             // Passes when the critical flag of the current result equals compare, so false checks
             // for a non-critical hit.
-            GetContext(input).status = output.result.isCritical == compare ? pure.database.structure.tree.CompStatus.Success : pure.database.structure.tree.CompStatus.Failure;
+            GetContext(input).status = output.result.isCritical == compare ? pure.database.structure.tree.CompStatus.COMPLETE : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return GetContext(input).status == pure.database.structure.tree.CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return GetContext(input).status == pure.database.structure.tree.CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

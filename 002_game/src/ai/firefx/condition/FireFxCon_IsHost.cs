@@ -10,12 +10,12 @@ namespace game.ai.firefx.condition
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             // Passes when the host's isHost flag equals compare.
-            GetContext(input).status = input.host.isHost == compare ? pure.database.structure.tree.CompStatus.Success : pure.database.structure.tree.CompStatus.Failure;
+            GetContext(input).status = input.host.isHost == compare ? pure.database.structure.tree.CompStatus.COMPLETE : pure.database.structure.tree.CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return GetContext(input).status == pure.database.structure.tree.CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return GetContext(input).status == pure.database.structure.tree.CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

@@ -46,10 +46,10 @@ namespace game.ai.firefx.condition
             // the timer.
             var is_pass = check(input.host);
             if (is_pass) {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
             else {
-                ctx.status   = CompStatus.Running;
+                ctx.status   = CompStatus.RUNING;
                 // The timer starts only when no hit is pending at start; prevTime is the base that
                 // TimeUp advances.
                 ctx.prevTime = input.now;
@@ -64,23 +64,23 @@ namespace game.ai.firefx.condition
 
         protected override BehaviorStatus OnUpdate(input.FireFxInput input, input.FireFxOutput output) {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Running) {
+            if (ctx.status == CompStatus.RUNING) {
                 var is_pass = check(input.host);
                 if (is_pass) {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
                 else {
                     // A hit has priority over the timeout, because the hit check runs first on
                     // each update and the timer is consulted only after it fails.
                     var up = input.TimeUp(timeScaleType, duration, ref ctx.prevTime, ref ctx.passTime);
                     if (up) {
-                        ctx.status = CompStatus.Failure;
+                        ctx.status = CompStatus.FAILURE;
                     }
                 }
             }
 
-            return ctx.status == CompStatus.Running ? BehaviorStatus.Running :
-                   ctx.status == CompStatus.Success ? BehaviorStatus.Success :
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running :
+                   ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success :
                                                       BehaviorStatus.Failure;
         }
     }

@@ -53,8 +53,8 @@ namespace game.ai.firefx.condition
             // is left after removal.
             input.newTargets.RemoveOn(filter);
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = input.newTargets.Count > 0 ? CompStatus.Success :
-                             CompStatus.Failure;
+            ctx.status = input.newTargets.Count > 0 ? CompStatus.COMPLETE :
+                             CompStatus.FAILURE;
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace game.ai.firefx.condition
         /// </summary>
         protected override BehaviorStatus OnUpdate(input.FireFxInput input, input.FireFxOutput output) {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Success ? BehaviorStatus.Success :
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success :
                        BehaviorStatus.Failure;
         }
     }

@@ -45,12 +45,12 @@ namespace game.ai.firefx.condition
             }
 
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = input.newTargets.Count > 0 ? CompStatus.Success : CompStatus.Failure;
+            ctx.status = input.newTargets.Count > 0 ? CompStatus.COMPLETE : CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(input.FireFxInput input, input.FireFxOutput output) {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Success ? BehaviorStatus.Success : BehaviorStatus.Failure;
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

@@ -28,8 +28,8 @@ namespace game.ai.firefx.condition
             search(input, param, mode, isExecute);
             var ctx = GetContext<DefaultContext>(input);
             // The result counts every new target, including ones added before this node ran.
-            ctx.status = input.newTargets.Count > 0 ? CompStatus.Success :
-                             CompStatus.Failure;
+            ctx.status = input.newTargets.Count > 0 ? CompStatus.COMPLETE :
+                             CompStatus.FAILURE;
         }
 
         private static void search(input.FireFxInput input, mono.range.SightData sight, entity.Relation r, bool isExecute) {
@@ -58,7 +58,7 @@ namespace game.ai.firefx.condition
 
         protected override BehaviorStatus OnUpdate(input.FireFxInput input, input.FireFxOutput output) {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Success ? BehaviorStatus.Success :
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success :
                        BehaviorStatus.Failure;
         }
     }

@@ -21,12 +21,12 @@ namespace game.ai.firefx.condition
             var diff       = input.now - input.prevFireTime;
             var is_pass    = diff.Compare(value, method);
             var ctx        = GetContext<DefaultContext>(input);
-            ctx.status = is_pass ? CompStatus.Success : CompStatus.Failure;
+            ctx.status = is_pass ? CompStatus.COMPLETE : CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(input.FireFxInput input, input.FireFxOutput output) {
             var ctx = GetContext<DefaultContext>(input);
-            return ctx.status == CompStatus.Success ? BehaviorStatus.Success :
+            return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success :
                        BehaviorStatus.Failure;
         }
     }

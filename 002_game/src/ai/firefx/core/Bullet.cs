@@ -178,7 +178,7 @@ namespace game.ai.firefx.core
         }
 
         /// <summary>
-        /// A zero delay starts the tree on this call; otherwise the bullet waits in Ready and Tick
+        /// A zero delay starts the tree on this call; otherwise the bullet waits in WAIT and Tick
         /// counts scaled time from the host's current time.
         /// </summary>
         void ai.firefx.interfaces.IBullet.Start()
@@ -190,7 +190,7 @@ namespace game.ai.firefx.core
             }
             else
             {
-                _status = CompStatus.Ready;
+                _status = CompStatus.WAIT;
                 _prevTime = host.time.time;
             }
         }
@@ -221,10 +221,10 @@ namespace game.ai.firefx.core
 
             switch (_status)
             {
-                case CompStatus.Success:
-                case CompStatus.Failure:
+                case CompStatus.COMPLETE:
+                case CompStatus.FAILURE:
                     return;
-                case CompStatus.Ready:
+                case CompStatus.WAIT:
                 {
                     // Adds scaled elapsed time since _prevTime to _passTime; with delay 0.5 and a
                     // scale of 2, start comes after 0.25 real seconds.
@@ -233,7 +233,7 @@ namespace game.ai.firefx.core
                     if (_passTime >= delay) do_start();
                     break;
                 }
-                case CompStatus.Running:
+                case CompStatus.RUNING:
                 {
                     update_tree(now);
                     break;
@@ -242,7 +242,7 @@ namespace game.ai.firefx.core
 
             // Success means the bullet has already disposed itself, so nothing below may touch
             // freed state.
-            if (_status == CompStatus.Success) return;
+            if (_status == CompStatus.COMPLETE) return;
 
             UpdateAuxiliary(now);
 
@@ -282,7 +282,7 @@ namespace game.ai.firefx.core
         private void do_start()
         {
             _startTime = host.time.time;
-            _status = CompStatus.Running;
+            _status = CompStatus.RUNING;
         }
 
         private void update_tree(double now)
@@ -302,7 +302,7 @@ namespace game.ai.firefx.core
                 case BehaviorStatus.Success:
                 // Either tree outcome ends the bullet; failure is not retried.
                 case BehaviorStatus.Failure:
-                    _status = CompStatus.Success;
+                    _status = CompStatus.COMPLETE;
                     Done = true;
                     Dispose();
                     break;
@@ -322,7 +322,7 @@ namespace game.ai.firefx.core
                 var child = node.GetChildAt(i);
                 if (!child.enabled) continue;
                 // Children that already succeeded in an earlier frame are not run again.
-                if (child.GetStatus(input) == CompStatus.Success) continue;
+                if (child.GetStatus(input) == CompStatus.COMPLETE) continue;
                 
                 var behaviorStatus = child.Update(input, output);
 
@@ -407,7 +407,7 @@ namespace game.ai.firefx.core
             _root = null;
             _node = null;
             // Marking Success makes any later Tick return early.
-            _status = CompStatus.Success;
+            _status = CompStatus.COMPLETE;
 
             if (aoiblock != null)
             {

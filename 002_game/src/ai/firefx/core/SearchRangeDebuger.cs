@@ -1,9 +1,7 @@
 using game.ai.entity;
 using game.mono.range;
 using game.physic;
-using pure.manager;
 using pure.ticker;
-using pure.utils.attribute;
 using UnityEngine;
 using pure.utils.mathTools;
 

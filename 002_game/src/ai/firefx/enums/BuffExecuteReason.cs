@@ -4,7 +4,6 @@ using pure.lua;
 
 namespace game.ai.firefx.enums
 {
-    using pure.utils.pools;
 
     /// <summary>
     /// None = 0 is the default when no reason applies.

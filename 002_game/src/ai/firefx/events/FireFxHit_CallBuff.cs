@@ -22,7 +22,7 @@ namespace game.ai.firefx.events
 			// host is dereferenced without a check, so a null host throws.
 			BridgeSkillUtils.CallBuff(input.host.id,t,phase,input.fxSource);
 			var context=GetContext<DefaultContext>(input);
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 		}
 		
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)

@@ -54,12 +54,12 @@ namespace game.ai.firefx.hit
             }
 
             DefaultContext _Context = GetContext<DefaultContext>(input);
-            _Context.status = CompStatus.Success;
+            _Context.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.End;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace game.ai.firefx.hit
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             DefaultContext _Context = GetContext<DefaultContext>(input);
-            _Context.status = CompStatus.Success;
+            _Context.status = CompStatus.COMPLETE;
 
             // Adds to the output without resetting, so several of these actions on one output
             // stack.
@@ -22,7 +22,7 @@ namespace game.ai.firefx.hit
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.End;
+            return BehaviorStatus.Success;
         }
     }
 }

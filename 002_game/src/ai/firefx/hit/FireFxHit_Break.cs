@@ -20,12 +20,12 @@ namespace game.ai.firefx.hit
             // so for example now 10 with duration 0.2 gives a duetime of 10.2.
             TimeScaleData _ScaleData = new TimeScaleData() {scale = TimeScale.one.SetScale(scaleType, scale), duetime = duration + input.now};
             input.AddTimeScale(_ScaleData);
-            _Context.status = CompStatus.Success;
+            _Context.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.End;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -20,13 +20,13 @@ namespace game.ai.firefx.hit
             IModelEntity target = input.currentTarget;
             if (target == null)
             {
-                _Context.status = CompStatus.Failure;
+                _Context.status = CompStatus.FAILURE;
                 return;
             }
 
             bool checkMatch = check_target(target);
             // When check is false the action succeeds only for targets that do not match.
-            _Context.status = (checkMatch == check) ? CompStatus.Success : CompStatus.Failure;
+            _Context.status = (checkMatch == check) ? CompStatus.COMPLETE : CompStatus.FAILURE;
         }
 
         private bool check_target(IModelEntity en)
@@ -46,7 +46,7 @@ namespace game.ai.firefx.hit
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return GetContext<DefaultContext>(input).status == CompStatus.Success ? BehaviorStatus.End : BehaviorStatus.Failure;
+            return GetContext<DefaultContext>(input).status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

@@ -55,12 +55,12 @@ namespace game.ai.firefx.hit
 
             BridgeSkillUtils.AddTempBuff(host.id, buff);
             DefaultContext _Context = GetContext<DefaultContext>(input);
-            _Context.status = CompStatus.Success;
+            _Context.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.End;
+            return BehaviorStatus.Success;
         }
     }
 }

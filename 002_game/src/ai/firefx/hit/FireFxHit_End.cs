@@ -13,12 +13,12 @@ namespace game.ai.firefx.hit
             // null, and success is reported either way.
             output.EndFight(input, input.currentTarget);
             DefaultContext _Context = GetContext<DefaultContext>(input);
-            _Context.status = CompStatus.Success;
+            _Context.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
-            return BehaviorStatus.End;
+            return BehaviorStatus.Success;
         }
     }
 }

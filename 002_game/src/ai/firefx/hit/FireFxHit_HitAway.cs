@@ -12,18 +12,10 @@ using pure.utils.mathTools;
 using game.ai.machine.vo;
 using game.mono.range;
 using pure.utils.memory;
-using pure.conf;
-using game.mono.config.vo;
-using pure.net.comm;
-using pure.ecs;
 using game.mono;
 using game.mono.data;
-using pure.frame;
 using pure.stateMachine;
 using pure.database.structure;
-using pure.conf.interfaces;
-using pure.error;
-using pure.network;
 
 namespace game.ai.firefx.hit
 {
@@ -88,7 +80,7 @@ namespace game.ai.firefx.hit
 		protected override void OnStart (FireFxInput input, FireFxOutput output)
 		{
 			var context=GetContext<DefaultContext>(input);
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 			var target=input.currentTarget;
 			
 			// Power sums the configured value, the buff HIT_POWER value and any power already
@@ -129,7 +121,7 @@ namespace game.ai.firefx.hit
 		
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)
 		{
-			return GetContext<DefaultContext>(input).status==CompStatus.Success?BehaviorStatus.Success:BehaviorStatus.Fail;
+			return GetContext<DefaultContext>(input).status==CompStatus.COMPLETE?BehaviorStatus.Success:BehaviorStatus.Failure;
 		}
 	}
 }

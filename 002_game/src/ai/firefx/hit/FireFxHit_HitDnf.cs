@@ -13,18 +13,10 @@ using pure.utils.mathTools;
 using game.ai.machine.vo;
 using game.mono.range;
 using pure.utils.memory;
-using pure.conf;
-using game.mono.config.vo;
-using pure.net.comm;
-using pure.ecs;
 using game.mono;
 using game.mono.data;
-using pure.frame;
 using pure.stateMachine;
 using pure.database.structure;
-using pure.conf.interfaces;
-using pure.error;
-using pure.network;
 
 namespace game.ai.firefx.hit
 {
@@ -123,7 +115,7 @@ namespace game.ai.firefx.hit
 		{
 			var context=GetContext<DefaultContext>(input);
 			var target=input.currentTarget;
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 			float p=get_power(input,output,ground);
 			float ln=get_powerlength(target,p);
 			
@@ -178,7 +170,7 @@ namespace game.ai.firefx.hit
 		
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)
 		{
-			return GetContext<DefaultContext>(input).status==CompStatus.Success?BehaviorStatus.Success:BehaviorStatus.Fail;
+			return GetContext<DefaultContext>(input).status==CompStatus.COMPLETE?BehaviorStatus.Success:BehaviorStatus.Failure;
 		}
 	}
 }

@@ -63,7 +63,7 @@ namespace game.ai.firefx.hit
 		protected override void OnStart (FireFxInput input,FireFxOutput output)
 		{
 			var context=GetContext<DefaultContext>(input);
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 			
 			float p=0;
 			if ((powerSource&BuffPropertySource.Self)!=0)
@@ -105,7 +105,7 @@ namespace game.ai.firefx.hit
 		
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)
 		{
-			return GetContext<DefaultContext>(input).status==CompStatus.Success?BehaviorStatus.Success:BehaviorStatus.Fail;
+			return GetContext<DefaultContext>(input).status==CompStatus.COMPLETE?BehaviorStatus.Success:BehaviorStatus.Failure;
 		}
 	}
 }

@@ -10,18 +10,10 @@ using game.ai.entity;
 using pure.utils.timeScale;
 using pure.utils.mathTools;
 using pure.utils.memory;
-using pure.conf;
-using game.mono.config.vo;
-using pure.net.comm;
-using pure.ecs;
 using game.mono;
 using game.mono.data;
-using pure.frame;
 using pure.stateMachine;
 using pure.database.structure;
-using pure.conf.interfaces;
-using pure.error;
-using pure.network;
 
 namespace game.ai.firefx.hit
 {
@@ -149,7 +141,7 @@ namespace game.ai.firefx.hit
 			// EndFight is called before any check and before the null test on target.
 			output.EndFight(input,target);
 			
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 			float p=get_power(input,output,ground);
 			float w=0;
 			// get_weight reads target.physic without a null check, so a null target throws here.
@@ -196,7 +188,7 @@ namespace game.ai.firefx.hit
 		
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)
 		{
-			return GetContext<DefaultContext>(input).status==CompStatus.Success?BehaviorStatus.Success:BehaviorStatus.Fail;
+			return GetContext<DefaultContext>(input).status==CompStatus.COMPLETE?BehaviorStatus.Success:BehaviorStatus.Failure;
 		}
 	}
 }

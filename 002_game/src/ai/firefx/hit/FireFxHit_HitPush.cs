@@ -7,18 +7,10 @@ using game.ai.firefx.input;
 using game.ai.entity;
 using pure.utils.tween;
 using pure.utils.timeScale;
-using pure.conf;
-using game.mono.config.vo;
-using pure.net.comm;
-using pure.ecs;
 using game.mono;
 using game.mono.data;
-using pure.frame;
 using pure.stateMachine;
 using pure.database.structure;
-using pure.conf.interfaces;
-using pure.error;
-using pure.network;
 
 namespace game.ai.firefx.hit
 {
@@ -76,7 +68,7 @@ namespace game.ai.firefx.hit
 		protected override void OnStart (FireFxInput input,FireFxOutput output)
 		{
 			var context=GetContext<DefaultContext>(input);
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 			float p=0;
 			if ((powerSource&BuffPropertySource.Self)!=0)
 			{
@@ -118,7 +110,7 @@ namespace game.ai.firefx.hit
 		
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)
 		{
-			return GetContext<DefaultContext>(input).status==CompStatus.Success?BehaviorStatus.Success:BehaviorStatus.Fail;
+			return GetContext<DefaultContext>(input).status==CompStatus.COMPLETE?BehaviorStatus.Success:BehaviorStatus.Failure;
 		}
 	}
 }

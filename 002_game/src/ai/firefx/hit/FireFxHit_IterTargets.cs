@@ -4,11 +4,7 @@ using game.ai.firefx.core;
 using game.ai.firefx.enums;
 using game.ai.firefx.input;
 using pure.utils.memory;
-using pure.conf;
 using game.ai.machine.vo;
-using game.mono.config.vo;
-using pure.net.comm;
-using pure.ecs;
 using game.ai.entity;
 using game.mono;
 
@@ -32,13 +28,13 @@ namespace game.ai.firefx.hit
 		protected override void OnStart (FireFxInput input, FireFxOutput output)
 		{
 			var ctx=GetContext<DefaultContext>(input);
-			ctx.status=CompStatus.Running;
+			ctx.status=CompStatus.RUNING;
 		}
 
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)
 		{
 			var ctx=GetContext<DefaultContext>(input);
-			if (ctx.status==CompStatus.Running)
+			if (ctx.status==CompStatus.RUNING)
 			{
 				// The pooled list is returned when the using block ends, so runners must not be
 				// kept after it.
@@ -74,12 +70,12 @@ namespace game.ai.firefx.hit
 					// In Keep mode status stays Running, but this call returns Fail, not Running.
 					if (mode==Mode.Once)
 					{
-						ctx.status=CompStatus.Success;
+						ctx.status=CompStatus.COMPLETE;
 						return BehaviorStatus.Success;
 					}
 				}
 			}
-			return ctx.status==CompStatus.Success?BehaviorStatus.Success:BehaviorStatus.Fail;
+			return ctx.status==CompStatus.COMPLETE?BehaviorStatus.Success:BehaviorStatus.Failure;
 		}
 		
 		

@@ -43,7 +43,7 @@ namespace game.ai.firefx.hit
 				}
 			}
 			var context=GetContext<DefaultContext>(input);
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 		}
 		
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)

@@ -8,17 +8,9 @@ using game.ai.entity;
 using pure.utils.timeScale;
 using game.mono.range;
 using pure.utils.memory;
-using pure.conf;
-using game.mono.config.vo;
-using pure.net.comm;
-using pure.ecs;
 using game.mono;
-using pure.frame;
 using pure.stateMachine;
 using pure.database.structure;
-using pure.conf.interfaces;
-using pure.error;
-using pure.network;
 
 namespace game.ai.firefx.hit
 {
@@ -58,7 +50,7 @@ namespace game.ai.firefx.hit
 			{
 				duration=0.01f;
 			}
-			ctx.status=CompStatus.Running;
+			ctx.status=CompStatus.RUNING;
 			ctx.angle=start;
 			ctx.prevTime=input.now;
 			ctx.totalPass=0;
@@ -76,7 +68,7 @@ namespace game.ai.firefx.hit
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)
 		{
 			var ctx=GetContext<Context>(input);
-			if (ctx.status==CompStatus.Running)
+			if (ctx.status==CompStatus.RUNING)
 			{
 				var source = input.GetTimeScale();
 				float delta;
@@ -90,15 +82,15 @@ namespace game.ai.firefx.hit
 				search_target(input,ang,td);
 				if (input.newTargets.Count>0&&stopAsHit)
 				{
-					ctx.status=CompStatus.Success;
+					ctx.status=CompStatus.COMPLETE;
 				}
 				// The sweep may overshoot the final angle by up to one tick of speed×delta.
 				if (ctx.totalPass>duration)
 				{
-					ctx.status=CompStatus.Success;
+					ctx.status=CompStatus.COMPLETE;
 				}
 			}
-			return GetContext<Context>(input).status==CompStatus.Success?BehaviorStatus.Success:BehaviorStatus.Running;
+			return GetContext<Context>(input).status==CompStatus.COMPLETE?BehaviorStatus.Success:BehaviorStatus.Running;
 		}
 
 		private void search_target(FireFxInput input,float offset,SightData sd)

@@ -19,7 +19,7 @@ namespace game.ai.firefx.hit
 		{
 			input.ctrl.fxSource.setStyle(phase,prefab);
 			var context=GetContext<DefaultContext>(input);
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)

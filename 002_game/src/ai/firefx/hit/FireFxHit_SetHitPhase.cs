@@ -16,7 +16,7 @@ namespace game.ai.firefx.hit
 		protected override void OnStart (FireFxInput input, FireFxOutput output)
 		{
 			var context=GetContext<DefaultContext>(input);
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 			output.hitPhase=phase;
 		}
 

@@ -27,7 +27,7 @@ namespace game.ai.firefx.hit
 			// The key string must match wherever the modifier is read back.
 			output.hitInput.Set("skillCeoffModifier",ceoff);
 			var context=GetContext<DefaultContext>(input);
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)

@@ -8,10 +8,8 @@ using Random=UnityEngine.Random;
 using game.mono.data;
 using game.ai.entity;
 using game.ai.entity.handler.dnf;
-using game.mono.vo;
 using pure.utils.mathTools;
 using pure.utils.memory;
-using game.mono.proxy;
 
 namespace game.ai.firefx.hit
 {
@@ -26,7 +24,7 @@ namespace game.ai.firefx.hit
 		{
 			output.AddEquipBuffPos(pos);
 			var context=GetContext<DefaultContext>(input);
-			context.status=CompStatus.Success;
+			context.status=CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate (FireFxInput input, FireFxOutput output)

@@ -1,7 +1,6 @@
 using game.ai.firefx.core;
 using game.ai.firefx.input;
 using UnityEngine;
-using Vector3 = pure.timer.time.Vector3;
 using game.ai.entity;
 using game.ai.runner;
 using pure.behavior;
@@ -40,7 +39,7 @@ namespace game.ai.firefx.io {
             // With stopOnRelease and no move held at start, the action ends before the runner
             // starts.
             if (in_stop_mode(input.host)) {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
             else {
                 // Only the host entity is steered here; for others the runner is stopped.
@@ -51,7 +50,7 @@ namespace game.ai.firefx.io {
                     ctx.runner.Exit();
                 }
                 ctx.startTime = input.now;
-                ctx.status = CompStatus.Running;
+                ctx.status = CompStatus.RUNING;
             }
         }
 
@@ -63,17 +62,17 @@ namespace game.ai.firefx.io {
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output) {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Running) {
+            if (ctx.status == CompStatus.RUNING) {
                 OperationVO move;
                 var op = input.host.operation.TryGet(OperationCode.Move, out move);
                 // Release is checked first; duration ends the action next; otherwise the runner
                 // moves with input held and pauses without it.
                 if (!op && stopOnRelease) {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
                 //1.持续时间内
                 else if (input.now - ctx.startTime > duration) {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
                 else if (op) {
                     ctx.runner.Update(input.now);
@@ -82,7 +81,7 @@ namespace game.ai.firefx.io {
                     ctx.runner.Pause();
                 }
             }
-            return ctx.status == CompStatus.Running ? BehaviorStatus.Running : BehaviorStatus.Success;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
 
         private class Context : BTContext {

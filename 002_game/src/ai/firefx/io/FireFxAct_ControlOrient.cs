@@ -1,6 +1,5 @@
 using game.ai.firefx.core;
 using game.ai.firefx.input;
-using pure.timer.time;
 using game.ai.entity;
 using pure.behavior;
 using pure.database.structure.tree;
@@ -19,19 +18,19 @@ namespace game.ai.firefx.io {
         protected override void OnStart(FireFxInput input, FireFxOutput output) {
             var ctx = GetContext<Context>(input);
             ctx.startTime = input.now;
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
         }
 
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output) {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Running) {
+            if (ctx.status == CompStatus.RUNING) {
                 var host = input.host;
                 var now = input.now;
                 // Ends strictly after duration; a duration of zero or less ends on the first
                 // update after start.
                 if (now - ctx.startTime > duration) {
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
                 else if (host.isHost) {
                     OperationVO move;
@@ -40,7 +39,7 @@ namespace game.ai.firefx.io {
                     }
                 }
             }
-            return ctx.status == CompStatus.Running ? BehaviorStatus.Running : BehaviorStatus.Success;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
 
         private class Context : BTContext {

@@ -22,7 +22,7 @@ namespace game.ai.firefx.io
             Context _Context = GetContext<Context>(input);
             _Context.prevTime = input.now;
             _Context.passTime = 0;
-            _Context.status = CompStatus.Running;
+            _Context.status = CompStatus.RUNING;
 
             //让出攻击区域的控制权
             input.host.attackCollection.Lock();
@@ -32,7 +32,7 @@ namespace game.ai.firefx.io
         {
             Context _Context = GetContext<Context>(input);
 
-            if (_Context.status == CompStatus.Running) //长按中
+            if (_Context.status == CompStatus.RUNING) //长按中
             {
                 // The duration passed here is ignored for the decision; TimeUp only advances
                 // prevTime and passTime on the chosen time scale.
@@ -51,12 +51,12 @@ namespace game.ai.firefx.io
                     }
                     //释放攻击区域
                     input.host.attackCollection.Unlock();
-                    _Context.status = CompStatus.Success;
+                    _Context.status = CompStatus.COMPLETE;
                 }
             }
 
             // After success the status stays Success, so any later update returns End at once.
-            return _Context.status == CompStatus.Running ? BehaviorStatus.Running : BehaviorStatus.End;
+            return _Context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
 
         }
 

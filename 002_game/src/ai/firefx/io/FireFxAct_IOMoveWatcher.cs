@@ -17,9 +17,9 @@ namespace game.ai.firefx.io
 
             if (running(input.host))
             {
-                _Context.status = CompStatus.Success;
+                _Context.status = CompStatus.COMPLETE;
             }
-            else _Context.status = CompStatus.Running;
+            else _Context.status = CompStatus.RUNING;
         }
 
         private bool running(IModelEntity host)
@@ -33,14 +33,14 @@ namespace game.ai.firefx.io
         {
             DefaultContext _Context = GetContext<DefaultContext>(input);
             // Only polls while running; once it has succeeded the result is never checked again.
-            if (_Context.status == CompStatus.Running)
+            if (_Context.status == CompStatus.RUNING)
             {
                 if (running(input.host))
                 {
-                    _Context.status = CompStatus.Success;
+                    _Context.status = CompStatus.COMPLETE;
                 }
             }
-            return _Context.status == CompStatus.Running ? BehaviorStatus.Running : BehaviorStatus.End;
+            return _Context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

@@ -22,14 +22,14 @@ namespace game.ai.firefx.io
             Context _Context = GetContext<Context>(input);
             _Context.prevTime = input.now;
             _Context.passTime = 0;
-            _Context.status = CompStatus.Running;
+            _Context.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             Context _Context = GetContext<Context>(input);
 
-            if (_Context.status == CompStatus.Running)//开始计时
+            if (_Context.status == CompStatus.RUNING)//开始计时
             {
                 //判定情形
                 input.TimeUp(timeScaleType, duration, ref _Context.prevTime, ref _Context.passTime);
@@ -39,11 +39,11 @@ namespace game.ai.firefx.io
                     || KeyHold.IsHold(input.host, slot)
                     )
                 {
-                    _Context.status = CompStatus.Success;
+                    _Context.status = CompStatus.COMPLETE;
                 }
             }
 
-            return _Context.status == CompStatus.Running ? BehaviorStatus.Running : BehaviorStatus.End;
+            return _Context.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
 
         private class Context : BTContext

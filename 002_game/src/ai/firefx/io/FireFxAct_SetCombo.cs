@@ -21,13 +21,13 @@ namespace game.ai.firefx.io
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             DefaultContext _Context = GetContext<DefaultContext>(input);
-            _Context.status = BridgeSkillUtils.SetCombo(input.host.id, slot, combos) ? CompStatus.Success : CompStatus.Failure;
+            _Context.status = BridgeSkillUtils.SetCombo(input.host.id, slot, combos) ? CompStatus.COMPLETE : CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             DefaultContext _Context = GetContext<DefaultContext>(input);
-            return _Context.status == CompStatus.Success ? BehaviorStatus.End : BehaviorStatus.Failure;
+            return _Context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

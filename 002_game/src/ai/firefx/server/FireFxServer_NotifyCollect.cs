@@ -22,7 +22,7 @@ namespace game.ai.firefx.server {
                 if (drop != null) BridgeCallLua.Collect(preset.id);
             }
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output) {

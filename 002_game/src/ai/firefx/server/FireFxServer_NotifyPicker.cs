@@ -19,7 +19,7 @@ namespace game.ai.firefx.server {
                 BridgeCallLua.PickDrop(preset.id, input.host.id);
             }
             var ctx = GetContext<DefaultContext>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output) {

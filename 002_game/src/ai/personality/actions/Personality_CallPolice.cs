@@ -15,7 +15,7 @@ namespace game.ai.personality.actions {
         public int count;
 
         protected override void OnStart(PersonalityInput input, PersonalityOutput output) {
-            GetContext<DefaultContext>(input).status = CompStatus.Failure;
+            GetContext<DefaultContext>(input).status = CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(PersonalityInput input, PersonalityOutput output) {

@@ -20,7 +20,7 @@ namespace game.ai.personality.condition {
 
         protected override void OnStart(PersonalityInput input,
                                         PersonalityOutput output) {
-            GetContext<DefaultContext>(input).status = CompStatus.Failure;
+            GetContext<DefaultContext>(input).status = CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(PersonalityInput input,

@@ -23,7 +23,7 @@ namespace game.ai.personality.each {
         }
 
         protected override void OnStart(PersonalityInput input, PersonalityOutput output) {
-            GetContext<DefaultContext>(input).status = CompStatus.Failure;
+            GetContext<DefaultContext>(input).status = CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(PersonalityInput input, PersonalityOutput output) {

@@ -3,7 +3,6 @@ using System.Linq;
 using game.asset;
 using pure.assetdb;
 using pure.utils.debug;
-using pure.utils.unityMono;
 
 using UnityEngine;
 

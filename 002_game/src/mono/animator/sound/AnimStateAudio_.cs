@@ -1,5 +1,4 @@
 using UnityEngine;
-using game.mono.ai.audio;
 using pure.utils.mathTools;
 using System.Diagnostics;
 using pure.assetdb;

@@ -2,7 +2,6 @@ using System.Collections;
 using game.ai.entity;
 using game.manager;
 using game.physic;
-using pure.ai.module.entity.control;
 using pure.entity.interfaces;
 using pure.stateMachine.interfaces;
 using pure.ticker;

@@ -1,5 +1,4 @@
 using game.ai.entity;
-using pure.database.controller;
 using UnityEngine;
 
 

@@ -1,7 +1,6 @@
 using game.ai;
 using game.ai.auxliliary;
 using game.ai.entity;
-using game.ai.entity.npc;
 using game.lua;
 using game.mono.range;
 using pure.stateMachine.interfaces;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using game.ai.entity;
-using game.ai.entity.npc;
 using game.manager;
 using game.mono.mono;
 using game.physic;
@@ -36,7 +35,7 @@ public abstract class NpcRegion_Dll:AwakableMono{
 		               ,int moduleId):
 			base(en,con,false,moduleId){
 			_style=st;
-			var go=GameObjectPool.Get(st.prefab);
+			var go=GameObjectPool.Get(st.prefab, LifeMode.SceneLife);
 			transform=go.GetComponent<RectTransform>();
 			var image=go.GetComponentInChildren<LangImage_Dll>();
 			if(image){

@@ -1,6 +1,5 @@
 using pure.lua;
 using XLua;
-using XLuaUtil = pure.lua.XLuaUtil;
 
 namespace dl.ai.lua
 {

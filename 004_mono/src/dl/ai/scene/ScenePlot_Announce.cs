@@ -10,8 +10,6 @@ using pure.ticker;
 using pure.utils.debug;
 using pure.utils.fileTools;
 using pure.utils.memory;
-using pure.utils.mono;
-using pure.utils.timing;
 using UnityEngine;
 using XLua;
 

@@ -3,7 +3,6 @@ using game.ai.scenetree;
 using pure.lua;
 using pure.utils;
 using pure.utils.memory;
-using pure.utils.mono;
 using pure.utils.task;
 using UnityEngine;
 

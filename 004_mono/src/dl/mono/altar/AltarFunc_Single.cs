@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace dl.mono.altar
 {
-    [MonoDll("altarfunc_single", dlltag: MonoDllTags.Client)]
+    [MonoDll("altarfunc_single", MonoDllTags.Client)]
     public sealed class AltarFunc_Single : MonoBehaviour
     {
         /// <summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace dl.mono.guild
 {
-    [MonoDll("guildfunc_boss", dlltag: MonoDllTags.Client)]
+    [MonoDll("guildfunc_boss", MonoDllTags.Client)]
     public sealed class GuildFunc_Boss : MonoBehaviour
     {
         /// <summary>

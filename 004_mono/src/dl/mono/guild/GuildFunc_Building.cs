@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace dl.mono.guild
 {
-    [MonoDll("guildfunc_building", dlltag: MonoDllTags.Client)]
+    [MonoDll("guildfunc_building", MonoDllTags.Client)]
     public sealed class GuildFunc_Building : MonoBehaviour
     {
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using game.manager;
-using game.mono.ModelActor;
 using pure.assetdb;
 using pure.refactor.attributes;
 using pure.utils.dlltools;

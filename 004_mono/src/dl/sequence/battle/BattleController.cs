@@ -1,14 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using dl.mono.ui;
-using dl.network.proto;
 using dl.sequence.scene;
 using dl.sequence.ui;
 using mono.ui.controls;
 using pure.assetdb;
 using pure.lua;
 using pure.ui;
-using pure.ui.data;
 using pure.utils.animation;
 using pure.utils.debug;
 using pure.utils.memory;

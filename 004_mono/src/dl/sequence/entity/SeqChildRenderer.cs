@@ -21,7 +21,6 @@ using game.mono.data.npc;
 using game.mono.data;
 using game.mono.range;
 using game.physic;
-using game.base_input;
 
 namespace dl.sequence.entity
 {
@@ -142,7 +141,7 @@ namespace dl.sequence.entity
             var last = _animator;
             NpcInstance_Dll inst;
 
-            if (_main.rdisplay == RenderDisplay.Instance)
+            if (_main.rdisplay == RenderDisplay.DisplayInstance)
             {
                 var key = _main.prefab.ToLong();
                 // Instance slots reuse a shared NPC instance; an unknown key is logged and the

@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace dl.sequence.scene
 {
-    public delegate void SeqAnimatorChangeCallback(ref SeqAnimEvent evt);
-
     /// <summary>
     /// One animator parameter. hash and name are stored side by side, and value holds the
     /// parameter's value whatever its type.

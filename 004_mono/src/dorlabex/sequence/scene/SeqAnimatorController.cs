@@ -1,11 +1,10 @@
 using pure.utils.animation;
 using UnityEngine;
-using game.ai.scene.sensor;
 using game.ai.entity;
 using pure.database.structure;
 using pure.utils.task;
 
-namespace dorlabex.sequence.scene
+namespace dl.sequence.scene
 {
     /// <summary>
     /// Picks a state from parameter values, then derives frame and facing from elapsed time and

@@ -3,7 +3,7 @@ using game.ai.entity;
 using pure.utils.animation;
 using UnityEngine;
 
-namespace dorlabex.sequence.scene
+namespace dl.sequence.scene
 {
     /// <summary>
     /// Event data passed by reference to listeners when the shown frame changes.

@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using pure.database.structure;
 using pure.utils.animation;
-using ShaderKeywords = pure.ShaderKeywords;
 using UnityEngine.Rendering;
 using UnityEngine;
 using game.ai.entity;
 
-namespace dorlabex.sequence.scene
+namespace dl.sequence.scene
 {
     /// <summary>
     /// Animation asset: states, parameters and offsets shared by its animators.

@@ -1,13 +1,13 @@
 using System.Collections;
-using dorlabex.sequence.asset;
-using dorlabex.sequence.scene;
+using dl.sequence.asset;
+using dl.sequence.scene;
 using game.ai.entity.avatar;
 using pure.assetdb;
 using pure.utils.memory;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace dorlabex.sequence.ui
+namespace dl.sequence.ui
 {
     /// <summary>
     /// One avatar part drawn as a single sprite-sheet quad; a child of SeqImage_Dll's container,
@@ -166,10 +166,10 @@ namespace dorlabex.sequence.ui
             // The draw order is only updated once geometry is certain to be emitted.
             order = sframe.zorder;
             var stdir = state.directions[dir];
-            using var vertics = ListPool<Vector3>.Get();
-            using var uvs = ListPool<Vector2>.Get();
-            using var indics = ListPool<int>.Get();
-            using var colors = ListPool<Color>.Get();
+            using var vertics = PooledList<Vector3>.Get();
+            using var uvs = PooledList<Vector2>.Get();
+            using var indics = PooledList<int>.Get();
+            using var colors = PooledList<Color>.Get();
             var ctx = new SeqFrameContext(txt.width, txt.height)
             {
                 flip = stdir.flip,

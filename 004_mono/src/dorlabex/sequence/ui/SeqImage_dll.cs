@@ -1,5 +1,5 @@
 using System.Linq;
-using dorlabex.sequence.scene;
+using dl.sequence.scene;
 using game.ai.entity;
 using game.ai.entity.avatar;
 using pure.ui;
@@ -8,7 +8,7 @@ using pure.utils.memory;
 using UnityEngine;
 using XLua;
 
-namespace dorlabex.sequence.ui
+namespace dl.sequence.ui
 {
     /// <summary>
     /// Hosts one SeqImageRenderer per listed bone and keeps their parameters, timing and draw order
@@ -189,7 +189,7 @@ namespace dorlabex.sequence.ui
 
         protected void Update()
         {
-            using var holder = ListPool<SeqImageRenderer>.Get();
+            using var holder = PooledList<SeqImageRenderer>.Get();
             var list = holder.list;
             for (int i = 0; i < _rectTransform.childCount; i++)
             {
@@ -206,7 +206,7 @@ namespace dorlabex.sequence.ui
                 list[i].transform.SetSiblingIndex(i);
             }
             
-            using var list2 = ListPool<IAnimatorController>.Get();
+            using var list2 = PooledList<IAnimatorController>.Get();
             for (int i = 0; i < _rectTransform.childCount; i++)
             {
                 var im = _rectTransform.GetChild(i).GetComponent<SeqImageRenderer>();

@@ -1,6 +1,5 @@
 using pure.utils.mathTools;
 using UnityEngine.Events;
-using UnityEngine.Scripting;
 
 namespace mono.test.shape
 {

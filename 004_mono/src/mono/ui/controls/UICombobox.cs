@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using XLua;
 
-using pure.algorithm;
 using pure.ui;
 
 namespace mono.ui.controls {

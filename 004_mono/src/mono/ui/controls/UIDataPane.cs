@@ -1,11 +1,8 @@
 using UnityEngine;
 
-using pure.algorithm;
-using pure.attributes;
 
 using XLua;
 
-using game.mono.ui;
 using game.ui;
 
 namespace mono.ui.controls {

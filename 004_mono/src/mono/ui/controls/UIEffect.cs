@@ -2,15 +2,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 using pure;
-using pure.attributes;
-using pure.native.math;
 using pure.refactor.attributes;
-using pure.unity.utility;
 
 using XLua;
 
-using game.misc;
-using game.mono.ui;
 using game.ui;
 
 namespace mono.ui.controls {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using XLua;
 using game.ui;
-using pure.algorithm;
 using pure.refactor.attributes;
 
 namespace mono.ui.controls {

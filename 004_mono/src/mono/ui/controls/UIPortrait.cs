@@ -2,11 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using pure;
-using pure.depends;
 
 using XLua;
 
-using game.data;
 
 namespace mono.ui.controls {
     /// <summary>

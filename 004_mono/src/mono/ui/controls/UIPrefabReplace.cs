@@ -2,7 +2,6 @@ using UnityEngine;
 
 using XLua;
 
-using pure.native.math;
 using pure.ui;
 
 namespace mono.ui.controls {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using pure.attributes;
 using pure.ui;
 
 namespace mono.ui.controls {

@@ -3,9 +3,7 @@ using UnityEngine;
 using XLua;
 
 using pure.refactor.attributes;
-using pure.algorithm;
 
-using game.mono.ui;
 using game.ui;
 
 namespace mono.ui.elements {

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using XLua;
 
 using pure.ui;
-using pure.attributes;
-using pure.algorithm;
 using pure.refactor.attributes;
 
 namespace mono.ui.elements {

@@ -5,9 +5,6 @@ using UnityEngine.EventSystems;
 using XLua;
 
 using pure;
-using pure.attributes;
-using pure.algorithm;
-using pure.algorithm.time;
 using pure.refactor.attributes;
 using pure.ui;
 

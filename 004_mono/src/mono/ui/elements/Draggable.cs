@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using pure.attributes;
-using pure.algorithm;
-using pure.algorithm.time;
 using pure.refactor.attributes;
 
 using XLua;

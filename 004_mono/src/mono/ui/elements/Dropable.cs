@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 
 using XLua;
 
-using pure.algorithm;
 using pure.ui;
 using pure.refactor.attributes;
 

@@ -2,13 +2,9 @@ using UnityEngine;
 
 using XLua;
 
-using pure.algorithm;
 using pure.refactor.attributes;
 
-using game.misc;
 using game.ui;
-using game.model;
-using game.model.map;
 
 namespace mono.ui.elements {
     /// <summary>

@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Profiling;
 
 using XLua;
 
-using pure.algorithm;
 using pure.ui;
 using pure.refactor.attributes;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using XLua;
-using pure.algorithm;
 
 using game.ui;
 

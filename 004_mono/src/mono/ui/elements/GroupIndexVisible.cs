@@ -1,4 +1,3 @@
-using game.algorithm;
 using game.ui;
 using XLua;
 

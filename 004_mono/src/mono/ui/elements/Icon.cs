@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Profiling;
 using UnityEngine.UI;
 
 using pure.ui;

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using pure.algorithm;
-using pure.attributes;
 using pure.ui;
 
 namespace mono.ui.elements {

@@ -3,8 +3,6 @@ using UnityEngine.EventSystems;
 
 using XLua;
 
-using pure.algorithm;
-using pure.attributes;
 using pure.ui;
 
 namespace mono.ui.elements {

@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.Profiling;
 
 using XLua;
 
-using pure.attributes;
 using pure.refactor.attributes;
 using pure.ui;
 

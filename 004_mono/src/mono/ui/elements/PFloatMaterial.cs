@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 using pure.ui;
-using pure.native.math;
-using pure.attributes;
 using pure.refactor.attributes;
 
 using game.ui;

@@ -1,11 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Profiling;
 
 using XLua;
 
-using pure.algorithm;
-using pure.attributes;
 using pure.refactor.attributes;
 using pure.ui;
 

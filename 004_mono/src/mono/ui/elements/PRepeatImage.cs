@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using pure.attributes;
 using pure.ui;
 using pure.refactor.attributes;
 using XLua;

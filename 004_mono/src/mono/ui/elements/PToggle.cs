@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using XLua;
 using game.mono;
-using pure.algorithm.time;
 using pure.ui;
 using pure.refactor.attributes;
 

@@ -1,12 +1,9 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using DG.Tweening;
 
 using XLua;
 
-using pure.algorithm.time;
-using pure.attributes;
 using pure.ui;
 using pure.refactor.attributes;
 

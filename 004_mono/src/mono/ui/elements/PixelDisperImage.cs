@@ -2,13 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using DG.Tweening;
 
 using pure.refactor.attributes;
 
 using game.ui;
-using game.model;
-using game.mono.action;
 
 namespace mono.ui.elements {
 	/// <summary>

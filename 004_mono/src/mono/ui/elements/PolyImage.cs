@@ -1,14 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Profiling;
 
-using pure.attributes;
 using pure.ui;
 using pure.refactor.attributes;
 
 using XLua;
 
-using game.data;
 
 namespace mono.ui.elements {
     /// <summary>

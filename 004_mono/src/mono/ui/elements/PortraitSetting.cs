@@ -1,21 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.AssetBundles;
 
 using XLua;
 
 using pure;
 using pure.ui;
-using pure.attributes;
-using pure.native.math;
-using pure.logic.data;
 
-using game.data;
-using game.misc;
 using game.ui;
 using game.mono;
-using game.act;
-using game.mono.action;
 
 namespace mono.ui.elements {
     /// <summary>

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 
 using XLua;
 
-using pure.ui.layout;
-using pure.algorithm;
 
 using game.ui;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using pure.algorithm;
 using pure.ui;
 
 using XLua;

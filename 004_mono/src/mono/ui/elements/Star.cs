@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 
 using XLua;
 
-using pure.algorithm;
 using pure.refactor.attributes;
 using pure.ui;
 

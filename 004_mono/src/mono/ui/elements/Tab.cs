@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
-using DG.Tweening;
 
-using game.mono.ui.editor;
 
 namespace mono.ui.elements {
     /// <summary>

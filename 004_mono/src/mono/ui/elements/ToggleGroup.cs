@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using pure.algorithm;
 using pure.ui;
 using pure.refactor.attributes;
 

@@ -1,4 +1,3 @@
-using kernel;
 
 using pure.refactor.attributes;
 using pure.ui;

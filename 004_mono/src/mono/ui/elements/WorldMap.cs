@@ -1,13 +1,10 @@
-using game.misc;
 
 using UnityEngine;
 
 using XLua;
 
-using pure.native.math;
 using pure.refactor.attributes;
 
-using game.data;
 using game.ui;
 
 namespace mono.ui.elements {

@@ -2,8 +2,6 @@ using UnityEngine;
 
 using XLua;
 
-using pure.attributes;
-using pure.ui.layout.helper;
 
 using game.ui;
 

@@ -1,11 +1,8 @@
-using pure.ui.layout.helper;
 
 using UnityEngine;
 
 using XLua;
 
-using pure.attributes;
-using pure.native.math;
 
 using game.ui;
 

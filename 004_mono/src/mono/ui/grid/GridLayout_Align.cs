@@ -1,4 +1,3 @@
-using pure.ui.layout.helper;
 using UnityEngine;
 using XLua;
 

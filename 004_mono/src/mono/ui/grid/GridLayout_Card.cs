@@ -2,8 +2,6 @@ using UnityEngine;
 
 using XLua;
 
-using pure.ui.layout.helper;
-using pure.native.math;
 
 using game.ui;
 

@@ -1,5 +1,3 @@
-using pure.ui.layout;
-using pure.ui.layout.helper;
 
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using pure.ui.layout.helper;
 
 using XLua;
 

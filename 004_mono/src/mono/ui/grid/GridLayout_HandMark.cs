@@ -4,8 +4,6 @@ using UnityEngine.UI;
 
 using XLua;
 
-using pure.attributes;
-using pure.algorithm;
 
 using game.ui;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using pure.ui.layout.helper;
 using XLua;
 
 using game.ui;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using pure.ui.layout.helper;
-using pure.native.math;
 
 using game.ui;
 

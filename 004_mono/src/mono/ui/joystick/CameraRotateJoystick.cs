@@ -3,11 +3,7 @@ using UnityEngine.EventSystems;
 
 using XLua;
 
-using pure.native.math;
-using pure.attributes;
 
-using game.misc;
-using game.model.ui;
 using game.ui;
 
 namespace mono.ui.joystick {

@@ -4,8 +4,6 @@ using UnityEngine.EventSystems;
 using XLua;
 
 using pure.ui;
-using pure.attributes;
-using pure.native.math;
 using pure.refactor.attributes;
 
 using game.ui;

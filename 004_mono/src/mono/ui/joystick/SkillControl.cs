@@ -4,11 +4,7 @@ using UnityEngine.UI;
 
 using XLua;
 
-using pure.native.math;
-using pure.attributes;
 
-using game.misc;
-using game.model.ui;
 using game.ui.skill;
 
 namespace mono.ui.joystick {

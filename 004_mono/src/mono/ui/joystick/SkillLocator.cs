@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using pure.native.math;
 using pure.refactor.attributes;
 
-using game.misc;
 using game.ui.skill;
 
 namespace mono.ui.joystick {

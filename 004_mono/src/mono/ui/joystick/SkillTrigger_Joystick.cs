@@ -2,7 +2,6 @@ using UnityEngine;
 
 using pure.refactor.attributes;
 
-using game.model.ui;
 using game.ui.skill;
 
 namespace mono.ui.joystick {

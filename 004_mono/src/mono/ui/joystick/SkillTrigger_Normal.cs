@@ -2,13 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using DG.Tweening;
 
-using pure.native.math;
 using pure.refactor.attributes;
 
-using game.mono.ui;
-using game.mono.action;
 using game.ui;
 using game.ui.skill;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-using pure.native.math;
 using pure.refactor.attributes;
 
 using game.ui;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using pure.native.math;
 using pure.refactor.attributes;
 
 using game;

@@ -1,12 +1,10 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using pure.native.math;
 using pure.refactor.attributes;
 
 using game;
 using game.ui;
-using game.model.ui;
 
 namespace mono.ui.map {
     /// <summary>

@@ -2,14 +2,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering;
 
-using pure.native.math;
 using pure.refactor.attributes;
 
 using XLua;
 
 using game;
 using game.ui;
-using game.model.ui;
 
 namespace mono.ui.map {
     /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using pure.native.math;
 using pure.refactor.attributes;
 
 using game;

@@ -1,14 +1,9 @@
 using UnityEngine;
-using UnityEngine.Profiling;
 
 using XLua;
 
-using pure.attributes;
 using pure.refactor.attributes;
 
-using game.misc;
-using game.model;
-using game.model.map;
 using game.ui;
 
 namespace mono.ui.map {

@@ -1,17 +1,11 @@
 using UnityEngine;
-using UnityEngine.Profiling;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using pure.attributes;
-using pure.native.math;
 using pure.refactor.attributes;
-using pure.refactor.attributes.logics;
 
 using XLua;
 
-using game.model.map;
-using game.mono.ui;
 using game.ui;
 
 namespace mono.ui.map {

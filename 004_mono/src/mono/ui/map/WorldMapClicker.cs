@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using DG.Tweening;
 
-using pure.native.math;
 using pure.refactor.attributes;
 
 using game;

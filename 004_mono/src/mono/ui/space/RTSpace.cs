@@ -1,13 +1,11 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using pure.native.math;
 using pure.refactor.attributes;
 using pure.ui;
 
 using XLua;
 
-using game.mono.ui;
 using game.ui;
 
 namespace mono.ui.space {

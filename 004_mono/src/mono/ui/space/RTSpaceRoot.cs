@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using pure.native.math;
 using pure.refactor.attributes;
 using pure.ui;
 
-using game.mono.ui;
 using game.ui;
 
 namespace mono.ui.space {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using pure.ui.layout.helper;
-using pure.attributes;
-using pure.native.math;
 
 using game.ui;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using pure.attributes;
 
 using game.tutor;
 using game.ui;

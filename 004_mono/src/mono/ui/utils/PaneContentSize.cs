@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using pure.ui.layout;
-using pure.attributes;
 
 using game.ui;
 

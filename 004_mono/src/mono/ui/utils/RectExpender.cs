@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using pure.ui;
-using pure.attributes;
-using pure.algorithm;
 
 using game.ui;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using pure.ui;
-using pure.algorithm;
-using pure.attributes;
 
 using game.ui;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using pure.ui;
-using pure.attributes;
 
 using game.ui;
 

@@ -1,13 +1,10 @@
 using System;
 using pure.physic;
 using UnityEngine;
-using pure.stateMachine.enums;
 using pure.stateMachine.interfaces;
 using pure.utils;
 using pure.utils.animation;
-using game.ai.entity.ctrl;
 using game.ai.firefx.enums;
-using game.ai.proto.Entity.modelEntity;
 using game.lua;
 using game.mono.data;
 using game.physic;

@@ -62,18 +62,18 @@ namespace game.ai.firefx.action.defense
         {
             var ctx = GetContext<Context>(input);
             ctx.Start(input, output, this);
-            ctx.status = CompStatus.Action;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Action)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (input.TimeUp(timeScaleType, duration, ref ctx.prevTime, ref ctx.totalPass))
                 {
                     // The status is fixed before Clear drops the proof and its hit count.
-                    ctx.status = ctx.count > 0 ? CompStatus.Complete : CompStatus.Fail;
+                    ctx.status = ctx.count > 0 ? CompStatus.COMPLETE : CompStatus.FAILURE;
                     ctx.Clear();
                 }
 
@@ -81,12 +81,12 @@ namespace game.ai.firefx.action.defense
                 // when the context is cleaned.
                 if (ctx.count > 0)
                 {
-                    ctx.status = CompStatus.Complete;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
 
-            var rst = ctx.status == CompStatus.Action ? BehaviorStatus.Running :
-                ctx.status == CompStatus.Complete ? BehaviorStatus.Success : BehaviorStatus.Fail;
+            var rst = ctx.status == CompStatus.RUNING ? BehaviorStatus.Running :
+                ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
             return rst;
         }
     }

@@ -19,7 +19,7 @@ namespace game.ai.firefx.action.defense
 			var ctx = GetContext<DefaultContext>(input);
 			HitProof_Tree proof = new HitProof_Tree(input.ctrl, sight, this, input, output); 
 			input.host.hitProofCollection.Add(proof);
-			ctx.status = CompStatus.Complete;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)

@@ -51,13 +51,13 @@ namespace game.ai.firefx.action.defense
         {
             var ctx = GetContext<Context>(input);
             ctx.Start(input, this);
-            ctx.status = CompStatus.Action;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Action)
+            if (ctx.status == CompStatus.RUNING)
             {
                 // A duration of 0 or less means the shield never ends by itself. The action keeps
                 // running until its context is cleaned.
@@ -66,12 +66,12 @@ namespace game.ai.firefx.action.defense
                     if (input.TimeUp(timeScaleType, duration, ref ctx.prevTime, ref ctx.totalPass))
                     {
                         ctx.Clear();
-                        ctx.status = CompStatus.Complete;
+                        ctx.status = CompStatus.COMPLETE;
                     }
                 }
             }
 
-            return ctx.status == CompStatus.Action ? BehaviorStatus.Running : BehaviorStatus.Success;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }
 }

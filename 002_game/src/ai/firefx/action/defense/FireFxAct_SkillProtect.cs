@@ -45,7 +45,7 @@ namespace game.ai.firefx.action.defense
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            ctx.status = CompStatus.Complete;
+            ctx.status = CompStatus.COMPLETE;
             var proof = new HitProof_Protect(input.ctrl, sight);
             input.host.hitProofCollection.Add(proof);
             if (mode == SkillProtectMode.Forever)
@@ -56,7 +56,7 @@ namespace game.ai.firefx.action.defense
             {
                 // Only timed modes store the proof, so Clean exits it just for them.
                 ctx.vo = proof;
-                ctx.status = CompStatus.Action;
+                ctx.status = CompStatus.RUNING;
                 ctx.prevTime = input.now;
                 ctx.passTime = 0;
             }
@@ -82,7 +82,7 @@ namespace game.ai.firefx.action.defense
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Action)
+            if (ctx.status == CompStatus.RUNING)
             {
                 if (done(input, ctx))
                 {
@@ -91,12 +91,12 @@ namespace game.ai.firefx.action.defense
                     // time.
                     ctx.vo = null;
                     vo.Exit();
-                    ctx.status = vo.hitCount > 0 ? CompStatus.Complete : CompStatus.Fail;
+                    ctx.status = vo.hitCount > 0 ? CompStatus.COMPLETE : CompStatus.FAILURE;
                 }
             }
 
-            return ctx.status == CompStatus.Action ? BehaviorStatus.Running :
-                ctx.status == CompStatus.Complete ? BehaviorStatus.Success : BehaviorStatus.Fail;
+            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running :
+                ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

@@ -30,15 +30,15 @@ namespace game.ai.firefx.bullet.area
 
             if ((BulletCalcMode.CalcEnd & calcMode) != 0) bullet.destinty = off;
             var context = GetContext<pure.behavior.DefaultContext>(input);
-            context.status = pure.database.structure.tree.CompStatus.Success;
+            context.status = pure.database.structure.tree.CompStatus.COMPLETE;
         }
 
         protected override pure.behavior.BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
         {
             var context = GetContext<pure.behavior.DefaultContext>(input);
-            return context.status == pure.database.structure.tree.CompStatus.Success
-                ? pure.behavior.BehaviorStatus.Ok
-                : pure.behavior.BehaviorStatus.Error;
+            return context.status == pure.database.structure.tree.CompStatus.COMPLETE
+                ? pure.behavior.BehaviorStatus.Success
+                : pure.behavior.BehaviorStatus.Failure;
         }
     }
 }

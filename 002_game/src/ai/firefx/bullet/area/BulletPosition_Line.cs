@@ -37,15 +37,15 @@ namespace game.ai.firefx.bullet.area
             direct *= length * bullet.index / dist;
             bullet.MoveTo(myPos+direct);
             var context = GetContext<pure.behavior.DefaultContext>(input);
-            context.status = pure.database.structure.tree.CompStatus.Success;
+            context.status = pure.database.structure.tree.CompStatus.COMPLETE;
         }
 
         protected override pure.behavior.BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
         {
             var context = GetContext<pure.behavior.DefaultContext>(input);
-            return context.status == pure.database.structure.tree.CompStatus.Success
-                ? pure.behavior.BehaviorStatus.Ok
-                : pure.behavior.BehaviorStatus.Error;
+            return context.status == pure.database.structure.tree.CompStatus.COMPLETE
+                ? pure.behavior.BehaviorStatus.Success
+                : pure.behavior.BehaviorStatus.Failure;
         }
     }
     /// <summary>
@@ -63,7 +63,7 @@ namespace game.ai.firefx.bullet.area
         protected override void OnStart(BulletInput input, BulletOutput output)
         {
             var context = GetContext<pure.behavior.DefaultContext>(input);
-            context.status = pure.database.structure.tree.CompStatus.Success;
+            context.status = pure.database.structure.tree.CompStatus.COMPLETE;
             
             var bullet = input.bullet;
             Vector3 pos;
@@ -102,7 +102,7 @@ namespace game.ai.firefx.bullet.area
 
         protected override pure.behavior.BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
         {
-            return pure.behavior.BehaviorStatus.Ok;
+            return pure.behavior.BehaviorStatus.Success;
         }
     }
 }

@@ -24,7 +24,7 @@ namespace game.ai.firefx.bullet.area
             var ctx = GetContext<pure.behavior.DefaultContext>(input);
             if (!cam)
             {
-                ctx.status = pure.database.structure.tree.CompStatus.Failure;
+                ctx.status = pure.database.structure.tree.CompStatus.FAILURE;
                 return;
             }
 
@@ -53,16 +53,16 @@ namespace game.ai.firefx.bullet.area
                 bullet.destinty = end;
             }
 
-            ctx.status = pure.database.structure.tree.CompStatus.Success;
+            ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
         }
 
 
         protected override pure.behavior.BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
         {
             var context = GetContext<pure.behavior.DefaultContext>(input);
-            return context.status == pure.database.structure.tree.CompStatus.Success
-                ? pure.behavior.BehaviorStatus.Ok
-                : pure.behavior.BehaviorStatus.Error;
+            return context.status == pure.database.structure.tree.CompStatus.COMPLETE
+                ? pure.behavior.BehaviorStatus.Success
+                : pure.behavior.BehaviorStatus.Failure;
         }
     }
 }

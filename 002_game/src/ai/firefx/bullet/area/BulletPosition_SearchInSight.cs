@@ -25,7 +25,7 @@ namespace game.ai.firefx.bullet.area
         protected override void OnStart(BulletInput input, BulletOutput output)
         {
             var context = GetContext<pure.behavior.DefaultContext>(input);
-            context.status = pure.database.structure.tree.CompStatus.Success;
+            context.status = pure.database.structure.tree.CompStatus.COMPLETE;
             var bullet = input.bullet;
             var target = search_target(input);
             if (target == null) return;
@@ -37,7 +37,7 @@ namespace game.ai.firefx.bullet.area
 
         protected override pure.behavior.BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
         {
-            return pure.behavior.BehaviorStatus.Ok;
+            return pure.behavior.BehaviorStatus.Success;
         }
 
         /// <summary>

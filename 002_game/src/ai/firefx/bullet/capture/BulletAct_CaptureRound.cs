@@ -46,23 +46,23 @@ namespace game.ai.firefx.bullet.capture {
       var ctx = GetContext<Context>(input);
       ctx.prevTime = input.now;
       ctx.passTime = 0;
-      ctx.status = CompStatus.duration;
+      ctx.status = CompStatus.RUNING;
     }
 
     protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output) {
       var ctx = GetContext<Context>(input);
-      if (ctx.status == CompStatus.duration) {
+      if (ctx.status == CompStatus.RUNING) {
         if (input.TimeUp(timeScaleType, duration, ref ctx.prevTime, ref ctx.passTime)) {
-          ctx.status = CompStatus.complete;
+          ctx.status = CompStatus.COMPLETE;
         }
       }
 
       // Searching runs only while still in duration, so no new target is captured on the tick that
       // times out.
-      if (ctx.status == CompStatus.duration)
+      if (ctx.status == CompStatus.RUNING)
         search(input, output);
 
-      return ctx.status == CompStatus.duration ? BehaviorStatus.running : BehaviorStatus.succeed;
+      return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
     }
 
     /// <summary>

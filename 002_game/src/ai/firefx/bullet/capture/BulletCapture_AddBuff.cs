@@ -37,7 +37,7 @@ namespace game.ai.firefx.bullet.capture {
 
     protected override void OnStart(BulletInput input, BulletOutput output) {
       var ctx = GetContext<Context>(input);
-      ctx.status = CompStatus.duration;
+      ctx.status = CompStatus.RUNING;
       var target = input.currentTarget;
       var vo = new FxBuffVO {
         hostId = input.host.id,
@@ -58,7 +58,7 @@ namespace game.ai.firefx.bullet.capture {
 
     protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output) {
       var ctx = GetContext<Context>(input);
-      return ctx.status == CompStatus.duration ? BehaviorStatus.running : BehaviorStatus.succeed;
+      return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
     }
   }
 }

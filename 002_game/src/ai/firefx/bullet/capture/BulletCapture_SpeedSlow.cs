@@ -33,7 +33,7 @@ namespace game.ai.firefx.bullet.capture {
 
     protected override void OnStart(BulletInput input, BulletOutput output) {
       var ctx = GetContext<Context>(input);
-      ctx.status = CompStatus.duration;
+      ctx.status = CompStatus.RUNING;
       ctx.target = input.currentTarget;
       ctx.modifier = ctx.target.Attach(new SpeedMuliplier() {
         ceoff = multiple
@@ -42,7 +42,7 @@ namespace game.ai.firefx.bullet.capture {
 
     protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output) {
       var ctx = GetContext<Context>(input);
-      return ctx.status == CompStatus.duration ? BehaviorStatus.running : BehaviorStatus.succeed;
+      return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
     }
   }
 }

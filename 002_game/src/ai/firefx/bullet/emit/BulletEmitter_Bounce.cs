@@ -47,31 +47,31 @@ namespace game.ai.firefx.bullet.emit {
       var ctx = GetContext<Context>(input);
       if (time.Equals(0)) {
         do_emit(input, output, true);
-        ctx.status = CompStatus.complete;
+        ctx.status = CompStatus.COMPLETE;
       }
       else {
         ctx.prevTime = input.now;
         ctx.passTime = 0;
-        ctx.status = CompStatus.running;
+        ctx.status = CompStatus.RUNING;
       }
     }
 
     protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output) {
       var ctx = GetContext<Context>(input);
-      if (ctx.status == CompStatus.running) {
+      if (ctx.status == CompStatus.RUNING) {
         input.GetTimeScale().CalcTime(input.now, timeScaleType, ref ctx.prevTime, ref ctx.passTime);
         if (ctx.passTime > time)
           do_emit(input, output, true);
       }
 
-      if (ctx.status == CompStatus.duration) {
+      if (ctx.status == CompStatus.WAIT) {
         input.GetTimeScale().CalcTime(input.now, durationScaleType, ref ctx.prevTime, ref ctx.passTime);
         if (ctx.passTime > time) {
-          ctx.status = CompStatus.complete;
+          ctx.status = CompStatus.COMPLETE;
         }
       }
 
-      return ctx.status == CompStatus.complete ? BehaviorStatus.succeed : BehaviorStatus.running;
+      return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
     }
 
     Vector3 get_start(FireFxInput input, bool first) {

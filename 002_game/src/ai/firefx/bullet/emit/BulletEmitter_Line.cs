@@ -47,12 +47,12 @@ namespace game.ai.firefx.bullet.emit {
       var ctx = GetContext<Context>(input);
       if (time.Equals(0)) {
         do_emit(ctx, input, output);
-        ctx.status = CompStatus.complete;
+        ctx.status = CompStatus.COMPLETE;
       }
       else {
         ctx.prevTime = input.now;
         ctx.passTime = 0;
-        ctx.status = CompStatus.running;
+        ctx.status = CompStatus.RUNING;
       }
     }
 
@@ -62,20 +62,20 @@ namespace game.ai.firefx.bullet.emit {
     /// </summary>
     protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output) {
       var ctx = GetContext<Context>(input);
-      if (ctx.status == CompStatus.running) {
+      if (ctx.status == CompStatus.RUNING) {
         input.GetTimeScale().CalcTime(input.now, timeScaleType, ref ctx.prevTime, ref ctx.passTime);
         if (ctx.passTime > time)
           do_emit(ctx, input, output);
       }
 
-      if (ctx.status == CompStatus.duration) {
+      if (ctx.status == CompStatus.WAIT) {
         input.GetTimeScale().CalcTime(input.now, durationScaleType, ref ctx.prevTime, ref ctx.passTime);
         if (ctx.passTime > time) {
-          ctx.status = CompStatus.complete;
+          ctx.status = CompStatus.COMPLETE;
         }
       }
 
-      return ctx.status == CompStatus.complete ? BehaviorStatus.succeed : BehaviorStatus.running;
+      return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
     }
 
     void do_emit(Context ctx, FireFxInput input, FireFxOutput output) {
@@ -117,7 +117,7 @@ namespace game.ai.firefx.bullet.emit {
 
       emit_bullet(ctx, input, output);
 
-      ctx.status = duration.Equals(0) ? CompStatus.complete : CompStatus.duration;
+      ctx.status = duration.Equals(0) ? CompStatus.COMPLETE : CompStatus.WAIT;
     }
 
 

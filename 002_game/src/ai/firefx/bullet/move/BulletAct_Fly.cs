@@ -1,7 +1,6 @@
 using game.ai.entity;
 using game.ai.firefx.enums;
 using game.ai.firefx.input;
-using game.ai.physic;
 using pure.database.structure.tree;
 using pure.behavior;
 using pure.physic;
@@ -90,7 +89,7 @@ namespace game.ai.firefx.bullet.move
 			BulletAction.UpdateRotate(dir, fx);
 
 			
-			ctx.status = CompStatus.Executing;
+			ctx.status = CompStatus.RUNING;
 			ctx.prevTime = input.now;
 			ctx.passTime = 0;
 		}
@@ -104,10 +103,10 @@ namespace game.ai.firefx.bullet.move
 			// A bullet stopped elsewhere ends this node without moving it.
 			if (pc.stopped)
 			{
-				ctx.status = CompStatus.Ignore;
+				ctx.status = CompStatus.COMPLETE;
 			}
 			
-			if (ctx.status == CompStatus.Executing)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				// CalcTime advances passTime by scaled time since prevTime, so slow-motion
 				// stretches the flight.
@@ -120,7 +119,7 @@ namespace game.ai.firefx.bullet.move
 				if (rate > 1f)
 				{
 					rate = 1f;
-					ctx.status = CompStatus.Ignore;
+					ctx.status = CompStatus.COMPLETE;
 				}
 
 				var dire = Vector3.Lerp(ctx.start, ctx.end, rate);
@@ -136,7 +135,7 @@ namespace game.ai.firefx.bullet.move
 				}
 			}
 
-			return ctx.status == CompStatus.Executing ? BehaviorStatus.Running : BehaviorStatus.Success;
+			return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 	}
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 using game.ai.entity;
 using game.ai.firefx.enums;
 using game.ai.firefx.input;
-using game.ai.physic;
 using pure.database.structure.tree;
 using pure.behavior;
 using pure.physic;
@@ -94,7 +93,7 @@ namespace game.ai.firefx.bullet.move
 			BulletAction.UpdateRotate(dir, fx);
 
 			
-			ctx.status = CompStatus.Executing;
+			ctx.status = CompStatus.RUNING;
 			ctx.prevTime = input.now;
 			ctx.passTime = 0;
 			
@@ -122,7 +121,7 @@ namespace game.ai.firefx.bullet.move
 			if (rate > 1f)
 			{
 				rate = 1f;
-				ctx.status = CompStatus.Ignore;
+				ctx.status = CompStatus.COMPLETE;
 			}
 
 			var dire = Vector3.Lerp(ctx.start, ctx.end, rate);
@@ -157,11 +156,11 @@ namespace game.ai.firefx.bullet.move
 			// Checked after the move so a shield hit this frame ends the node.
 			if (pc.stopped)
 			{
-				ctx.status = CompStatus.Ignore;
+				ctx.status = CompStatus.COMPLETE;
 			}
 			
 			
-			return ctx.status == CompStatus.Executing ? BehaviorStatus.Running : BehaviorStatus.Success;
+			return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 	}
 }

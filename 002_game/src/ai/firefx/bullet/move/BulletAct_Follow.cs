@@ -1,7 +1,6 @@
 using game.ai.entity;
 using pure.database.structure.tree;
 using game.ai.firefx.input;
-using game.ai.physic;
 using pure.behavior;
 using pure.physic;
 using pure.utils.timeScale;
@@ -42,14 +41,14 @@ namespace game.ai.firefx.bullet.move
 			ctx.prevTime = input.now;
 			ctx.passTime = 0;
 			
-			ctx.status = CompStatus.Executing;
+			ctx.status = CompStatus.RUNING;
 		}
 
 		protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
 		{
 			var ctx=GetContext<Context>(input);
 			
-			if (ctx.status == CompStatus.Executing)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				var pc = input.bullet;
 
@@ -78,11 +77,11 @@ namespace game.ai.firefx.bullet.move
 				// duration is in scaled seconds, since passTime comes from CalcTime.
 				if (pc.stopped || ctx.passTime > duration)
 				{
-					ctx.status = CompStatus.Ignore;
+					ctx.status = CompStatus.COMPLETE;
 				}
 			}
 			
-			return ctx.status == CompStatus.Executing ? BehaviorStatus.Running : BehaviorStatus.Success;
+			return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 	}
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using game.ai.entity;
 using game.ai.firefx.input;
-using game.ai.physic;
 using pure.database.structure.tree;
 using pure.behavior;
 using pure.physic;
@@ -75,14 +74,14 @@ namespace game.ai.firefx.bullet.move
 			ctx.gravity = newG;
 			ctx.prevTime = input.now;
 			ctx.passTime = 0;
-			ctx.status = CompStatus.Executing;
+			ctx.status = CompStatus.RUNING;
 		}
 
 		protected override BehaviorStatus OnUpdate(BulletInput input, BulletOutput output)
 		{
 			var ctx = GetContext<Context>(input);
 			
-			if (ctx.status == CompStatus.Executing)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				var pc = input.bullet;
 				{
@@ -116,7 +115,7 @@ namespace game.ai.firefx.bullet.move
 					if (dire.y <= 0)
 					{
 						dire.y = 0;
-						ctx.status = CompStatus.Ignore;
+						ctx.status = CompStatus.COMPLETE;
 					}
 
 					//checkBlock
@@ -133,7 +132,7 @@ namespace game.ai.firefx.bullet.move
 					
 					if (pc.stopped)
 					{
-						ctx.status = CompStatus.Ignore;
+						ctx.status = CompStatus.COMPLETE;
 					}
 
 
@@ -142,13 +141,13 @@ namespace game.ai.firefx.bullet.move
 					//超出最大距离
 					if (pc.stopped || temp > maxDistance.Sqr())
 					{
-						ctx.status = CompStatus.Ignore;
+						ctx.status = CompStatus.COMPLETE;
 					}
 
 				}
 			}
 
-			return ctx.status == CompStatus.Executing ? BehaviorStatus.Running : BehaviorStatus.Success;
+			return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 	}
 }

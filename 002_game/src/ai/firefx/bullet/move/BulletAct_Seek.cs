@@ -2,7 +2,7 @@ using UnityEngine;
 
 using game.ai.entity;
 using game.ai.firefx.input;
-using game.ai.physic;
+using game.ai.firefx.interfaces;
 using pure.database.structure.tree;
 using pure.behavior;
 using pure.physic;
@@ -112,7 +112,7 @@ namespace game.ai.firefx.bullet.move
 			
 			ctx.prevTime = input.now;
 			
-			ctx.status = CompStatus.Executing;
+			ctx.status = CompStatus.RUNING;
 
 			if (markAsFlyBullet) fx.isFlyBullet = true;
 		}
@@ -121,7 +121,7 @@ namespace game.ai.firefx.bullet.move
 		{
 			var ctx=GetContext<Context>(input);
 			
-			if (ctx.status == CompStatus.Executing)
+			if (ctx.status == CompStatus.RUNING)
 			{
 				// delta is raw time; the time scale is applied inside the seek functions.
 				double delta = input.now - ctx.prevTime;
@@ -155,14 +155,14 @@ namespace game.ai.firefx.bullet.move
 				    input.now > ctx.dueTime ||
 				    (ctx.position - ctx.GetPosition(seekTarget)).magnitude < arriveThreshhold)
 				{
-					ctx.status= CompStatus.Ignore;
+					ctx.status= CompStatus.COMPLETE;
 				}
 
 				// prevTime is updated each frame, so delta is one frame.
 				ctx.prevTime = input.now;
 			}
 
-			return ctx.status == CompStatus.Executing ? BehaviorStatus.Running : BehaviorStatus.Success;
+			return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
 		}
 		
 

@@ -53,7 +53,7 @@ namespace game.ai.machine.action.assist {
 			ctx.timeToMovenext = 0;
 			ctx.target = target;
 
-			ctx.status = pure.database.structure.tree.CompStatus.Running;
+			ctx.status = pure.database.structure.tree.CompStatus.RUNING;
 		}
 
 

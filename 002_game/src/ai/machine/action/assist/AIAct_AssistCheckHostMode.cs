@@ -20,18 +20,18 @@ namespace game.ai.machine.action.assist {
 			var model = input.GetEntity<IModelEntity>();
 			var ctx = GetContext<RpxZero>(input);
 			ctx.status = check(model)
-						 ? pure.database.structure.tree.CompStatus.Failure
-						 : pure.database.structure.tree.CompStatus.Running;
+						 ? pure.database.structure.tree.CompStatus.FAILURE
+						 : pure.database.structure.tree.CompStatus.RUNING;
 		}
 
 
 		override protected BehaviorStatus OnUpdate(CpxInput input, CpxOutput  outpu) {
 			var ctx = GetContext<RpxZero>(input);
 			// Once Failure is reached it stays; the target is no longer checked.
-			if (ctx.status == pure.database.structure.tree.CompStatus.Running) {
+			if (ctx.status == pure.database.structure.tree.CompStatus.RUNING) {
 				var model = input.GetEntity<IModelEntity>();
 				if (check(model)) {
-					ctx.status = pure.database.structure.tree.CompStatus.Failure;
+					ctx.status = pure.database.structure.tree.CompStatus.FAILURE;
 				}
 			}
 			return ctx.status.Get();

@@ -45,12 +45,12 @@ namespace game.ai.machine.action.buff {
 			model = input.GetEntity<IModelEntity>();
 
 			if (!hasBuff) {
-				status = pure.database.structure.tree.CompStatus.Failure;
+				status = pure.database.structure.tree.CompStatus.FAILURE;
 				return;
 			}
 
 			bool v = model.buffCollection.TryGet(buffMode, out _source);
-			status = pure.database.structure.tree.CompStatus.Running;
+			status = pure.database.structure.tree.CompStatus.RUNING;
 
 			if (v) {
 				_runner = new SceneActRunner_Normal(_source.root);
@@ -67,7 +67,7 @@ namespace game.ai.machine.action.buff {
 
 		internal void Tick(CpxInput input) {
 			if (!hasBuff) {
-				status = pure.database.structure.tree.CompStatus.Failure;
+				status = pure.database.structure.tree.CompStatus.FAILURE;
 				return;
 			}
 

@@ -43,23 +43,23 @@ namespace game.ai.machine.action.chase {
                 _model = me;
                 AttackVO attack = _model.attackCollection.next;
                 if (attack == null) {
-                    status = CompStatus.ending;
+                    status = CompStatus.COMPLETE;
                     return;
                 }
                 _target = _model.targets.Get(TargetType.Current);
                 if (_target == null) {
-                    status = CompStatus.ending;
+                    status = CompStatus.COMPLETE;
                     return;
                 }
                 _min = attack.minRange;
                 if(_model.DistanceTo(_target) >= _min) {
-                    status = CompStatus.ending;
+                    status = CompStatus.COMPLETE;
                     return;
                 }
                 // The retreat point is sought from the target along the target-to-model direction,
                 // at the model radius plus the minimum range.
                 if(!tryget_position(out _newPos)) {
-                    status = CompStatus.ending;
+                    status = CompStatus.COMPLETE;
                     return;
                 }
                 _runner = ChaseRunner.Get()
@@ -68,20 +68,20 @@ namespace game.ai.machine.action.chase {
                     .SetReachCheck(this)
                     .Set(0, 0, false);
                 _runner.Enter();
-                status = CompStatus.opening;
+                status = CompStatus.RUNING;
                 
             }
 
             internal void Tick(double now) {
-                if(status == CompStatus.opening) {
+                if(status == CompStatus.RUNING) {
                     _runner.Tick(now);
                     if (_runner.Done) {
-                        status = CompStatus.ending;
+                        status = CompStatus.COMPLETE;
                     }
                     // This is checked every tick as well as through IsArrive, so reaching range
                     // ends the action even when the runner does not.
                     if (_model.DistanceTo(_target) >= _min) {
-                        status = CompStatus.ending;
+                        status = CompStatus.COMPLETE;
                     }
                 }
             }
@@ -111,7 +111,7 @@ namespace game.ai.machine.action.chase {
             /// </summary>
             public Vector3 Caculate(ChaseRetry retry) {
                 if (retry == ChaseRetry.BlockOut) {
-                    status = CompStatus.ending;
+                    status = CompStatus.COMPLETE;
                     return _newPos;
                 }
                 return _newPos;

@@ -49,7 +49,7 @@ namespace game.ai.machine.action.chase {
                 _model = input.GetEntity<IModelEntity>();
                 _target = _model.targets.Get(TargetType.Current);
                 if (_target == null) {
-                    status = CompStatus.ending;
+                    status = CompStatus.COMPLETE;
                     return;
                 }
                 AttackVO attack = _model.attackCollection.next;
@@ -57,7 +57,7 @@ namespace game.ai.machine.action.chase {
                 // check. IsArrive then never reports arrival.
                 float atkMax = attack != null ? attack.maxRange : 2;
                 if (_model.DistanceTo(_target) <= atkMax) {
-                    status = CompStatus.ending;
+                    status = CompStatus.COMPLETE;
                     return;
                 }
                 _tryCount = 0;
@@ -67,14 +67,14 @@ namespace game.ai.machine.action.chase {
                     .SetReachCheck(this)
                     .Set(interval, threshold, true);
                 _runner.Enter();
-                status = CompStatus.opening;
+                status = CompStatus.RUNING;
             }
 
             internal void OnUpdate(double now) {
-                if (status == CompStatus.opening) {
+                if (status == CompStatus.RUNING) {
                     _runner.Tick(now);
                     if (_runner.Done) {
-                        status = CompStatus.ending;
+                        status = CompStatus.COMPLETE;
                     }
                 }
             }

@@ -53,14 +53,14 @@ namespace game.ai.machine.action.chase {
                 // the target and keeps the same formation slot.
                 _offset = _assist.CalcPosition(_target, _model.radius, _model.randomSeed) - _target.position;
                 _runner.Enter();
-                status = CompStatus.opening;
+                status = CompStatus.RUNING;
             }
 
             internal void OnUpdate(double now) {
-                if(status == CompStatus.opening) {
+                if(status == CompStatus.RUNING) {
                     _runner.Tick(now);
                     if (_runner.Done) {
-                        status = CompStatus.ending;
+                        status = CompStatus.COMPLETE;
                     }
                 }
             }

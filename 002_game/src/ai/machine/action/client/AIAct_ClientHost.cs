@@ -17,7 +17,7 @@ namespace game.ai.machine.action.client {
     public class AIAct_ClientHost : CpxAction {
         protected override void OnStart(CpxInput input, CpxOutput output) {
             RpxZero ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.ending;
+            ctx.status = CompStatus.COMPLETE;
             IModelEntity en = input.GetEntity<IModelEntity>();
             // Runs before the attachments, so SceneIO sees the entity before it is changed.
             SceneIO.Init(en);

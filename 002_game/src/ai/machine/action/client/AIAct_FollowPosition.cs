@@ -15,8 +15,8 @@ namespace game.ai.machine.action.client {
         public EntityType type;
         protected override void OnStart(CpxInput input, CpxOutput output) {
             RpxZero ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.ending;
-            ctx.status = CompStatus.ending;
+            ctx.status = CompStatus.COMPLETE;
+            ctx.status = CompStatus.COMPLETE;
             IModelEntity en = input.GetEntity<IModelEntity>();
             en.Attach<Aux_ServerInfoReceiver>(new Aux_ServerInfoReceiver());
             en.Attach<Aux_ServerData>(new Aux_ServerData());

@@ -13,11 +13,11 @@ namespace game.ai.machine.action.client {
 
         protected override void OnStart(CpxInput input, CpxOutput output) {
             RpxZero ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.opening;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
-            return BehaviorStatus.Continue;
+            return BehaviorStatus.Running;
         }
     }
 }

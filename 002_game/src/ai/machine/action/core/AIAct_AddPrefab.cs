@@ -21,7 +21,7 @@ namespace game.ai.machine.action.core
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var context = GetContext<Context>(input);
-            context.status = CompStatus.Executing;
+            context.status = CompStatus.RUNING;
             // A new renderer is created on every start, so a restart without removeAsExit leaves
             // the earlier one attached.
             context.renderer = new AuxRenderer(prefab, body, bone)

@@ -5,8 +5,6 @@ using game.mono;
 using game.mono.manager;
 using pure.behavior;
 using pure.stateMachine.machine;
-using pure.behavior.utils;
-using pure.log;
 using pure.utils.animation;
 using pure.utils.enumeration;
 using pure.database.structure.tree;
@@ -26,7 +24,7 @@ namespace game.ai.machine.action.core
         {
             if (mode == Mode.Once && ctx.count > 0)
             {
-                ctx.status = CompStatus.Failure;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
 
@@ -35,7 +33,7 @@ namespace game.ai.machine.action.core
             ctx.count++;
             if (!model.attackCollection.TryGet(out var vo))
             {
-                ctx.status = CompStatus.Failure;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
 
@@ -45,14 +43,14 @@ namespace game.ai.machine.action.core
             var r = new AttackRunner();
             r.SetEntity(model).SetVO(vo).Enter();
             ctx.runner = r;
-            ctx.status = CompStatus.Executing;
+            ctx.status = CompStatus.RUNING;
         }
 
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var model = input.GetEntity<IModelEntity>();
             var context = GetContext<Context>(input);
-            context.status = CompStatus.Executing;
+            context.status = CompStatus.RUNING;
             new AnimatorSetJob().SetBool(model, AnimatorType.IsRunning, false);
             context.count = 0;
             try_fire(context, model);
@@ -72,7 +70,7 @@ namespace game.ai.machine.action.core
 
         private void move_next(Context ctx, IModelEntity model, double now)
         {
-            if (ctx.status != CompStatus.Executing) return;
+            if (ctx.status != CompStatus.RUNING) return;
             // A higher break frame cancels the running attack and starts the next one at once. If
             // that fails, the runner is left null and the action fails below.
             if (model.attackCollection.breakFrame > ctx.frame)
@@ -84,7 +82,7 @@ namespace game.ai.machine.action.core
 
             if (ctx.runner == null)
             {
-                ctx.status = CompStatus.Failure;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
 

@@ -16,7 +16,7 @@ namespace game.ai.machine.action.core
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var context = GetContext<RpxZero>(input);
-            context.status = CompStatus.Executing;
+            context.status = CompStatus.RUNING;
             internal_update(context);
         }
 
@@ -24,7 +24,7 @@ namespace game.ai.machine.action.core
         {
             var context = GetContext<RpxZero>(input);
             // Once Failure is set, it stays; the mode is not checked again.
-            if (context.status == CompStatus.Executing)
+            if (context.status == CompStatus.RUNING)
             {
                 internal_update(context);
             }
@@ -36,7 +36,7 @@ namespace game.ai.machine.action.core
         {
             if ((SceneManager.specialMode & mode) == 0)
             {
-                ctx.status = CompStatus.Failure;
+                ctx.status = CompStatus.FAILURE;
             }
         }
     }

@@ -16,14 +16,14 @@ namespace game.ai.machine.action.core
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var context = GetContext<RpxZero>(input);
-            context.status = CompStatus.Executing;
+            context.status = CompStatus.RUNING;
             internal_update(context,input.GetEntity<IModelEntity>());
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var context = GetContext<RpxZero>(input);
-            if (context.status == CompStatus.Executing)
+            if (context.status == CompStatus.RUNING)
             {
                 internal_update(context,input.GetEntity<IModelEntity>());
             }
@@ -36,7 +36,7 @@ namespace game.ai.machine.action.core
             var rs = model.mode == mode;
             if (rs == check)
             {
-                ctx.status = CompStatus.Failure;
+                ctx.status = CompStatus.FAILURE;
             }
         }
     }

@@ -20,7 +20,7 @@ namespace game.ai.machine.action.core
             var next = model.attackCollection.next;
             
             var v = next != null && next.ready;
-            context.status = v == compare ? CompStatus.Failure : CompStatus.Success;
+            context.status = v == compare ? CompStatus.FAILURE : CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

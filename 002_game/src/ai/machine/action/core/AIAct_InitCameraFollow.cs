@@ -36,7 +36,7 @@ namespace game.ai.machine.action.core
                 o.AddComponent<InternalSoloAudio>().SetEar(comp);
             }
 
-            context.status = CompStatus.Failure;
+            context.status = CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

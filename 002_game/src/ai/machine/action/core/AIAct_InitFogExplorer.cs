@@ -1,6 +1,5 @@
 using game.ai.auxliliary;
 using game.ai.entity;
-using game.ai.machine.fsm;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.stateMachine.machine;
@@ -17,7 +16,7 @@ namespace game.ai.machine.action.core
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Complete; //立即执行，不播放动画
+            ctx.status = CompStatus.COMPLETE; //立即执行，不播放动画
             input.GetEntity<IModelEntity>().Attach(new Aux_FogExplorer(radius));
         }
 
@@ -26,7 +25,7 @@ namespace game.ai.machine.action.core
         /// </summary>
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace game.ai.machine.action.core
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Complete; //立即执行，不播放动画
+            ctx.status = CompStatus.COMPLETE; //立即执行，不播放动画
             var model = input.GetEntity<IModelEntity>();
             // Each early return leaves the model without a label; the status is already Complete,
             // so the tree moves on either way.
@@ -35,7 +35,7 @@ namespace game.ai.machine.action.core
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -1,6 +1,5 @@
 using game.ai.auxliliary;
 using game.ai.entity;
-using game.ai.machine.fsm;
 using pure.assetdb;
 using pure.behavior;
 using pure.database.structure.tree;
@@ -25,7 +24,7 @@ namespace game.ai.machine.action.core
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Complete; //立即执行，不播放动画
+            ctx.status = CompStatus.COMPLETE; //立即执行，不播放动画
             // Both prefabs are required. If either is missing, an error is logged and nothing is
             // attached, but the action still completes.
             var gObj=AssetUtils.Read<GameObject>(midePrefab);
@@ -48,7 +47,7 @@ namespace game.ai.machine.action.core
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -1,6 +1,5 @@
 using game.ai.auxliliary;
 using game.ai.entity;
-using game.ai.machine.fsm;
 using pure.assetdb;
 using pure.behavior;
 using pure.database.structure.tree;
@@ -22,7 +21,7 @@ namespace game.ai.machine.action.core
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Complete; //立即执行，不播放动画
+            ctx.status = CompStatus.COMPLETE; //立即执行，不播放动画
             string path;
             // The resolved path is used only as an existence check; the arrow gets the raw prefab
             // name.
@@ -38,7 +37,7 @@ namespace game.ai.machine.action.core
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
     }
 }

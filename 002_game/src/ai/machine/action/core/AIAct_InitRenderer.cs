@@ -24,7 +24,7 @@ namespace game.ai.machine.action.core
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Complete; //立即执行，不播放动画
+            ctx.status = CompStatus.COMPLETE; //立即执行，不播放动画
             var model = input.GetEntity<IModelEntity>();
             var cr=model.Attach(new ComplexRenderer());
             // The new renderer starts with the model's current visibility so it does not pop in or
@@ -77,7 +77,7 @@ namespace game.ai.machine.action.core
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -3,17 +3,11 @@ using game.ai.runner;
 using pure;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.dynamic.math;
-using game.mono.effect.util;
 using game.mono.mono;
 using game.physic;
 using pure.physic;
 using pure.stateMachine.machine;
-using pure.utils.assertTool;
-using pure.utils.cfg;
-using pure.utils.graycode;
 using pure.utils.mathTools;
-using pure.utils.specialType;
 using pure.utils.tween;
 using UnityEngine;
 
@@ -56,10 +50,10 @@ namespace game.ai.machine.action.core
                 ctx.runner = TweenJumpRunner.Get();
                 ctx.runner.Set(model,path);
                 ctx.runner.Enter();
-                ctx.status = CompStatus.Pending;
+                ctx.status = CompStatus.RUNING;
             }else
             {
-                ctx.status = CompStatus.Complete; //立即执行，不播放动画
+                ctx.status = CompStatus.COMPLETE; //立即执行，不播放动画
             }
         }
 
@@ -68,14 +62,14 @@ namespace game.ai.machine.action.core
             var ctx = GetContext<Context>(input);
             // The runner is advanced only while the action is Pending. When it is done, it is
             // exited and released before the action reports complete.
-            if (ctx.status==CompStatus.Pending)
+            if (ctx.status==CompStatus.RUNING)
             {
                 ctx.runner.Tick(input.now);
                 if (ctx.runner.Done)
                 {
                     ctx.runner.Exit();
                     ctx.runner = null;
-                    ctx.status = CompStatus.Complete;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
             return ctx.status.Get();

@@ -4,13 +4,10 @@ using game.lua;
 using pure.behavior;
 using pure.database.structure.tree;
 using game.mono.data;
-using game.mono.effect.util;
 using pure.lua;
 using pure.stateMachine.machine;
 using pure.utils.animation;
 using pure.utils.debug;
-using pure.utils.delegateTool;
-using pure.utils.invoker;
 using pure.utils.tween;
 using UnityEngine;
 
@@ -37,10 +34,10 @@ namespace game.ai.machine.action.core
             // A hit that is not running, or a deadly one, plays no reaction.
             if (!hit.running||hit.deadly)
             {
-                ctx.status = CompStatus.Complete; //立即执行，不播放动画
+                ctx.status = CompStatus.COMPLETE; //立即执行，不播放动画
                 return;
             }
-            ctx.status = CompStatus.Pending;
+            ctx.status = CompStatus.RUNING;
         }
         
 
@@ -64,7 +61,7 @@ namespace game.ai.machine.action.core
             var dt = model.time.frame - hitFrame;
             if (dt <= 1)
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
                 // Resets the Block animator value so the model leaves its blocking pose when the
                 // hit is broken.
                 new AnimatorSetJob().SetInt(model,AnimatorType.Block,0);
@@ -79,11 +76,11 @@ namespace game.ai.machine.action.core
         /// </summary>
         private static void move_next(IBTContext ctx,IModelEntity model)
         {
-            if (ctx.status!=CompStatus.Pending) return;
+            if (ctx.status!=CompStatus.RUNING) return;
             var hit = model.hitCollection;
             if (!hit.running)
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             if (try_unlock(ctx,model,hit))

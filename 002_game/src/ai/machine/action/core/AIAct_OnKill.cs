@@ -2,7 +2,6 @@ using System;
 using game.ai.entity;
 using game.ai.machine.vo;
 using game.mono.data;
-using game.mono.effect.util;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.stateMachine.machine;

@@ -29,10 +29,10 @@ namespace game.ai.machine.action.core
             switch (runMode)
             {
                 case RunMode.Non:
-                    ctx.status = CompStatus.Complete;
+                    ctx.status = CompStatus.COMPLETE;
                     break;
                 case RunMode.Blocking:
-                    ctx.status = CompStatus.Pending;
+                    ctx.status = CompStatus.RUNING;
                     break;
                 default:
                     throw new System.ArgumentOutOfRangeException();

@@ -32,12 +32,12 @@ namespace game.ai.machine.action.core
             if (render!=null && BridgeCallLua.PartOff(model.id, part))
             {
                 ctx.renderer = render;
-                ctx.status = CompStatus.Pending;
+                ctx.status = CompStatus.RUNING;
             }
             else
             {
                 ctx.renderer = null;
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 
@@ -48,7 +48,7 @@ namespace game.ai.machine.action.core
             // part up again.
             if (ctx.renderer!=null && ctx.renderer.isOff)
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
             }
             return ctx.status.Get();
         }

@@ -33,7 +33,7 @@ namespace game.ai.machine.action.core
                 // Clears any old path so later nodes do not follow stale data when no source data
                 // exists.
                 input.control.blackboard.Remove(AIMachineParameter.BB_PATH_INFO);
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 
@@ -68,7 +68,7 @@ namespace game.ai.machine.action.core
                 controller.blackboard.Remove(AIMachineParameter.BB_PATH_INFO);
             }finally
             {
-                ctx.status = CompStatus.Complete;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

@@ -20,7 +20,7 @@ namespace game.ai.machine.action.core
         protected override void OnStart(CpxInput input,CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Complete; //立即执行，不播放动画
+            ctx.status = CompStatus.COMPLETE; //立即执行，不播放动画
             Vector3 destiny;
             // If no destination is set, destiny keeps its default of Vector3.zero.
             input.blackboard.TryGet<Vector3>(AIMachineParameter.BB_DESTINY, out destiny);
@@ -34,7 +34,7 @@ namespace game.ai.machine.action.core
 
         protected override BehaviorStatus OnUpdate(CpxInput input ,CpxOutput output)
         {
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -15,13 +15,13 @@ namespace game.ai.machine.action.core
         {
             var model = input.GetEntity<IModelEntity>();
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Complete; //立即执行，不播放动画
+            ctx.status = CompStatus.COMPLETE; //立即执行，不播放动画
             model.targets.Set(targetType, (IModelEntity)null);
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.SUCCESS;
+            return BehaviorStatus.Success;
         }
     }
 }

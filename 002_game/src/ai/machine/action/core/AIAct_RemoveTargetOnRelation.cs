@@ -4,12 +4,9 @@ using game.mono.data;
 using game.physic;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.lua.utils;
 using pure.physic;
-using pure.procedure;
 using pure.stateMachine.machine;
 using pure.utils;
-using pure.utils.cfg;
 using pure.utils.mathTools;
 
 namespace game.ai.machine.action.core
@@ -53,7 +50,7 @@ namespace game.ai.machine.action.core
             {
                 ctx.relation= model.GetRelationTo(ctx.target);
             }
-            ctx.status = CompStatus.Pending;
+            ctx.status = CompStatus.RUNING;
         }
         /// <summary>
         /// Dead targets are left alone, and so is a slot that now holds a different target, so a
@@ -79,7 +76,7 @@ namespace game.ai.machine.action.core
                 check(ctx,model);
             }
             // Always RUNNING, so this node ends only when its parent stops it.
-            return BehaviorStatus.RUNNING;
+            return BehaviorStatus.Running;
         }
 
         protected override void OnStop(CpxInput input,CpxOutput output)

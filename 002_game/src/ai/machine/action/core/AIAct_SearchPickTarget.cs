@@ -42,14 +42,14 @@ namespace game.ai.machine.action.core
                 ctx.range = 10;
                 ctx.sight = new SightData(SightShape.Round, 10, 60, 1, Vector3.zero);
             }
-            ctx.status = CompStatus.Pending;
+            ctx.status = CompStatus.RUNING;
         }
 
         private static void search(Context ctx,IModelEntity model)
         {
             // The status is never set to Complete here, so the node keeps searching every tick
             // while its parent runs it.
-            if (ctx.status != CompStatus.Pending) return;
+            if (ctx.status != CompStatus.RUNING) return;
             var aoiMgr=SceneCenter.aoi;
             if (aoiMgr==null) return;
             using(RecycleListVO<IModelEntity> vo = new RecycleListVO<IModelEntity>())

@@ -45,13 +45,13 @@ namespace game.ai.machine.action.core {
             // The query square reaches one and a half times the sight radius, so a radius of 8
             // scans 12 units each way. Final acceptance is still decided by InSight.
             ctx.range = ctx.sight.radius * 1.5f;
-            ctx.status = CompStatus.opening;
+            ctx.status = CompStatus.RUNING;
         }
 
 
         private void move_next(Context ctx, IModelEntity model) {
             // A null aoi skips the search for this tick without changing the status.
-            if (ctx.status != CompStatus.opening) return;
+            if (ctx.status != CompStatus.RUNING) return;
             IAoi aoi = SceneCenter.aoi;
             if (aoi == null) return;
             using (var scope = ListPool<IModelEntity>.fetch.use()) {

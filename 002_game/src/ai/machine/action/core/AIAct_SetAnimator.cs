@@ -18,7 +18,7 @@ namespace game.ai.machine.action.core {
         protected override void OnStart(CpxInput input, CpxOutput output) {
             IModelEntity model = input.GetEntity<IModelEntity>();
             RpxZero ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.ending;
+            ctx.status = CompStatus.COMPLETE;
             // The job is a default struct, used only to issue the call.
             AnimatorSetJob job = default(AnimatorSetJob);
             job.Call(model, anim, type, value);

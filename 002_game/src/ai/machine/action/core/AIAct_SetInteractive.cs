@@ -15,7 +15,7 @@ namespace game.ai.machine.action.core {
            IModelEntity me = input.GetEntity<IModelEntity>();
            me.interactive = interactive;
            RpxZero ctx = GetContext<RpxZero>(input);
-           ctx.status = CompStatus.ending;
+           ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {

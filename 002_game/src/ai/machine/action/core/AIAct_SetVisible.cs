@@ -14,7 +14,7 @@ namespace game.ai.machine.action.core {
         protected override void OnStart(CpxInput input, CpxOutput output) {
             input.GetEntity<IModelEntity>().visible = visible;
             RpxZero ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.ending;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {

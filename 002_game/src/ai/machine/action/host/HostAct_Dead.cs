@@ -12,7 +12,7 @@ namespace game.ai.machine.action.host
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = pure.database.structure.tree.CompStatus.Success;
+            ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
 
             var entity = input.GetEntity<IModelEntity>();
             entity.attackCollection.Clear();

@@ -139,18 +139,18 @@ namespace game.ai.machine.action.host
             if (once)
             {
                 do_search(input.now, ctx, me);
-                ctx.status = pure.database.structure.tree.CompStatus.Success;
+                ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
             }
             else
             {
-                ctx.status = pure.database.structure.tree.CompStatus.Running;
+                ctx.status = pure.database.structure.tree.CompStatus.RUNING;
             }
         }
 
         protected override pure.behavior.BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == pure.database.structure.tree.CompStatus.Running)
+            if (ctx.status == pure.database.structure.tree.CompStatus.RUNING)
             {
                 IModelEntity me = input.GetEntity<IModelEntity>();
                 do_search(input.now, ctx, me);

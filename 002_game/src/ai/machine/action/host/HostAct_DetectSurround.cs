@@ -123,7 +123,7 @@ namespace game.ai.machine.action.host
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
         }
 
 
@@ -147,7 +147,7 @@ namespace game.ai.machine.action.host
                 }
             }
             // Ready keeps the action alive so the scan repeats every tick.
-            return BehaviorStatus.Ready;
+            return BehaviorStatus.Running;
         }
     }
 }

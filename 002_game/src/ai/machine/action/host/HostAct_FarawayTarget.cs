@@ -19,7 +19,7 @@ namespace game.ai.machine.action.host
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
         }
 
         private void move_next(IModelEntity model)
@@ -75,7 +75,7 @@ namespace game.ai.machine.action.host
         {
             IModelEntity model = input.GetEntity<IModelEntity>();
             move_next(model);
-            return BehaviorStatus.Ready;
+            return BehaviorStatus.Running;
         }
     }
 }

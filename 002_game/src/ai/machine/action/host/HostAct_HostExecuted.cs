@@ -23,7 +23,7 @@ namespace game.ai.machine.action.host
             var ctx = GetContext<RpxZero>(input);
             // Decided once at start, so later changes to executed are not seen until the action
             // restarts.
-            ctx.status = ok == value ? CompStatus.Success : CompStatus.Failed;
+            ctx.status = ok == value ? CompStatus.COMPLETE : CompStatus.FAILURE;
         }
 
 

@@ -50,7 +50,7 @@ namespace game.ai.machine.action.host
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
             ctx.time = 0;
         }
         
@@ -59,7 +59,7 @@ namespace game.ai.machine.action.host
         {
             var ctx = GetContext<Context>(input);
             var model = input.GetEntity<IModelEntity>();
-            if (ctx.status == CompStatus.Running)
+            if (ctx.status == CompStatus.RUNING)
             {
                 pick(ctx, model, input.now);
             }
@@ -180,7 +180,7 @@ namespace game.ai.machine.action.host
             var aux = model.data as Aux_Host;
             aux?.EnterAttacking();
             if (mode == Mode.StopAsSkillGet) {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
     }

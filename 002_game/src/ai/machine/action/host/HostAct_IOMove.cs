@@ -29,7 +29,7 @@ namespace game.ai.machine.action.host
         {
             var ctx = GetContext<Context>(input);
             ctx.moving = false;
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
         }
 
         private void on_click(OperationVO io,IModelEntity model, CpxInput input)

@@ -20,13 +20,13 @@ namespace game.ai.machine.action.host
             {
                 model.LookAt(io.world);
             }
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
         }
 
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.Ok;
+            return BehaviorStatus.Success;
         }
     }
 }

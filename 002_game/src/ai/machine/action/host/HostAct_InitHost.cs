@@ -39,7 +39,7 @@ namespace game.ai.machine.action.host
             model.shaderCollection.main.occlusion = true;
             ((IEntity) model).name = "HostPlayer";
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
             // Any attacks queued before init are discarded.
             model.attackCollection.Clear();
         }
@@ -47,7 +47,7 @@ namespace game.ai.machine.action.host
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.Ok;
+            return BehaviorStatus.Success;
         }
     }
 }

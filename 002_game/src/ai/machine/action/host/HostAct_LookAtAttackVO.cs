@@ -22,7 +22,7 @@ namespace game.ai.machine.action.host
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Success;
+            ctx.status = CompStatus.COMPLETE;
             IModelEntity model = input.GetEntity<IModelEntity>();
             var vo = model.attackCollection.next;
             if (vo == null || vo.position == Vector3.zero) return;
@@ -32,7 +32,7 @@ namespace game.ai.machine.action.host
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.Ok;
+            return BehaviorStatus.Success;
         }
     }
 }

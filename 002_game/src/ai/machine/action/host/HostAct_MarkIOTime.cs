@@ -20,7 +20,7 @@ namespace game.ai.machine.action.host
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
             IModelEntity model = input.GetEntity<IModelEntity>();
             model.operation.lastOptTime = ((IComplexEntity) model).time;
         }
@@ -28,7 +28,7 @@ namespace game.ai.machine.action.host
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.Ready;
+            return BehaviorStatus.Running;
         }
     }
 }

@@ -127,7 +127,7 @@ namespace game.ai.machine.action.host
                 }
                 else
                 {
-                    status = CompStatus.Success;
+                    status = CompStatus.COMPLETE;
                     input.GetParam().Reset(AIMachineParameter.MOVE_MODE);
                 }
             }
@@ -145,7 +145,7 @@ namespace game.ai.machine.action.host
             var ctx = GetContext<Context>(input);
             ctx.source.origin = model.speed;
             ctx.source.entity = model;
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
             sync_findpath(input);
         }
 
@@ -157,7 +157,7 @@ namespace game.ai.machine.action.host
             // succeeds without moving.
             if (!input.blackboard.TryGet(AIMachineParameter.BB_DESTINY, out Vector3 dst))
             {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             PathFindContext pfc = new PathFindContext
@@ -171,7 +171,7 @@ namespace game.ai.machine.action.host
             PathFoundResult result = ((IMovable)me).navScene.FindPath(pfc, out NavCppPath[] ps);
             if ((result& PathFoundResult.FoundInScene) == 0 || ps.Length == 0)
             {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             ctx.SetPath(ps);
@@ -183,7 +183,7 @@ namespace game.ai.machine.action.host
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (ctx.status == CompStatus.Running)
+            if (ctx.status == CompStatus.RUNING)
             {
                 ctx.Tick(input);
             }

@@ -1,7 +1,6 @@
 using game.ai.entity;
 using game.ai.runner;
 using game.physic;
-using game.tools;
 using pure.stateMachine.machine;
 using pure.behavior;
 using pure.database.structure.tree;
@@ -61,7 +60,7 @@ namespace game.ai.machine.action.host
         {
             var entity = input.GetEntity<IModelEntity>();
             var ctx = GetContext<Context>(input);
-            ctx.status = CompStatus.Running;
+            ctx.status = CompStatus.RUNING;
             // run animator
             ctx.runner.SetEntity(entity, entity.speed)
                 .SetUpdateAnimator(true)
@@ -74,7 +73,7 @@ namespace game.ai.machine.action.host
         {
             var ctx = GetContext<Context>(input);
             ctx.runner.Update(input.now);
-            return BehaviorStatus.Ready;
+            return BehaviorStatus.Running;
         }
         
     }

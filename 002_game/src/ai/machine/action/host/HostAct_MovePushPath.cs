@@ -2,7 +2,6 @@ using game.ai.auxliliary;
 using game.ai.entity;
 using game.ai.machine.action.htask;
 using game.ai.runner;
-using game.ai.runner.push;
 using game.physic;
 using pure.stateMachine.machine;
 using pure.behavior;
@@ -41,7 +40,7 @@ namespace game.ai.machine.action.host
                 _source.origin = _model.speed;
                 _source.entity = _model;
                 _prevtime = input.now;
-                status = CompStatus.Running;
+                status = CompStatus.RUNING;
                 if (input.blackboard.TryGet(AIMachineParameter.BB_DESTINY, out _destiny))
                 {
                     new AnimatorSetJob().SetInt(_model, AnimatorType.Block, 0);
@@ -58,7 +57,7 @@ namespace game.ai.machine.action.host
 
             internal void OnUpdate(CpxInput input)
             {
-                if (status == CompStatus.Running)
+                if (status == CompStatus.RUNING)
                 {
                     if (!advance(input.now))
                     {
@@ -71,7 +70,7 @@ namespace game.ai.machine.action.host
             private void on_complete(CpxInput input)
             {
                 input.GetParam().Reset(AIMachineParameter.MOVE_MODE);
-                status = CompStatus.Success;
+                status = CompStatus.COMPLETE;
             }
 
             /// <summary>
@@ -117,7 +116,7 @@ namespace game.ai.machine.action.host
                 clear_runner();
 
                 // A cleaned context reports Success, so a stale context does not stay Running.
-                status = CompStatus.Success;
+                status = CompStatus.COMPLETE;
                 _source.Reset();
                 _model = null;
             }

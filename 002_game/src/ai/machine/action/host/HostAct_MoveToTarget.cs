@@ -71,7 +71,7 @@ namespace game.ai.machine.action.host
                 if (is_arrive())
                 {
                     model.LookAt(_target);
-                    status = CompStatus.Failure;
+                    status = CompStatus.FAILURE;
                 }
                 else
                 {
@@ -82,7 +82,7 @@ namespace game.ai.machine.action.host
                
                     _source.origin = model.speed;
                     _source.entity = model;
-                    status = CompStatus.Executing;
+                    status = CompStatus.RUNING;
                     find_path(now);
                 }
             }
@@ -106,7 +106,7 @@ namespace game.ai.machine.action.host
                 var rv = _model.navScene.FindPath(ctx, out os);
                 if ((rv & PathFoundResult.Success) == 0 || os.Length == 0)
                 {
-                    status = CompStatus.Failure;
+                    status = CompStatus.FAILURE;
                 }
                 else
                 {
@@ -167,7 +167,7 @@ namespace game.ai.machine.action.host
             internal void Tick(double now)
             {
                 // Once Failure is set, later ticks do nothing.
-                if (status != CompStatus.Executing)
+                if (status != CompStatus.RUNING)
                 {
                     return;
                 }
@@ -175,7 +175,7 @@ namespace game.ai.machine.action.host
 
                 if (_model.targets.Get(TargetType.Current) != _target)
                 {
-                    status = CompStatus.Failure;
+                    status = CompStatus.FAILURE;
                     return;
                 }
 
@@ -245,7 +245,7 @@ namespace game.ai.machine.action.host
 
             private void on_arrive()
             {
-                status = CompStatus.Failure;
+                status = CompStatus.FAILURE;
             }
 
             private void clear_runner()

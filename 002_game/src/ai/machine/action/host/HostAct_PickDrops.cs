@@ -19,7 +19,7 @@ namespace game.ai.machine.action.host
                 pick_drop(model, target3);
             }
             
-            GetContext<RpxZero>(input).status = CompStatus.Failure;
+            GetContext<RpxZero>(input).status = CompStatus.FAILURE;
         }
 
         static private void pick_drop(IModelEntity model, IModelEntity en)

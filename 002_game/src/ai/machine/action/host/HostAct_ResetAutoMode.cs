@@ -13,7 +13,7 @@ namespace game.ai.machine.action.host
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var context = GetContext<RpxZero>(input);
-            context.status = CompStatus.Failure;
+            context.status = CompStatus.FAILURE;
             Debug.LogError("is server function");
         }
 

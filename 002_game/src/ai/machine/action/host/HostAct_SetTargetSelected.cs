@@ -19,7 +19,7 @@ namespace game.ai.machine.action.host
             var model = input.GetEntity<IModelEntity>();
             var target = model.targets.Get(TargetType.Current);
             if (target != null) select_npc(target);
-            GetContext<RpxZero>(input).status = CompStatus.Failure;
+            GetContext<RpxZero>(input).status = CompStatus.FAILURE;
         }
 
         private void select_npc(IModelEntity en)

@@ -42,7 +42,7 @@ namespace game.ai.machine.action.host
         {
             var model = input.GetEntity<IModelEntity>();
             var context = GetContext<Context>(input);
-            context.status = CompStatus.Executing;
+            context.status = CompStatus.RUNING;
             new AnimatorSetJob().SetBool(model, AnimatorType.IsRunning, false);
             new AnimatorSetJob().SetInt(model, AnimatorType.RandomMode, 0);
             context.time = input.now;

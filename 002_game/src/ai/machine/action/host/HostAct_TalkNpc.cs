@@ -17,7 +17,7 @@ namespace game.ai.machine.action.host
             var model = input.GetEntity<IModelEntity>();
             var target = model.targets.Get(TargetType.Current);
             BridgeCallLua.TalkNpc(target.id);
-            GetContext<RpxZero>(input).status = CompStatus.Failure;
+            GetContext<RpxZero>(input).status = CompStatus.FAILURE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

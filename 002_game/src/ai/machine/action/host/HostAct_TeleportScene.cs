@@ -23,7 +23,7 @@ namespace game.ai.machine.action.host
             }
 
             SceneManager.Teleport(p.id);
-            GetContext<RpxZero>(input).status = CompStatus.Executing;
+            GetContext<RpxZero>(input).status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

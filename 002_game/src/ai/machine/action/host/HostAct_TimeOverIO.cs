@@ -22,7 +22,7 @@ namespace game.ai.machine.action.host
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var context = GetContext<RpxZero>(input);
-            context.status = CompStatus.Executing;
+            context.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
@@ -30,7 +30,7 @@ namespace game.ai.machine.action.host
             var context = GetContext<RpxZero>(input);
             if (!(input.entity is IModelEntity model))
             {
-                context.status = CompStatus.Failure;
+                context.status = CompStatus.FAILURE;
                 return BehaviorStatus.Failure;
             }
 

@@ -15,7 +15,7 @@ namespace game.ai.machine.action.htask
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             Context context = GetContext<Context>(input);
-            context.status = CompStatus.Success;
+            context.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

@@ -20,7 +20,7 @@ namespace game.ai.machine.action.htask
             task   = HostTaskManager.Peek<HostTask_GoEntity>();
             if (task == null) return false;
             // Finished tasks left at the head of the queue are removed instead of restarted.
-            if (task.GetStatus() == CompStatus.Fail || task.GetStatus() == CompStatus.Success) {
+            if (task.GetStatus() == CompStatus.FAILURE || task.GetStatus() == CompStatus.COMPLETE) {
                 HostTaskManager.Remove(task);
                 return false;
             }
@@ -41,7 +41,7 @@ namespace game.ai.machine.action.htask
             IModelEntity      host    = input.GetEntity<IModelEntity>();
 
             if (!tryget_task(out context.task, out context.target)) {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -52,11 +52,11 @@ namespace game.ai.machine.action.htask
                 HostTaskManager.Remove(context.task);
                 host.LookAt(context.target);
                 select_npc(context.target);
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
             } else {
                 context.frame  = 0;
                 CallLuaEnter(context, context.task);
-                context.status = CompStatus.Running;
+                context.status = CompStatus.RUNING;
             }
         }
 
@@ -95,23 +95,23 @@ namespace game.ai.machine.action.htask
 
         private static void tick(Context ctx, CpxInput input, IModelEntity model)
         {
-            if (ctx.status != CompStatus.Running) return;
-            if (ctx.task.GetStatus() == CompStatus.Fail) {
+            if (ctx.status != CompStatus.RUNING) return;
+            if (ctx.task.GetStatus() == CompStatus.FAILURE) {
                 input.GetParam().SetInt(AIMachineParameter.MOVE_MODE, 0);
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             } else if (update_frame(ctx, input) && is_arrive(model, ctx.target)) {
                 input.GetParam().SetInt(AIMachineParameter.MOVE_MODE, 0);
                 ctx.task.Accomplish();
                 HostTaskManager.Remove(ctx.task);
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             } else {
                 // If something else becomes the current target, the task is aborted and removed
                 // this same tick.
                 if (model.targets.Get(TargetType.Current) != ctx.target) 
                     ctx.task.Abort();
-                if (ctx.task.GetStatus() != CompStatus.Running) {
+                if (ctx.task.GetStatus() != CompStatus.RUNING) {
                     HostTaskManager.Remove(ctx.task);
-                    ctx.status = CompStatus.Success;
+                    ctx.status = CompStatus.COMPLETE;
                 }
             }
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using pure.behavior;
 using pure.database.structure.tree;
-using pure.database.vo;
 using pure.stateMachine.machine;
 using game.ai.entity;
 using game.physic;
@@ -19,11 +18,11 @@ namespace game.ai.machine.action.htask
             IModelEntity      host    = input.GetEntity<IModelEntity>();
 
             if (!tryget_task(host, out context.task, out context.position)) {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
             } else {
                 context.frame  = 0;
                 CallLuaEnter(context, context.task);
-                context.status = CompStatus.Running;
+                context.status = CompStatus.RUNING;
             }
         }
 
@@ -53,7 +52,7 @@ namespace game.ai.machine.action.htask
             
             // Finished tasks are left in the queue here, unlike the entity variant, which removes
             // them.
-            if (task.GetStatus() == CompStatus.Success || task.GetStatus() == CompStatus.Fail)
+            if (task.GetStatus() == CompStatus.COMPLETE || task.GetStatus() == CompStatus.FAILURE)
                 return false;
             // Already within 0.1 units: the task is aborted, not accomplished, and removed.
             if ((model.position - pos).magnitude < 0.1f) {
@@ -67,18 +66,18 @@ namespace game.ai.machine.action.htask
 
         private static void move_next(Context ctx, CpxInput input, IMovable model)
         {
-            if (ctx.status != CompStatus.Running) return;
-            if (ctx.task.GetStatus() == CompStatus.Fail) {
+            if (ctx.status != CompStatus.RUNING) return;
+            if (ctx.task.GetStatus() == CompStatus.FAILURE) {
                 input.GetParam().SetInt(AIMachineParameter.MOVE_MODE, 0);
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             } else if (update_frame(ctx, input) && (model.position - ctx.position).magnitude < 0.1) {
                 input.GetParam().SetInt(AIMachineParameter.MOVE_MODE, 0);
                 ctx.task.Accomplish();
                 HostTaskManager.Remove(ctx.task);
-                ctx.status = CompStatus.Success;
-            } else if (ctx.task.GetStatus() != CompStatus.Running) {
+                ctx.status = CompStatus.COMPLETE;
+            } else if (ctx.task.GetStatus() != CompStatus.RUNING) {
                 HostTaskManager.Remove(ctx.task);
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 

@@ -3,7 +3,6 @@ using pure.behavior;
 using pure.database.structure;
 using pure.database.structure.tree;
 using pure.stateMachine.machine;
-using pure.stateMachine.vo;
 using pure.utils.memory;
 using game.ai.entity;
 using game.manager;
@@ -87,11 +86,11 @@ namespace game.ai.machine.action.htask
             IModelEntity      host    = input.GetEntity<IModelEntity>();
 
             if (!tryget_task(host, out context.task, out context.target)) {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
             } else {
                 context.frame  = 0;
                 CallLuaEnter(context, context.task);
-                context.status = CompStatus.Running;
+                context.status = CompStatus.RUNING;
             }
         }
 
@@ -117,20 +116,20 @@ namespace game.ai.machine.action.htask
 
         private static void move_next(Context ctx, CpxInput input, IModelEntity model)
         {
-            if (ctx.status != CompStatus.Running) {
+            if (ctx.status != CompStatus.RUNING) {
                 return;
-            } else if (ctx.task.GetStatus() == CompStatus.Fail) {
+            } else if (ctx.task.GetStatus() == CompStatus.FAILURE) {
                 input.GetParam().SetInt(AIMachineParameter.MOVE_MODE, 0);
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
                 return;
-            } else if (ctx.status != CompStatus.Running) {
+            } else if (ctx.status != CompStatus.RUNING) {
                 return;
             }
             // Success here leaves the task in the queue and not accomplished; it is finished later
             // by the Arrived check.
             if (update_frame(ctx, input) && in_range(model, ctx.target)) {
                 input.GetParam().SetInt(AIMachineParameter.MOVE_MODE, 0);
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 

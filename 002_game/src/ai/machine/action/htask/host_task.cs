@@ -27,13 +27,13 @@ namespace game.ai.machine.action.htask
     {
         public NavCppPath [] paths;
 
-        private CompStatus _status = CompStatus.Ready;
+        private CompStatus _status = CompStatus.IDLE;
 
         private Action<bool> _callback;
 
         public abstract HostTaskType type { get; }
 
-        public virtual bool done { get { return _status == CompStatus.Success; } }
+        public virtual bool done { get { return _status == CompStatus.COMPLETE; } }
 
         public CompStatus GetStatus()
         {
@@ -69,17 +69,17 @@ namespace game.ai.machine.action.htask
         /// </summary>
         public void Accomplish()
         {
-            if (_status == CompStatus.Success || _status == CompStatus.Failed)
+            if (_status == CompStatus.COMPLETE || _status == CompStatus.FAILURE)
                 return;
-            _status = CompStatus.Success;
+            _status = CompStatus.COMPLETE;
             _callback?.Invoke(true);
         }
 
         public void Abort()
         {
-            if (_status == CompStatus.Success || _status == CompStatus.Failed)
+            if (_status == CompStatus.COMPLETE || _status == CompStatus.FAILURE)
                 return;
-            _status = CompStatus.Failed;
+            _status = CompStatus.FAILURE;
             _callback?.Invoke(false);
         }
 
@@ -88,7 +88,7 @@ namespace game.ai.machine.action.htask
         /// </summary>
         public void Start()
         {
-            _status = CompStatus.Running;
+            _status = CompStatus.RUNING;
         }
     }
 

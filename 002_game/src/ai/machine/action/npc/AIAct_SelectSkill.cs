@@ -36,18 +36,18 @@ namespace game.ai.machine.action.npc
             // With no target of the configured type there is nothing to attack, so the node fails
             // at once.
             if (target == null) {
-                context.status = CompStatus.Fail;
+                context.status = CompStatus.FAILURE;
                 return;
             }
 
             context.target = target;
             if (tryget_skill(context, host)) {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
             } else {
                 // No skill is ready yet: run the attack-idle tree while waiting; runner stays null
                 // if the host has no such tree.
                 tryget_tree(host, out context.runner);
-                context.status = CompStatus.Running;
+                context.status = CompStatus.RUNING;
             }
         }
 
@@ -89,9 +89,9 @@ namespace game.ai.machine.action.npc
             IModelEntity model = input.GetEntity<IModelEntity>();
             // Keeps retrying the skill lookup each tick, so the idle tree is cut short as soon as
             // a skill is found.
-            if (ctx.status != CompStatus.Running) return;
+            if (ctx.status != CompStatus.RUNING) return;
             if (tryget_skill(ctx, model)) {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 

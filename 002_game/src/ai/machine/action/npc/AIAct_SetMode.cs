@@ -17,7 +17,7 @@ namespace game.ai.machine.action.npc
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             Context context = GetContext<Context>(input);
-            context.status                          = CompStatus.Success;
+            context.status                          = CompStatus.COMPLETE;
             input.GetEntity<IModelEntity>().mode = mode;
         }
 

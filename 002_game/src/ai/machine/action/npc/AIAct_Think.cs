@@ -25,13 +25,13 @@ namespace game.ai.machine.action.npc
             ThinkCollection  group   = model.thinkCollection;
             // The collection is reset on every start, before any think call.
             group.Reset();
-            context.status = CompStatus.Running;
+            context.status = CompStatus.RUNING;
             switch (method) {
                 // StopIfNoTree succeeds at once when the phase is absent; otherwise it keeps
                 // running and thinks every update.
-                case ThinkMethod.StopIfNoTree:    if (!group.Contains(phase)) context.status                                                 = CompStatus.Success; break;
+                case ThinkMethod.StopIfNoTree:    if (!group.Contains(phase)) context.status                                                 = CompStatus.COMPLETE; break;
                 case ThinkMethod.RunningIfNotTree: break;
-                case ThinkMethod.Once:          think(model, input.now); context.status                                                     = CompStatus.Success; break;
+                case ThinkMethod.Once:          think(model, input.now); context.status                                                     = CompStatus.COMPLETE; break;
                 // An unknown method value throws rather than leaving the node in an undefined
                 // state.
                 default:                        throw new ArgumentOutOfRangeException();
@@ -48,7 +48,7 @@ namespace game.ai.machine.action.npc
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             Context context = GetContext<Context>(input);
-            if (context.status == CompStatus.Running) {
+            if (context.status == CompStatus.RUNING) {
                 var model = input.GetEntity<IModelEntity>();
                 think(model, input.now);
             }

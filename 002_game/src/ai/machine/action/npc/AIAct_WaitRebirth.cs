@@ -18,7 +18,7 @@ namespace game.ai.machine.action.npc
             // Targets are dropped on entry so the dead host holds no target while waiting.
             model.targets.Clear();
             if (!(model.data is Aux_Npc npc)) {
-                context.status = CompStatus.Success;
+                context.status = CompStatus.COMPLETE;
                 return;
             }
 
@@ -30,13 +30,13 @@ namespace game.ai.machine.action.npc
             // becomes infinite.
             if (rebirthDuration <= 0) rebirthDuration                 = float.PositiveInfinity;
             context.dueTime                                          = deathTime + rebirthDuration;
-            context.status                                           = CompStatus.Running;
+            context.status                                           = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             Context context = GetContext<Context>(input);
-            if (input.now >= context.dueTime) context.status = CompStatus.Success;
+            if (input.now >= context.dueTime) context.status = CompStatus.COMPLETE;
             return context.status.Get();
         }
 

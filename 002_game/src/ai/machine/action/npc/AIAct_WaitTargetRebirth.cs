@@ -21,27 +21,27 @@ namespace game.ai.machine.action.npc
             // A missing target is logged and treated as done, not as failure.
             if (context.target == null) {
                 GlobalLogger.Error("target is null");
-                context.status = CompStatus.Success;
-            } else context.status = CompStatus.Running;
+                context.status = CompStatus.COMPLETE;
+            } else context.status = CompStatus.RUNING;
         }
 
         private static void check(Context ctx, IModelEntity model)
         {
-            if (ctx.status != CompStatus.Running) return;
+            if (ctx.status != CompStatus.RUNING) return;
             // For non-NPC hosts no check applies, so the node keeps running.
             if (!(model.data is Aux_Npc npc)) return;
             IModelEntity target = model.targets.Get(TargetType.Current);
             if (target != ctx.target) {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
             if (ctx.target.isDisposed) {
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
-            if (!npc.InRange(ctx.target, NpcRangeUsage.Chase)) ctx.status = CompStatus.Success;
+            if (!npc.InRange(ctx.target, NpcRangeUsage.Chase)) ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)

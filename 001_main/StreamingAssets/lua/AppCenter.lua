@@ -1,0 +1,2 @@
+-- App properties set from C# (NativeManager.SetAppProperty: sdkInfo, configInfo).
+return {}

@@ -1,0 +1,2 @@
+-- The language table of the UI (UILangManager.SetLua names this module).
+return {}

@@ -1,0 +1,2 @@
+-- Server settings; LuaManager sets mode before Main runs.
+return { mode = 0 }

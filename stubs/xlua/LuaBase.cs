@@ -1,0 +1,70 @@
+// xLua stand-in: LuaBase, a C# handle on a Lua value held by a registry reference.
+using System;
+using LuaAPI = XLua.LuaDLL.Lua;
+
+namespace XLua
+{
+    public abstract class LuaBase : IDisposable
+    {
+        protected bool disposed;
+        public readonly int luaReference;
+        public readonly LuaEnv luaEnv;
+
+        public LuaBase(int reference, LuaEnv luaenv)
+        {
+            luaReference = reference;
+            luaEnv = luaenv;
+        }
+
+        ~LuaBase()
+        {
+            Dispose(false);
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            System.GC.SuppressFinalize(this);
+        }
+
+        /// <summary>Releases the reference: at once when called in code, at the environment's next
+        /// Tick when the finalizer calls it.</summary>
+        public virtual void Dispose(bool disposeManagedResources)
+        {
+            if (disposed) return;
+            disposed = true;
+            if (luaEnv != null && !luaEnv.isDisposed)
+            {
+                if (disposeManagedResources)
+                {
+                    lock (luaEnv.luaEnvLock)
+                    {
+                        if (!luaEnv.isDisposed) LuaAPI.lua_unref(luaEnv.L, luaReference);
+                    }
+                }
+                else
+                {
+                    luaEnv.equeueGCAction(luaReference);
+                }
+            }
+            DisposeSelf();
+        }
+
+        /// <summary>Lets a subclass release what it holds besides the reference.</summary>
+        protected virtual void DisposeSelf()
+        {
+        }
+
+        internal virtual void push(IntPtr L)
+        {
+            LuaAPI.lua_getref(L, luaReference);
+        }
+    }
+
+    public class LuaException : Exception
+    {
+        public LuaException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,289 @@
+// xLua stand-in: the reflection access for types that have no generated wrap: public fields,
+// properties and methods of objects and classes, array elements and delegate calls.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using XLua.LuaDLL;
+using LuaAPI = XLua.LuaDLL.Lua;
+
+namespace XLua
+{
+    public static partial class Utils
+    {
+        const BindingFlags INSTANCE = BindingFlags.Public | BindingFlags.Instance;
+        const BindingFlags STATIC = BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+
+        static readonly Dictionary<string, lua_CSFunction> s_members = new Dictionary<string, lua_CSFunction>();
+
+        static readonly HashSet<Type> s_privateAccessible = new HashSet<Type>();
+
+        /// <summary>Registers type's members by reflection, non-public ones too when privateAccessible.</summary>
+        public static void ReflectionWrap(RealStatePtr L, Type type, bool privateAccessible)
+        {
+            if (privateAccessible)
+            {
+                lock (s_members)
+                {
+                    s_privateAccessible.Add(type);
+                }
+            }
+            ReflectionWrap(L, ObjectTranslatorPool.Instance.Find(L), type);
+        }
+
+        static BindingFlags flags(Type type, bool isStatic)
+        {
+            var f = isStatic ? STATIC : INSTANCE;
+            lock (s_members)
+            {
+                for (var t = type; t != null; t = t.BaseType)
+                {
+                    if (s_privateAccessible.Contains(t)) return f | BindingFlags.NonPublic;
+                }
+            }
+            return f;
+        }
+
+        /// <summary>The metatable of a type without a wrap: members found by reflection.</summary>
+        internal static void ReflectionWrap(IntPtr L, ObjectTranslator translator, Type type)
+        {
+            BeginObjectRegister(type, L, translator, 2, 0, 1, 0);
+            lua_CSFunction arrayGet = null, arraySet = null;
+            if (type.IsArray)
+            {
+                RegisterFunc(L, GETTER_IDX, "Length", ArrayLength);
+                RegisterFunc(L, OBJ_META_IDX, "__len", ArrayLength);
+                arrayGet = ArrayGet;
+                arraySet = ArraySet;
+            }
+            if (typeof(Delegate).IsAssignableFrom(type)) RegisterFunc(L, OBJ_META_IDX, "__call", DelegateCall);
+            EndObjectRegister(type, L, translator, ReflectIndex, ReflectNewIndex, null, arrayGet, arraySet);
+        }
+
+        /// <summary>The class table of a type without a wrap: its constructors, static members and
+        /// enum values.</summary>
+        internal static void ReflectionClass(IntPtr L, ObjectTranslator translator, Type type)
+        {
+            bool creatable = !type.IsAbstract && (type.IsValueType || type.GetConstructors().Length > 0);
+            BeginClassRegister(type, L, creatable ? member(type, ".ctor", true) : null, 0, 0, 0);
+            foreach (var name in type.GetMethods(flags(type, true)).Where(m => !m.IsSpecialName).Select(m => m.Name).Distinct())
+            {
+                RegisterFunc(L, CLS_IDX, name, member(type, name, true));
+            }
+            foreach (var f in type.GetFields(flags(type, true)))
+            {
+                if (type.IsEnum || f.IsLiteral)
+                {
+                    RegisterObject(L, translator, CLS_IDX, f.Name, f.GetValue(null));
+                    continue;
+                }
+                RegisterFunc(L, CLS_GETTER_IDX, f.Name, member(type, f.Name, true));
+                if (!f.IsInitOnly) RegisterFunc(L, CLS_SETTER_IDX, f.Name, member(type, "set_" + f.Name, true));
+            }
+            foreach (var p in type.GetProperties(flags(type, true)).Where(p => p.GetIndexParameters().Length == 0))
+            {
+                if (p.CanRead) RegisterFunc(L, CLS_GETTER_IDX, p.Name, member(type, p.Name, true));
+                if (p.CanWrite) RegisterFunc(L, CLS_SETTER_IDX, p.Name, member(type, "set_" + p.Name, true));
+            }
+            EndClassRegister(type, L, translator);
+        }
+
+        /// <summary>The Lua function of a member: a method group, constructor, or a static field or
+        /// property getter ("name") or setter ("set_name"), one per type and name.</summary>
+        static lua_CSFunction member(Type type, string name, bool isStatic)
+        {
+            string key = type.AssemblyQualifiedName + "|" + name + "|" + isStatic;
+            lock (s_members)
+            {
+                lua_CSFunction f;
+                if (s_members.TryGetValue(key, out f)) return f;
+                if (name == ".ctor")
+                {
+                    var ctors = type.GetConstructors().Cast<MethodBase>().ToArray();
+                    f = L => invoke(L, ctors, null, 2, type);
+                }
+                else
+                {
+                    var bf = flags(type, isStatic);
+                    var methods = type.GetMethods(bf).Where(m => m.Name == name).Cast<MethodBase>().ToArray();
+                    string fieldName = name.StartsWith("set_") ? name.Substring(4) : name;
+                    FieldInfo field = type.GetField(fieldName, bf);
+                    PropertyInfo prop = type.GetProperties(bf).FirstOrDefault(p => p.Name == fieldName && p.GetIndexParameters().Length == 0);
+                    if (methods.Length > 0)
+                    {
+                        f = L => invoke(L, methods, null, 1, null);
+                    }
+                    else if (fieldName != name)
+                    {
+                        f = L =>
+                        {
+                            var translator = ObjectTranslatorPool.Instance.Find(L);
+                            if (field != null) field.SetValue(null, translator.GetObject(L, 1, field.FieldType));
+                            else prop.SetValue(null, translator.GetObject(L, 1, prop.PropertyType));
+                            return 0;
+                        };
+                    }
+                    else
+                    {
+                        f = L =>
+                        {
+                            ObjectTranslatorPool.Instance.Find(L).PushAny(L, field != null ? field.GetValue(null) : prop.GetValue(null));
+                            return 1;
+                        };
+                    }
+                }
+                s_members.Add(key, f);
+                return f;
+            }
+        }
+
+        /// <summary>Calls the first of methods whose parameters fit the Lua arguments from firstArg on
+        /// (the target is at 1 for instance methods); pushes the result and the out/ref values.</summary>
+        static int invoke(IntPtr L, MethodBase[] methods, object target, int firstArg, Type valueType)
+        {
+            var translator = ObjectTranslatorPool.Instance.Find(L);
+            int nArgs = LuaAPI.lua_gettop(L) - firstArg + 1;
+            foreach (var m in methods)
+            {
+                bool isInstance = !m.IsStatic && !m.IsConstructor;
+                if (isInstance && firstArg == 1)
+                {
+                    target = translator.GetObject(L, 1, typeof(object));
+                    if (!m.DeclaringType.IsInstanceOfType(target)) continue;
+                    firstArg = 2;
+                    nArgs--;
+                }
+                var ps = m.GetParameters();
+                var inParams = ps.Where(p => !p.IsOut).ToArray();
+                if (nArgs > inParams.Length || inParams.Skip(nArgs).Any(p => !p.IsOptional)) continue;
+                bool fits = true;
+                for (int i = 0; i < nArgs && fits; i++)
+                {
+                    Type t = inParams[i].ParameterType;
+                    fits = translator.Assignable(L, firstArg + i, t.IsByRef ? t.GetElementType() : t);
+                }
+                if (!fits) continue;
+                var args = new object[ps.Length];
+                for (int i = 0, lua = firstArg; i < ps.Length; i++)
+                {
+                    Type t = ps[i].ParameterType.IsByRef ? ps[i].ParameterType.GetElementType() : ps[i].ParameterType;
+                    if (ps[i].IsOut) continue;
+                    if (lua < firstArg + nArgs) args[i] = translator.GetObject(L, lua++, t);
+                    else args[i] = ps[i].DefaultValue;
+                    if (args[i] == null && t.IsValueType) args[i] = Activator.CreateInstance(t);
+                }
+                object ret = m.IsConstructor ? ((ConstructorInfo)m).Invoke(args) : m.Invoke(target, args);
+                int n = 0;
+                var info = m as MethodInfo;
+                if (m.IsConstructor || info.ReturnType != typeof(void))
+                {
+                    translator.PushAny(L, ret);
+                    n++;
+                }
+                for (int i = 0; i < ps.Length; i++)
+                {
+                    if (!ps[i].ParameterType.IsByRef) continue;
+                    translator.PushAny(L, args[i]);
+                    n++;
+                }
+                return n;
+            }
+            if (valueType != null && valueType.IsValueType && nArgs == 0)
+            {
+                translator.PushAny(L, Activator.CreateInstance(valueType));
+                return 1;
+            }
+            return LuaAPI.luaL_error(L, "invalid arguments to " + methods.Select(m => m.DeclaringType.FullName + "." + m.Name).FirstOrDefault());
+        }
+
+        /// <summary>obj[key] for a string key: (true, value) for a field, property or method, else false.</summary>
+        [MonoPInvokeCallback(typeof(lua_CSFunction))]
+        static int ReflectIndex(RealStatePtr L)
+        {
+            var translator = ObjectTranslatorPool.Instance.Find(L);
+            object obj = translator.GetObject(L, 1, typeof(object));
+            string name = LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TSTRING ? LuaAPI.lua_tostring(L, 2) : null;
+            if (obj == null || name == null)
+            {
+                LuaAPI.lua_pushboolean(L, false);
+                return 1;
+            }
+            Type type = obj.GetType();
+            var bf = flags(type, false);
+            FieldInfo field = type.GetField(name, bf);
+            PropertyInfo prop = field == null ? type.GetProperties(bf).FirstOrDefault(p => p.Name == name && p.CanRead && p.GetIndexParameters().Length == 0) : null;
+            if (field != null || prop != null)
+            {
+                LuaAPI.lua_pushboolean(L, true);
+                translator.PushAny(L, field != null ? field.GetValue(obj) : prop.GetValue(obj));
+                return 2;
+            }
+            if (type.GetMethods(bf).Any(m => m.Name == name))
+            {
+                LuaAPI.lua_pushboolean(L, true);
+                LuaAPI.lua_pushstdcallcfunction(L, member(type, name, false));
+                return 2;
+            }
+            LuaAPI.lua_pushboolean(L, false);
+            return 1;
+        }
+
+        /// <summary>obj[key] = value for a field or property; pushes whether it was one.</summary>
+        [MonoPInvokeCallback(typeof(lua_CSFunction))]
+        static int ReflectNewIndex(RealStatePtr L)
+        {
+            var translator = ObjectTranslatorPool.Instance.Find(L);
+            object obj = translator.getUserdata(L, 1);
+            string name = LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TSTRING ? LuaAPI.lua_tostring(L, 2) : null;
+            Type type = obj == null ? null : obj.GetType();
+            var bf = type == null ? INSTANCE : flags(type, false);
+            FieldInfo field = name == null || type == null ? null : type.GetField(name, bf);
+            PropertyInfo prop = field == null && name != null && type != null ? type.GetProperties(bf).FirstOrDefault(p => p.Name == name && p.CanWrite && p.GetIndexParameters().Length == 0) : null;
+            if (field != null) field.SetValue(obj, translator.GetObject(L, 3, field.FieldType));
+            else if (prop != null) prop.SetValue(obj, translator.GetObject(L, 3, prop.PropertyType));
+            // a by-value userdata was changed through a boxed copy: write the copy back
+            if (field != null || prop != null) translator.updateStruct(L, 1, obj);
+            LuaAPI.lua_pushboolean(L, field != null || prop != null);
+            return 1;
+        }
+
+        [MonoPInvokeCallback(typeof(lua_CSFunction))]
+        static int ArrayLength(RealStatePtr L)
+        {
+            var arr = (Array)ObjectTranslatorPool.Instance.Find(L).FastGetCSObj(L, 1);
+            LuaAPI.xlua_pushinteger(L, arr.Length);
+            return 1;
+        }
+
+        /// <summary>arr[i], 0-based; value-type arrays go through genTryArrayGetPtr when it has them.</summary>
+        [MonoPInvokeCallback(typeof(lua_CSFunction))]
+        static int ArrayGet(RealStatePtr L)
+        {
+            var translator = ObjectTranslatorPool.Instance.Find(L);
+            var arr = (Array)translator.FastGetCSObj(L, 1);
+            int i = LuaAPI.xlua_tointeger(L, 2);
+            var tryGet = InternalGlobals.genTryArrayGetPtr;
+            if (tryGet == null || !tryGet(arr.GetType(), L, translator, arr, i)) translator.PushAny(L, arr.GetValue(i));
+            return 1;
+        }
+
+        [MonoPInvokeCallback(typeof(lua_CSFunction))]
+        static int ArraySet(RealStatePtr L)
+        {
+            var translator = ObjectTranslatorPool.Instance.Find(L);
+            var arr = (Array)translator.FastGetCSObj(L, 1);
+            int i = LuaAPI.xlua_tointeger(L, 2);
+            var trySet = InternalGlobals.genTryArraySetPtr;
+            if (trySet == null || !trySet(arr.GetType(), L, translator, arr, i, 3)) arr.SetValue(translator.GetObject(L, 3, arr.GetType().GetElementType()), i);
+            return 0;
+        }
+
+        [MonoPInvokeCallback(typeof(lua_CSFunction))]
+        static int DelegateCall(RealStatePtr L)
+        {
+            var translator = ObjectTranslatorPool.Instance.Find(L);
+            var d = (Delegate)translator.FastGetCSObj(L, 1);
+            return invoke(L, new MethodBase[] { d.GetType().GetMethod("Invoke") }, d, 2, null);
+        }
+    }
+}

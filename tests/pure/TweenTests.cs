@@ -1,0 +1,21 @@
+using pure.utils.tween;
+using Xunit;
+
+namespace tests.pure
+{
+	public class TweenTests
+	{
+		[Fact]
+		public void EveryEaseStartsAtZeroAndEndsAtOne()
+		{
+			foreach (EaseType t in System.Enum.GetValues(typeof(EaseType)))
+			{
+				var f = TweenEasingFunctions.GetFunction(t);
+				Assert.Equal(0f, f(0f), 4);
+				Assert.Equal(1f, f(1f), 4);
+			}
+			Assert.Equal(0.25f, TweenEasingFunctions.GetFunction(EaseType.QuadEaseIn)(0.5f), 4);
+			Assert.Equal(0.75f, TweenEasingFunctions.GetFunction(EaseType.QuadEaseOut)(0.5f), 4);
+		}
+	}
+}
