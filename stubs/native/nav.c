@@ -445,10 +445,11 @@ EXPORT int tile_rolelist(scene *s, int cell, int64_t *list, int *size)
     return n;
 }
 
+/* whether the tile overlaps the world x/z area r (x = world x, y = world z) */
 static int in_range(scene *s, int cell, rect4 r)
 {
     float x = (float)(cell % s->tile.col) * s->tile.size, z = (float)(cell / s->tile.col) * s->tile.size;
-    return x >= r.x && x < r.x + r.w && z >= r.y && z < r.y + r.h;
+    return x < r.x + r.w && x + s->tile.size > r.x && z < r.y + r.h && z + s->tile.size > r.y;
 }
 
 EXPORT int tile_range_rolecount(scene *s, rect4 r)

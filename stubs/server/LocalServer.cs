@@ -28,7 +28,7 @@ namespace stubs.server
 		/// <param name="without">config keys left out of the answer</param>
 		public LocalServer(string site, params string[] without)
 		{
-			_site = Path.GetFullPath(site);
+			_site = Path.GetFullPath(site).TrimEnd(Path.DirectorySeparatorChar);
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			var port = ((IPEndPoint)probe.LocalEndpoint).Port;

@@ -22,6 +22,8 @@ namespace XLua
 
         public bool Pack(IntPtr buff, int offset, int field) { return pack(buff, offset, field); }
         public bool UnPack(IntPtr buff, int offset, out int field) { return unpack(buff, offset, out field); }
+        public bool Pack(IntPtr buff, int offset, uint field) { return pack(buff, offset, field); }
+        public bool UnPack(IntPtr buff, int offset, out uint field) { return unpack(buff, offset, out field); }
         public bool Pack(IntPtr buff, int offset, float field) { return pack(buff, offset, field); }
         public bool UnPack(IntPtr buff, int offset, out float field) { return unpack(buff, offset, out field); }
         public bool Pack(IntPtr buff, int offset, long field) { return pack(buff, offset, field); }

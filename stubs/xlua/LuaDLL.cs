@@ -172,6 +172,15 @@ namespace XLua.LuaDLL
             lua_pushlstring(L, bytes, (UIntPtr)bytes.Length);
         }
 
+        /// <summary>The bytes as a Lua string; null is pushed as nil.</summary>
+        public static void lua_pushstring(IntPtr L, byte[] str)
+        {
+            if (str == null)
+                lua_pushnil(L);
+            else
+                lua_pushlstring(L, str, (UIntPtr)str.Length);
+        }
+
         public static void xlua_pushasciistring(IntPtr L, string str)
         {
             lua_pushstring(L, str);

@@ -67,6 +67,7 @@ namespace XLua
         public void Action<T1, T2>(T1 a1, T2 a2) { action(a1, a2); }
         public void Action<T1, T2, T3>(T1 a1, T2 a2, T3 a3) { action(a1, a2, a3); }
         public void Action<T1, T2, T3, T4>(T1 a1, T2 a2, T3 a3, T4 a4) { action(a1, a2, a3, a4); }
+        public void Action<T1, T2, T3, T4, T5, T6>(T1 a1, T2 a2, T3 a3, T4 a4, T5 a5, T6 a6) { action(a1, a2, a3, a4, a5, a6); }
 
         public TResult Func<TResult>() { return func<TResult>(); }
         public TResult Func<T, TResult>(T a) { return func<TResult>(a); }

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Threading;
 using global::pure.assetdb;
 using global::pure.cpp;
 using global::pure.refactor.serialize;
@@ -81,6 +84,39 @@ namespace tests.native
 		}
 
 		[Fact]
+		public void NativeLogsReachTheGameLoggerAfterStart()
+		{
+			var logs = new List<(string, LogType)>();
+			Application.LogCallback onLog = (msg, stack, type) => { lock (logs) logs.Add((msg, type)); };
+			Application.logMessageReceivedThreaded += onLog;
+			try
+			{
+				CppCenter.Start();
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+				CppFileTools.ReadFile(_root, "missing.ver", out _, CppFileReadMode.None);
+			}
+			finally
+			{
+				Application.logMessageReceivedThreaded -= onLog;
+			}
+
+			lock (logs)
+				Assert.Contains(logs, l => l.Item2 == LogType.Warning && l.Item1.Contains(_root + "/missing.ver"));
+		}
+
+		[Fact]
+		public void CpuTickCountsTenMillionASecond()
+		{
+			var watch = Stopwatch.StartNew();
+			var start = CppCenter.GetCpuTick();
+			Thread.Sleep(200);
+			var ticks = CppCenter.GetCpuTick() - start;
+			var expected = watch.Elapsed.Ticks;
+			Assert.InRange(ticks, expected - 500000, expected + 500000);
+		}
+
+		[Fact]
 		public void CopierCopiesTheFolderWithProgress()
 		{
 			File.WriteAllText(_root + "/lang/zh_cn/a.txt", "a");
@@ -90,7 +126,7 @@ namespace tests.native
 			using (var copier = new ABCopier(_root, dst))
 			{
 				while (!copier.done)
-					System.Threading.Thread.Sleep(1);
+					Thread.Sleep(1);
 				copier.GetProgress(ref moved, ref total);
 				Assert.Equal(ABCopier.ErrCode.None, copier.error);
 			}
@@ -102,7 +138,7 @@ namespace tests.native
 			using (var lost = new ABCopier(_root + "_none", dst))
 			{
 				while (!lost.done)
-					System.Threading.Thread.Sleep(1);
+					Thread.Sleep(1);
 				Assert.Equal(ABCopier.ErrCode.SourceLost, lost.error);
 			}
 		}

@@ -315,13 +315,13 @@ namespace game.asset {
                 if ((VersionGroup.dirty & DirtyAsset.kShader) == 0 && file.Contains("shaders.ab")) {
                     VersionGroup.dirty |= DirtyAsset.kShader;
                 }
-                if ((VersionGroup.dirty & DirtyAsset.ActionOrder) == 0 && type == AssetType.OrderFile) {
-                    VersionGroup.dirty |= DirtyAsset.ActionOrder;
+                if ((VersionGroup.dirty & DirtyAsset.kLua) == 0 && type == AssetType.Lua) {
+                    VersionGroup.dirty |= DirtyAsset.kLua;
                 }
-                if ((VersionGroup.dirty & DirtyAsset.World ) == 0 && type == AssetType.WorldFile) {
-                    VersionGroup.dirty |= DirtyAsset.World;
+                if ((VersionGroup.dirty & DirtyAsset.kLang ) == 0 && type == AssetType.Lang) {
+                    VersionGroup.dirty |= DirtyAsset.kLang;
                 }
-                if ((VersionGroup.dirty & DirtyAsset.Preload ) == 0 && type == AssetType.PreloadData) {
+                if ((VersionGroup.dirty & DirtyAsset.kHotfix ) == 0 && type == AssetType.Hotfix) {
                     //只记录，预加载未成功的资源
                     if (_hotfix_ver != null) {
                         int v;
@@ -331,14 +331,14 @@ namespace game.asset {
                             continue;
                     }
 
-                    VersionGroup.dirty |= DirtyAsset.Preload;
-                    VersionGroup.higher |= VersionHigher.PreloadList;
+                    VersionGroup.dirty |= DirtyAsset.kHotfix;
+                    VersionGroup.higher |= VersionHigher.kHotfix;
                 }
                 _p_load.cnt_total++;
                 _p_load.totalValue += rf.fileSize;
                 // These types are downloaded atomically, so a partial file is never taken for a
                 // whole one.
-                var atomic = type == AssetType.OrderFile || type == AssetType.WorldFile || type == AssetType.PreloadData;
+                var atomic = type == AssetType.Lua || type == AssetType.Lang || type == AssetType.Hotfix;
                 new AssetDownloadUnit(_p_load, rf, atomic, on_asset_loaded).Start();
             }
 

@@ -458,7 +458,7 @@ namespace game.cam
                 //摄像机位置
                 Vector3 aimPos = pos + vec3;
                 //障碍物检测器
-                if (!this.fps_limit_position(target, ref aimPos, pos))
+                if (!fps_limit_position(target, ref aimPos, pos))
                 {
                     return;
                 }
@@ -507,7 +507,7 @@ namespace game.cam
                 //摄像机位置
                 Vector3 aimPos = pos + dir;
                 //障碍物检测器
-                if (!this.fps_limit_position(target, ref aimPos, pos))
+                if (!fps_limit_position(target, ref aimPos, pos))
                 {
                     return;
                 }
@@ -568,7 +568,7 @@ namespace game.cam
                 //摄像机位置
                 Vector3 aimPos = pos + vec3;
                 //障碍物检测器
-                if (!this.fps_limit_position(t, ref aimPos, pos))
+                if (!fps_limit_position(t, ref aimPos, pos))
                 {
                     return;
                 }

@@ -193,10 +193,10 @@ namespace game.manager
 				if (s_undermouse != value)
 				{
                     if(s_undermouse != null)
-					    s_undermouse.mouseEvent(TouchEventType.MouseLeave);
+					    s_undermouse.mouseEvent.Invoke(TouchEventType.Out);
 					s_undermouse = value;
                     if (s_undermouse != null)
-					    s_undermouse.mouseEvent(TouchEventType.MouseHover);
+					    s_undermouse.mouseEvent.Invoke(TouchEventType.Over);
 				}
 			}
 		}
@@ -384,7 +384,7 @@ namespace game.manager
 			// Only live, physically active entities on this scene's layer that have an rvo agent
 			// and are not inactive, dead or executing take part in avoidance.
 			if (m.isDisposed || m.navLayer != sc.layer) return;
-			if (m.physicStatus == EntityBody.None) return;
+			if ((int)m.physicStatus == 0) return;
 			if (m.rvo == null) return;
 			if (m.mode == ActionMode.InActivate || m.mode == ActionMode.Dead || m.mode == ActionMode.Execute) return;
 

@@ -95,7 +95,7 @@ namespace game.manager
 			//1 特殊任务
 			if (!HostTaskManager.IsEmpty()) return true;
 			//2.组队 副本等诱发的特殊 运动
-			if (SceneManager.specialMode != SpecialMode.None) return true;
+			if (SceneManager.specialMode != SceneSpecialMode.None) return true;
 			//2.1 很近的交互物体
 			var hasInteractive = has_interactive_target(entity);
 			if (hasInteractive) return true;

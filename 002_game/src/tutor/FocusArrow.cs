@@ -95,7 +95,7 @@ namespace game.tutor
 
         private static void align_size(RectTransform target, RectTransform trigger, Vector2 extend)
         {
-            var rect = target.GetBounds().Extend(extend.x, extend.y);
+            var rect = target.GetBounds(null).Extend(extend.x, extend.y);
             trigger.sizeDelta = rect.size;
         }
 

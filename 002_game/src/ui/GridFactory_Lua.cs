@@ -131,7 +131,7 @@ namespace game.ui
             // Instantiating mode passes only the table; shared mode passes the callbacks read in
             // the constructor.
             res.itemAction = _instantiate
-                ? (IListAction) new LuaItemAction(item)
+                ? (IItemAction) new LuaItemAction(item)
                 : new LuaItemAction(item
                     , _on_init
                     , _on_draw

@@ -102,7 +102,7 @@ namespace game.ui
                 return false;
             }
             
-            pos= screenPos.ScreenToUI(panel,layer.camera);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(panel, screenPos, layer.camera, out pos);
             return true;
         }
 

@@ -425,6 +425,8 @@ namespace game.ui {
 
 	[LuaCallCSharp]
 	public class ListEvent {
+		/// <summary>The action value of a click.</summary>
+		public const int CLICK = 0;
 		/// <summary>
 		/// 0 means click; other values pass through without selection handling.
 		/// </summary>

@@ -104,7 +104,7 @@ namespace game.ui {
                     _prevDst = destiny;
                     _prevSrc = pos;
                     var context = new PathFindContext { source = pos, destiny = destiny, radius = model.radius, loopAdd = model.data.pathFindLoopAdd, };
-                    if ((scene.FindPath(context, out _paths) & PathFindState.Success) != 0) {
+                    if ((scene.FindPath(context, out _paths) & PathFoundResult.Success) != 0) {
                         SetVerticesDirty();
                     }
                     else if (_paths != null) {

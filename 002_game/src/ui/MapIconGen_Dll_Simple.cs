@@ -1,10 +1,11 @@
 using pure.lang;
 using UnityEngine;
 using UnityEngine.Serialization;
-using debug = pure.utils.debug.GlobalLogger;
 
 namespace game.ui
 {
+    using debug = pure.utils.debug.GlobalLogger;
+
     /// <summary>
     /// Icon generator that titles a pooled prefab with a localized word and makes no use of
     /// scripts.

@@ -156,7 +156,7 @@ namespace game.ui {
         for (var y = 0; y < 4; y++) {
             var vy = s_VertexTemp[y];
             vy.position = s_Xy[y];
-            vy.uv0      = GraphicTools.TransferUV(v,rect,uv);
+            vy.uv0      = GraphicTools.TransferUV(s_Xy[y],rect,uv);
             vy.color    = color;
             s_VertexTemp[y] = vy;
         }

@@ -238,7 +238,7 @@ namespace game.ui
             bool IAux_Data.active => true;
             bool IAux_Data.canPush => false;
             bool IAux_Data.canHitFly => false;
-            HitMode IAux_Data.hitMode => HitMode.NONE;
+            HitMode IAux_Data.hitMode => HitMode.None;
             AssistData IAux_Data.assist => null;
             float IAux_Data.dieAwayPossibility => 0;
             int IAux_Data.pathFindLoopAdd => 0;

@@ -16,7 +16,7 @@ namespace game.ui
     /// A 3D container for one portrait, parented under the space manager's world and returned to it
     /// on Dispose.
     /// </summary>
-    public  class PortraitSpace3D
+    public partial class PortraitSpace3D
     {
         public Transform world { get; private set; }
 

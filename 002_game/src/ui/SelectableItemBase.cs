@@ -196,7 +196,7 @@ namespace game.ui
 			if (sound) sound.Play();
 			HandleClick();
 			_eventListener.Invoke(new ListEvent {
-				action = ListEvent.Type.CLICK,
+				action = ListEvent.CLICK,
 				column = column,
 				row = row,
 				index = index,

@@ -347,7 +347,7 @@ namespace game.ui
 			var action = evt.action;
 			switch (action)
 			{
-				case EventAction.ITEM_CLICK:
+				case ListEvent.CLICK:
 					on_item_click(evt);
 					break;
 			}

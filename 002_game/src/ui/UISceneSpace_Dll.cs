@@ -1,3 +1,4 @@
+using pure.utils.mathTools;
 using pure.utils.memory;
 using UnityEngine;
 

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
-using debug = pure.utils.debug.GlobalLogger;
 using UnityEngine;
 using UnityEngine.UI;
 using Mesh = UnityEngine.Mesh;
 
 namespace game.ui
 {
+    using debug = pure.utils.debug.GlobalLogger;
+
     /// <summary>
     /// Draws the registered 3D portrait spaces after the canvas camera renders, then draws layer-24
     /// content above them.

@@ -46,7 +46,7 @@ namespace game.ui
                 if(placeIndex >= 0 && placeIndex < mask.filters.Length)
                 {
                     var filter = mask.filters[placeIndex];
-                    _scroll.ScrollTo(filter.GetComponent<RectTransform>());
+                    _scroll.ScrollTo(filter.GetComponent<RectTransform>().position);
                 }
             }
         }

@@ -58,7 +58,7 @@ namespace registerWrap {
             TreeFactory.Register(1263629592, ()=>new game.mediator.setting.PanelSetting_Panel(), __panelsetting_panel_reader__);
             // The Root node is registered with a creator only. No reader is passed, so no settings
             // bytes are read into it here.
-            TreeFactory.Register(1264086168, ()=>new game.mediator.setting.PanelSetting_Root());
+            TreeFactory.Register(1264086168, ()=>new game.mediator.setting.PanelSetting_Root(), null);
             // Scene-tree node types start here. Camera actions come first, then conditions, then
             // movement, tweens and NPC actions.
             TreeFactory.Register(1334628911, ()=>new game.ai.scenetree.SceneAct_CamElacticity(), __sceneact_camelacticity_reader__);
@@ -142,7 +142,7 @@ namespace registerWrap {
             TreeFactory.Register(731796565, ()=>new game.ai.scenetree.ScenePlot_TargetActor(), __sceneplot_targetactor_reader__);
             TreeFactory.Register(-786020717, ()=>new game.ai.scenetree.ScenePlot_TargetActorGroup(), __sceneplot_targetactorgroup_reader__);
             // SceneActRoot takes no reader, the same as the other root types in this table.
-            TreeFactory.Register(2046374672, ()=>new game.ai.scenetree.SceneActRoot());
+            TreeFactory.Register(2046374672, ()=>new game.ai.scenetree.SceneActRoot(), null);
             TreeFactory.Register(805753879, ()=>new game.ai.scenetree.SceneAct_AddPrefab(), __sceneact_addprefab_reader__);
             TreeFactory.Register(-1848620426, ()=>new game.ai.scenetree.SceneAct_Animation(), __sceneact_animation_reader__);
             TreeFactory.Register(-20029872, ()=>new game.ai.scenetree.SceneAct_Bubble(), __sceneact_bubble_reader__);
@@ -195,7 +195,7 @@ namespace registerWrap {
             TreeFactory.Register(-1923396511, ()=>new game.ai.scenetree.SceneAct_UIShowHide(), __sceneact_uishowhide_reader__);
             // Personality trees start here. The root has no reader, and the Seq, Pal and Selector
             // compositions use the same four-field layout as the scene composites.
-            TreeFactory.Register(-459799065, ()=>new game.ai.personality.PersonalityRoot());
+            TreeFactory.Register(-459799065, ()=>new game.ai.personality.PersonalityRoot(), null);
             TreeFactory.Register(677905082, ()=>new game.ai.personality.PersonalityComposition_Seq(), __personalitycomposition_seq_reader__);
             TreeFactory.Register(-925858192, ()=>new game.ai.personality.PersonalityComposition_Pal(), __personalitycomposition_pal_reader__);
             TreeFactory.Register(2095345252, ()=>new game.ai.personality.PersonalityComposition_Selector(), __personalitycomposition_selector_reader__);
@@ -235,7 +235,7 @@ namespace registerWrap {
             TreeFactory.Register(-471390227, ()=>new game.ai.firefx.hit.FireFxHit_HitPull(), __firefxhit_hitpull_reader__);
             // HitPunch is one of the few non-root types registered without a reader, so nothing is
             // read from the data for it at this point.
-            TreeFactory.Register(-1399313190, ()=>new game.ai.firefx.hit.FireFxHit_HitPunch());
+            TreeFactory.Register(-1399313190, ()=>new game.ai.firefx.hit.FireFxHit_HitPunch(), null);
             TreeFactory.Register(-471390014, ()=>new game.ai.firefx.hit.FireFxHit_HitPush(), __firefxhit_hitpush_reader__);
             TreeFactory.Register(52056837, ()=>new game.ai.firefx.hit.FireFxHit_IterTargets(), __firefxhit_itertargets_reader__);
             TreeFactory.Register(-1454253086, ()=>new game.ai.firefx.hit.FireFxHit_RuntimeProperty_Add(), __firefxhit_runtimeproperty_add_reader__);
@@ -260,7 +260,7 @@ namespace registerWrap {
             TreeFactory.Register(-1403767308, ()=>new game.ai.firefx.core.FirefxDeco_UntilFailure(), __firefxdeco_untilfailure_reader__);
             TreeFactory.Register(1584548221, ()=>new game.ai.firefx.core.FirefxDeco_NeverStop(), __firefxdeco_neverstop_reader__);
             // FireFxRoot has no reader, in line with the other roots.
-            TreeFactory.Register(-471336310, ()=>new game.ai.firefx.core.FireFxRoot());
+            TreeFactory.Register(-471336310, ()=>new game.ai.firefx.core.FireFxRoot(), null);
             TreeFactory.Register(617831217, ()=>new game.ai.firefx.condition.FireFxCon_ActionIndex(), __firefxcon_actionindex_reader__);
             TreeFactory.Register(-360162275, ()=>new game.ai.firefx.condition.FireFxCon_CheckComboTime(), __firefxcon_checkcombotime_reader__);
             TreeFactory.Register(747603975, ()=>new game.ai.firefx.condition.FireFxCon_CheckHitIndex(), __firefxcon_checkhitindex_reader__);
@@ -289,7 +289,7 @@ namespace registerWrap {
             TreeFactory.Register(996952815, ()=>new game.ai.firefx.bullet.BulletAct_Dissolve(), __bulletact_dissolve_reader__);
             // BulletAct_Fall is registered without a reader, so it gets no settings from the
             // packed bytes here.
-            TreeFactory.Register(-633356571, ()=>new game.ai.firefx.bullet.BulletAct_Fall());
+            TreeFactory.Register(-633356571, ()=>new game.ai.firefx.bullet.BulletAct_Fall(), null);
             TreeFactory.Register(-241632851, ()=>new game.ai.firefx.bullet.BulletAct_FetchTarget(), __bulletact_fetchtarget_reader__);
             TreeFactory.Register(1414486044, ()=>new game.ai.firefx.bullet.BulletAct_LookAt(), __bulletact_lookat_reader__);
             TreeFactory.Register(-633048418, ()=>new game.ai.firefx.bullet.BulletAct_Play(), __bulletact_play_reader__);
@@ -363,7 +363,7 @@ namespace registerWrap {
             TreeFactory.Register(-1960653039, ()=>new game.ai.firefx.action.defense.FireFxAct_Shield(), __firefxact_shield_reader__);
             TreeFactory.Register(-418885370, ()=>new game.ai.firefx.action.defense.FireFxAct_SkillProtect(), __firefxact_skillprotect_reader__);
             // Dialog nodes. DialogRoot has no reader; Button, Content and Group each have one.
-            TreeFactory.Register(-10492972, ()=>new game.ai.dialog.DialogRoot());
+            TreeFactory.Register(-10492972, ()=>new game.ai.dialog.DialogRoot(), null);
             TreeFactory.Register(-1946184284, ()=>new game.ai.dialog.Dialog_Button(), __dialog_button_reader__);
             TreeFactory.Register(508007495, ()=>new game.ai.dialog.Dialog_Content(), __dialog_content_reader__);
             TreeFactory.Register(-335351347, ()=>new game.ai.dialog.Dialog_Group(), __dialog_group_reader__);

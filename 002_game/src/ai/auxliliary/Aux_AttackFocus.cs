@@ -26,7 +26,7 @@ namespace game.ai.auxliliary {
                     _self = null;
                 }
                 else if (_active && !_self) {
-                    var obj = GameObjectPool.Get(_prefab, LifeMode.Scene);
+                    var obj = GameObjectPool.Get(_prefab, LifeMode.SceneLife);
                     _self = obj.transform;
                     GameObjectUtils.SetActive(obj, true);
                     var bld = obj.GetComponent<FxBulletPrefab_Dll>();
@@ -85,7 +85,7 @@ namespace game.ai.auxliliary {
                 _self = null;
             }
             else if (_active && !_self) {
-                var obj = GameObjectPool.Get(_prefab, LifeMode.Scene);
+                var obj = GameObjectPool.Get(_prefab, LifeMode.SceneLife);
                 _self = obj.transform;
                 GameObjectUtils.SetActive(obj, true);
                 var bld = obj.GetComponent<FxBulletPrefab_Dll>();

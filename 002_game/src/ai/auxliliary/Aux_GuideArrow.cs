@@ -108,7 +108,7 @@ namespace game.ai.auxliliary
             }
 
             var prefab = loader.prefab;
-            _obj = GameObjectPool.Get(prefab, LifeMode.Scene);
+            _obj = GameObjectPool.Get(prefab, LifeMode.SceneLife);
             _transform      = _obj.transform;
             _obj.name       = "__GUIDE_ARROW__";
             GameObject   root;

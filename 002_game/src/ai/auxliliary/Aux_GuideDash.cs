@@ -55,7 +55,7 @@ namespace game.ai.auxliliary
             _retryInterval  = interval;
             _retryThreshold = threshold;
             _retryAngle     = angle;
-            _interpolator.pathType = EasePathType.Linear;
+            _interpolator.pathType = EasePathType.LINE;
         }
 
         void IAuxiliary.SetEntity(IEntity entity)
@@ -175,7 +175,7 @@ namespace game.ai.auxliliary
             // Truncated, so a 10.5 long path with _distance 2 gives count 5 and middle markers at
             // fractions 0.8, 0.6, 0.4 and 0.2; a count below 2 places no middle markers.
             var count = (int) (len / _distance);
-            var endObj = GameObjectPool.Get(_endPrefab, LifeMode.Scene);
+            var endObj = GameObjectPool.Get(_endPrefab, LifeMode.SceneLife);
             GameObjectUtils.SetActive(endObj, true);
             endObj.transform.position = _destiny;
             _marks.Add(new land_mark{go = endObj});
@@ -185,7 +185,7 @@ namespace game.ai.auxliliary
             for (int i = count - 1; i >= 1; i--)
             {
                 var pos = _interpolator.Interpolate(i/(float) count);
-                var hit = GameObjectPool.Get(_midePrefab, LifeMode.Scene);
+                var hit = GameObjectPool.Get(_midePrefab, LifeMode.SceneLife);
                 GameObjectUtils.SetActive(hit, true);
                 hit.transform.position = pos;
                 _marks.Add(new land_mark{go = hit});

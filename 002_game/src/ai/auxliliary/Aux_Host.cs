@@ -24,7 +24,7 @@ namespace game.ai.auxliliary
         private TargetCollection.Slot focus;
         public bool canPush {get { return true; }}
         public bool canHitFly {get { return true; }}
-        public HitMode hitMode {get { return HitMode.Normal; }}
+        public HitMode hitMode {get { return HitMode.Hit; }}
         public float dieAwayPossibility {get { return 0; }}
         public AssistData assist { get; private set; }
         public int pathFindLoopAdd { get; private set; }
@@ -91,7 +91,7 @@ namespace game.ai.auxliliary
         public Relation GetRalationTo(IModelEntity target)
         {
             // A missing or inactive target is always Neutral, even when it is this entity itself.
-            if (target == null || !target.active) return Relation.Neutral;
+            if (target == null || !target.active) return Relation.None;
             var npc = target.data as Aux_Npc;
             if (npc!=null)
             {
@@ -101,7 +101,7 @@ namespace game.ai.auxliliary
                 {
                     return Relation.Enemy;
                 }
-                return (npc.type & NpcType.Npc) != 0 ? target.relation : Relation.Neutral;
+                return (npc.type & NpcType.Npc) != 0 ? target.relation : Relation.None;
             }
             return target == _entity ? Relation.Self : target.relation;
         }

@@ -38,7 +38,7 @@ namespace game.ai.auxliliary
 
         public HitMode hitMode
         {
-            get { return HitMode.Normal; }
+            get { return HitMode.Hit; }
         }
 
         public float dieAwayPossibility
@@ -122,7 +122,7 @@ namespace game.ai.auxliliary
         public Relation GetRalationTo(IModelEntity target)
         {
             // A missing or inactive target is always Neutral, even when it is this entity itself.
-            if (target == null || !target.active) return Relation.Neutral;
+            if (target == null || !target.active) return Relation.None;
             var npc = target.data as Aux_Npc;
             if (npc != null)
             {
@@ -133,7 +133,7 @@ namespace game.ai.auxliliary
                     return Relation.Enemy;
                 }
 
-                return (npc.type & NpcType.Npc) != 0 ? target.relation : Relation.Neutral;
+                return (npc.type & NpcType.Npc) != 0 ? target.relation : Relation.None;
             }
 
             return target == _entity ? Relation.Self : target.relation;
@@ -206,7 +206,7 @@ namespace game.ai.auxliliary
         private void send_start_signal()
         {
             // Only in Runner mode; the notice is sent at most once for the life of this instance.
-            if (SceneManager.specialMode != SpecialMode.Runner) return;
+            if (SceneManager.specialMode != SceneSpecialMode.None) return;
             if (_start_send)
             {
                 return;

@@ -238,7 +238,7 @@ namespace game.ai.auxliliary
         void ITicker.Tick(double now)
         {
             var mode = (PhysicMode) entity.physicStatus;
-            if (mode == PhysicMode.None)
+            if (mode == 0)
             {
                 return;
             }

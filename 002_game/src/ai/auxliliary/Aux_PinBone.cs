@@ -34,7 +34,7 @@ namespace game.ai.auxliliary
         {
             // The old physic status is kept so Exit can restore it.
             _cache = _entity.physicStatus;
-            _entity.physicStatus = PhysicStatus.None;
+            _entity.physicStatus = (PhysicStatus)0;
             if (_target)
             {
                 ((ITicker) this).Tick(_entity.time.time);

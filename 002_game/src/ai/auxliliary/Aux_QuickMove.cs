@@ -13,13 +13,14 @@ using pure.entity.interfaces;
 using pure.physic;
 using pure.stateMachine.interfaces;
 using UnityEngine;
+using pure.ticker;
 
 namespace game.ai.auxliliary
 {
 	/// <summary>
 	/// 快速移动行为.
 	/// </summary>
-	public class Aux_QuickMove : SceneActRunnerBase, IControlBlocker
+	public class Aux_QuickMove : SceneActRunnerBase, IControlBlocker, IAuxInternalTick, IAuxiliary, ITicker
 	{
 		private Action<bool> _callBack;
 

@@ -43,7 +43,7 @@ namespace game.ai.auxliliary
 
 			// Non-host entities are friends only when their relations are equal.
 			return _entity.relation == target.relation
-				? Relation.Friend
+				? Relation.Ally
 				: Relation.Enemy;
 		}
 	}

@@ -133,7 +133,7 @@ namespace game.ai.auxliliary
 		private void read_locater()
 		{
 			var loader = new PrefabLoader();
-			loader.Read(_vo.prefab, AssetLife.Level);
+			loader.Read(_vo.prefab, AssetLife.SceneLife);
 			var prefab = loader.prefab;
 			if (!prefab)
 			{
@@ -141,7 +141,7 @@ namespace game.ai.auxliliary
 				return;
 			}
 
-			var go = GameObjectPool.Get(prefab, LifeMode.Cache);
+			var go = GameObjectPool.Get(prefab, LifeMode.LongLife);
 			GameObjectUtils.SetActive(go, true);
 			var particle = go.GetComponent<FxBulletPrefab_Dll>();
 			if (particle)

@@ -12,6 +12,7 @@ using pure.scene.asset;
 using pure.utils.debug;
 using pure.utils.memory;
 using UnityEngine;
+using pure.utils.mathTools;
 
 namespace game.ai.auxliliary
 {
@@ -104,13 +105,10 @@ namespace game.ai.auxliliary
         void IAnimSpeedModifier.Modify(IModelEntity self, ref float value)
         {
             // Hit reactions always play at normal speed, even while frozen.
-            switch (self.mode)
+            if (self.hitCollection.running)
             {
-                case ActionMode.HitFront:
-                case ActionMode.HitBack:
-                case ActionMode.HitLeft:
-                    value = 1;
-                    return;
+                value = 1;
+                return;
             }
 
             if ((mode & BuffControlMode.Frozen) != 0)
@@ -213,14 +211,14 @@ namespace game.ai.auxliliary
 		protected override void OnEnter()
 		{
 			var loader = new PrefabLoader();
-			loader.Read(_prefab, AssetLife.Level);
+			loader.Read(_prefab, AssetLife.SceneLife);
 			var prefab = loader.prefab;
 			if (!prefab)
 			{
 				return;
 			}
 
-			_go = GameObjectPool.Get(prefab, LifeMode.Cache);
+			_go = GameObjectPool.Get(prefab, LifeMode.LongLife);
 			GameObjectUtils.SetActive(_go, true);
 			var particle = _go.GetComponent<FxBulletPrefab_Dll>();
 			if (particle) particle.Play();
@@ -295,13 +293,13 @@ namespace game.ai.auxliliary
 		private static GameObject load(string prefab)
 		{
 			var loader = new PrefabLoader();
-			loader.Read(prefab, AssetLife.Level);
+			loader.Read(prefab, AssetLife.SceneLife);
 			if (!loader.prefab)
 			{
 				return null;
 			}
 			
-			var go = GameObjectPool.Get(loader.prefab, LifeMode.Cache);
+			var go = GameObjectPool.Get(loader.prefab, LifeMode.LongLife);
 			GameObjectUtils.SetActive(go, true);
 			var ps = go.GetComponent<FxBulletPrefab_Dll>();
 			if(ps)ps.Play();
@@ -375,7 +373,7 @@ namespace game.ai.auxliliary
 		{
 			switch (phase)
 			{
-				case HitPhase.OnBye:
+				case HitPhase.OnSearch:
 
 					//检查这个方向的攻击是否有效
 					if (!_sight.InSight(entity.position, entity.orientation, ctx.attacker, SightWork.Hit))

@@ -31,7 +31,7 @@ namespace game.ai.client {
         void IAuxiliary.Enter() {
             // Entering turns off local physics and registers this receiver so transform messages
             // can find it.
-            _entity.physicStatus = PhysicStatus.None;
+            _entity.physicStatus = (PhysicStatus)0;
             _entity.operation.receiver = this;
         }
 

@@ -147,7 +147,7 @@ namespace game.ai.client {
             aoi = SceneCenter.aoi;
             if (SceneCenter.root)
                 space = SceneCenter.root.transform;
-            physicStatus = PhysicStatus.None;
+            physicStatus = (PhysicStatus)0;
             visible = true;
             serverControl = true;
             _birth = SystemTime.GetTime();

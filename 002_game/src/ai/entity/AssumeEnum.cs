@@ -54,6 +54,8 @@ namespace game.ai.entity
     public enum Relation
     {
 
+        None = 0,
+
         Ally = 1,
 
         Enemy = 2,

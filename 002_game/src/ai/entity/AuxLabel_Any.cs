@@ -29,7 +29,7 @@ namespace game.ai.entity
 
         protected override void OnDraw()
         {
-            if (IsInvalidate(InvalidateType.Initialize))
+            if (IsInvalidate(InvalidateType.Prefab))
             {
                 draw_style();
             }
@@ -49,7 +49,7 @@ namespace game.ai.entity
             if (!_prefab)
                 return;
 
-            var instance = GameObjectPool.Get(_prefab, LifeMode.Child);
+            var instance = GameObjectPool.Get(_prefab, LifeMode.LongLife);
             transform = instance.GetComponent<RectTransform>();
             instance.name = "anybar_" + entity.name;
         }

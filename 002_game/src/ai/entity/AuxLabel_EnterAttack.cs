@@ -24,7 +24,7 @@ namespace game.ai.entity
 
         protected override void OnDraw()
         {
-            if (IsInvalidate(InvalidateType.Initialize))
+            if (IsInvalidate(InvalidateType.Prefab))
             {
                 draw_style();
             }
@@ -41,7 +41,7 @@ namespace game.ai.entity
 
             if (_prefab)
             {
-                var go = GameObjectPool.Get(_prefab, LifeMode.Child);
+                var go = GameObjectPool.Get(_prefab, LifeMode.LongLife);
                 transform = go.GetComponent<RectTransform>();
                 go.SetActive(true);
                 go.name = "label_" + entity.name;

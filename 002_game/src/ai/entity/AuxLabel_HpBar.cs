@@ -28,7 +28,7 @@ namespace game.ai.entity
 
         protected override void OnDraw()
         {
-            if (IsInvalidate(pure.utils.task.InvalidateType.Initialize))
+            if (IsInvalidate(pure.utils.task.InvalidateType.Prefab))
             {
                 draw_style();
             }
@@ -45,7 +45,7 @@ namespace game.ai.entity
             if (!_prefab)
                 return;
 
-            var instance = GameObjectPool.Get(_prefab, LifeMode.Child);
+            var instance = GameObjectPool.Get(_prefab, LifeMode.LongLife);
             transform = instance.GetComponent<RectTransform>();
             instance.name = "hpbar_" + entity.name;
         }

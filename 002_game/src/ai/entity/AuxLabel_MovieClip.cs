@@ -29,7 +29,7 @@ namespace game.ai.entity
 
         protected override void OnDraw()
         {
-            if (IsInvalidate(InvalidateType.Initialize))
+            if (IsInvalidate(InvalidateType.Prefab))
             {
                 draw_style();
             }
@@ -44,7 +44,7 @@ namespace game.ai.entity
 
             if (_prefab)
             {
-                var go = GameObjectPool.Get(_prefab, LifeMode.Child);
+                var go = GameObjectPool.Get(_prefab, LifeMode.LongLife);
                 transform = go.GetComponent<RectTransform>();
                 GameObjectUtils.SetActive(go, true);
                 go.name = "label_" + entity.name;

@@ -136,7 +136,7 @@ namespace game.ai.entity
         {
 	        var loader = new PrefabLoader();
 
-	        var e = loader.Load(_file, AssetLife.Manual);
+	        var e = loader.Load(_file, AssetLife.RemoveImmediatorly);
 	        while (e.MoveNext())
 	        {
 		        yield return null;

@@ -105,7 +105,7 @@ namespace game.ai.entity
         {
             var loader = new PrefabLoader();
 
-            var e = loader.Load(_file, AssetLife.Manual);
+            var e = loader.Load(_file, AssetLife.RemoveImmediatorly);
             while (e.MoveNext())
             {
                 yield return null;
@@ -117,7 +117,7 @@ namespace game.ai.entity
         {
             if (_go) return;
 
-            _go         = GameObjectPool.Get(_prefab, LifeMode.Recyclable);
+            _go         = GameObjectPool.Get(_prefab, LifeMode.SceneLife);
             _transform  = _go.transform;
             if (SceneCenter.root)
             {

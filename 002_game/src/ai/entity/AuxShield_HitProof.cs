@@ -51,7 +51,7 @@ namespace game.ai.entity
         void IHitProof.OnHit(HitPhase phase, ref HitContext ctx)
         {
             // The shield reacts only in the collection phase of a hit.
-            if (phase != HitPhase.Collection) return;
+            if (phase != HitPhase.OnSearch) return;
 
             // A shield that has already absorbed a hit ends here without blocking anything
             // further.

@@ -60,11 +60,11 @@ namespace game.ai.entity
                 GameObjectPool.Back(_go);
 
             var loader = new PrefabLoader();
-            loader.Read(asset, AssetLife.Prefab);
+            loader.Read(asset, AssetLife.SceneLife);
             GameObject go = loader.prefab;
             if (go)
             {
-                _go = GameObjectPool.Get(go);
+                _go = GameObjectPool.Get(go, LifeMode.SceneLife);
                 GameObjectUtils.SetActive(_go, true);
 
                 // Forces the transform write because the cached _position and _rotate belong to

@@ -84,7 +84,7 @@ namespace game.ai.entity
         IEnumerator build_progress()
         {
             var loader = new PrefabLoader();
-            var e = loader.Load(_prefab, AssetLife.Prefab);
+            var e = loader.Load(_prefab, AssetLife.SceneLife);
             while (e.MoveNext()) yield return null;
             if (!loader.prefab)
             {
@@ -118,7 +118,7 @@ namespace game.ai.entity
             // taken, because the entity is built by hand below.
             instance.autoCreate = false;
 
-            var go = GameObjectPool.Get(loader.prefab);
+            var go = GameObjectPool.Get(loader.prefab, LifeMode.SceneLife);
 
             // 获取默认位置
             if (_position == Vector3.zero)
@@ -143,7 +143,7 @@ namespace game.ai.entity
                 id = _id,
                 name = go.name,
                 rvo = physic.rvoData,
-                physicStatus = (PhysicStatus) (PhysicMode.None | PhysicMode.Gravity | PhysicMode.Navigate)
+                physicStatus = (PhysicStatus) (PhysicMode.UseGravity | PhysicMode.UseGeometry)
             };
             assist.mode = ActionMode.InActivate;
             assist.Attach<Aux_Npc>(new Aux_Npc())
@@ -187,7 +187,7 @@ namespace game.ai.entity
             // Fade-in happens only when the npc has a BecomeVisible action. It starts hidden with
             // its renderers disabled and inactive, and the scene tree reveals it. Otherwise it
             // starts idle with dissolve off.
-            if ((int) _create == (int) SummonCreate.FadeIn
+            if ((int) _create == (int) SummonCreate.EnterScene
                 && assist.actionCollection.TryGet(ActionType.BecomeVisible, ActionPhase.Normal, out act))
             {
                 assist.visible = false;

@@ -229,7 +229,7 @@ namespace game.ai.entity
 
         Relation IAux_Relation.GetRalationTo(IModelEntity target)
         {
-            return Relation.Normal;
+            return Relation.None;
         }
 
         void IAux_Data.SetModeTime(ActionMode m, double time)
@@ -258,7 +258,7 @@ namespace game.ai.entity
 
         HitMode IAux_Data.hitMode
         {
-            get { return HitMode.Normal; }
+            get { return HitMode.Hit; }
         }
 
         AssistData IAux_Data.assist

@@ -175,10 +175,10 @@ namespace game.ai.entity
 
             // Each enabled flag ORs in one bit; with gravity and collide on, the status holds both
             // bits and not Geometry.
-            var status = PhysicMode.None;
-            if (data.useGravity) status |= PhysicMode.Gravity;
-            if (data.useGeometry) status |= PhysicMode.Geometry;
-            if (data.useCollide) status |= PhysicMode.Collide;
+            var status = (PhysicMode)0;
+            if (data.useGravity) status |= PhysicMode.UseGravity;
+            if (data.useGeometry) status |= PhysicMode.UseGeometry;
+            if (data.useCollide) status |= PhysicMode.UseCollide;
             _entity.physicStatus = (PhysicStatus)status;
             _entity.navLayer      = (short)data.navLayer;
             // Only the entity mode is written here; the transition hooks run later, when

@@ -17,6 +17,9 @@ using game.physic;
 using pure.utils.debug;
 using pure.utils.memory;
 using UnityEngine;
+using game.ai.auxliliary;
+using game.manager;
+using pure.physic;
 using IEntity = pure.stateMachine.interfaces.IEntity;
 
 namespace game.ai.entity
@@ -123,7 +126,7 @@ namespace game.ai.entity
 
             var loader = new PrefabLoader();
             string prefab = _tree.prefab;
-            var e = loader.Load(prefab, AssetLife.Prefab);
+            var e = loader.Load(prefab, AssetLife.SceneLife);
             while (e.MoveNext()) yield return null;
             // A missing prefab ends the build without logging, unlike the component checks below.
             if(!loader.prefab)  yield break;
@@ -161,7 +164,7 @@ namespace game.ai.entity
         void create_sommon(GameObject prefab, NpcData_Dll npcData, PhysicData_Dll physic, float radius)
         {
             //do property.
-            GameObject go = GameObjectPool.Get(prefab);
+            GameObject go = GameObjectPool.Get(prefab, LifeMode.SceneLife);
 
             var instance = go.GetComponentInChildren<NpcInstance_Dll>();
             instance.autoCreate = false;
@@ -185,7 +188,7 @@ namespace game.ai.entity
                 name = go.name,
                 rvo = physic.rvoData,
                 relation = npcData.relation,
-                physicStatus =  (PhysicStatus) (PhysicMode.None | PhysicMode.Gravity | PhysicMode.Navigate)
+                physicStatus =  (PhysicStatus) (PhysicMode.UseGravity | PhysicMode.UseGeometry)
             };
             assist.mode = ActionMode.InActivate;
             assist.navLayer = _host.navLayer;

@@ -68,7 +68,7 @@ namespace game.ai.entity
 	                _main.display = 16;
                 }
 
-				invalidate(InvalidateType.Model);
+				invalidate(InvalidateType.Prefab);
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace game.ai.entity
 			{
 				_main     = val;
 				_prefab   = null;
-				invalidate(InvalidateType.Model);
+				invalidate(InvalidateType.Prefab);
 				return true;
 			}
 
@@ -96,7 +96,7 @@ namespace game.ai.entity
 				{
 					part.Clear();
 					_auxilary.Remove(aux);
-					invalidate(InvalidateType.Auxilry);
+					invalidate(InvalidateType.Mesh);
 					return true;
 				}
 				return false;
@@ -116,7 +116,7 @@ namespace game.ai.entity
 				// Clearing prefab makes the next build reload the part.
 				ap.prefab  = null;
 				ap.avatar  = null;
-				invalidate(InvalidateType.Auxilry);
+				invalidate(InvalidateType.Mesh);
 				return true;
 			}
 
@@ -127,7 +127,7 @@ namespace game.ai.entity
 		{
 			// success stays true when nothing is invalid; a failed load sets it false.
 			success = true;
-			if (is_invalidate(InvalidateType.Model) || is_invalidate(InvalidateType.Auxilry))
+			if (is_invalidate(InvalidateType.Prefab) || is_invalidate(InvalidateType.Mesh))
 			{
 				var e = buildprocess();
 				while (e.MoveNext()) yield return null;
@@ -138,14 +138,14 @@ namespace game.ai.entity
         {
 	        var loader = new PrefabLoader();
 	        IEnumerator e;
-            if (_invalidate.IsInvalidate(InvalidateType.Model))
+            if (_invalidate.IsInvalidate(InvalidateType.Prefab))
             {
                 //模型
                 remove_model();
 
 				if (!_prefab)
                 {
-					e = loader.Load(_main.prefab, AssetLife.Manual);
+					e = loader.Load(_main.prefab, AssetLife.RemoveImmediatorly);
 	                while (e.MoveNext()) yield return null;
 
 	                if (!loader.prefab)
@@ -157,7 +157,7 @@ namespace game.ai.entity
                 }
 
 				// 1. 身体合并
-				model = _prefab.Instantiate();
+				model = UnityEngine.Object.Instantiate(_prefab);
 				GameObjectUtils.SetActive(model, true);
                 model.hideFlags = HideFlags.DontSaveInEditor | HideFlags.DontSaveInBuild;
 				model.transform.SetParent(_transform, false);
@@ -183,7 +183,7 @@ namespace game.ai.entity
                 // Only parts without a prefab are loaded, but every part goes into the mesh merge.
                 foreach (var aux in _auxilary.Values.Where(aux => !aux.prefab))
                 {
-                    e = loader.Load(aux.slot.prefab, AssetLife.Manual);
+                    e = loader.Load(aux.slot.prefab, AssetLife.RemoveImmediatorly);
 	                while (e.MoveNext()) yield return null;
 
 	                if (!loader.prefab)
@@ -255,7 +255,7 @@ namespace game.ai.entity
 
         internal void OnEnable()
         {
-            _invalidate.Invalidate(InvalidateType.Any);
+            _invalidate.Invalidate(InvalidateType.All);
         }
 
         internal void OnDisable()
@@ -270,7 +270,7 @@ namespace game.ai.entity
                 _combine.Dispose();
                 _combine = null;
             }
-            _invalidate.Invalidate(InvalidateType.Any);
+            _invalidate.Invalidate(InvalidateType.All);
         }
 	}
 }

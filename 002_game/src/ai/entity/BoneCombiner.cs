@@ -52,7 +52,7 @@ namespace game.ai.entity
 			if ( !value.Available( out temp_reason ) ) {
 				if ( _auxilary.ContainsKey( aux ) ) {
 					_auxilary.Remove( aux );
-					Invalidate( InvalidateType.invalidateAux );
+					Invalidate( InvalidateType.Mesh );
 					return true;
 				} else return false;
 			} else {
@@ -64,7 +64,7 @@ namespace game.ai.entity
 				if ( part.file != value ) {
 					part.prefab = null;
 					part.file = value;
-					Invalidate( InvalidateType.invalidateAux );
+					Invalidate( InvalidateType.Mesh );
 					return true;
 				} else return false;
 			}
@@ -76,7 +76,7 @@ namespace game.ai.entity
 			// Reset to true on every call. Only a failed load during this rebuild turns it false.
 			success = true;
 
-			if ( IsInvalidate( InvalidateType.invalidateMain ) || IsInvalidate( InvalidateType.invalidateAux ) ) {
+			if ( IsInvalidate( InvalidateType.Prefab ) || IsInvalidate( InvalidateType.Mesh ) ) {
 
 				IEnumerator e = build_process();
 				while ( e.MoveNext()) yield return null;
@@ -102,7 +102,7 @@ namespace game.ai.entity
 					// rebuild stops without clearing the invalidate flags, so the next DrawModel
 					// tries again.
 					foreach ( var aux in _auxilary.Values.Where( aux=>!aux.prefab ) ) {
-						IEnumerator e = loader.Load( aux.file.prefab, AssetLife.gameScene );
+						IEnumerator e = loader.Load( aux.file.prefab, AssetLife.SceneLife );
 						while ( e.MoveNext() ) yield return null;
 						if ( !loader.prefab ) {
 							success = false;

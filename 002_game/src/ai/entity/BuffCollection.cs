@@ -106,9 +106,9 @@ namespace game.ai.entity {
         internal void Update() {
             // Portrait copies skip aggregation entirely.
             if (isPortait) return;
-            var modify = BuffControlMode.None;
-            var unmodify = BuffControlMode.None;
-            var setRelation = Relation.Null;
+            var modify = (BuffControlMode)0;
+            var unmodify = (BuffControlMode)0;
+            var setRelation = Relation.None;
             var speed = 1f;
             // The start values are the neutral ones: speed 1, a very large sight and no locked
             // slots. Each modifier narrows them through ref.

@@ -48,7 +48,7 @@ namespace game.ai.entity
 			RenderSlot temp = entity.renderCollection[namehash].main;
 			if ( temp != _main ) {
 				_main = temp;
-				Invalidate( InvalidateType.invalidateMain );
+				Invalidate( InvalidateType.Prefab );
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace game.ai.entity
 		protected override void OnTick( ref ChildContext ctx ) {
 			check_renderdata();
 
-			if ( IsInvalidate( InvalidateType.invalidateMain ) ) {
+			if ( IsInvalidate( InvalidateType.Prefab ) ) {
 				// Any build already running is replaced, so a slot changed mid-load restarts from
 				// the new slot.
 				_process = build();
@@ -134,7 +134,7 @@ namespace game.ai.entity
 				// prefab streams in.
 				RemoveModel();
 
-				IEnumerator e = loader.Load( _main.prefab, AssetLife.gameScene );
+				IEnumerator e = loader.Load( _main.prefab, AssetLife.SceneLife );
 				while ( e.MoveNext() ) {
 					yield return null;
 				}
@@ -143,7 +143,7 @@ namespace game.ai.entity
 					yield break;
 				}
 
-				var go = GameObjectPool.Get( loader.prefab );
+				var go = GameObjectPool.Get(loader.prefab, LifeMode.SceneLife);
 				model = go;
 				
 			}

@@ -204,7 +204,7 @@ namespace game.ai.entity {
 
 
 		FbxBone_Dll IChildRenderer.FindBone( string bone ) {
-			return model ? model.FindBone< FbxBone_Dll >( bone ) : null;
+			return model ? GameObjectUtils.FindBone< FbxBone_Dll >( model, bone ) : null;
 		}
 		
 		void IChildRenderer.ConnectTo( IChildRenderer sibling ) {

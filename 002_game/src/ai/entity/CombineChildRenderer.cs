@@ -63,7 +63,7 @@ namespace game.ai.entity {
 					part.Clear();
 					
 					_parts.Remove( key );
-					Invalidate( InvalidateType.invalidateAux );
+					Invalidate( InvalidateType.Mesh );
 				}
 			} else {
 				if ( !_parts.TryGetValue ( key, out part ) ) {
@@ -75,7 +75,7 @@ namespace game.ai.entity {
 					part.prefab = null;
 					part.avatar = null;
 					
-					Invalidate( InvalidateType.invalidateAux );
+					Invalidate( InvalidateType.Mesh );
 				}
 			}
 		}
@@ -87,7 +87,7 @@ namespace game.ai.entity {
 			RenderPart rp = entity.renderCollection[namehash];
 			if ( _main != rp.main ) {
 				_main = rp.main;
-				Invalidate( InvalidateType.invalidateMain );
+				Invalidate( InvalidateType.Prefab );
 			}
 			
 			for ( int i=0; i<rp.Count; i++ ) {
@@ -125,12 +125,12 @@ namespace game.ai.entity {
 
 			check_renderparts();
 			
-			if ( IsInvalidate( InvalidateType.invalidateMain ) ) {
+			if ( IsInvalidate( InvalidateType.Prefab ) ) {
 				// A new main model means every part has to be recombined onto it.
-				Invalidate( InvalidateType.invalidateAux );
+				Invalidate( InvalidateType.Mesh );
 			}
 			
-			if ( IsInvalidate( InvalidateType.invalidateAux ) ) {
+			if ( IsInvalidate( InvalidateType.Mesh ) ) {
 				// A build already running is not restarted. Flags stay set until the build ends
 				// with Validate, so changes made meanwhile are picked up there.
 				if ( _process == null ) _process = build_process();
@@ -160,7 +160,7 @@ namespace game.ai.entity {
 			PrefabLoader loader = new PrefabLoader();
 
 
-			bool rebuildMain = IsInvalidate( InvalidateType.invalidateMain );
+			bool rebuildMain = IsInvalidate( InvalidateType.Prefab );
 			// On an aux-only rebuild the existing skinned renderer is reused as the combine
 			// target.
 			SkinnedMeshRenderer smr = _renderer as SkinnedMeshRenderer;
@@ -193,9 +193,9 @@ namespace game.ai.entity {
 				} else if ( _main.rdisplay == RenderDisplay.DisplayMain ) {
 					
 					if ( instantLoad ) {
-						loader.Read( _main.prefab, AssetLife.gameScene );
+						loader.Read( _main.prefab, AssetLife.SceneLife );
 					} else {
-						IEnumerator e = loader.Load( _main.prefab, AssetLife.gameScene );
+						IEnumerator e = loader.Load( _main.prefab, AssetLife.SceneLife );
 						while ( e.MoveNext() ) {
 							yield return null;
 						}	
@@ -233,9 +233,9 @@ namespace game.ai.entity {
 					foreach ( var aux in _parts.Values.Where( aux => !aux.prefab ) ) {
 
 						if ( instantLoad ) { 
-							loader.Read( aux.slot.prefab, AssetLife.gameScene );
+							loader.Read( aux.slot.prefab, AssetLife.SceneLife );
 						} else {
-							IEnumerator e = loader.Load( aux.slot.prefab, AssetLife.gameScene );
+							IEnumerator e = loader.Load( aux.slot.prefab, AssetLife.SceneLife );
 							while ( e.MoveNext() ) yield return null;	
 						}
 						
@@ -260,7 +260,7 @@ namespace game.ai.entity {
 					// The previous combine result is disposed before a new one is built from all
 					// parts, both cached and newly loaded.
 					if ( _combine != null ) _combine.Dispose();
-					_combine = new MeshCombiner();
+					_combine = new MeshCombiner(1);
 					_combine.Execute( smr, aps, _main );
 				}
 			}

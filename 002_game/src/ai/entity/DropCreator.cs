@@ -66,7 +66,7 @@ namespace game.ai.entity
         private IEnumerator load_process(string file)
         {
             var loader = new PrefabLoader();
-            var e = loader.Load(file, AssetLife.Level);
+            var e = loader.Load(file, AssetLife.SceneLife);
             while (e.MoveNext()) yield return null;
             if (!loader.prefab)
             {
@@ -100,7 +100,7 @@ namespace game.ai.entity
                 yield return null;
             }
 
-            var o = GameObjectPool.Get(_prefab, LifeMode.Default);
+            var o = GameObjectPool.Get(_prefab, LifeMode.SceneLife);
             if (!o)
             {
                 yield break;
@@ -136,7 +136,7 @@ namespace game.ai.entity
             // create entity
             var en = new LuaEntity
             {
-                physicStatus = PhysicMode.Normal,
+                physicStatus = PhysicMode.UseGravity | PhysicMode.UseGeometry,
                 id = this._id,
                 entityType = EntityType.Drop,
                 nearbyData = data.nearbyData,

@@ -10,6 +10,7 @@ namespace game.ai.entity
     [LuaNameSpace]
     public enum EntityType
     {
+        None = 0,
         Host = 1,
         Player = 2,
         Npc = 4,

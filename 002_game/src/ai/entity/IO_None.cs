@@ -210,13 +210,13 @@ namespace game.ai.entity
 				switch (touch.phase)
 				{
 					case TouchPhase.Began:
-						now.type = TouchEventType.Down;
+						now.type = TouchEventType.Push;
 						_events.Invoke(now);
 						_fingers[fingerId] = now;
 						return;
 					case TouchPhase.Ended:
 					case TouchPhase.Canceled:
-						now.type = TouchEventType.Up;
+						now.type = TouchEventType.Release;
 						_events.Invoke(now);
 						// Counts as a click only if the release is less than 0.1 screen units from
 						// the last stored point. That point is the last Drag position, not where
@@ -229,7 +229,7 @@ namespace game.ai.entity
 
 						// Phase None is stored so the next Began on this finger is seen as a
 						// change.
-						now.type = TouchEventType.None;
+						now.type = TouchEventType.Nothing;
 						_fingers[fingerId] = now;
 						return;
 				}
@@ -528,12 +528,12 @@ namespace game.ai.entity
 			if (flag2)
 			{
 				TouchInfo down = new TouchInfo() {
-					over = _overUI ? TouchOver.UI : TouchOver.None,
+					over = _overUI ? TouchOver.Mediator : TouchOver.Scene,
 					fingerId = mouse,
 					phase = TouchPhase.Began,
 					screen = Input.mousePosition,
 					touchId = mouse,
-					type = TouchEventType.Down,
+					type = TouchEventType.Push,
 					world = get_world(),
 				};
 				_events.Invoke(down);
@@ -541,12 +541,12 @@ namespace game.ai.entity
 			if (flag3)
 			{
 				TouchInfo up = new TouchInfo() {
-					over = _overUI ? TouchOver.UI : TouchOver.None,
+					over = _overUI ? TouchOver.Mediator : TouchOver.Scene,
 					fingerId = mouse,
 					phase = TouchPhase.Ended,
 					screen = Input.mousePosition,
 					touchId = mouse,
-					type = TouchEventType.Up,
+					type = TouchEventType.Release,
 					world = get_world(),
 				};
 				_events.Invoke(up);

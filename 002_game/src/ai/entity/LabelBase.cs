@@ -198,11 +198,11 @@ namespace game.ai.entity
                 HudManager.Hide(this);
             }
            
-			// The object goes back to the pool and Property1 is invalidated, so the next visible
+			// The object goes back to the pool and Prefab is invalidated, so the next visible
 			// tick builds a fresh object through draw_style.
 			GameObjectPool.Back(transform.gameObject);
 			transform = null;
-            Invalidate(InvalidateType.Property1);
+            Invalidate(InvalidateType.Prefab);
             foreach (var deco in _decorates)
             {
                 deco.OnHide(this);
@@ -393,7 +393,7 @@ namespace game.ai.entity
         }
         protected override void OnDraw()
         {
-            if (IsInvalidate(InvalidateType.Property1))
+            if (IsInvalidate(InvalidateType.Prefab))
             {
                 draw_style();
             }
@@ -408,7 +408,7 @@ namespace game.ai.entity
 
             if(_prefab)
             {
-                var prefab = GameObjectPool.Get(_prefab, LifeMode.Persistent);
+                var prefab = GameObjectPool.Get(_prefab, LifeMode.LongLife);
                 transform = prefab.GetComponent<RectTransform>();
                 prefab.SetActive(true);
                 prefab.name = "label_" + entity.name;
@@ -473,7 +473,7 @@ namespace game.ai.entity
 
 		protected override void OnDraw()
 		{
-			if (IsInvalidate(InvalidateType.Property1))
+			if (IsInvalidate(InvalidateType.Prefab))
 			{
 				draw_style();
 			}
@@ -490,7 +490,7 @@ namespace game.ai.entity
 			if(!_prefab)
 				return;
 
-			var prefab = GameObjectPool.Get(_prefab, LifeMode.Persistent);
+			var prefab = GameObjectPool.Get(_prefab, LifeMode.LongLife);
 
 			transform = prefab.GetComponent<RectTransform>();
 			prefab.name = "label_" + entity.name;
@@ -538,7 +538,7 @@ namespace game.ai.entity
 
 		protected override void OnDraw()
 		{
-			if (IsInvalidate(InvalidateType.Property1))
+			if (IsInvalidate(InvalidateType.Prefab))
 			{
 				draw_style();
 			}
@@ -552,7 +552,7 @@ namespace game.ai.entity
 				transform = null;
 			}
 
-			var template = pure.assetdb.AssetUtils.Read<GameObject>(prefab,pure.assetdb.AssetLife.Persistent);
+			var template = pure.assetdb.AssetUtils.Read<GameObject>(prefab,pure.assetdb.AssetLife.KeepForever);
 			
 			if(!template)
 			{
@@ -560,7 +560,7 @@ namespace game.ai.entity
 				return; 
 			}
 
-			template = GameObjectPool.Get(template, LifeMode.Persistent);
+			template = GameObjectPool.Get(template, LifeMode.LongLife);
             // Decorations are rebuilt from each new template, so a bubble with a different prefab
             // does not keep the last template's decoration.
             ClearDeco();

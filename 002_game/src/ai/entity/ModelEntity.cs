@@ -193,7 +193,7 @@ namespace game.ai.entity
 		/// </summary>
 		protected ModelEntity()
 		{
-			physicStatus = pure.physic.PhysicStatus.Move | pure.physic.PhysicStatus.Collider | pure.physic.PhysicStatus.Turn;
+			physicStatus = (pure.physic.PhysicStatus)(pure.physic.PhysicMode.UseGeometry | pure.physic.PhysicMode.UseCollide);
 			triangle = -1;
 			missionSymbol = -1;
 			visible = true;

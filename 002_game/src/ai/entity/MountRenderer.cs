@@ -46,12 +46,12 @@ namespace game.ai.entity
         void check_renderdata()
         {
             var slot = entity.renderCollection[namehash].main;
-            // When the render slot changes, a MOUNT rebuild is requested. A rebuild started this
+            // When the render slot changes, a Prefab rebuild is requested. A rebuild started this
             // way replaces any build already in progress.
             if (slot != _main)
             {
                 _main = slot;
-                Invalidate(pure.utils.task.InvalidateType.MOUNT);
+                Invalidate(pure.utils.task.InvalidateType.Prefab);
             }
         }
 
@@ -69,7 +69,7 @@ namespace game.ai.entity
                 _sc.Update(_materials, _renderer, entity.shaderCollection.main);
             }
 
-            if (IsInvalidate(pure.utils.task.InvalidateType.MOUNT))
+            if (IsInvalidate(pure.utils.task.InvalidateType.Prefab))
             {
                 _process = build();
             }
@@ -101,7 +101,7 @@ namespace game.ai.entity
             }
 
             var loader = new PrefabLoader();
-            e = loader.Load(_main.prefab, AssetLife.NoCache);
+            e = loader.Load(_main.prefab, AssetLife.RemoveImmediatorly);
             while (e.MoveNext())
                 yield break;
 
@@ -112,7 +112,7 @@ namespace game.ai.entity
                 yield break;
             
             var prefab = loader.prefab;
-            var o = GameObjectPool.Get(prefab, LifeMode.Scene);           
+            var o = GameObjectPool.Get(prefab, LifeMode.SceneLife);           
             GameObjectUtils.SetActive(o, true);
 
             _mountData = prefab.GetComponent<MountData_Dll>();
@@ -205,7 +205,7 @@ namespace game.ai.entity
             {
                 render = new SingleRenderer(o) { clearObjectAsDisposed = clear };
                 Attach(render);
-                physicStatus = pure.physic.PhysicStatus.NoneBody;
+                physicStatus = (pure.physic.PhysicStatus)0;
                 entityType = EntityType.Temp;
             }
         }

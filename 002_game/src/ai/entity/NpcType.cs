@@ -11,6 +11,8 @@ namespace game.ai.entity
     public enum NpcType
     {
 
+        None = 0,
+
         Npc = 1,  //NPC
 
         Collect = 1 << 1, // 采集物

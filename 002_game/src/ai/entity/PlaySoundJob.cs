@@ -27,7 +27,7 @@ namespace game.ai.entity
         /// </summary>
         private static IEnumerator process(AudioSource src, string asset)
         {
-            var loader = AssetUtils.Load<AudioClip>(asset, AssetLife.SceneSingle);
+            var loader = AssetUtils.Load<AudioClip>(asset, AssetLife.SceneLife);
             while (!loader.isDone) yield return null;
             var clip = loader.asset;
             // A failed load leaves the source's current clip and playback untouched.

@@ -62,7 +62,9 @@ namespace game.ai.entity
         {
             var cam = SceneCenter.mainCamera ? SceneCenter.mainCamera : Camera.main;
             // A NaN projection, such as from a zero-size viewport, would produce an invalid ray.
-            if (!cam || cam.projectionMatrix.IsNaN()) return;
+            if (!cam) return;
+            var projection = cam.projectionMatrix;
+            if (projection.IsNaN()) return;
             var ray = cam.ScreenPointToRay(screen);
 
             const int mask = 1 << 16 | 1 << 15;

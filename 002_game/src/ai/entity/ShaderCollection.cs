@@ -44,7 +44,7 @@ namespace game.ai.entity {
             public Color color {
                 // Colours and bools are packed into the same float. A colour survives only as its
                 // int form cast through float.
-                get { return ((int)_value).IntToColor(); }
+                get { return ColorUtils.IntToColor((int)_value); }
                 set { _value = value.ColorToInt(); }
             }
 

@@ -59,10 +59,10 @@ namespace game.ai.entity
         {
             switch(t)
             {
-                case TouchEventType.MouseEnter:
+                case TouchEventType.Over:
                     set_mouseover(true);
                     break;
-                case TouchEventType.MouseExit:
+                case TouchEventType.Out:
                     set_mouseover(false);
                     break;
             }

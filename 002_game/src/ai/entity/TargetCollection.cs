@@ -65,7 +65,7 @@ namespace game.ai.entity {
         /// </summary>
         public TargetCollection Back() {
             for (var i = 0; i < LENGTH; i++) {
-                if (i == (int)TargetType.Owner)
+                if (i == (int)TargetType.Follow)
                     continue;
                 _slots[i] = new Slot();
             }

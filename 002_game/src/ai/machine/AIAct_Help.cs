@@ -7,6 +7,7 @@ using game.mono.data;
 using game.physic;
 using pure.stateMachine.machine;
 using pure.behavior;
+using pure.database.structure.tree;
 
 
 namespace game.ai.machine

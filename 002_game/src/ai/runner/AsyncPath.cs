@@ -9,6 +9,7 @@ using pure.stateMachine.interfaces;
 using game.ai.entity;
 using pure.utils.task;
 using pure.utils.debug;
+using pure.refactor.serialize;
 
 namespace game.ai.runner
 {
@@ -100,6 +101,46 @@ namespace game.ai.runner
                 error = false;
                 isDone = false;
                 ThreadSystem.Run(find_now, sc);
+            }
+
+            /// <summary>
+            /// Runs on a worker thread: searches from _start to _destiny with the triangles of the
+            /// exclude switchers left out, then publishes path and error before isDone.
+            /// </summary>
+            private unsafe void find_now(IPhysicScene sc)
+            {
+                var ctx = new PathFindContext
+                {
+                    source = _start,
+                    destiny = _destiny,
+                    radius = _radius,
+                    loopAdd = _loopAdd
+                };
+                var count = 0;
+                var excludes = _excludes;
+                if (excludes != null)
+                {
+                    for (int i = 0; i < excludes.Count; i++)
+                    {
+                        if (!ReferenceEquals(excludes[i], null)) count += excludes[i].triangles.Length;
+                    }
+                }
+                int* buf = stackalloc int[count > 0 ? count : 1];
+                var writer = count > 0 ? new UnsafeByteWriter((byte*)buf, count * sizeof(int)) : default(UnsafeByteWriter);
+                if (count > 0)
+                {
+                    for (int i = 0; i < excludes.Count; i++)
+                    {
+                        if (ReferenceEquals(excludes[i], null)) continue;
+                        var tris = excludes[i].triangles;
+                        for (int j = 0; j < tris.Length; j++) writer.WriteInt(tris[j]);
+                    }
+                }
+                NavCppPath[] found;
+                var result = sc.FindPath(ctx, writer, out found);
+                path = found;
+                error = (result & PathFoundResult.PathFlag) == 0;
+                isDone = true;
             }
 
             internal void Log()

@@ -110,8 +110,8 @@ namespace game.ai.runner
         {
             if (!(node is FireFxAct_Animation)) return;
             var n = (FireFxAct_Animation) node;
-            if (n.animTarget != FireFxAnimatorTarget.Hero) return;
-            if (n.actionType == AnimatorActionType.PlayState)
+            if (n.animTarget != AnimatorTarget.Self) return;
+            if (n.actionType == AnimatorActionType.Play)
             {
                 anims.Add(n.anim);
                 return;

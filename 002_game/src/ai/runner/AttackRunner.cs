@@ -49,7 +49,7 @@ namespace game.ai.runner
         {
             // Under the asset-database load method the preload runs synchronously and firing
             // starts at once; any other method waits over ticks in begin.
-            if (AnimatorManager.loadMethod == pure.assetdb.AssetLoadMethod.ASSET_DATABASE)
+            if (AnimatorManager.loadMethod == pure.assetdb.AssetLoadMethod.Read)
             {
                 new AttackPreloader(_entity, _vo).Read();
                 start();
@@ -119,7 +119,7 @@ namespace game.ai.runner
         bool tryget_position_on_target(out Vector3 pos)
         {
             pos = Vector3.zero;
-            if (_vo.type != FireLocation.FollowTarget) return false;
+            if (_vo.type != FireLocation.Target) return false;
 
             var e = _vo.target;
             if (e == null || !e.active) return false;
@@ -128,7 +128,7 @@ namespace game.ai.runner
             var ret = e.position;
             // A target behind the attacker is rejected (a negative dot product with its facing),
             // and the fallback position is used instead.
-            if (forward.Dot(ret - _entity.position) < 0.0f) return false;
+            if (VectorMath.Dot(forward, ret - _entity.position) < 0.0f) return false;
             pos = ret;
             return true;
         }

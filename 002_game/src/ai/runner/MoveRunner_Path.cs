@@ -44,7 +44,7 @@ namespace game.ai.runner
         /// Passing -1 as time makes the first Tick use a zero delta rather than the time since some
         /// old stamp.
         /// </summary>
-        public void Preset(Vector3[]val, double time, int index)
+        public void Preset(Vector3[]val, double time, int index = 0)
         {
             path = val;
             prevtime = time;

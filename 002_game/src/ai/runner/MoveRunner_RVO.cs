@@ -28,7 +28,7 @@ namespace game.ai.runner
             _rvocache = entity.physicStatus;
             // The old physic status is kept so Exit can restore it exactly; avoidance is only
             // added on top.
-            entity.physicStatus = (pure.physic.PhysicStatus)((pure.physic.PhysicMode)_rvocache | pure.physic.PhysicMode.Rvo_Avoidance);
+            entity.physicStatus = (pure.physic.PhysicStatus)((pure.physic.PhysicMode)_rvocache | pure.physic.PhysicMode.UseRvo);
             _prev = entity.localPosition;
             entity.preferVelocity = Vector3.zero;
             entity.velocity = Vector3.zero;

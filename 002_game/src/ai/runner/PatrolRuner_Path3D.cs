@@ -67,7 +67,7 @@ namespace game.ai.runner
                 throw new System.Exception("Patrol Path .length is < 2");
 
             UnityEngine.Vector3[] waypoints;
-            if (_data.type == EasePathType.Linear)
+            if (_data.type == EasePathType.LINE)
             {
                 waypoints = vector;
             }
@@ -77,7 +77,7 @@ namespace game.ai.runner
                 // route stops just short of its last point.
                 waypoints = new UnityEngine.Vector3[100];
                 _interpolator.waypoints = vector;
-                _interpolator.pathType = EasePathType.CatmullRom;
+                _interpolator.pathType = EasePathType.CATMULLROM;
                 for (int i = 0; i < 100; i++)
                 {
                     waypoints[i] = _interpolator.Interpolate(i / 100f);

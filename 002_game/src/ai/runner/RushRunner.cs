@@ -280,7 +280,7 @@ namespace game.ai.runner
                     if (!is_valid(e))
                         continue;
                     var v = e.position.ToVec2();
-                    var dot = lin.Dot((v - v1).normalized);
+                    var dot = VectorMath.Dot(lin, (v - v1).normalized);
                     // Entities behind the segment start are ignored.
                     if (dot < 0)
                         continue;
@@ -292,7 +292,7 @@ namespace game.ai.runner
                         found = true;
                         // Of the two intersections, the one on the side facing the segment start
                         // is the entry point; the last matching entity overwrites earlier ones.
-                        thro = (( v1 - v ).normalized.Dot((i1 - v).normalized) > 0) ? i1 : i2;
+                        thro = (VectorMath.Dot(( v1 - v ).normalized, (i1 - v).normalized) > 0) ? i1 : i2;
                     }
                 }
                 if (found)
@@ -300,7 +300,7 @@ namespace game.ai.runner
                     // Fraction of this step travelled before contact, capped at 1; a contact
                     // behind the start turns it negative.
                     var subma = (thro - v1).magnitude / ma;
-                    var backward = (thro - v1).normalized.Dot((v2 - v1).normalized) < 0;
+                    var backward = VectorMath.Dot((thro - v1).normalized, (v2 - v1).normalized) < 0;
                     if (backward)
                     {
                         subma *= -1;

@@ -93,8 +93,8 @@ namespace game.ai.runner
             _mode = -1;
             set_ai_parameter(_entity, true);
             _cache = _entity.physicStatus;
-            _entity.physicStatus = (PhysicStatus) PhysicMode.Kinematic;
-            _entity.movement = Movement.Narmal;
+            _entity.physicStatus = (PhysicStatus)0;
+            _entity.movement = Movement.Run;
             prepare_path_groups(_data.paths, _pathGroup);
 
             process_next(_entity.time.time);

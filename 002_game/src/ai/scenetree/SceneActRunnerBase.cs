@@ -82,7 +82,7 @@ namespace game.ai.scenetree
         {
             // RAW assets are read synchronously. Any other load method preloads through a
             // coroutine that Tick advances.
-            if (AnimatorManager.loadMethod == AssetLoadMethod.RAW)
+            if (AnimatorManager.loadMethod == AssetLoadMethod.Read)
             {
                 new SceneActPreloader(entity, _root).Read();
             }

@@ -43,7 +43,7 @@ namespace game.ai.scenetree
             if (target_entity == null)
                 return;
 
-            if (actionType == AnimatorActionType.play_state)
+            if (actionType == AnimatorActionType.Play)
             {
                 var job = new AnimatorPlayJob();
                 job.Call(target_entity, anim);

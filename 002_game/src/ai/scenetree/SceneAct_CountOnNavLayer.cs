@@ -6,6 +6,7 @@ using pure.stateMachine.interfaces;
 using pure.utils.enumeration;
 using pure.utils.mathTools;
 using pure.utils.memory;
+using game.mono.data;
 
 namespace game.ai.scenetree
 {

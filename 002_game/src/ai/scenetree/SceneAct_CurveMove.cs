@@ -61,7 +61,7 @@ namespace game.ai.scenetree
                 // Rotating turns the offset into the real path direction. Example: with a path
                 // length of 10 and a Z curve value of 0.5 at the midpoint, the entity is 5 units
                 // along the path.
-                camberPoint = camberPoint.RotateTo(dist);
+                camberPoint = camberPoint.Rotate(dist.CalcOrientation());
                 camberPoint.x += begin.x;
                 camberPoint.z += begin.z;
                 // Height is interpolated from start to end separately, so the curve only shapes
@@ -141,7 +141,7 @@ namespace game.ai.scenetree
             }
 
             var dir = (ctx.end - ctx.begin).ToVec2().normalized;
-            var ori = dir.CalcOrientV2();
+            var ori = VectorMath.CalcOrientV2(dir);
             if (navScene != null && navScene.dynamic)
             {
                 // The orientation is worked out locally and converted back to world for a dynamic
@@ -158,7 +158,7 @@ namespace game.ai.scenetree
             // The current physics status is saved before it is cleared, so clean can restore it
             // even if the move is cut short.
             ctx.rvo = entity.physicStatus;
-            entity.physicStatus = PhysicStatus.None;
+            entity.physicStatus = (PhysicStatus)0;
             ctx.start= input.now;
             ctx.status= CompStatus.RUNING;
         }

@@ -50,7 +50,7 @@ namespace game.ai.scenetree
         {
             var ctx= GetContext<Context>(input);
             // In step mode the effect is skipped entirely and visibility is left untouched.
-            if (input.mode == ProcessMode.Step)
+            if (input.mode == ProcessMode.Quick)
             {
                 ctx.status = CompStatus.COMPLETE;
                 return;
@@ -80,7 +80,7 @@ namespace game.ai.scenetree
                 var ratio = timePass / duration;
                 // Example: with a duration of 0.5 and 0.6 seconds passed, the ratio is 1.2 and is
                 // clamped to finish.
-                if (ratio > 1 || input.mode == ProcessMode.Step)
+                if (ratio > 1 || input.mode == ProcessMode.Quick)
                 {
                     ctx.status = CompStatus.COMPLETE;
                     ratio = 1;

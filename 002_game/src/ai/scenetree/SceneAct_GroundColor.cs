@@ -84,7 +84,7 @@ namespace game.ai.scenetree
 
             // A near-zero duration or step mode applies the end colour at once instead of
             // tweening.
-            if (duration < 0.0001f || input.mode == ProcessMode.Step)
+            if (duration < 0.0001f || input.mode == ProcessMode.Quick)
             {
                 ctx.Stop(color);
             }
@@ -98,7 +98,7 @@ namespace game.ai.scenetree
             var ctx= GetContext<Context>(input);
             if (ctx.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Step)
+                if (input.mode == ProcessMode.Quick)
                 {
                     ctx.Stop(color);
                 }

@@ -9,6 +9,7 @@ using pure.utils.debug;
 using pure.utils.memory;
 using pure.utils.tween;
 using UnityEngine;
+using game.ai.entity;
 
 namespace game.ai.scenetree
 {
@@ -208,12 +209,12 @@ namespace game.ai.scenetree
             
             // loops == -1 repeats forever; otherwise loops counts total legs. With loops 3 there
             // are three legs and then completion.
-            if (wrapMode != TweenWrapMode.Once) {
+            if (wrapMode != TweenWrapMode.None) {
                 ctx.currentLoops++;
                 if (ctx.currentLoops < loops || loops == -1) {
                     // Ping-pong swaps direction each leg; the other loop modes always restart head
                     // to tail.
-                    if (wrapMode == TweenWrapMode.PingPang) {
+                    if (wrapMode == TweenWrapMode.PingPong) {
                         ctx.head2Tail = !ctx.head2Tail;
                     }
                     else ctx.head2Tail = true;

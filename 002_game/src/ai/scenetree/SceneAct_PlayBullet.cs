@@ -116,7 +116,7 @@ namespace game.ai.scenetree
                     GlobalLogger.Error(err);
                     yield break;
                 }
-                var go = loader.prefab.Get();
+                var go = GameObjectPool.Get(loader.prefab, LifeMode.SceneLife);
                 GameObjectUtils.SetActive(go, true);
                 go.transform.position = _position;
                 go.transform.eulerAngles = _euler;
@@ -143,7 +143,7 @@ namespace game.ai.scenetree
                     {
                         // Returns the instance with Back, matching the Get used when it was
                         // created.
-                        _instance.Back();
+                        GameObjectPool.Back(_instance);
                     }
                 }
             }

@@ -30,7 +30,7 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            if (input.mode == ProcessMode.Pure)
+            if (input.mode == ProcessMode.Quick)
             {
                 //状态机流程不支持此组件
                 ctx.status = CompStatus.COMPLETE;
@@ -60,9 +60,9 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<Context>(input);
 
-            // If the mode turns Pure while a runner is still playing, the runner is disposed and
+            // If the mode turns Quick while a runner is still playing, the runner is disposed and
             // the node ends, so no effect keeps running.
-            if (ctx.status == CompStatus.RUNING && input.mode == ProcessMode.Pure)
+            if (ctx.status == CompStatus.RUNING && input.mode == ProcessMode.Quick)
             {
                 ctx.Clear();
                 ctx.status = CompStatus.COMPLETE;

@@ -32,9 +32,9 @@ namespace game.ai.scenetree
             }
             ctx.status = CompStatus.RUNING;
             ctx.source = source;
-            // A duration of 0.0001 or less, or Pure mode, sets the target volume at once with no
+            // A duration of 0.0001 or less, or Quick mode, sets the target volume at once with no
             // tween.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Pure)
+            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
             {
                 ctx.Stop(volumn);
             }
@@ -54,9 +54,9 @@ namespace game.ai.scenetree
             var ctx = GetContext<Context>(input);
             if (ctx.status == CompStatus.RUNING)
             {
-                // If the mode switches to Pure partway through, the volume jumps to the target
+                // If the mode switches to Quick partway through, the volume jumps to the target
                 // value and the node ends.
-                if (input.mode == ProcessMode.Pure)
+                if (input.mode == ProcessMode.Quick)
                 {
                     ctx.Stop(volumn);
                 }

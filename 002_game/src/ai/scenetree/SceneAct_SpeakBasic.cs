@@ -25,7 +25,7 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<Context>(input);
 
-            if (input.mode == ProcessMode.Pure)
+            if (input.mode == ProcessMode.Quick)
             {
                 ctx.status = CompStatus.COMPLETE;
                 return;
@@ -85,7 +85,7 @@ namespace game.ai.scenetree
 
             if (ctx.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Pure)
+                if (input.mode == ProcessMode.Quick)
                     ctx.status = CompStatus.COMPLETE;
 
                 if (ctx.status == CompStatus.RUNING)

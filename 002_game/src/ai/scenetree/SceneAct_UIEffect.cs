@@ -63,7 +63,7 @@ namespace game.ai.scenetree
 			while (!ctx.mediator.active) yield return null;
 			
 			// 挂载面板并播
-			ctx.instance = GameObjectPool.Get(loader.prefab);
+			ctx.instance = GameObjectPool.Get(loader.prefab, LifeMode.SceneLife);
 			ctx.instance.transform.SetParent(ctx.mediator.transform, false);
 			GameObjectUtils.SetActive(ctx.instance, true); //显示
 			if (!try_play_fx(ctx.instance)) // 播放特效 没有则播放动画

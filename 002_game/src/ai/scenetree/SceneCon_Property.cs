@@ -36,13 +36,13 @@ namespace game.ai.scenetree
             // An unknown source type throws rather than silently failing the condition.
             switch (sourceType)
             {
-                case PropertySource.OwnerScene:
+                case PropertySource.Self:
                     ctx.target = input.host;
                     break;  
-                case PropertySource.Player:
+                case PropertySource.Host:
                     ctx.target = SceneCenter.followTarget as IModelEntity;
                     break;
-                case PropertySource.AuxTarget:
+                case PropertySource.Target:
                     ctx.target = input.host.targets.Get(target) as IModelEntity;
                     break;
                 default:
@@ -58,7 +58,7 @@ namespace game.ai.scenetree
             var ctx = GetContext<Context>(input);
             if (ctx.status == CompStatus.RUNING)
             {
-                // The property is read fresh on every update while Started, so the result follows
+                // The property is read fresh on every update while RUNING, so the result follows
                 // live changes.
                 return check(ctx)?BehaviorStatus.Success:BehaviorStatus.Failure;
             }

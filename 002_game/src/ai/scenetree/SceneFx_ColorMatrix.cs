@@ -95,7 +95,7 @@ namespace game.ai.scenetree
 
 
             // A near-zero duration or step mode applies the matrix at once.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Step)
+            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
             {
                 ctx.Stop((Vector4) color);
             }
@@ -108,7 +108,7 @@ namespace game.ai.scenetree
             var ctx = GetContext<Contex>(input);
             if (ctx.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Step)
+                if (input.mode == ProcessMode.Quick)
                 {
                     // In step mode the tween is dropped and the end matrix is written directly.
                     ctx.Stop((Vector4) color);

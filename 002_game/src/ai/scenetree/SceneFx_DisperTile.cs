@@ -89,7 +89,7 @@ namespace game.ai.scenetree
 
 
             // A near-zero duration or step mode jumps straight to value.y.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Step)
+            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
             {
                 ctx.Stop(value.y);
             }
@@ -102,7 +102,7 @@ namespace game.ai.scenetree
             var ctx = GetContext<Contex>(input);
             if (ctx.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Step)
+                if (input.mode == ProcessMode.Quick)
                 {
                     ctx.Stop(value.y);
                 }

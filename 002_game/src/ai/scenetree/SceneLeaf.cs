@@ -30,12 +30,12 @@ namespace game.ai.scenetree
         }
 
         /// <summary>
-        /// In Check mode the wait is skipped entirely and reported as finished at once, so a check
+        /// In Quick mode the wait is skipped entirely and reported as finished at once, so a check
         /// pass never stalls on a timer.
         /// </summary>
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
-            if (input.mode == ProcessMode.Check)
+            if (input.mode == ProcessMode.Quick)
             {
                 SetStatus(input, pure.database.structure.tree.CompStatus.COMPLETE);
                 return BehaviorStatus.Success;
@@ -452,10 +452,10 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            // Status starts as True, so every early exit below (Check mode, no controller,
+            // Status starts as COMPLETE, so every early exit below (Quick mode, no controller,
             // unresolved targets) ends as Success rather than blocking the sequence.
             ctx.status = pure.database.structure.tree.CompStatus.COMPLETE;
-            if (input.mode == ProcessMode.Check) return;
+            if (input.mode == ProcessMode.Quick) return;
             
             var ctrl = SceneCenter.camCtrl;
             if (ctrl == null) return;
@@ -502,7 +502,7 @@ namespace game.ai.scenetree
                     ctx.status = pure.database.structure.tree.CompStatus.RUNING;
                     
                     // Near-zero durations skip the tween and jump straight to the destination.
-                    if(duration <= 0.0001f || input.mode == ProcessMode.Check)
+                    if(duration <= 0.0001f || input.mode == ProcessMode.Quick)
                         ctx.Stop(dst);
                     else
                         ctx.tween.SetStartValue(p)
@@ -521,7 +521,7 @@ namespace game.ai.scenetree
             {
                 // A Check pass that finds a tween in progress completes it immediately at the
                 // destination.
-                if (input.mode == ProcessMode.Check)
+                if (input.mode == ProcessMode.Quick)
                 {
                     ctx.Stop(ctx.dst);
                 }
@@ -785,9 +785,9 @@ namespace game.ai.scenetree
             }
             else
             {
-                // Waiting is allowed only in Full mode. Check passes resolve to True or False at
+                // Waiting is allowed only in Normal mode. Quick passes resolve to True or False at
                 // once.
-                if (untilSuccess && mode == ProcessMode.Full)
+                if (untilSuccess && mode == ProcessMode.Normal)
                 {
                     ctx.status = pure.database.structure.tree.CompStatus.RUNING;
                 }

@@ -56,8 +56,8 @@ namespace game.ai.scenetree {
 			// radius 2 gives x and z in [-2, 2].
 			var offset = new Vector3(Mathf.Lerp(-radius, radius, host.nextRandom), 0, Mathf.Lerp(-radius, radius, host.nextRandom));
 			center += offset;
-			// Stand mode teleports straight to the point instead of pathing.
-			if(input.mode == ProcessMode.Stand) {
+			// Quick mode teleports straight to the point instead of pathing.
+			if(input.mode == ProcessMode.Quick) {
 				input.host.MoveTo(center);
 				ctx.status = CompStatus.COMPLETE;
 				return;
@@ -123,8 +123,8 @@ namespace game.ai.scenetree {
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output) {
 			var ctx = GetContext<Context>(input);
 			if(ctx.status == CompStatus.RUNING) {
-				// Switching to Stand mid-walk snaps the host to the destination and finishes.
-				if(input.mode == ProcessMode.Stand) {
+				// Switching to Quick mid-walk snaps the host to the destination and finishes.
+				if(input.mode == ProcessMode.Quick) {
 					input.host.MoveTo(ctx.destiny);
 					ctx.status = CompStatus.COMPLETE;
 				} else {

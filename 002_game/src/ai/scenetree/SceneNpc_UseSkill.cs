@@ -69,8 +69,8 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            // In BarTest mode no skill is cast, and the node succeeds at once.
-            if (input.mode == ProcessMode.BarTest)
+            // In Quick mode no skill is cast, and the node succeeds at once.
+            if (input.mode == ProcessMode.Quick)
             {
                 context.status = CompStatus.COMPLETE;
                 return;
@@ -89,9 +89,9 @@ namespace game.ai.scenetree
             var context = GetContext<Context>(input);
             if (context.status == CompStatus.RUNING)
             {
-                // Checked again each tick, so switching to BarTest mid-cast disposes the runner
+                // Checked again each tick, so switching to Quick mid-cast disposes the runner
                 // and succeeds.
-                if (input.mode == ProcessMode.BarTest)
+                if (input.mode == ProcessMode.Quick)
                 {
                     context.Clear();
                     context.status = CompStatus.COMPLETE;

@@ -31,7 +31,7 @@ namespace game.ai.scenetree
         {
             var context = GetContext<Context>(input);
             //需要得到他的owner的entity
-            var first = forHost ? game.manager.SceneCenter.followTarget : input.host;
+            var first = forHost ? (IModelEntity) game.manager.SceneCenter.followTarget : input.host;
             // A target that resolves to neither a GameObject nor an IModelEntity counts as missing
             // and throws here, before any state is cached.
             if (!target.TryGet(first, out var obj) || !tryget_position(obj, out var dstPosition))
@@ -50,7 +50,7 @@ namespace game.ai.scenetree
             context.Cache(first, orient, instant);
             // Durations at or below 0.0001 finish at once, which also keeps a zero-length tween
             // from ever being played.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
+            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
             {
                 context.Stop();
                 return;
@@ -90,7 +90,7 @@ namespace game.ai.scenetree
             var context = GetContext<Context>(input);
             if (context.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Fast)
+                if (input.mode == ProcessMode.Quick)
                 {
                     context.Stop();
                 }

@@ -29,14 +29,14 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            var runner = forHost ? game.manager.SceneCenter.followTarget : input.host;
+            var runner = forHost ? (IModelEntity) game.manager.SceneCenter.followTarget : input.host;
             //只有位移，设置的朝向在角色朝向上的偏量
             var finalOrient = isOffset ? runner.orientation + orient : orient;
 
             context.Cache(runner, finalOrient, instant);
             context.status = CompStatus.RUNING;
             // Durations at or below 0.0001, or fast mode, apply the final heading at once.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
+            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
             {
                 context.Stop();
                 return;
@@ -57,7 +57,7 @@ namespace game.ai.scenetree
             var context = GetContext<Context>(input);
             if (context.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Fast)
+                if (input.mode == ProcessMode.Quick)
                 {
                     context.Stop();
                 }

@@ -42,7 +42,7 @@ namespace game.ai.scenetree
             }
 
             context.status = CompStatus.RUNING;
-            var runner = forHost ? SceneCenter.followTarget : input.host;
+            var runner = forHost ? (IModelEntity) SceneCenter.followTarget : input.host;
             // The end point follows the travel direction: the tail when going head to tail,
             // otherwise the head.
             var dstPosition = head2Tail ? obj.tailPos : obj.headPos;
@@ -51,12 +51,12 @@ namespace game.ai.scenetree
             // The old physic status is saved before NoClip is set, so clear can restore it on
             // finish or cleanup.
             context.physicStatus = runner.physicStatus;
-            runner.physicStatus = PhysicStatus.NoClip;
+            runner.physicStatus = (PhysicStatus)0;
             context.entity = runner;
             context.direction = direction;
-            // Fast mode or a near-zero duration jumps straight to the end point, and the heading
+            // Quick mode or a near-zero duration jumps straight to the end point, and the heading
             // still follows the jump.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
+            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
             {
                 context.Stop(dstPosition);
                 return;
@@ -85,7 +85,7 @@ namespace game.ai.scenetree
             var context = GetContext<Context>(input);
             if (context.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Fast)
+                if (input.mode == ProcessMode.Quick)
                 {
                     context.Stop(context.dst);
                 }

@@ -24,7 +24,7 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            var runner = forHost ? game.manager.SceneCenter.followTarget : input.host;
+            var runner = forHost ? (IModelEntity) game.manager.SceneCenter.followTarget : input.host;
             // Example: with relative set, a start of (1,0,2) and translate (0,0,3) end at (1,0,5);
             // without relative the target is translate itself.
             var delta = relative ? (runner.localPosition + translate) : translate;
@@ -32,8 +32,8 @@ namespace game.ai.scenetree
             context.entity = runner;
             context.dst = delta;
             context.status = CompStatus.RUNING;
-            // Fast mode or a near-zero duration places the character at the end point at once.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
+            // Quick mode or a near-zero duration places the character at the end point at once.
+            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
             {
                 context.Stop(delta);
                 return;
@@ -55,7 +55,7 @@ namespace game.ai.scenetree
             var context = GetContext<Context>(input);
             if (context.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Fast)
+                if (input.mode == ProcessMode.Quick)
                 {
                     context.Stop(context.dst);
                 }

@@ -21,12 +21,12 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var context = GetContext<Context>(input);
-            var runner = forHost ? game.manager.SceneCenter.followTarget : input.host;
+            var runner = forHost ? (IModelEntity) game.manager.SceneCenter.followTarget : input.host;
 
             context.entity = runner;
             context.status = CompStatus.RUNING;
-            // Fast mode or a near-zero duration sets the final scale at once.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
+            // Quick mode or a near-zero duration sets the final scale at once.
+            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
             {
                 context.Stop(scale);
                 return;
@@ -49,7 +49,7 @@ namespace game.ai.scenetree
             var context = GetContext<Context>(input);
             if (context.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Fast)
+                if (input.mode == ProcessMode.Quick)
                 {
                     // A skipped scene jumps to the configured scale, not to the tween's current
                     // value.

@@ -50,7 +50,7 @@ namespace game.ai.scenetree
             var mutualSrcPosition = get_position(context.runner, srcOffset);
             var dstPosition = get_position(target, dstOffset);
             context.dst = dstPosition;
-            if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
+            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
             {
                 context.Stop(dstPosition);
                 return;
@@ -65,7 +65,7 @@ namespace game.ai.scenetree
                 .SetLoopType(wrapMode)
                 .Play(input.now);
 
-            // The status becomes Pending only after the tween is playing; the instant path above
+            // The status becomes RUNING only after the tween is playing; the instant path above
             // leaves it at Finish.
             context.status = CompStatus.RUNING;
         }
@@ -87,7 +87,7 @@ namespace game.ai.scenetree
             var context = GetContext<Context>(input);
             if (context.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Fast)
+                if (input.mode == ProcessMode.Quick)
                 {
                     context.Stop(context.dst);
                 }

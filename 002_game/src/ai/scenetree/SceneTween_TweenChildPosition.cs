@@ -53,9 +53,9 @@ namespace game.ai.scenetree
                 context.target = target;
                 context.dst = dstPosition;
 
-                // Fast mode or a near-zero duration places the part at once; there are no loop
+                // Quick mode or a near-zero duration places the part at once; there are no loop
                 // settings, so the tween plays a single pass.
-                if (duration <= 0.0001f || input.mode == ProcessMode.Fast)
+                if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
                 {
                     context.Stop(dstPosition);
                 }
@@ -77,7 +77,7 @@ namespace game.ai.scenetree
             var context = GetContext<Context>(input);
             if (context.status == CompStatus.RUNING)
             {
-                if (input.mode == ProcessMode.Fast)
+                if (input.mode == ProcessMode.Quick)
                 {
                     context.Stop(context.dst);
                 }

@@ -1,3 +1,4 @@
+using game.mono.manager;
 using game.manager;
 using pure.behavior;
 using pure.database.structure.tree;

@@ -1,3 +1,4 @@
+using game.mono.manager;
 using UnityEngine;
 using pure.behavior;
 using pure.database.structure.tree;

@@ -44,7 +44,7 @@ namespace game.entry.prepare
                     mats[i].InitShader();
                 }
 
-                entity.enterLogo = loader.prefab.Instantiate();
+                entity.enterLogo = GameObjectUtils.Instantiate(loader.prefab);
             }
 
 

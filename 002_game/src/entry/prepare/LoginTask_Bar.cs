@@ -34,7 +34,7 @@ namespace game.entry.prepare
                     yield break;
                 }
 
-                var view = o.Instantiate();
+                var view = GameObjectUtils.Instantiate(o);
                 entity.preloader = view;
             }
 

@@ -8,6 +8,7 @@ namespace game.mono.data
     [Flags]
     public enum AssistLocation
     {
+        None = 0,
         Forward = 1,
         Backward = 2,
         Left = 4,

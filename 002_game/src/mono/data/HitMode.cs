@@ -6,6 +6,7 @@ namespace game.mono.data
     [Flags]
     public enum HitMode
     {
+        None = 0, //未命中
         /// <summary>
         /// Bits 1 and 2, so Hit | Fly is 3.
         /// </summary>

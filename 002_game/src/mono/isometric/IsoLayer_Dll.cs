@@ -96,7 +96,7 @@ public abstract class IsoLayer_Dll : IsoGraphics {
 			GlobalLogger.Error($"{this.gameObject.scene.name}.{this.gameObject.name} texture lost");
 			return;
 		}
-		this._mesh = QuadGenerator.Generate(this.texture.segW, this.texture.segH, cutSize: 8, borderSize: 8, z: 0.002f);
+		this._mesh = QuadGenerator.Generate(this.texture.segW, this.texture.segH, segX: 8, segY: 8, uvBias: 0.002f);
 		using (var cacher = new RecycleListVO<IIsoLayerMeshModifier>()) {
 			List<IIsoLayerMeshModifier> list = cacher.list;
 			this.GetComponents(list);

@@ -205,7 +205,7 @@ internal class IsoRenderMethod_RawBackground {
 			}
 			// Built one unit larger on each axis, so small area changes do not force a rebuild.
 			Rect Extend = area.Extend(1, 1);
-			this._mesh = QuadGenerator.Generate(Extend.width, Extend.height, cutSize: 16, borderSize: 16, z: 0.002f);
+			this._mesh = QuadGenerator.Generate(Extend.width, Extend.height, segX: 16, segY: 16, uvBias: 0.002f);
 			this._filter.mesh = this._mesh;
 			this._meshSize = Extend.size;
 		}

@@ -278,7 +278,7 @@ namespace game.mono.isometric
             }
             else
             {
-                var loader = asset.Load();
+                var loader = asset.Load(AssetLife.SceneLife);
                 while (!loader.isDone) yield return null;
                 _texture = loader.asset as Texture2D;
             }

@@ -13,6 +13,8 @@ namespace game.mono.manager
     [LuaNameSpace]
     public enum SceneSpecialMode
     {
+        None = 0,
+
         /// <summary>
         ///     剧情模式
         /// </summary>

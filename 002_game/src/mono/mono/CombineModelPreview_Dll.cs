@@ -47,7 +47,7 @@ namespace game.mono.mono
         /// Handle of the running build coroutine, stopped before a new build starts so two builds
         /// never run together.
         /// </summary>
-        private object _building;
+        private Coroutine _building;
         
         private AvatarCombiner _avatar;
         private BoneCombiner _bone;
@@ -230,11 +230,11 @@ namespace game.mono.mono
 
         private void draw_style()
         {
-            StopCoroutine(_building);
+            if (_building != null) StopCoroutine(_building);
             _building = build_process();
         }
 
-        private object build_process()
+        private Coroutine build_process()
         {
             // The flags are read now, because the caller clears the cache once Draw returns.
             var co = build_process(IsInvalidate(InvalidateType.Prefab),IsInvalidate(InvalidateType.Mesh),IsInvalidate(InvalidateType.State));

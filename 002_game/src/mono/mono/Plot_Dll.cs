@@ -151,8 +151,16 @@ namespace game.mono.mono
             _playing = false;
             // The callback is disposed right after onComplete.
             if (call != null)
-                using (call)
+            {
+                try
+                {
                     call.onComplete();
+                }
+                finally
+                {
+                    call.Dispose();
+                }
+            }
         }
 
         protected void Awake()

@@ -11,12 +11,13 @@ using pure.scene;
 namespace game.mono.mono
 {
     /// <summary>
-    /// Entrance = 0 and Teleport = 1 by declaration order.
+    /// Entrance = 0, Teleport = 1 and Rebirth = 2 by declaration order.
     /// </summary>
     public enum TeleportType
     {
         Entrance,
-        Teleport
+        Teleport,
+        Rebirth
     }
     
     /// <summary>

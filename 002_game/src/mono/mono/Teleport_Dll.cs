@@ -279,7 +279,7 @@ namespace game.mono.mono
             {
                 _teleport = tel;
                 _style = st;
-                var element = st.prefab.Get();
+                var element = GameObjectPool.Get(st.prefab, LifeMode.SceneLife);
                 GameObjectUtils.SetActive(element, false);
                 transform = element.GetComponent<RectTransform>();
                 transform.name = tel.name;

@@ -68,7 +68,7 @@ namespace pure.lua
         {
             var e = EntityManager.Find<IModelEntity>(entityId);
             if (!assert(e != null, callBack)) return;
-            enter_station(e, stationId, callBack).StartCoroutine();
+            CoroutineTask.StartCoroutine(enter_station(e, stationId, callBack));
         }
 
         /// <summary>

@@ -172,7 +172,7 @@ namespace game.utils.combine
                     TextureArea area = s_areas[i];
                     // Areas the packer left unplaced get no slot, so GetTextureOffset returns zero
                     // for them.
-                    if (area.status == TextureArea.Status.Unchecked) continue;
+                    if (area.status == TextureArea.Status.Nothing) continue;
                     Rect rect = new Rect(area.x, area.y, area.width, area.height);
                     for (int j = 0; j < props.Count; j++)
                     {
@@ -237,7 +237,7 @@ namespace game.utils.combine
         {
             // The areas are sorted in place, so the indices in s_areas no longer follow material
             // order after this call.
-            CppRectPack.Sort(s_areas, size, RectPackMethod.VerticalWriteBinaryTreeMaxWidth);
+            CppRectPack.Sort(s_areas, size, RectPackMethod.XFisrt);
             fixed (TextureArea* p_rect = s_areas)
             {
                 int s = 0;
@@ -274,7 +274,7 @@ namespace game.utils.combine
             for (int i = 0; i < size; i++)
             {
                 TextureArea* ptr = list + i;
-                ptr->status = TextureArea.Status.Unchecked;
+                ptr->status = TextureArea.Status.Nothing;
             }
         }
 

@@ -93,7 +93,6 @@ namespace XLua.CSObjectWrap
     public class pureutilstweenTweenCoreWrap { public static void __Register(RealStatePtr L) => Utils.ReflectionWrap(L, typeof(pure.utils.tween.TweenCore), false); }
     public class pureutilstweenTweenDataWrap { public static void __Register(RealStatePtr L) => Utils.ReflectionWrap(L, typeof(pure.utils.tween.TweenData), false); }
     public class pureutilstweenTweenGroupWrap { public static void __Register(RealStatePtr L) => Utils.ReflectionWrap(L, typeof(pure.utils.tween.TweenGroup), false); }
-    public class pureutilstweenextensionTweenComponentExtensionsWrap { public static void __Register(RealStatePtr L) => Utils.ReflectionWrap(L, typeof(pure.utils.tween.@extension.TweenComponentExtensions), false); }
     public class pureutilstweenextensionTweenRectTransformExtentionsWrap { public static void __Register(RealStatePtr L) => Utils.ReflectionWrap(L, typeof(pure.utils.tween.@extension.TweenRectTransformExtentions), false); }
     public class pureutilsmemoryReportAssetWrap { public static void __Register(RealStatePtr L) => Utils.ReflectionWrap(L, typeof(pure.utils.memory.ReportAsset), false); }
     public class pureutilsmathToolsHashCodeWrap { public static void __Register(RealStatePtr L) => Utils.ReflectionWrap(L, typeof(pure.utils.mathTools.HashCode), false); }

@@ -139,7 +139,6 @@ namespace XLua.CSObjectWrap
                     translator.DelayWrapLoader(typeof(pure.utils.tween.TweenGroup), pureutilstweenTweenGroupWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.tween.TweenGroupMode), pureutilstweenTweenGroupModeWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.tween.TweenState), pureutilstweenTweenStateWrap.__Register);
-                    translator.DelayWrapLoader(typeof(pure.utils.tween.@extension.TweenComponentExtensions), pureutilstweenextensionTweenComponentExtensionsWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.tween.@extension.TweenRectTransformExtentions), pureutilstweenextensionTweenRectTransformExtentionsWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.memory.ReportAsset), pureutilsmemoryReportAssetWrap.__Register);
                     translator.DelayWrapLoader(typeof(pure.utils.mathTools.HashCode), pureutilsmathToolsHashCodeWrap.__Register);

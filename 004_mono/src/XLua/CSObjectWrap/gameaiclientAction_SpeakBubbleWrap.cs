@@ -1,3 +1,4 @@
+using LuaAPI = XLua.LuaDLL.Lua;
 using XLua;
 
 
@@ -48,7 +49,7 @@ namespace XLua.CSObjectWrap
 				// Only the type table is on the stack when Lua calls it with no arguments, so a
 				// count of 1 means the parameterless constructor; any extra argument falls through
 				// to the error below.
-				if(LuaDLL.lua_gettop(L) == 1)
+				if(LuaAPI.lua_gettop(L) == 1)
 				{
 					
 					translator.PushgameaiclientAction_SpeakBubble(L, new game.ai.client.Action_SpeakBubble());
@@ -58,9 +59,9 @@ namespace XLua.CSObjectWrap
 			} catch (System.Exception e) {
 				// A C# exception is turned into a Lua error carrying its full text, so it does not
 				// unwind across the native boundary.
-				return LuaDLL.luaL_error(L, "c# exception:" + e);
+				return LuaAPI.luaL_error(L, "c# exception:" + e);
 			}
-			return LuaDLL.luaL_error(L, "invalid arguments to game.ai.client.Action_SpeakBubble constructor!");
+			return LuaAPI.luaL_error(L, "invalid arguments to game.ai.client.Action_SpeakBubble constructor!");
             
         }
 
@@ -85,7 +86,7 @@ namespace XLua.CSObjectWrap
                     
                     return 0;
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
         }
         
@@ -100,7 +101,7 @@ namespace XLua.CSObjectWrap
                 // through a double.
                 LuaAPI.lua_pushint64(L, gen_to_be_invoked.id);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 1;
         }
@@ -116,7 +117,7 @@ namespace XLua.CSObjectWrap
                 // numbers, not as colour or text objects.
                 LuaAPI.xlua_pushinteger(L, gen_to_be_invoked.color);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 1;
         }
@@ -130,7 +131,7 @@ namespace XLua.CSObjectWrap
 			    game.ai.client.Action_SpeakBubble gen_to_be_invoked;translator.Get(L, 1, out gen_to_be_invoked);
                 LuaAPI.xlua_pushinteger(L, gen_to_be_invoked.word);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 1;
         }
@@ -144,7 +145,7 @@ namespace XLua.CSObjectWrap
 			    game.ai.client.Action_SpeakBubble gen_to_be_invoked;translator.Get(L, 1, out gen_to_be_invoked);
                 LuaAPI.xlua_pushinteger(L, gen_to_be_invoked.font);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 1;
         }
@@ -160,7 +161,7 @@ namespace XLua.CSObjectWrap
                 // push, not a primitive Lua value.
                 translator.PushpureutilsmathToolsHashCode(L, gen_to_be_invoked.prefab);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 1;
         }
@@ -175,7 +176,7 @@ namespace XLua.CSObjectWrap
                 // duetime is pushed as a Lua number (a double).
                 LuaAPI.lua_pushnumber(L, gen_to_be_invoked.duetime);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 1;
         }
@@ -193,7 +194,7 @@ namespace XLua.CSObjectWrap
                 // assignment on a value-type copy would not persist in Lua.
                 translator.UpdategameaiclientAction_SpeakBubble(L, 1, gen_to_be_invoked);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 0;
         }
@@ -207,7 +208,7 @@ namespace XLua.CSObjectWrap
                 gen_to_be_invoked.color = LuaAPI.xlua_tointeger(L, 2);
                 translator.UpdategameaiclientAction_SpeakBubble(L, 1, gen_to_be_invoked);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 0;
         }
@@ -221,7 +222,7 @@ namespace XLua.CSObjectWrap
                 gen_to_be_invoked.word = LuaAPI.xlua_tointeger(L, 2);
                 translator.UpdategameaiclientAction_SpeakBubble(L, 1, gen_to_be_invoked);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 0;
         }
@@ -235,7 +236,7 @@ namespace XLua.CSObjectWrap
                 gen_to_be_invoked.font = LuaAPI.xlua_tointeger(L, 2);
                 translator.UpdategameaiclientAction_SpeakBubble(L, 1, gen_to_be_invoked);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 0;
         }
@@ -251,7 +252,7 @@ namespace XLua.CSObjectWrap
                 pure.utils.mathTools.HashCode gen_value;translator.Get(L, 2, out gen_value);gen_to_be_invoked.prefab = gen_value;
                 translator.UpdategameaiclientAction_SpeakBubble(L, 1, gen_to_be_invoked);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 0;
         }
@@ -267,7 +268,7 @@ namespace XLua.CSObjectWrap
                 gen_to_be_invoked.duetime = LuaAPI.lua_tonumber(L, 2);
                 translator.UpdategameaiclientAction_SpeakBubble(L, 1, gen_to_be_invoked);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 0;
         }

@@ -1,3 +1,4 @@
+using LuaAPI = XLua.LuaDLL.Lua;
 using XLua;
 
 
@@ -36,7 +37,7 @@ namespace XLua.CSObjectWrap
             try {
 				// A stack of exactly 1 (the type table) selects the parameterless constructor;
 				// passing any argument raises the error below.
-				if(LuaDLL.lua_gettop(L) == 1)
+				if(LuaAPI.lua_gettop(L) == 1)
 				{
 					
 					translator.PushgameaiclientAction_SpeedMulti(L, new game.ai.client.Action_SpeedMulti());
@@ -44,9 +45,9 @@ namespace XLua.CSObjectWrap
 				}
 				
 			} catch (System.Exception e) {
-				return LuaDLL.luaL_error(L, "c# exception:" + e);
+				return LuaAPI.luaL_error(L, "c# exception:" + e);
 			}
-			return LuaDLL.luaL_error(L, "invalid arguments to game.ai.client.Action_SpeedMulti constructor!");
+			return LuaAPI.luaL_error(L, "invalid arguments to game.ai.client.Action_SpeedMulti constructor!");
             
         }
 
@@ -68,7 +69,7 @@ namespace XLua.CSObjectWrap
                     
                     return 0;
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
         }
         
@@ -81,7 +82,7 @@ namespace XLua.CSObjectWrap
 			    game.ai.client.Action_SpeedMulti gen_to_be_invoked;translator.Get(L, 1, out gen_to_be_invoked);
                 LuaAPI.lua_pushint64(L, gen_to_be_invoked.id);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 1;
         }
@@ -96,7 +97,7 @@ namespace XLua.CSObjectWrap
                 // multi is a float on the C# side and widens to a Lua double with no loss.
                 LuaAPI.lua_pushnumber(L, gen_to_be_invoked.multi);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 1;
         }
@@ -111,7 +112,7 @@ namespace XLua.CSObjectWrap
                 gen_to_be_invoked.id = LuaAPI.lua_toint64(L, 2);
                 translator.UpdategameaiclientAction_SpeedMulti(L, 1, gen_to_be_invoked);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 0;
         }
@@ -128,7 +129,7 @@ namespace XLua.CSObjectWrap
                 gen_to_be_invoked.multi = (float)LuaAPI.lua_tonumber(L, 2);
                 translator.UpdategameaiclientAction_SpeedMulti(L, 1, gen_to_be_invoked);
             } catch(System.Exception gen_e) {
-                return LuaDLL.luaL_error(L, "c# exception:" + gen_e);
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             return 0;
         }

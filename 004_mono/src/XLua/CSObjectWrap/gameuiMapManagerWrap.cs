@@ -1,3 +1,4 @@
+using LuaAPI = XLua.LuaDLL.Lua;
 namespace XLua.CSObjectWrap
 {
     using System;

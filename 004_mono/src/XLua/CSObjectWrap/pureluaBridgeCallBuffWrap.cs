@@ -1,3 +1,4 @@
+using LuaAPI = XLua.LuaDLL.Lua;
 using System;
 using UnityEngine;
 using XLua;

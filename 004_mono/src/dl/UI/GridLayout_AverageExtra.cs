@@ -9,7 +9,7 @@ namespace dl.UI
     public class GridLayout_AverageExtra : GridLayoutCore
     {
         private int size = 1;
-        public GridPositionPolicy policy = GridPositionPolicy.Horizontal;
+        public GridPositionPolicy policy = GridPositionPolicy.RowFirst;
         public Vector2 itemInterval = Vector2.zero;
         private RectTransform _rectTransform;
 
@@ -18,7 +18,7 @@ namespace dl.UI
         /// </summary>
         static private void CalcItemRowColumn(GridLayout_AverageExtra layout, int index, out int col, out int row)
         {
-            if (layout.policy == GridPositionPolicy.Horizontal)
+            if (layout.policy == GridPositionPolicy.RowFirst)
             {
                 col = index;
                 row = 0;
@@ -48,7 +48,7 @@ namespace dl.UI
             int dataLength = pane.length;
             int col, row;
 
-            if (policy == GridPositionPolicy.Horizontal)
+            if (policy == GridPositionPolicy.RowFirst)
             {
                 col = dataLength;
                 row = 1;
@@ -81,7 +81,7 @@ namespace dl.UI
             {
                 var clickableTransform = clickableItem.GetComponent<RectTransform>();
                 // Only the split axis is forced, and the other axis keeps the item's own size.
-                if (policy == GridPositionPolicy.Horizontal)
+                if (policy == GridPositionPolicy.RowFirst)
                 {
                     _cellSize.y = clickableTransform.sizeDelta.y;
                 }

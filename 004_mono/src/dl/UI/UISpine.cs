@@ -109,7 +109,7 @@ namespace dl.UI
         }
         IEnumerator play_spine()
         {
-            _fx = GameObjectPool.Get(prefab,LifeMode.Frame);
+            _fx = GameObjectPool.Get(prefab,LifeMode.LongLife);
             _fx.transform.SetParent(_container, false);
             _fx.transform.localPosition = Vector3.zero;
             _sg = _fx.GetComponent<SkeletonGraphic>();

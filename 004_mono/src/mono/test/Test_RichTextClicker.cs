@@ -20,7 +20,7 @@ namespace mono.test
         {
             if( text )
             {
-                text.AddListener(on_click);
+                ((IEventDispatcher<string, string>)text).AddListener(on_click);
             }
 
             if ( button )

@@ -21,5 +21,13 @@ namespace game.ai.entity.avatar
 
         DisplayInstance = 0x0010,
 
+        FullBody = 0x0020,
+
+        P3 = 0x0040,
+
+        P4 = 0x0080,
+
+        NoWeapon = 0x0100,
+
     }
 }

@@ -165,7 +165,7 @@ namespace game.ai.entity.foot
 
                 if (effect.prefab)
                 {
-                    var go = GameObjectPool.Get(effect.prefab, LifeMode.Timely);
+                    var go = GameObjectPool.Get(effect.prefab, LifeMode.SceneLife);
                     GameObjectUtils.SetActive(go, true);
 
                     go.transform.position = _entity.position;

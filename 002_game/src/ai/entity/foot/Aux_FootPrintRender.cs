@@ -75,7 +75,7 @@ namespace game.ai.entity.foot
             internal foot_slot(GameObject go)
             {
                 prefab = go;
-                var go0 = GameObjectPool.Get(go, LifeMode.Timely);
+                var go0 = GameObjectPool.Get(go, LifeMode.SceneLife);
                 go0.transform.SetParent(SceneCenter.rootTransform);
                 GameObjectUtils.SetActive(go0, true);
 

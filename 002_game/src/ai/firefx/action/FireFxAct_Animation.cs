@@ -47,10 +47,10 @@ namespace game.ai.firefx.action
             IModelEntity me;
             switch (animTarget)
             {
-                case AnimatorTarget.Host:
+                case AnimatorTarget.Self:
                     me = input.host;
                     break;
-                case AnimatorTarget.PreloadTarget:
+                case AnimatorTarget.Target:
                     me = input.presetTarget;
                     break;
                 case AnimatorTarget.CurrentTarget:
@@ -69,9 +69,9 @@ namespace game.ai.firefx.action
 
             /* 播放动画
              */
-            if (animPart == AnimatorPart.Whole)
+            if (animPart == AnimatorPart.Body)
             {
-                if (actionType == AnimatorActionType.Anim)
+                if (actionType == AnimatorActionType.Play)
                 {
                     new AnimatorPlayJob().Call(me, anim);
                 }
@@ -82,7 +82,7 @@ namespace game.ai.firefx.action
             }
             else
             {
-                if (actionType == AnimatorActionType.Anim)
+                if (actionType == AnimatorActionType.Play)
                 {
                     new AnimatorPartPlayJob().Call(me, bone, anim);
                 }
@@ -95,7 +95,7 @@ namespace game.ai.firefx.action
             input.timeScaleType = timeScaleType;
             var speed = input.GetTimeScale().GetScale(timeScaleType);
             new AnimatorSpeedJob().Call(me, speed);
-            // A duration under 0.001 finishes at once; otherwise OnUpdate stays Busying until
+            // A duration under 0.001 finishes at once; otherwise OnUpdate stays RUNING until
             // TimeUp reports the scaled time has passed.
             context.status = duration < 0.001f ? CompStatus.COMPLETE : CompStatus.RUNING;
         }

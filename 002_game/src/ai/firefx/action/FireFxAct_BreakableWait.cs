@@ -39,7 +39,7 @@ namespace game.ai.firefx.action
         {
             var context = GetContext<Context>(input);
             // 仅第一帧执行
-            if (input.mode == ProcessMode.RunOnce)
+            if (input.mode == ProcessMode.Quick)
             {
                 context.status = CompStatus.COMPLETE;
                 return;

@@ -56,9 +56,8 @@ namespace game.ai.firefx.action
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             var context = GetContext<Context>(input);
-            // Failure here means "still running"; OnUpdate only reports TaskOver once status
-            // becomes Success.
-            context.status = CompStatus.FAILURE;
+            // RUNING until arrival; OnUpdate only reports Success once status becomes COMPLETE.
+            context.status = CompStatus.RUNING;
 
             //根据目标点，朝着目标点移动
             var host = input.host;

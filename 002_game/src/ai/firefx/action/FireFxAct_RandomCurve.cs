@@ -31,7 +31,7 @@ namespace game.ai.firefx.action
         public float duration;
         public float speed;
         public float radius;
-        public EasePathType pathType = EasePathType.Linear;
+        public EasePathType pathType = EasePathType.LINE;
         protected override void OnStart(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);

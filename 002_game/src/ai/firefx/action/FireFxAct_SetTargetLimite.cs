@@ -27,7 +27,7 @@ namespace game.ai.firefx.action
             //buff增加的次数
             if ((source & BuffPropertySource.Buff) != 0)
             {
-                var cnt = input.fxSource.getBuffProperty(SpecialPropertyType.extend_sk_hit);
+                var cnt = input.fxSource.getBuffProperty((int)BuffProperty.MaxHitTarget);
                 src += (int)cnt;
             }
             input.maxHit = src;

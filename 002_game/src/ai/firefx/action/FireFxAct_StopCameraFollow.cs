@@ -12,9 +12,9 @@ namespace game.ai.firefx.action
         {
             var ctx = GetContext<DefaultContext>(input);
             var mode = input.mode;
-            // Only Immediate mode marks success here; in other modes status is left unset, though
-            // OnUpdate returns TaskOver anyway.
-            if (mode == ProcessMode.Immediate)
+            // Only Quick mode marks success here; in other modes status is left unset, though
+            // OnUpdate returns Success anyway.
+            if (mode == ProcessMode.Quick)
                 ctx.status = CompStatus.COMPLETE;
             input.host.attackCollection.stopCameraLock = stopped;
         }

@@ -6,6 +6,7 @@ using pure.utils.timeScale;
 using pure.utils.tween;
 using pure.utils.tween.calc;
 using UnityEngine;
+using pure.database.structure.tree;
 
 namespace game.ai.firefx.action
 {
@@ -62,7 +63,7 @@ namespace game.ai.firefx.action
                 input.host.MoveTo(ctx.tween.Update(input.now));
                 if (ctx.tween.state == TweenState.STOPPED) ctx.status = CompStatus.COMPLETE;
             }
-            // Failure marks the tween as still running; the step is over once it arrives.
+            // RUNING marks the tween as still running; the step is over once it arrives.
             return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }

@@ -75,7 +75,7 @@ namespace game.ai.firefx.action
             var loader = new PrefabLoader();
             // The prefab is loaded with forever life, so only the pooled instance is given back in
             // Clear.
-            var e = loader.Load(prefab,AssetLife.forever);
+            var e = loader.Load(prefab,AssetLife.KeepForever);
             while (e.MoveNext()) yield return null;
 
             if (!loader.prefab)
@@ -85,7 +85,7 @@ namespace game.ai.firefx.action
             }
 
             var o = loader.prefab;
-            ctx.effect = GameObjectPool.Get(o, LifeMode.destoryOnScene);
+            ctx.effect = GameObjectPool.Get(o, LifeMode.SceneLife);
             ctx.effect.transform.SetParent(ly.rect, false);
             ctx.effect.SetActive(true);
 

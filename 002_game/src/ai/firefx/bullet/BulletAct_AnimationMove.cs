@@ -70,7 +70,7 @@ namespace game.ai.firefx.bullet
             var ctx   = GetContext<Context>(input);
             var name  = FileTools.GetFileName(asset);
             GameObject res;
-            if(!GameObjectPool.TryGetPrefab(name, LifeMode.Turn, out res))
+            if(!GameObjectPool.TryGetPrefab(name, LifeMode.SceneLife, out res))
             {
                 res = AssetUtils.Read<GameObject>(asset);
                 // If the asset cannot be loaded, the node succeeds at once and the bullet does not
@@ -82,7 +82,7 @@ namespace game.ai.firefx.bullet
             }
 
             var bullet = input.bullet;
-            var go     = GameObjectPool.Get(res, LifeMode.Turn);
+            var go     = GameObjectPool.Get(res, LifeMode.SceneLife);
             if (ctx.setup(go)) {
                 ctx.rotate   = bullet.rotate;
                 // The starting pose is captured so the animated offset is applied relative to

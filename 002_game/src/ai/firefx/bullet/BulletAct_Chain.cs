@@ -79,7 +79,7 @@ namespace game.ai.firefx.bullet
         private void build_go(int count, Context ctx) {
             if (count > ctx.children.Count) {
                 while (ctx.children.Count < count) {
-                    var go    = GameObjectPool.Get(ctx.prefab, LifeMode.Turn);
+                    var go    = GameObjectPool.Get(ctx.prefab, LifeMode.SceneLife);
                     var trans = go.transform;
                     // Each new link is placed one size step further along the container's z axis
                     // than the one before it.

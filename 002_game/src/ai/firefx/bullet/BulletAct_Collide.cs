@@ -84,7 +84,7 @@ namespace game.ai.firefx.bullet
             // When the bullet has not moved, a circle of the given radius is used instead of a
             // zero-length line.
             if (to == src) {
-                area.sight = new SightData(SightShape.Circle, radius, 60, 1, default(Vector3));
+                area.sight = new SightData(SightShape.Round, radius, 60, 1, default(Vector3));
             }
             else {
                 var rot    = Quaternion.LookRotation(to - src, Vector3.up);
@@ -107,7 +107,7 @@ namespace game.ai.firefx.bullet
                 var list = listBuf.list;
                 fetch(input, src, to, list);
                 var c = input.AddToTargets(list);
-                global::game.ai.firefx.input.FireFxInput.DestroyBullet(input.host, to, 0, new SightData(SightShape.Circle, radius, 60, 1, default(Vector3)));
+                global::game.ai.firefx.input.FireFxInput.DestroyBullet(input.host, to, 0, new SightData(SightShape.Round, radius, 60, 1, default(Vector3)));
                 // The start point moves forward only after the hit test, so the next segment
                 // begins where this one ended.
                 src = to;

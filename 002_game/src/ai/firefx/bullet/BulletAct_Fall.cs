@@ -18,7 +18,7 @@ namespace game.ai.firefx.bullet
 
         public OrientMode              orientMode;
 
-        public TimeScaleType           speedScaleType = TimeScaleType.FrameOnly;
+        public TimeScaleType           speedScaleType = (TimeScaleType)0;
 
         private class Context: BTContext
         {

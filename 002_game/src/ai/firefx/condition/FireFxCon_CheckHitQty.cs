@@ -16,7 +16,7 @@ namespace game.ai.firefx.condition
         {
             DamageCalc damageCalc = output.damageCalc;
             // Chooses between the total victim count and the count for this hit, set by mode.
-            int count = mode == HitCountMode.UseTotalVictimQty ? damageCalc.totalHitQty : damageCalc.hitQty;
+            int count = mode == HitCountMode.Total ? damageCalc.totalHitQty : damageCalc.hitQty;
             GetContext(input).status = count.Compare(value, compare) ? pure.database.structure.tree.CompStatus.COMPLETE : pure.database.structure.tree.CompStatus.FAILURE;
         }
 

@@ -16,7 +16,7 @@ namespace game.ai.firefx.condition
         /// <summary>
         /// Unscale is the default, so the wait ignores time scaling unless another type is chosen.
         /// </summary>
-        public TimeScaleType           timeScaleType = TimeScaleType.Unscale;
+        public TimeScaleType           timeScaleType = (TimeScaleType)0;
         public float                   duration      = 1;
         private class Context : BTContext
         {

@@ -51,7 +51,7 @@ namespace game.ai.firefx.condition
                          };
             // The list of new targets is changed in place, and success means at least one target
             // is left after removal.
-            input.newTargets.RemoveOn(filter);
+            ArrayUtils.RemoveOn(input.newTargets, filter);
             var ctx = GetContext<DefaultContext>(input);
             ctx.status = input.newTargets.Count > 0 ? CompStatus.COMPLETE :
                              CompStatus.FAILURE;

@@ -250,7 +250,7 @@ namespace game.ai.firefx.core
             {
                 Dispose();
             }
-            else if (_invalidate.IsInvalidate(InvalidateType.MoveTo))
+            else if (_invalidate.IsInvalidate(InvalidateType.Position))
             {
                 _invalidate.Clear();
                 if (aoi != null) aoi.Insert(this);
@@ -357,10 +357,10 @@ namespace game.ai.firefx.core
             {
                 // prevPosition is taken only on the first move of the frame, so it stays the
                 // position from the frame start even after several moves.
-                if (!_invalidate.IsInvalidate(InvalidateType.MoveTo))
+                if (!_invalidate.IsInvalidate(InvalidateType.Position))
                 {
                     prevPosition = _position; //保留旧的位置
-                    _invalidate.Invalidate(InvalidateType.MoveTo);
+                    _invalidate.Invalidate(InvalidateType.Position);
                 }
                 _position = coords;
             }

@@ -92,7 +92,7 @@ namespace game.ai.firefx.hit
 			}
 			if ((powerSource&BuffPropertySource.Buff)!=0)
 			{
-				p+=input.fxSource.getBuffProperty((int)skill_value_effect_type.HIT_POWER);
+				p+=input.fxSource.getBuffProperty((int)BuffProperty.HitPower);
 			}
 			p+=output.hitPowerAdded;
 			
@@ -104,7 +104,7 @@ namespace game.ai.firefx.hit
 			if ((distanceSource&BuffPropertySource.Buff)!=0)
 			{
 				// The buff value is a fractional bonus: 0.5 turns a distance of 4 into 6.
-				d*=1f+input.fxSource.getBuffProperty((int)skill_value_effect_type.HIT_POWER_DIS);
+				d*=1f+input.fxSource.getBuffProperty((int)BuffProperty.PushDistanceMul);
 			}
 			// An existing hitInfo is reused so earlier nodes' settings survive and are only
 			// overwritten field by field.

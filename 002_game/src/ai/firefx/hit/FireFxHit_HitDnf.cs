@@ -102,7 +102,7 @@ namespace game.ai.firefx.hit
 			}
 			if ((powerSource&BuffPropertySource.Buff)!=0)
 			{
-				p+=input.fxSource.getBuffProperty((int)skill_value_effect_type.HIT_POWER);
+				p+=input.fxSource.getBuffProperty((int)BuffProperty.HitPower);
 			}
 			p+=output.hitPowerAdded;
 			return p;

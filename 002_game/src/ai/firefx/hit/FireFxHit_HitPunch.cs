@@ -103,15 +103,15 @@ namespace game.ai.firefx.hit
 			}
 			if ((powerSource&BuffPropertySource.Buff)!=0)
 			{
-				p+=input.fxSource.getBuffProperty((int)skill_value_effect_type.HIT_POWER);
+				p+=input.fxSource.getBuffProperty((int)BuffProperty.HitPower);
 			}
 			p+=output.hitPowerAdded;
 			return p;
 		}
 		
 		/// <summary>
-		/// Weight is physic weight plus anti-hit, minus the ANTI_HIT_WEIGHT buff value. A nonzero
-		/// HIT_REVISE_WEIGHT replaces it outright, and the result never drops below 1.
+		/// Weight is physic weight plus anti-hit, minus the CutWeight buff value. A nonzero
+		/// CutWeightTo replaces it outright, and the result never drops below 1.
 		/// </summary>
 		private static float get_weight(IModelEntity target,FireFxInput input)
 		{
@@ -119,12 +119,12 @@ namespace game.ai.firefx.hit
 			float w=physic.weight+target.antiHit.Get();
 			var provider=input.fxSource;
 			// Buff values are truncated to int, so fractions are dropped.
-			int raise=(int)provider.getBuffProperty((int)skill_value_effect_type.ANTI_HIT_WEIGHT);
+			int raise=(int)provider.getBuffProperty((int)BuffProperty.CutWeight);
 			if (raise!=0)
 			{
 				w-=raise;
 			}
-			raise=(int)provider.getBuffProperty((int)skill_value_effect_type.HIT_REVISE_WEIGHT);
+			raise=(int)provider.getBuffProperty((int)BuffProperty.CutWeightTo);
 			if (raise!=0)
 			{
 				w=raise;

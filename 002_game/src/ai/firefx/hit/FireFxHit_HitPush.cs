@@ -76,7 +76,7 @@ namespace game.ai.firefx.hit
 			}
 			if ((powerSource&BuffPropertySource.Buff)!=0)
 			{
-				p+=input.fxSource.getBuffProperty((int)skill_value_effect_type.HIT_POWER);
+				p+=input.fxSource.getBuffProperty((int)BuffProperty.HitPower);
 			}
 			p+=output.hitPowerAdded;
 
@@ -90,7 +90,7 @@ namespace game.ai.firefx.hit
 			if ((distanceSource&BuffPropertySource.Buff)!=0)
 			{
 				// With a bonus of 0.25, a rolled distance of 4 becomes 5.
-				r*=1+input.fxSource.getBuffProperty((int)skill_value_effect_type.HIT_POWER_DIS);
+				r*=1+input.fxSource.getBuffProperty((int)BuffProperty.PushDistanceMul);
 			}
 			var info=output.hitInfo??new HitInfo();
 			output.hitInfo=info

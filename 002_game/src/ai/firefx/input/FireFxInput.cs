@@ -52,7 +52,7 @@ namespace game.ai.firefx.input
 
         public BtWorkData workData {get;set;}
 
-        public ProcessMode mode {get{return ProcessMode.LOOP;}}
+        public ProcessMode mode {get{return ProcessMode.Normal;}}
 
         public double now {get;set;}
 

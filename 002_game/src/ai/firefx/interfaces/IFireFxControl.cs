@@ -15,7 +15,7 @@ namespace game.ai.firefx.interfaces
     /// <summary>
     /// Runs one attack's effect behaviour tree and owns the bullets it creates.
     /// </summary>
-    public interface IFireFxControl : IBTRunner
+    public interface IFireFxControl : IBTRunner, IDisposable
     {
         bool bulletUnlocked { get; set; }
 

@@ -12,7 +12,7 @@ namespace game.ai.personality.actions {
     /// </summary>
     public class Personality_CallHelp : PersonalityBase {
         protected override void OnStart(PersonalityInput input, PersonalityOutput output) {
-            GetContext<DefaultContext>(input).status = CompStatus.FAILURE;
+            GetContext<DefaultContext>(input).status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(PersonalityInput input, PersonalityOutput output) {

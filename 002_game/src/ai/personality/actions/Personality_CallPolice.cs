@@ -15,7 +15,7 @@ namespace game.ai.personality.actions {
         public int count;
 
         protected override void OnStart(PersonalityInput input, PersonalityOutput output) {
-            GetContext<DefaultContext>(input).status = CompStatus.FAILURE;
+            GetContext<DefaultContext>(input).status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(PersonalityInput input, PersonalityOutput output) {

@@ -2,6 +2,7 @@ using game.ai.personality.core;
 using game.ai.personality.message;
 using game.ai.personality.task;
 using pure.behavior;
+using pure.database.structure.tree;
 
 namespace game.ai.personality.actions {
     /// <summary>
@@ -14,7 +15,7 @@ namespace game.ai.personality.actions {
         public int count = 1;
 
         protected override void OnStart(PersonalityInput input, PersonalityOutput output) {
-            GetContext<DefaultContext>(input).status = BTContext.Status.Running;
+            GetContext<DefaultContext>(input).status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(PersonalityInput input, PersonalityOutput output) {

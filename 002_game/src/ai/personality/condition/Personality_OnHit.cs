@@ -40,11 +40,9 @@ namespace game.ai.personality.condition {
         private static bool is_valid(IModelEntity en) {
             if (!is_active(en)) return false;
             switch (en.mode) {
-                case ActionMode.Dying:
-                case ActionMode.TimeOut:
-                case ActionMode.TimeOutExecute:
+                case ActionMode.FakeDead:
                 case ActionMode.Dead:
-                case ActionMode.Invalid:
+                case ActionMode.InActivate:
                     return false;
             }
             return true;

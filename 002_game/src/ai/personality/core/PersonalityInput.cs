@@ -42,7 +42,7 @@ namespace game.ai.personality.core {
 
         public BtWorkData workData { get; set; }
 
-        public ProcessMode mode => ProcessMode.None;
+        public ProcessMode mode => ProcessMode.Normal;
 
 
 

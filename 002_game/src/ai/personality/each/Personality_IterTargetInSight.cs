@@ -105,8 +105,7 @@ namespace game.ai.personality.each {
                 if ((a.entityType & _entityType) == EntityType.None) return false;
                 switch (a.mode) {
                     case ActionMode.Dead:
-                    case ActionMode.TimeOut:
-                    case ActionMode.TimeOutExecute:
+                    case ActionMode.FakeDead:
                         return false;
                 }
                 // Only an NPC target whose data is an Aux_Npc is checked against the NPC type

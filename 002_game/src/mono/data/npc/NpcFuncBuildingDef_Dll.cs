@@ -6,6 +6,6 @@ namespace game.mono.data.npc {
         /// <summary>
         /// BuildingDef NPC type with a building id and level.
         /// </summary>
-        public override int funcType => (int) NpcFuncType.BuildingDef;
+        public override int funcType => (int) NpcFunc.BuildingDef;
     }
 }

@@ -4,6 +4,6 @@ namespace game.mono.data.npc {
         /// <summary>
         /// Building NPC type, with a building type.
         /// </summary>
-        public override int funcType =>(int) NpcFuncType.Building;
+        public override int funcType =>(int) NpcFunc.Building;
     }
 }

@@ -19,8 +19,8 @@ namespace game.mono.data.npc {
 
         public virtual bool useBackground {
             // Types below 100 and Generic get a background; keep this in mind when numbering new
-            // NpcFuncType values.
-            get { return funcType < 100 || funcType == (int)NpcFuncType.Generic; }
+            // NpcFunc values.
+            get { return funcType < 100 || funcType == (int)NpcFunc.Generic; }
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace game.mono.data.npc {
         public NpcMerchandizeItem cost;
         public NpcMerchandizeItem reward;
 
-        public override int funcType => (int) NpcFuncType.EventMerchandize;
+        public override int funcType => (int) NpcFunc.EventMerchandize;
 
         /// <summary>
         /// Always uses a simple label with a fixed Lua decoration, ignoring moduleId and labelLua.

@@ -9,6 +9,6 @@ namespace game.mono.data.npc {
 		/// <summary>
 		/// Exchange shop NPC type, with a loot id and a panel name.
 		/// </summary>
-		public override int funcType => (int)NpcFuncType.ExchangeShop;
+		public override int funcType => (int)NpcFunc.ExchangeShop;
 	}
 }

@@ -9,6 +9,6 @@ namespace game.mono.data.npc {
         /// <summary>
         /// Field entrance NPC type, with an entrance type.
         /// </summary>
-        public override int funcType => (int) NpcFuncType.FieldEntrance;
+        public override int funcType => (int) NpcFunc.Fields;
     }
 }

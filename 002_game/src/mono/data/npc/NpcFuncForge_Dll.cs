@@ -4,6 +4,6 @@ namespace game.mono.data.npc {
         /// <summary>
         /// Forge NPC type, with a group.
         /// </summary>
-        public override int funcType => (int) NpcFuncType.Forge;
+        public override int funcType => (int) NpcFunc.Forge;
     }
 }

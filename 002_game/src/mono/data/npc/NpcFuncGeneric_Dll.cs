@@ -8,7 +8,7 @@ namespace game.mono.data.npc {
         /// <summary>
         /// Generic NPC type, which gets a background; values holds free form parameters.
         /// </summary>
-        public override int funcType => (int) NpcFuncType.Generic;
+        public override int funcType => (int) NpcFunc.Generic;
 
         public UnionValue[] values = new UnionValue[0];
     }

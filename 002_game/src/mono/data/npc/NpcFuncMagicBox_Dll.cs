@@ -12,6 +12,6 @@ namespace game.mono.data.npc {
         /// <summary>
         /// Magic box NPC type, with rebirth and call plots.
         /// </summary>
-        public override int funcType => (int) NpcFuncType.MagicBox;
+        public override int funcType => (int) NpcFunc.MagicBox;
     }
 }

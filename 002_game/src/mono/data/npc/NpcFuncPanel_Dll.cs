@@ -9,7 +9,7 @@ namespace game.mono.data.npc {
         /// <summary>
         /// Panel NPC type; below 100, so it gets a background.
         /// </summary>
-        public override int funcType => (int) NpcFuncType.Panel;
+        public override int funcType => (int) NpcFunc.Panel;
 
         /// <summary>
         /// 入口按钮样式

@@ -4,6 +4,6 @@ namespace game.mono.data.npc {
 		/// <summary>
 		/// Random shop NPC type, with a group.
 		/// </summary>
-		public override int funcType => (int) NpcFuncType.RandomShop;
+		public override int funcType => (int) NpcFunc.RandomShop;
 	}
 }

@@ -193,9 +193,10 @@ public abstract class NpcInstance_Dll:MonoBehaviour,game.mono.interfaces.IAwaker
 
 	/// <summary>
 	/// A child IRendererFactory takes precedence; otherwise a single renderer using the first child
-	/// Animator.
+	/// Animator. The summon callers pass a pooled copy and leave clearObjectAsDisposed at true, so
+	/// the renderer gives the copy back to the pool when the entity goes.
 	/// </summary>
-	public IModelRenderer CreateRenderer(GameObject go,bool clearObjectAsDisposed){
+	public IModelRenderer CreateRenderer(GameObject go,bool clearObjectAsDisposed=true){
 		var factoiry=GetComponentInChildren<IRendererFactory>();
 		if(factoiry!=null){
 			var rr=factoiry.Create(go,clearObjectAsDisposed);

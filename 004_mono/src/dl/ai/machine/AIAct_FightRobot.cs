@@ -6,19 +6,19 @@ using pure.stateMachine.machine;
 namespace dl.ai.machine
 {
     /// <summary>
-    /// Goes dormant at start and succeeds on every update.
+    /// Completes at start and succeeds on every update.
     /// </summary>
     public class AIAct_FightRobot : CpxAction
     {
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxProgress>(input);
-            ctx.status = CompStatus.Dormancy;
+            ctx.status = CompStatus.COMPLETE;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
-            return BehaviorStatus.SUCC;
+            return BehaviorStatus.Success;
         }
     }
 }

@@ -37,10 +37,10 @@ namespace dl.ai.machine
             
             var mapStyle = new MapStyle();
             mapStyle.prefab		= loader.prefab;
-            mapStyle.mapType	= MapSize.Large;
+            mapStyle.mapType	= game.ui.MapSize.Big;
             mapStyle.range		= new game.mono.range.Range_Data();
-            mapStyle.range.mode	= game.mono.range.RangeMode.Persistence;
-            // A very large radius, so with Persistence mode the icon stays in range everywhere.
+            mapStyle.range.mode	= game.mono.range.RangeMode.Round;
+            // A round range of a very large radius, so the icon stays in range everywhere.
             mapStyle.range.radius= 9999;
             mapGen.styles = new[]
             {

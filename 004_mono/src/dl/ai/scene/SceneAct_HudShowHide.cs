@@ -17,12 +17,12 @@ namespace dl.ai.scene
 		protected override void OnStart(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			ctx.status = CompStatus.Succ;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
-			return BehaviorStatus.SUCC;
+			return BehaviorStatus.Success;
 		}
 	}
 }

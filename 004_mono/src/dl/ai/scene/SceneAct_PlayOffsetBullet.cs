@@ -47,38 +47,38 @@ namespace dl.ai.scene
 		protected override void OnStart(SceneInput input, SceneOutput output)
 		{
 			var ctx			= GetContext<Context>(input);
-			// In dormancy mode the node finishes at once without firing.
-			if ( input.mode == ProcessMode.Dormancy )
+			// In quick mode the node finishes at once without firing.
+			if ( input.mode == ProcessMode.Quick )
 			{
-				ctx.status	= CompStatus.Dormancy;
+				ctx.status	= CompStatus.COMPLETE;
 				return;
 			}
-			ctx.status		= CompStatus.Succ;
+			ctx.status		= CompStatus.RUNING;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			if (ctx.status == CompStatus.Succ && input.mode == ProcessMode.Dormancy)
+			if (ctx.status == CompStatus.RUNING && input.mode == ProcessMode.Quick)
 			{
-				ctx.status	= CompStatus.Dormancy;
+				ctx.status	= CompStatus.COMPLETE;
 			}
 			
-			else if (ctx.status == CompStatus.Succ && input.now > ctx.dueTime)
+			else if (ctx.status == CompStatus.RUNING && input.now > ctx.dueTime)
 			{
 				play_fx(input, ctx);
 			}
 
-			if ( ctx.status == CompStatus.Dormancy )
-				return BehaviorStatus.SUCC;
+			if ( ctx.status == CompStatus.COMPLETE )
+				return BehaviorStatus.Success;
 			
-			return BehaviorStatus.RUNNING;
+			return BehaviorStatus.Running;
 		}
 
 		private void play_fx(SceneInput input, Context ctx)
 		{
 			// With loops of -1 the count never stops firing. Once the count is used up, the node
-			// goes dormant and returns SUCC.
+			// completes and returns Success.
 			if ( ctx.currentLoop < loops || loops == -1 )
 			{
 				var root = input.host;
@@ -98,11 +98,11 @@ namespace dl.ai.scene
 				ctx.dueTime		= input.now + interval;
 				
 				new Runner(prefab, ctx.firePosition, root.orientation, duration).SetSourceKey(input.root.treeSourceKey).Start();
-				ctx.status = CompStatus.Succ;
+				ctx.status = CompStatus.RUNING;
 				return;
 			}
 
-			ctx.status = CompStatus.Dormancy;
+			ctx.status = CompStatus.COMPLETE;
 		}
 
 		void IObjectCollection<GameObject>.Request(ObjectCollectionContext<GameObject> ctx)
@@ -159,7 +159,7 @@ namespace dl.ai.scene
 	                yield break;
                 }
                 
-                var go = GameObjectPool.Get(loader.prefab, LifeMode.Normal);
+                var go = GameObjectPool.Get(loader.prefab, LifeMode.SceneLife);
                 GameObjectUtils.SetActive(go, true);
                 
                 go.transform.position 		= _position;

@@ -64,7 +64,7 @@ namespace dl.ai.scene
 		protected override void OnStart(SceneInput input, SceneOutput output)
 		{
 			context         = GetContext<Context>(input);
-			context.status  = CompStatus.Succ;
+			context.status  = CompStatus.RUNING;
             // An empty panel name falls back to EmptyPanel_Main.
             var prefabName = string.IsNullOrEmpty(panel) ? "EmptyPanel_Main" : panel;
 			context.mediator         = PanelManager.Open(prefabName);
@@ -75,7 +75,7 @@ namespace dl.ai.scene
 		{
 			if (string.IsNullOrEmpty(prefab))
 			{
-				ctx.status = CompStatus.Dormancy;
+				ctx.status = CompStatus.COMPLETE;
 				yield break;
 			}
 			
@@ -88,7 +88,7 @@ namespace dl.ai.scene
                 yield return null;
             if (!loader.prefab)
             {
-	            ctx.status = CompStatus.Dormancy;
+	            ctx.status = CompStatus.COMPLETE;
 	            yield break;
             }
                 
@@ -96,7 +96,7 @@ namespace dl.ai.scene
             while (!ctx.mediator.active)
 	            yield return null;
             
-            var go = ctx.instance = GameObjectPool.Get(loader.prefab, LifeMode.Normal);
+            var go = ctx.instance = GameObjectPool.Get(loader.prefab, LifeMode.SceneLife);
 			go.transform.SetParent(ctx.mediator.transform,false);
             GameObjectUtils.SetActive(go, true);
             // 播机关通用动画
@@ -108,20 +108,20 @@ namespace dl.ai.scene
 	            while (SystemTime.GetTime() - now <= duration)
 		            yield return null;
 	            _sg.AnimationState.SetEmptyAnimation(0, 0);
-	            ctx.status = CompStatus.Dormancy;
+	            ctx.status = CompStatus.COMPLETE;
             }
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			// The coroutine advances only while the status is Succ, so it stops once the node goes
-			// dormant.
-			if (ctx.status == CompStatus.Succ && ctx.process != null && !ctx.process.MoveNext())
+			// The coroutine advances only while the status is RUNING, so it stops once the node
+			// completes.
+			if (ctx.status == CompStatus.RUNING && ctx.process != null && !ctx.process.MoveNext())
 				ctx.process = null;
-            if (ctx.status == CompStatus.Dormancy)
-				return BehaviorStatus.SUCC;
-			return BehaviorStatus.RUNNING;
+            if (ctx.status == CompStatus.COMPLETE)
+				return BehaviorStatus.Success;
+			return BehaviorStatus.Running;
 		}
 
 
@@ -138,7 +138,7 @@ namespace dl.ai.scene
 			{
 				_loopTime = 0;
 				_sg.AnimationState.SetEmptyAnimation(track.TrackIndex, track.MixDuration);
-				context.status = CompStatus.Dormancy;
+				context.status = CompStatus.COMPLETE;
 			}
 		}
 

@@ -6,8 +6,8 @@ using pure.utils.enumeration;
 namespace dl.ai.scene
 {
 	/// <summary>
-	/// Condition node that checks a Lua field value once at start. It returns SUCC if the check
-	/// passed, and FAIL on every update if it did not.
+	/// Condition node that checks a Lua field value once at start. It returns Success if the check
+	/// passed, and Failure on every update if it did not.
 	/// </summary>
 	[Tree("scene:con_fieldNumber")]
 	public class SceneCon_FieldNumber : SceneActBase
@@ -52,20 +52,20 @@ namespace dl.ai.scene
 		{
 			if ( Finish(ctx) )
 			{
-				ctx.status	= CompStatus.Dormancy;
+				ctx.status	= CompStatus.COMPLETE;
 			}
 			else
 			{
-				ctx.status  = CompStatus.Running;
+				ctx.status  = CompStatus.RUNING;
 			}
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx     = GetContext<Context>(input);
-			if ( ctx.status == CompStatus.Dormancy )
-				return BehaviorStatus.SUCC;
-			return BehaviorStatus.FAIL;
+			if ( ctx.status == CompStatus.COMPLETE )
+				return BehaviorStatus.Success;
+			return BehaviorStatus.Failure;
 		}
 
 		private bool Finish(Context ctx)

@@ -31,27 +31,27 @@ namespace dl.ai.scene
 			// A missing panel is logged, but the node still completes as if it had closed.
 			if ( ctx.view == null )
 			{
-				ctx.status	= CompStatus.Dormancy;
+				ctx.status	= CompStatus.COMPLETE;
 				GlobalLogger.Error($"panel {panel} lost");
 			}
 			else
-				ctx.status	= CompStatus.Dormancy;
+				ctx.status	= CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
 			var ctx = GetContext<Context>(input);
-			if ( ctx.status == CompStatus.Succ )
+			if ( ctx.status == CompStatus.RUNING )
 			{
 				if ( !ctx.view.active )
 				{
 					ctx.alreadyClose	= true;
-					ctx.status			= CompStatus.Dormancy;
+					ctx.status			= CompStatus.COMPLETE;
 				}
 			}
-			if ( ctx.status == CompStatus.Dormancy )
-				return BehaviorStatus.SUCC;
-			return BehaviorStatus.RUNNING;
+			if ( ctx.status == CompStatus.COMPLETE )
+				return BehaviorStatus.Success;
+			return BehaviorStatus.Running;
 		}
 	}
 }

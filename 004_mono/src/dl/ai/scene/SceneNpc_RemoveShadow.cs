@@ -20,12 +20,12 @@ namespace dl.ai.scene
 		{
 			input.host.DetachAll<CircleShadowRenderer>();
 			var ctx = GetContext<DefaultContext>(input);
-			ctx.status  = CompStatus.Dormancy;
+			ctx.status  = CompStatus.COMPLETE;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
 		{
-			return BehaviorStatus.SUCC;
+			return BehaviorStatus.Success;
 		}
 	}
 }

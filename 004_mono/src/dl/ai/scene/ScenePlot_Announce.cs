@@ -70,7 +70,7 @@ namespace dl.ai.scene
 
 			ctx.startTime = input.now;
 			
-			ctx.status  = CompStatus.Succ;
+			ctx.status  = CompStatus.RUNING;
 		}
 
 		protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
@@ -79,14 +79,14 @@ namespace dl.ai.scene
 
 			// Hides the panel once the elapsed time exceeds time. A time of 0 or less hides it on
 			// the first update.
-			if (ctx.status == CompStatus.Succ && input.now - ctx.startTime > time)
+			if (ctx.status == CompStatus.RUNING && input.now - ctx.startTime > time)
 			{
 				ctx.panel.hide();
-				ctx.status = CompStatus.Dormancy;
+				ctx.status = CompStatus.COMPLETE;
 			}
-			if (ctx.status == CompStatus.Dormancy)
-				return BehaviorStatus.SUCC;
-			return BehaviorStatus.RUNNING;
+			if (ctx.status == CompStatus.COMPLETE)
+				return BehaviorStatus.Success;
+			return BehaviorStatus.Running;
 		}
 	}
 }

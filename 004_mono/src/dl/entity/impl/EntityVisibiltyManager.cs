@@ -138,7 +138,7 @@ namespace dl.entity.impl
 				if (c is IModelEntity e)
 				{
 					//玩家
-					if ((e.entityType & SceneEntityType.Player) != 0)
+					if ((e.entityType & EntityType.Player) != 0)
 					{
 						s_players.Add(e);
 					}
@@ -147,7 +147,7 @@ namespace dl.entity.impl
 					// it as a pet.
 					var track_info = e.GetAttach<Aux_ServerData>();
 					//宠物
-					if (track_info != null && (track_info.npcType & SceneRoleType.IsPet) != 0)
+					if (track_info != null && (track_info.npcType & NpcType.Follow) != 0)
 					{
 						s_pets.Add(e);
 					}

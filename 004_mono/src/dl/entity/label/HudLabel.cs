@@ -43,7 +43,7 @@ namespace dl.entity.label
 
 		protected override void OnDraw()
 		{
-			if (!IsInvalidate(InvalidateType.Draw))
+			if (!IsInvalidate(InvalidateType.Prefab))
 				return;
 			draw_style();
 		}
@@ -59,7 +59,7 @@ namespace dl.entity.label
 			}
 			if (!_prefab)
 				return;
-			GameObject gameObject = GameObjectPool.Get(_prefab, LifeMode.Flow);
+			GameObject gameObject = GameObjectPool.Get(_prefab, LifeMode.LongLife);
 			transform = gameObject.GetComponent<RectTransform>();
 			// Gives names like hudlabel_hp_42.
 			gameObject.name = $"hudlabel_{_labelName}_{entity.id}";

@@ -51,7 +51,7 @@ namespace dl.sequence.battle
                 yield break;
             }
 
-            GameObject _go = GameObjectPool.Get(loader.prefab, LifeMode.Flow);
+            GameObject _go = GameObjectPool.Get(loader.prefab, LifeMode.SceneLife);
             _go.transform.SetParent(target, false);
             GameObjectUtils.SetActive(_go, true);
             IValueField<string> tf = _go.GetComponentInChildren<IValueField<string>>();
@@ -78,7 +78,7 @@ namespace dl.sequence.battle
                 yield break;
             }
 
-            GameObject _go = GameObjectPool.Get(loader.prefab, LifeMode.Single);
+            GameObject _go = GameObjectPool.Get(loader.prefab, LifeMode.SceneLife);
             _go.transform.SetParent(target, false);
             IValueField<int> tf = _go.GetComponentInChildren<IValueField<int>>();
             tf?.SetValue(0);
@@ -141,7 +141,7 @@ namespace dl.sequence.battle
                 .Play();
             // Waits for the tween to close, so callers yielding on go_to resume only after
             // arrival.
-            while (_tween.state != TweenStates.Closed)
+            while (_tween.state != TweenState.STOPPED)
             {
                 yield return null;
             }

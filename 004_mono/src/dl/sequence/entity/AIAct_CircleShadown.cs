@@ -12,7 +12,7 @@ namespace dl.sequence.entity {
         {
             var entity = input.GetEntity<IModelEntity>();
             base.GetContext<RpxZero>(input).status =
-                pure.database.structure.tree.CompStatus.Complete;
+                pure.database.structure.tree.CompStatus.COMPLETE;
             // Attaches only when no shadow exists, so running this action again keeps the first
             // material and radius.
             if (entity.GetAttach<CircleShadowRenderer>() == null) {
@@ -21,7 +21,7 @@ namespace dl.sequence.entity {
         }
 
         protected override pure.behavior.BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
-            return pure.behavior.BehaviorStatus.Succeed;
+            return pure.behavior.BehaviorStatus.Success;
         }
     }
 }

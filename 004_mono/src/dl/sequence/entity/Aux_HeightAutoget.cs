@@ -12,13 +12,13 @@ namespace dl.sequence.entity {
             var entity = input.GetEntity<game.ai.entity.IModelEntity>();
             // Marks the action complete at start; OnUpdate then always reports success.
             base.GetContext<RpxZero>(input).status =
-                pure.database.structure.tree.CompStatus.Complete;
+                pure.database.structure.tree.CompStatus.COMPLETE;
             
             entity.Attach(new Aux_Visibility());
         }
 
         protected override pure.behavior.BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
-            return pure.behavior.BehaviorStatus.Succeed;
+            return pure.behavior.BehaviorStatus.Success;
         }
     }
     

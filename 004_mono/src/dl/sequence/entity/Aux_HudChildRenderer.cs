@@ -28,7 +28,7 @@ namespace dl.sequence.entity {
         protected override void OnStart(CpxInput input, CpxOutput output) {
             var entity = input.GetEntity<IModelEntity>();
             base.GetContext<RpxZero>(input).status =
-                pure.database.structure.tree.CompStatus.Complete;
+                pure.database.structure.tree.CompStatus.COMPLETE;
             var render = entity.GetAttach<ComplexRenderer>();
             if (render == null) {
                 return;
@@ -49,7 +49,7 @@ namespace dl.sequence.entity {
         }
 
         protected override pure.behavior.BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
-            return pure.behavior.BehaviorStatus.Succeed;
+            return pure.behavior.BehaviorStatus.Success;
         }
     }
 
@@ -69,7 +69,7 @@ namespace dl.sequence.entity {
         }
 
         protected override pure.behavior.BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
-            return pure.behavior.BehaviorStatus.Succeed;
+            return pure.behavior.BehaviorStatus.Success;
         }
     }
     

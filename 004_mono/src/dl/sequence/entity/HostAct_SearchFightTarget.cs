@@ -28,28 +28,28 @@ namespace dl.sequence.entity
         {
             AttackVO cu = self.attackCollection.next;
             if (cu == null) return;
-            // Only attacks located on the caster are aimed here; any other mode is left unchanged.
-            if (cu.locateMode != SkillLocateMode.Self) return;
+            // Only auto-locked attacks are aimed here; any other mode is left unchanged.
+            if (cu.locateMode != SkillLocateMode.AutoLock) return;
 
             IModelEntity focus = find_focus(self, cu.maxRange);
             Vector3 ap;
 
             if (focus == null)
             {
-                cu.type = FireLocation.Position;
+                cu.type = FireLocation.AssignPosition;
                 // With no target the attack is aimed 5 units in front of the caster along its
                 // facing.
                 cu.position =
                     VectorMath.Rotate(Vector3.forward, self.orientation) * 5 + self.position;
-                self.targets.Set(TargetType.Forcast, null, now);
+                self.targets.Set(TargetType.HostFocus, null, now);
                 ap = cu.position;
             }
             else
             {
                 cu.target = focus;
-                cu.type = FireLocation.Position;
+                cu.type = FireLocation.AssignPosition;
                 cu.position = focus.position;
-                self.targets.Set(TargetType.Forcast, focus, now);
+                self.targets.Set(TargetType.HostFocus, focus, now);
                 ap = focus.position;
             }
 
@@ -59,12 +59,12 @@ namespace dl.sequence.entity
         private IModelEntity find_focus(IModelEntity self, float range)
         {
             var aoi = SceneCenter.aoi;
-            // No search happens without a scene AOI or while the caster is dying, being born or
-            // leaving.
+            // No search happens without a scene AOI or while the caster is dead, dying or
+            // inactive.
             if (aoi == null) return default;
 
             var md = self.mode;
-            if (md == ActionMode.Die || md == ActionMode.Born || md == ActionMode.Dying || md == ActionMode.Leave)
+            if (md == ActionMode.Dead || md == ActionMode.InActivate || md == ActionMode.FakeDead)
                 return default;
 
             using (RecycleListVO<IModelEntity> ao = default)
@@ -107,7 +107,7 @@ namespace dl.sequence.entity
 
         /// <summary>
         /// Decides which entities count as candidates: active, focusable, matching the type,
-        /// NPC-type and relation masks, not dead or born or inoperable, and in sight.
+        /// NPC-type and relation masks, not dead or inactive or locked, and in sight.
         /// </summary>
         private struct aio_filter : IAOIPredicator<IModelEntity>
         {
@@ -120,7 +120,7 @@ namespace dl.sequence.entity
                 _me = model;
                 _cpx = cpx;
                 // The sight check is a circle of the attack's max range.
-                _sight = new SightData(SightShape.Circle, max, 60, 1, default);
+                _sight = new SightData(SightShape.Round, max, 60, 1, default);
             }
 
             public bool Check(IModelEntity e)
@@ -138,11 +138,11 @@ namespace dl.sequence.entity
                 }
 
                 var md = e.mode;
-                if (md == ActionMode.Die || md == ActionMode.Born ||
-                    md == ActionMode.Inoperable) return false;
+                if (md == ActionMode.Dead || md == ActionMode.InActivate ||
+                    md == ActionMode.Locked) return false;
 
                 if ((_me.GetRelationTo(e) & _cpx.relation) == 0) return false;
-                return _sight.InSight(_me, e, SightWork.ThirdParty);
+                return _sight.InSight(_me, e, SightWork.CanSee);
             }
         }
 
@@ -151,20 +151,20 @@ namespace dl.sequence.entity
             var sl = input.GetEntity<IModelEntity>();
             var ctx = GetContext<RpxZero>(input);
             // With once set, one search runs at start and the node succeeds; otherwise the status
-            // stays at "no" and the search repeats on every update.
+            // stays RUNING and the search repeats on every update.
             if (once)
             {
                 do_search(input.now, sl);
-                ctx.status = CompStatus.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
             else
-                ctx.status = CompStatus.no;
+                ctx.status = CompStatus.RUNING;
         }
 
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            if (ctx.status == CompStatus.no)
+            if (ctx.status == CompStatus.RUNING)
             {
                 var sl = input.GetEntity<IModelEntity>();
                 do_search(input.now, sl);

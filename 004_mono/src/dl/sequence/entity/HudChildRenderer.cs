@@ -33,14 +33,14 @@ namespace dl.sequence.entity
             if (rd != _main)
             {
                 _main = rd;
-                Invalidate(InvalidateType.Relevance);
+                Invalidate(InvalidateType.Mesh);
             }
         }
 
         protected override void OnTick(ref ChildContext ctx)
         {
             check_renderdata();
-            if (IsInvalidate(InvalidateType.Relevance))
+            if (IsInvalidate(InvalidateType.Mesh))
                 _process = build();
             Validate();
             if (_process != null)
@@ -65,9 +65,9 @@ namespace dl.sequence.entity
             Validate();
             RemoveModel();
             var prefab = new PrefabLoader();
-            // Internal renderers read the prefab at once; others load it over several ticks,
+            // InstantLoad renderers read the prefab at once; others load it over several ticks,
             // advancing one step per tick.
-            if ((setting & ComplexRendererSetting.Internal) != 0)
+            if ((setting & ChildRendererSetting.InstantLoad) != 0)
             {
                 prefab.Read(_main.prefab, AssetLife.GameReady);
             }

@@ -55,7 +55,7 @@ namespace dl.sequence.entity
             if (rd != _main)
             {
                 _main = rd;
-                Invalidate(InvalidateType.Relevance);
+                Invalidate(InvalidateType.Mesh);
             }
         }
 
@@ -84,9 +84,9 @@ namespace dl.sequence.entity
         void update_animator()
         {
             if (!_animator) return;
-            // MainAnim parts follow the entity's main animation; other parts use the animation
+            // AnimatorSync parts follow the entity's main animation; other parts use the animation
             // stored under their own name.
-            var ac = (setting & ComplexRendererSetting.MainAnim) != 0 ? entity.animCollection.main : entity.animCollection[name];
+            var ac = (setting & ChildRendererSetting.AnimatorSync) != 0 ? entity.animCollection.main : entity.animCollection[name];
             if (ac == null) return;
             _ac.Update(_animator, ac);
         }
@@ -94,7 +94,7 @@ namespace dl.sequence.entity
         protected override void OnTick(ref ChildContext ctx)
         {
             check_renderdata();
-            if (IsInvalidate(InvalidateType.Relevance))
+            if (IsInvalidate(InvalidateType.Mesh))
                 _process = build();
             Validate();
             if (_process != null)
@@ -146,7 +146,7 @@ namespace dl.sequence.entity
                 var key = _main.prefab.ToLong();
                 // Instance slots reuse a shared NPC instance; an unknown key is logged and the
                 // build stops with no model.
-                if (!NpcInstance_Dll.TryGetInstance(key, ref _inst))
+                if (!NpcInstance_Dll.TryGetInstance(key, out _inst))
                 {
                     GlobalLogger.Error(string.Format("{0:x8} is not npc_instance", key));
                     yield break;
@@ -165,7 +165,7 @@ namespace dl.sequence.entity
                 if (!pl.prefab) yield break;
                 // Pooled objects go back through the base RemoveModel; instances are handed back
                 // via remove_inst.
-                var go = GameObjectPool.Get(pl.prefab, LifeMode.LOW);
+                var go = GameObjectPool.Get(pl.prefab, LifeMode.SceneLife);
                 model = go;
                 inst = go.GetComponent<NpcInstance_Dll>();
             }
@@ -230,7 +230,7 @@ namespace dl.sequence.entity
         private void build_sense()
         {
             if (!model) return;
-            if ((setting & ComplexRendererSetting.Visibility) == 0) return;
+            if ((setting & ChildRendererSetting.Collider) == 0) return;
             var cld = model.GetComponentInChildren<Collider>();
             if (cld)
             {

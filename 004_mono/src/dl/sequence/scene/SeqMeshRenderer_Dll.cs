@@ -276,12 +276,12 @@ namespace dl.sequence.scene {
             _loader.loadCallback = null;//移除绑定函数, 不然会误加载
 
             var dir = state.directions[direction];
-            using var list_vertex = RecycleListVO<Vector3>.Spawn();
-            using var list_param_vertics = RecycleListVO<Vector3>.Spawn();
-            using var list_uvs = RecycleListVO<Vector2>.Spawn();
-            using var list_indics = RecycleListVO<int>.Spawn();
-            using var list_colors = RecycleListVO<Color>.Spawn();
-            using var list_normals = RecycleListVO<Vector3>.Spawn();
+            using var list_vertex = RecycleListVO<Vector3>.Create();
+            using var list_param_vertics = RecycleListVO<Vector3>.Create();
+            using var list_uvs = RecycleListVO<Vector2>.Create();
+            using var list_indics = RecycleListVO<int>.Create();
+            using var list_colors = RecycleListVO<Color>.Create();
+            using var list_normals = RecycleListVO<Vector3>.Create();
             var context = new SeqFrameContext(texture.width, texture.height) {
                 flip = dir.flip,
                 uvs = list_uvs.list,

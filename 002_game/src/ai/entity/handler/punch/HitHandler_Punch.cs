@@ -10,6 +10,7 @@ using game.mono.data;
 using game.physic;
 using pure.utils.mathTools;
 using pure.utils.task;
+using game.ai.machine.vo;
 using ActionMode =game.mono.data.ActionMode;
     
 namespace game.ai.entity.handler.punch
@@ -20,10 +21,10 @@ namespace game.ai.entity.handler.punch
         private readonly int _uuid;
         private HitInfo _info;
         private IModelEntity _self;
-        private HitAnimationTime _hitTime = null;
+        private HitAnimationTime _hitTime;
         private int _collideBuff = -1;
         private readonly TaskSequence<context> _tasks;
-        private PhysicMode _mode = PhysicMode.Default;
+        private PhysicMode _mode = 0;
         private stage_vo _stageVo = new stage_vo(hit_stage.Stand);
         private Vector3 _position;
         private Vector3 _velocity;
@@ -654,7 +655,7 @@ namespace game.ai.entity.handler.punch
             IModelEntity target = this._self;
             if (target == null) return;
             
-            BuffResult result = BridgeSkillUtils.ExcuteBuff(caster.id, target.id, _collideBuff, BuffExecuteReason.CollideHit);
+            FightResult result = BridgeSkillUtils.ExcuteBuff(caster.id, target.id, _collideBuff, BuffExecuteReason.CollideHit);
             if (result.isTargetDead)
             {
                 // A buff that kills the target makes this hit deadly, so the sequence skips the

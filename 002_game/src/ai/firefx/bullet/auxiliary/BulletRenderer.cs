@@ -71,7 +71,7 @@ namespace game.ai.firefx.bullet.auxiliary
             var p = FileTools.GetFileName(_asset);
             GameObject prefab;
             
-            if (!GameObjectPool.TryGetPrefab(p, LifeMode.FasterUnload, out prefab))
+            if (!GameObjectPool.TryGetPrefab(p, LifeMode.SceneLife, out prefab))
             {
                 var loader = AssetUtils.Load<GameObject>(_asset);
                 while (!loader.isDone)
@@ -87,7 +87,7 @@ namespace game.ai.firefx.bullet.auxiliary
                 }
             }
 
-            var go = GameObjectPool.Get(prefab, LifeMode.FasterUnload);
+            var go = GameObjectPool.Get(prefab, LifeMode.SceneLife);
             _bullet.name = prefab.name;
             _transform = go.transform;
             _fx = go.GetComponentInChildren<FxBulletPrefab_Dll>();

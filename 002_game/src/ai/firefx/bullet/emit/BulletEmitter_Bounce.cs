@@ -148,13 +148,13 @@ namespace game.ai.firefx.bullet.emit {
       if ((countSource & BuffPropertySource.Self) != 0)
         numBounce += maxBounce;
       if ((countSource & BuffPropertySource.Buff) != 0)
-        numBounce += (int) input.fxSource.getBuffProperty(PropertyType.BounceTime);
+        numBounce += (int) input.fxSource.getBuffProperty((int)BuffProperty.BulletBounceCount);
 
       var fRange = 0f;
       if ((rangeSource & BuffPropertySource.Self) != 0)
         fRange += bounceRange;
       if ((rangeSource & BuffPropertySource.Buff) != 0) {
-        fRange += input.fxSource.getBuffProperty(PropertyType.BounceRadius);
+        fRange += input.fxSource.getBuffProperty((int)BuffProperty.BulletBounceRange);
       }
 
       var cntBounce = first

@@ -44,9 +44,7 @@ namespace game.ai.machine.action.assist {
 
 			var mode = target.mode;
 
-			if (mode != ActionMode.Attack &&
-				mode != ActionMode.Release &&
-				mode != ActionMode.Shot) return false;
+			if (mode != ActionMode.Attack) return false;
 
 			return true;
 		}

@@ -8,6 +8,7 @@ using pure.behavior;
 using pure.stateMachine.machine;
 
 using UnityEngine;
+using pure.database.structure.tree;
 
 namespace game.ai.machine.action.chase {
     /// <summary>

@@ -13,6 +13,7 @@ using pure.utils.mathTools;
 using System.Collections.Generic;
 
 using UnityEngine;
+using pure.database.structure.tree;
 
 namespace game.ai.machine.action.chase {
     /// <summary>
@@ -125,7 +126,7 @@ namespace game.ai.machine.action.chase {
                 Vector2 max = Vector2.one * 5;
                 Rect rect = new Rect(tpos.ToVec2() - max, max * 2);
                 Vector2 dir = (tpos - _model.position).ToVec2();
-                using (var scope = ListPool<IModelEntity>.fetch.use()) {
+                using (var scope = new RecycleListVO<IModelEntity>()) {
                     List<IModelEntity> result = scope.list;
                     aoi.GetObjectInArea(rect, result);
                     // The detour distance starts at 2 squared and grows to the squared distance of

@@ -5,6 +5,7 @@ using game.mono.data;
 
 using pure.behavior;
 using pure.stateMachine.machine;
+using pure.database.structure.tree;
 
 
 namespace game.ai.machine.action.client {

@@ -24,7 +24,7 @@ namespace game.ai.machine.action.core
             context.status = CompStatus.RUNING;
             // A new renderer is created on every start, so a restart without removeAsExit leaves
             // the earlier one attached.
-            context.renderer = new AuxRenderer(prefab, body, bone)
+            context.renderer = new AuxRenderer(prefab, body, bone, double.MaxValue)
             {
                 offset = offset,
             };

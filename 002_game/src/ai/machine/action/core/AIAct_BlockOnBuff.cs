@@ -45,8 +45,8 @@ namespace game.ai.machine.action.core
         {
             // Mode None means no buff at all. Any other mode matches when it shares at least one
             // flag with the entity's buffs.
-            return mode == BuffControlMode.None
-                    ? model.buffMode == BuffControlMode.None
+            return mode == (BuffControlMode)0
+                    ? model.buffMode == (BuffControlMode)0
                     : (model.buffMode & mode) != 0;
         }
     }

@@ -29,7 +29,7 @@ namespace game.ai.machine.action.core
             if (!AssetUtils.Contains<GameObject>(prefab))return;
             // The prefab is read only after Contains has confirmed it, so the read is not expected
             // to miss here.
-            var gObj= AssetUtils.Read<GameObject>(prefab,AssetLife.Normal);
+            var gObj= AssetUtils.Read<GameObject>(prefab,AssetLife.SceneLife);
             model.Attach(new SimpleLabel(gObj)).Add(new LabelDeco_Lua(lua));
         }
 

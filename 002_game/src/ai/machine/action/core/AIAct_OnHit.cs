@@ -14,7 +14,7 @@ using UnityEngine;
 namespace game.ai.machine.action.core
 {
     /// <summary>
-    /// Waits out a hit reaction. It stays Pending until the hit collection stops running or the
+    /// Waits out a hit reaction. It stays RUNING until the hit collection stops running or the
     /// reaction is broken out of.
     /// </summary>
     public class AIAct_OnHit : CpxAction
@@ -53,8 +53,8 @@ namespace game.ai.machine.action.core
             switch (model.mode)
             {
                 case ActionMode.Dead:
-                case ActionMode.FakeDie:
-                case ActionMode.Born:
+                case ActionMode.FakeDead:
+                case ActionMode.InActivate:
                     return false;
             }
             var hitFrame = hit.breakFrame;
@@ -71,7 +71,7 @@ namespace game.ai.machine.action.core
         }
         
         /// <summary>
-        /// Runs only while Pending. It completes when the hit ends, or clears the collection once
+        /// Runs only while RUNING. It completes when the hit ends, or clears the collection once
         /// the break unlock succeeds.
         /// </summary>
         private static void move_next(IBTContext ctx,IModelEntity model)

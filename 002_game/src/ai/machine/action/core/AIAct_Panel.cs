@@ -6,7 +6,7 @@ using pure.stateMachine.machine;
 namespace game.ai.machine.action.core
 {
     /// <summary>
-    /// Opens or closes a named panel on start. Blocking mode keeps the node Pending, so it never
+    /// Opens or closes a named panel on start. Forever mode keeps the node RUNING, so it never
     /// completes by itself.
     /// </summary>
     public class AIAct_Panel : CpxAction
@@ -28,10 +28,10 @@ namespace game.ai.machine.action.core
             }
             switch (runMode)
             {
-                case RunMode.Non:
+                case RunMode.Once:
                     ctx.status = CompStatus.COMPLETE;
                     break;
-                case RunMode.Blocking:
+                case RunMode.Forever:
                     ctx.status = CompStatus.RUNING;
                     break;
                 default:

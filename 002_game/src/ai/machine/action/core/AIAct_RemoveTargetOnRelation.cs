@@ -44,7 +44,7 @@ namespace game.ai.machine.action.core
         {
             var ctx = GetContext<Context>(input);
             var model = input.GetEntity<IModelEntity>();
-            ctx.relation = Relation.Non;
+            ctx.relation = Relation.None;
             ctx.target = model.targets.Get(type);
             if (ctx.target!=null)
             {

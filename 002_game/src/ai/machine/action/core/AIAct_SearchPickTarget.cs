@@ -113,8 +113,8 @@ namespace game.ai.machine.action.core
                 switch (m.mode)
                 {
                     case ActionMode.Dead:
-                    case ActionMode.FakeDie:
-                    case ActionMode.Born:
+                    case ActionMode.FakeDead:
+                    case ActionMode.InActivate:
                         return false;
                 }
                 Aux_Drop aux;

@@ -10,12 +10,13 @@ using pure.utils.mathTools;
 using System.Collections.Generic;
 
 using UnityEngine;
+using pure.database.structure.tree;
 
 namespace game.ai.machine.action.core {
 
     /// <summary>
     /// Behaviour-tree action that picks the nearest entity passing the filter and stores it under
-    /// targetType. It keeps running while the status stays opening, and a failed search leaves the
+    /// targetType. It keeps running while the status stays RUNING, and a failed search leaves the
     /// stored target unchanged.
     /// </summary>
     public class AIAct_SearchTarget : CpxAction {
@@ -54,7 +55,7 @@ namespace game.ai.machine.action.core {
             if (ctx.status != CompStatus.RUNING) return;
             IAoi aoi = SceneCenter.aoi;
             if (aoi == null) return;
-            using (var scope = ListPool<IModelEntity>.fetch.use()) {
+            using (var scope = new RecycleListVO<IModelEntity>()) {
                 List<IModelEntity> result = scope.list;
                 Rect rect = new Rect();
                 Vector2 size = Vector2.one * ctx.range;
@@ -109,9 +110,8 @@ namespace game.ai.machine.action.core {
                 if (m == _me) return false;
                 if (m.isDisposed) return false;
                 switch (m.mode) {
-                    case mono.data.ActionMode.dead:
                     case mono.data.ActionMode.Dead:
-                    case mono.data.ActionMode.Picked:
+                    case mono.data.ActionMode.InActivate:
                         return false;
                 }
                 if ((m.entityType & _cpx.type) == 0) return false;

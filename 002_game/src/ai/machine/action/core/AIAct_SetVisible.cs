@@ -2,6 +2,7 @@ using game.ai.entity;
 
 using pure.behavior;
 using pure.stateMachine.machine;
+using pure.database.structure.tree;
 
 namespace game.ai.machine.action.core {
 

@@ -94,8 +94,6 @@ namespace game.ai.machine.action.host
                 return null;
             // A character that is dead, reviving or running a selected execution gets no focus.
             if (model.mode == ActionMode.Dead 
-                || model.mode == ActionMode.WaitForRevive 
-                || model.mode == ActionMode.Revive
                 || model.mode == ActionMode.ExecuteSelected)
                 return null;
             using (var _ = new RecycleListVO<IModelEntity>())
@@ -212,7 +210,7 @@ namespace game.ai.machine.action.host
                 }
 
                 // Plot mode is filtered here but not in the check on the searcher itself.
-                if (e.mode == ActionMode.Dead || e.mode == ActionMode.WaitForRevive || e.mode == ActionMode.Plot) return false;
+                if (e.mode == ActionMode.Dead || e.mode == ActionMode.Plot) return false;
 
                 if ((_me.GetRelationTo(e) & _cpx.relation) == 0)
                 {

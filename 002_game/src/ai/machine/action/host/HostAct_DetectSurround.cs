@@ -50,7 +50,7 @@ namespace game.ai.machine.action.host
             ActionMode mode = model.mode;
             // While the model is in any Execute mode, no candidate is picked, which Lua sees as
             // "no target" (-1).
-            if (mode == ActionMode.Execute || mode == ActionMode.ExecuteMove || mode == ActionMode.ExecuteLocked || mode == ActionMode.ExecuteSelected) return null;
+            if (mode == ActionMode.Execute || mode == ActionMode.ExecuteSelected) return null;
             using (var la = new RecycleListVO<ISceneObject>())
             {
                 List<ISceneObject> list = la.list;

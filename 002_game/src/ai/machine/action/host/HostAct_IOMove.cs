@@ -55,8 +55,8 @@ namespace game.ai.machine.action.host
         {
             var col = model.operation;
             if (!col.TryGet(OperationCode.Move, out OperationVO io)) return;
-            // Started marks a press in progress, and moving remembers it from the previous tick.
-            var clicked = ((IOAction) io.io & IOAction.Started) != 0;
+            // Hold marks a press in progress, and moving remembers it from the previous tick.
+            var clicked = ((IOAction) io.io & IOAction.Hold) != 0;
             if (clicked)
             {
                 if (!ctx.moving)
@@ -68,8 +68,8 @@ namespace game.ai.machine.action.host
             }
             else if (ctx.moving)
             {
-                // End arriving after a press is treated as a click.
-                var clickStart = ((IOAction) io.io & IOAction.End) != 0;
+                // Up arriving after a press is treated as a click.
+                var clickStart = ((IOAction) io.io & IOAction.Up) != 0;
                 if (clickStart)
                 {
                     on_click(io, model, input);

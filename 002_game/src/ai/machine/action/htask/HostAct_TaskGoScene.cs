@@ -9,6 +9,7 @@ using game.manager;
 using game.mono.mono;
 using game.physic;
 using UnityEngine;
+using game.mono.range;
 
 namespace game.ai.machine.action.htask
 {
@@ -109,7 +110,7 @@ namespace game.ai.machine.action.htask
             // Sphere ranges use a radius shrunk by 0.3 so the host stops well inside the trigger,
             // e.g. radius 2 means closer than 1.7.
             return tel.range.mode switch {
-                NavRangeMode.Sphere => (tel.transform.position - entity.position).magnitude < (tel.range.radius - 0.3),
+                RangeMode.Round => (tel.transform.position - entity.position).magnitude < (tel.range.radius - 0.3),
                 _                   => tel.InArea(entity.position),
             };
         }

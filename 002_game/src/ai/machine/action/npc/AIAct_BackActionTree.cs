@@ -8,6 +8,7 @@ using pure.stateMachine.machine;
 using pure.utils.animation;
 using pure.utils.mathTools;
 using UnityEngine;
+using pure.database.structure.tree;
 
 namespace game.ai.machine.action.npc {
     
@@ -49,20 +50,20 @@ namespace game.ai.machine.action.npc {
             ActionCollection lib = model.actionCollection;
             if (!lib.TryGet(mode, ActionPhase.Normal, out var tree) || 
                 (tree.backMode & BackMode.BackTree) == 0) {
-                ctx.status = BTContext.Status.Failure;
+                ctx.status = CompStatus.FAILURE;
                 return;
             }
 
             var runner = lib.GetCachedRunner(tree);
             if (runner == null ||
                 (runner.position - model.position).ToVec2().sqrMagnitude < 0.01) {
-                ctx.status = BTContext.Status.Success;
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
             // If no Back speed is found, speedData stays at its default value.
             model.physic.TryGetSpeed(ActionMode.Back, out ctx.speedData);
-            ctx.status = BTContext.Status.Running;
+            ctx.status = CompStatus.RUNING;
 
             ctx.finding = find_path(model, ctx, runner.position);
         }
@@ -106,7 +107,7 @@ namespace game.ai.machine.action.npc {
             if (ctx.runner == null) return;
             ctx.runner.Tick(now);
             if (ctx.runner.Done) {
-                ctx.status = BTContext.Status.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
 

@@ -8,6 +8,7 @@ using pure.stateMachine.machine;
 using pure.utils.animation;
 using pure.utils.mathTools;
 using UnityEngine;
+using pure.database.structure.tree;
 
 namespace game.ai.machine.action.npc {
     /// <summary>
@@ -43,7 +44,7 @@ namespace game.ai.machine.action.npc {
             if (handler.error) {
                 // A failed path search ends as Success, so a failed return does not block the
                 // behaviour.
-                ctx.status = BTContext.Status.Success;
+                ctx.status = CompStatus.COMPLETE;
                 handler.Log();
                 yield break;
             }
@@ -61,7 +62,7 @@ namespace game.ai.machine.action.npc {
         protected override void OnStart(CpxInput input, CpxOutput output) {
             var ctx = GetContext<Context>(input);
             // Starts as Success, so every early return below completes at once.
-            ctx.status = BTContext.Status.Success;
+            ctx.status = CompStatus.COMPLETE;
             IModelEntity model = input.GetEntity<IModelEntity>();
             model.targets.Back();
             if (!(model.data is Aux_Npc aux)) return;
@@ -74,7 +75,7 @@ namespace game.ai.machine.action.npc {
             model.physic.TryGetSpeed(ActionMode.Back, out ctx.speedData);
             ctx.speed.entity = model;
             ctx.speed.origin = ctx.speedData.speed;
-            ctx.status = BTContext.Status.Running;
+            ctx.status = CompStatus.RUNING;
             // The search only starts in tick, since coroutine bodies run on the first MoveNext.
             ctx.process = find_path(ctx, model);
         }
@@ -95,7 +96,7 @@ namespace game.ai.machine.action.npc {
 
         private static void tick(Context ctx, CpxInput input) {
             // Once the status has left Running, the process and runner are not touched again.
-            if (ctx.status != BTContext.Status.Running) return;
+            if (ctx.status != CompStatus.RUNING) return;
             if (ctx.process != null && !ctx.process.MoveNext()) {
                 ctx.process = null;
             }
@@ -110,7 +111,7 @@ namespace game.ai.machine.action.npc {
                 // exit it a second time.
                 ctx.runner.Exit();
                 ctx.runner = null;
-                ctx.status = BTContext.Status.Success;
+                ctx.status = CompStatus.COMPLETE;
             }
         }
     }

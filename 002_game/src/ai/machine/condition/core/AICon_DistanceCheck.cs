@@ -30,9 +30,9 @@ namespace game.ai.machine.condition.core {
                 // NotEqual are mostly useful for a distance of zero.
                 case ValueCompareType.Equal:
                     return flag.Equals(distance);
-                case ValueCompareType.GreaterEqual:
+                case ValueCompareType.GreatEqual:
                     return flag >= distance;
-                case ValueCompareType.Larger:
+                case ValueCompareType.Great:
                     return flag > distance;
                 case ValueCompareType.NotEqual:
                     return !flag.Equals(distance);

@@ -24,9 +24,8 @@ namespace game.ai.machine.condition.core {
             var tar = model.targets.Get(type);
             if (tar == null || tar.isDisposed) return false;
             switch (tar.mode) {
-                case ActionMode.Unknown:
+                case ActionMode.InActivate:
                 case ActionMode.Dead:
-                case ActionMode.Hide:
                     return false;
                 // A target that is being executed counts only for the entity recorded as its
                 // executor.

@@ -6,7 +6,7 @@ namespace game.ai.machine.condition.core {
     /// Passes when the scene's special mode shares any bit with mode.
     /// </summary>
     public class AICon_InSceneSpecialMode : CpxCondition {
-        public SceneSpecialMode mode = SceneSpecialMode.Base;
+        public SceneSpecialMode mode = SceneSpecialMode.None;
 
 
         public bool compare;
