@@ -124,8 +124,8 @@ public static class Boot
 			// A few frames more, for the view the login opens.
 			if (after >= 0 && ++after > 30)
 				return true;
-			// The game's own flow stalls after an error (it waits forever); two quiet seconds end it.
-			if (after < 0 && lastError != null && DateTime.UtcNow - s_logAt > TimeSpan.FromSeconds(2))
+			// The game's own flow stalls after an error (it waits forever); five quiet seconds end it.
+			if (after < 0 && lastError != null && DateTime.UtcNow - s_logAt > TimeSpan.FromSeconds(5))
 				return false;
 			Thread.Sleep(1);
 		}

@@ -23,6 +23,7 @@ namespace XLua
         /// </summary>
         public static void Init()
         {
+            var _ = gen_reg_dumb_obj;
         }
     }
 }

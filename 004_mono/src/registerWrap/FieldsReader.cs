@@ -64,7 +64,7 @@ namespace registerWrap
 
         private static bool serialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsNotSerialized || f.Name.IndexOf('<') >= 0) return false;
+            if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.Name.IndexOf('<') >= 0) return false;
             if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
             var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
             return !(typeof(CpxCore).IsAssignableFrom(t) || typeof(TreeCore).IsAssignableFrom(t) ||

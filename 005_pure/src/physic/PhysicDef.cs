@@ -6,7 +6,9 @@ namespace pure.physic
     public enum Movement
     {
         Run,
-        Jump
+        Jump,
+        // standing still
+        Stop
     }
 
     /// <summary>

@@ -32,6 +32,25 @@ namespace UnityEngine
 
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
+        readonly Dictionary<string, AnimationClip> m_Overrides = new Dictionary<string, AnimationClip>();
+
+        // the clip overriding the controller's clip of that name, else that original clip; set null
+        // to go back to the original
+        public AnimationClip this[string name]
+        {
+            get
+            {
+                if (m_Overrides.TryGetValue(name, out AnimationClip c)) return c;
+                foreach (AnimationClip o in animationClips)
+                    if (o != null && o.name == name) return o;
+                return null;
+            }
+            set
+            {
+                if (value == null) m_Overrides.Remove(name);
+                else m_Overrides[name] = value;
+            }
+        }
     }
 
     public sealed class AnimatorControllerParameter
@@ -129,34 +148,149 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Animation : Behaviour
+    // one clip's playback in a legacy Animation: time runs with Time.time while the state is enabled
+    // (playing); a Once/Default clip stops and rewinds at its end, ClampForever holds at the end, Loop
+    // and PingPong run on (normalizedTime past 1). A clip without length is at its end once it plays.
+    // Like Unity's TrackedReference it reads as false / == null once its clip or Animation is gone.
+    public sealed class AnimationState
+    {
+        readonly Animation m_Animation;
+        internal readonly string m_Name;
+        float m_Time;
+        float m_Since;
+        bool m_Enabled;
+
+        internal AnimationState(Animation animation, string name) { m_Animation = animation; m_Name = name; }
+
+        internal AnimationClip clip => m_Animation.GetClip(m_Name) ?? (m_Animation.clip != null && m_Animation.clip.name == m_Name ? m_Animation.clip : null);
+        bool exists => m_Animation && clip != null;
+
+        public bool enabled
+        {
+            get { Advance(); return m_Enabled; }
+            set
+            {
+                Advance();
+                if (value && !m_Enabled) m_Since = Time.time;
+                m_Enabled = value;
+            }
+        }
+
+        public float normalizedTime
+        {
+            get
+            {
+                Advance();
+                float length = clip != null ? clip.length : 0f;
+                if (length <= 0f) return m_Enabled ? 1f : 0f;
+                return m_Time / length;
+            }
+            set
+            {
+                Advance();
+                float length = clip != null ? clip.length : 0f;
+                m_Time = value * length;
+                m_Since = Time.time;
+            }
+        }
+
+        // brings m_Time up to Time.time
+        void Advance()
+        {
+            if (!m_Enabled) return;
+            float now = Time.time;
+            m_Time += now - m_Since;
+            m_Since = now;
+            AnimationClip c = clip;
+            if (c == null || c.length <= 0f) return;
+            WrapMode mode = c.wrapMode != WrapMode.Default ? c.wrapMode : m_Animation.wrapMode;
+            if (m_Time < c.length || mode == WrapMode.Loop || mode == WrapMode.PingPong) return;
+            if (mode == WrapMode.ClampForever) { m_Time = c.length; return; }
+            m_Time = 0f;
+            m_Enabled = false;
+        }
+
+        internal void Rewind() { Advance(); m_Time = 0f; m_Since = Time.time; }
+
+        public static implicit operator bool(AnimationState exists) => !ReferenceEquals(exists, null) && exists.exists;
+
+        public static bool operator ==(AnimationState x, AnimationState y)
+        {
+            bool xn = !x, yn = !y;
+            if (xn || yn) return xn && yn;
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(AnimationState x, AnimationState y) => !(x == y);
+        public override bool Equals(object other) => other is AnimationState s ? this == s : other == null && !this;
+        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+    }
+
+    public sealed class Animation : Behaviour, System.Collections.IEnumerable
     {
         readonly Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
-        string m_Playing;
+        readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool isPlaying => m_Playing != null;
+        public bool isPlaying
+        {
+            get
+            {
+                foreach (AnimationState s in this)
+                    if (s.enabled) return true;
+                return false;
+            }
+        }
 
         public void AddClip(AnimationClip clip, string newName) => m_Clips[newName] = clip;
         public AnimationClip GetClip(string name) => m_Clips.TryGetValue(name, out AnimationClip c) ? c : null;
+
+        // the state of the clip of that name (the added clips and the default clip), null if none
+        public AnimationState this[string name]
+        {
+            get
+            {
+                if (name == null || (!m_Clips.ContainsKey(name) && (clip == null || clip.name != name))) return null;
+                if (!m_States.TryGetValue(name, out AnimationState s)) m_States[name] = s = new AnimationState(this, name);
+                return s;
+            }
+        }
+
+        // one state per clip: the default clip first, then the added ones
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            var states = new List<AnimationState>();
+            if (clip != null && !m_Clips.ContainsKey(clip.name)) states.Add(this[clip.name]);
+            foreach (string name in m_Clips.Keys) states.Add(this[name]);
+            return states.GetEnumerator();
+        }
 
         public bool Play() => Play(PlayMode.StopSameLayer);
         public bool Play(PlayMode mode)
         {
             if (clip == null) return false;
-            m_Playing = clip.name;
-            return true;
+            return Play(clip.name, mode);
         }
         public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
+        // stops the others; a state already playing goes on without rewinding, as in Unity
         public bool Play(string animation, PlayMode mode)
         {
-            if (!m_Clips.ContainsKey(animation)) return false;
-            m_Playing = animation;
+            AnimationState state = this[animation];
+            if (state == null) return false;
+            foreach (AnimationState s in this)
+                if (s != state && s.enabled) { s.enabled = false; s.Rewind(); }
+            state.enabled = true;
             return true;
         }
-        public void Stop() => m_Playing = null;
-        public void Rewind() { }
+        public void Stop()
+        {
+            foreach (AnimationState s in this) { s.enabled = false; s.Rewind(); }
+        }
+        public void Rewind()
+        {
+            foreach (AnimationState s in this) s.Rewind();
+        }
         public void Sample() { }
     }
 

@@ -19,6 +19,8 @@ namespace UnityEngine
 
         public void Play() => m_StartedAt = Time.time;
         public void PlayDelayed(float delay) => m_StartedAt = Time.time + delay;
+        // delay in samples of the clip's frequency
+        public void Play(ulong delay) => PlayDelayed(clip != null && clip.frequency > 0 ? delay / (float)clip.frequency : 0f);
         public void Stop() => m_StartedAt = -1f;
     }
 

@@ -79,7 +79,7 @@ namespace game.ai.auxliliary
             try_findpath(now);
             // Unity's overloaded bool check, so a pooled or destroyed arrow also counts as absent.
             if (!_obj) return;
-            if (_hasnext && ((IMovable) _entity).movement == Movement.Idle)
+            if (_hasnext && ((IMovable) _entity).movement == Movement.Stop)
             {
                 GameObjectUtils.SetActive(_obj, true);
                 var dir = _next - ((IMovable) _entity).position;

@@ -238,6 +238,28 @@ namespace pure.utils.mathTools
         }
 
         /// <summary>
+        /// True when some of the bounds is in the camera's view: the viewport rect of its corners
+        /// in front of the camera overlaps the viewport.
+        /// </summary>
+        public static bool InCamera(this Camera cam, Bounds bounds)
+        {
+            var min = bounds.min;
+            var max = bounds.max;
+            float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
+            var any = false;
+            for (int i = 0; i < 8; i++)
+            {
+                var corner = new Vector3((i & 1) == 0 ? min.x : max.x, (i & 2) == 0 ? min.y : max.y, (i & 4) == 0 ? min.z : max.z);
+                var v = cam.WorldToViewportPoint(corner);
+                if (v.z <= 0) continue;
+                any = true;
+                x0 = Mathf.Min(x0, v.x); y0 = Mathf.Min(y0, v.y);
+                x1 = Mathf.Max(x1, v.x); y1 = Mathf.Max(y1, v.y);
+            }
+            return any && x1 >= 0 && x0 <= 1 && y1 >= 0 && y0 <= 1;
+        }
+
+        /// <summary>
         /// The world point as a local point of rect seen through uiCam (null for an overlay
         /// canvas). False when the point is behind the world camera.
         /// </summary>
