@@ -84,12 +84,16 @@ public static class Pack
 			address.bundleName = (string)jo["bundle"];
 			return asset;
 		}
-		var bytes = File.ReadAllBytes(Path.Combine(data, asset.file));
 		var file = (IFileAsset)asset;
 		file.version = ver;
+		file.storge = AssetStorge.Stream;
+		// A bundle is a folder here (the stand-in's form): it ships in the package and has no hash.
+		var path = Path.Combine(data, asset.file);
+		if (Directory.Exists(path))
+			return asset;
+		var bytes = File.ReadAllBytes(path);
 		file.fileSize = bytes.Length;
 		file.hashCode = HashCode.Parse(Convert.ToHexString(MD5.HashData(bytes)).ToLowerInvariant());
-		file.storge = AssetStorge.Stream;
 		if (asset is Asset_Bundle bundle && jo["dependencies"] is JsonArray deps)
 			bundle.dependencies = deps.Select(d => (string)d).ToArray();
 		return asset;

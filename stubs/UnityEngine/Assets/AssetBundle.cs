@@ -1,10 +1,15 @@
 // Unity stand-in: asset bundles, TextAsset, Resources. There is no engine bundle format here: a bundle
 // is a folder (or a file, which holds no assets), and each file in the folder is an asset named by its
-// file name without extension: "*.shader" files are shaders (Shader.Find of that name), every other
-// file is a TextAsset of its bytes. Loads complete at once; the async forms are done on return.
+// file name without extension: "*.shader" files are shaders (Shader.Find of that name), "*.prefab" files
+// are blank placeholder GameObjects (the art is not shipped), "*.asset" files are ScriptableObjects
+// written as JSON {"type": "Namespace.Type, assembly", "fields": {name: value}} (a field value that is
+// itself such an object is another ScriptableObject), every other file is a TextAsset of its bytes.
+// Loads complete at once; the async forms are done on return.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -22,14 +27,56 @@ namespace UnityEngine
             {
                 b = new AssetBundle(Path.GetFileName(path.TrimEnd('/', '\\')));
                 foreach (string f in Directory.GetFiles(path, "*", SearchOption.AllDirectories))
-                    b.m_Assets.Add(f.EndsWith(".shader", StringComparison.OrdinalIgnoreCase)
-                        ? (Object)Shader.Find(Path.GetFileNameWithoutExtension(f))
-                        : new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileNameWithoutExtension(f) });
+                    b.m_Assets.Add(LoadAsset(f));
             }
             else if (File.Exists(path)) b = new AssetBundle(Path.GetFileName(path));
             if (b == null) Debug.LogError($"Unable to open archive file: {path}");
             else s_Loaded.Add(b);
             return b;
+        }
+
+        static Object LoadAsset(string file)
+        {
+            string name = Path.GetFileNameWithoutExtension(file);
+            switch (Path.GetExtension(file).ToLowerInvariant())
+            {
+                case ".shader":
+                    return Shader.Find(name);
+                case ".prefab":
+                    // a prefab lives outside the scenes: kept across scene loads, no lifecycle
+                    var go = new GameObject(name);
+                    Object.DontDestroyOnLoad(go);
+                    return go;
+                case ".asset":
+                    using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+                    {
+                        Object asset = FromJson(doc.RootElement);
+                        asset.name = name;
+                        return asset;
+                    }
+                default:
+                    return new TextAsset(File.ReadAllBytes(file)) { name = name };
+            }
+        }
+
+        static ScriptableObject FromJson(JsonElement e)
+        {
+            string typeName = e.GetProperty("type").GetString();
+            Type type = Type.GetType(typeName);
+            if (type == null)
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                    if ((type = a.GetType(typeName.Split(',')[0].Trim())) != null) break;
+            if (type == null) throw new TypeLoadException($"asset type {typeName} not found");
+            var o = (ScriptableObject)Activator.CreateInstance(type, true);
+            if (e.TryGetProperty("fields", out JsonElement fields))
+                foreach (JsonProperty p in fields.EnumerateObject())
+                {
+                    FieldInfo f = type.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                        ?? throw new MissingFieldException(typeName, p.Name);
+                    f.SetValue(o, p.Value.ValueKind == JsonValueKind.Object ? FromJson(p.Value) : p.Value.Deserialize(f.FieldType));
+                }
+            ObjectCloner.FillSerializedNulls(o);
+            return o;
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)

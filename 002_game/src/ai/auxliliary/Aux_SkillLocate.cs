@@ -141,7 +141,7 @@ namespace game.ai.auxliliary
 				return;
 			}
 
-			var go = GameObjectPool.Get(prefab, LifeMode.LongLife);
+			var go = GameObjectPool.Get(prefab, LifeMode.SceneLife);
 			GameObjectUtils.SetActive(go, true);
 			var particle = go.GetComponent<FxBulletPrefab_Dll>();
 			if (particle)

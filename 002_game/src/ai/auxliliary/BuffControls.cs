@@ -218,7 +218,7 @@ namespace game.ai.auxliliary
 				return;
 			}
 
-			_go = GameObjectPool.Get(prefab, LifeMode.LongLife);
+			_go = GameObjectPool.Get(prefab, LifeMode.SceneLife);
 			GameObjectUtils.SetActive(_go, true);
 			var particle = _go.GetComponent<FxBulletPrefab_Dll>();
 			if (particle) particle.Play();
@@ -299,7 +299,7 @@ namespace game.ai.auxliliary
 				return null;
 			}
 			
-			var go = GameObjectPool.Get(loader.prefab, LifeMode.LongLife);
+			var go = GameObjectPool.Get(loader.prefab, LifeMode.SceneLife);
 			GameObjectUtils.SetActive(go, true);
 			var ps = go.GetComponent<FxBulletPrefab_Dll>();
 			if(ps)ps.Play();

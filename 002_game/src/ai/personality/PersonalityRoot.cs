@@ -40,7 +40,7 @@ namespace game.ai.personality
 				s_input.extraMessage = vo.messages;
 				s_input.debuging = vo.debug;
 				var re = base.Update(s_input, s_output);
-				// Only a Succeed result yields a task; any other status gives null.
+				// Only a Success result yields a task; any other status gives null.
 				var task = re == BehaviorStatus.Success ? s_output.nextTask : null;
 				return task;
 			}

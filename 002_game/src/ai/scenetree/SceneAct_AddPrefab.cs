@@ -48,7 +48,7 @@ namespace game.ai.scenetree
             {
                 context.status = CompStatus.COMPLETE;
             }
-            // Once started in normal mode, this returns RUNNING until input.mode becomes Quick.
+            // Once started in normal mode, this returns Running until input.mode becomes Quick.
             return context.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Running;
         }
         private class Context : BTContext

@@ -61,7 +61,7 @@ namespace game.ai.scenetree
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
         {
             var ctx = GetContext<Context>(input);
-            // The node finishes only once the host deactivates; until then it reports Processing.
+            // The node finishes only once the host deactivates; until then it reports Running.
             if (!input.host.active)
             {
                 ctx.status = CompStatus.COMPLETE;

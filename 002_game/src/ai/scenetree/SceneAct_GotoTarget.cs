@@ -190,7 +190,7 @@ namespace game.ai.scenetree
                 }
                 else update_runner(input.host,ctx,input.now);            
             }
-            // Any status other than Active, including Quick, is reported as Success.
+            // Any status other than RUNING, including COMPLETE, is reported as Success.
             return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : BehaviorStatus.Success;
         }
     }

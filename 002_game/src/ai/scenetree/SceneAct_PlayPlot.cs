@@ -35,8 +35,8 @@ namespace game.ai.scenetree
             var ctx = GetContext<Context>(input);
             if (ctx.status == CompStatus.RUNING)
             {
-                // If the plot object is destroyed, the status stays Flow, so the node keeps
-                // returning Flow.
+                // If the plot object is destroyed, the status stays RUNING, so the node keeps
+                // returning Running.
                 if (ctx.plot)
                 {
                     if (!ctx.plot.Done())

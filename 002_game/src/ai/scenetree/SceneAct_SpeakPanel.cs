@@ -5,7 +5,7 @@ using pure.database.structure.tree;
 namespace game.ai.scenetree
 {
     /// <summary>
-    /// Opens a panel for the host and keeps returning Flow until that panel is no longer active.
+    /// Opens a panel for the host and keeps returning Running until that panel is no longer active.
     /// </summary>
     public sealed class SceneAct_SpeakPanel : SceneActBase
     {
@@ -19,14 +19,14 @@ namespace game.ai.scenetree
             if (ctx.med != null)
             {
                 // opened stays false if the panel is not active right after Open. In that case
-                // OnUpdate returns Flow on every tick and never completes.
+                // OnUpdate returns Running on every tick and never completes.
                 ctx.opened = ctx.med.active;
                 ctx.status = CompStatus.RUNING;
 
             }
             else
             {
-                // If Open returns null, the status is set to Complete, but OnUpdate returns Flow
+                // If Open returns null, the status is set to COMPLETE, but OnUpdate returns Running
                 // while opened is false.
                 ctx.status = CompStatus.COMPLETE;
             }

@@ -785,7 +785,7 @@ namespace game.ai.scenetree
             }
             else
             {
-                // Waiting is allowed only in Normal mode. Quick passes resolve to True or False at
+                // Waiting is allowed only in Normal mode. Quick passes resolve to COMPLETE or FAILURE at
                 // once.
                 if (untilSuccess && mode == ProcessMode.Normal)
                 {

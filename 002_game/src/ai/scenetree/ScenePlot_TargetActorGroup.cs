@@ -17,7 +17,7 @@ namespace game.ai.scenetree
         public TargetObject[] targets; // 多个目标
         public bool lockHost = false;
         /// <summary>
-        /// Runs the act on every target; a missing target sets SKIP but the loop goes on, and any
+        /// Runs the act on every target; a missing target sets COMPLETE but the loop goes on, and any
         /// runner found overwrites it with RUNNING.
         /// </summary>
         protected override void OnStart(SceneInput input, SceneOutput output)

@@ -21,7 +21,7 @@ namespace game.ai.firefx.bullet
             DefaultContext ctx = GetContext<DefaultContext>(input);
             bool b = input.bulletLife.Compare(length, compare);
 
-            // A failed comparison is stored as Lost, which OnUpdate reports as Failure.
+            // A failed comparison is stored as FAILURE, which OnUpdate reports as Failure.
             ctx.status = b ? CompStatus.COMPLETE : CompStatus.FAILURE;
         }
 

@@ -22,7 +22,7 @@ namespace game.ai.firefx.bullet
 		public NpcType npcType;
 		protected override void OnStart(BulletInput input, BulletOutput output)
 		{
-			// Status Ignore ends this node at once; the target is picked here in OnStart and
+			// Status COMPLETE ends this node at once; the target is picked here in OnStart and
 			// OnUpdate only reports success.
 			GetContext<DefaultContext>(input).status = CompStatus.COMPLETE;
 

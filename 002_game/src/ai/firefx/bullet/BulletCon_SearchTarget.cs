@@ -70,7 +70,7 @@ namespace game.ai.firefx.bullet
 			
 			
 				input.DestroyBullet(sightData);
-				// Any new target ends with Ignore (success); with none, once gives Termination
+				// Any new target ends with COMPLETE (success); with none, once gives FAILURE
 				// (failure), otherwise searching goes on.
 				ctx.status= input.newTargets.Count>0 ? CompStatus.COMPLETE:(once?CompStatus.FAILURE:CompStatus.RUNING); 
 			}
@@ -89,7 +89,7 @@ namespace game.ai.firefx.bullet
 				}
 
 			}
-			// Ignore maps to Success, Executing to Running, anything else to Failure.
+			// COMPLETE maps to Success, RUNING to Running, anything else to Failure.
 			return ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : ctx.status==CompStatus.RUNING? BehaviorStatus.Running : BehaviorStatus.Failure;
 		}
 	}

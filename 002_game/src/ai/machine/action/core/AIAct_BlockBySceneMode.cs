@@ -6,7 +6,7 @@ using pure.database.structure.tree;
 namespace game.ai.machine.action.core
 {
     /// <summary>
-    /// Blocks, staying Executing, while the scene's special mode shares a flag with mode. It fails
+    /// Blocks, staying RUNING, while the scene's special mode shares a flag with mode. It fails
     /// from the first update after they no longer overlap.
     /// </summary>
     public class AIAct_BlockBySceneMode : CpxAction

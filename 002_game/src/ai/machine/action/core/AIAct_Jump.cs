@@ -60,7 +60,7 @@ namespace game.ai.machine.action.core
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            // The runner is advanced only while the action is Pending. When it is done, it is
+            // The runner is advanced only while the action is RUNING. When it is done, it is
             // exited and released before the action reports complete.
             if (ctx.status==CompStatus.RUNING)
             {

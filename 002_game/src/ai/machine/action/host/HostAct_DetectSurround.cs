@@ -146,7 +146,7 @@ namespace game.ai.machine.action.host
                     BridgeCallLua.SurroundNpc(-1,0);
                 }
             }
-            // Ready keeps the action alive so the scan repeats every tick.
+            // Running keeps the action alive so the scan repeats every tick.
             return BehaviorStatus.Running;
         }
     }

@@ -14,7 +14,7 @@ namespace game.ai.machine.action.host
     {
         
         /// <summary>
-        /// The time stamp is written only at start. The action then stays Ready and does not update
+        /// The time stamp is written only at start. The action then stays Running and does not update
         /// it again.
         /// </summary>
         protected override void OnStart(CpxInput input, CpxOutput output)

@@ -18,7 +18,7 @@ namespace game.ai.machine.action.host
     {
         /// <summary>
         /// Keeps pushing toward the blackboard destination every tick. It never finishes on its own
-        /// and always reports Ready.
+        /// and always reports Running.
         /// </summary>
         public float notifyInterval = 0.1f;
         public string notifier;

@@ -9,7 +9,7 @@ namespace game.ai.machine.action.host
 {
     /// <summary>
     /// Keeps the entity standing and, at intervals, picks a random idle animation mode by weight.
-    /// It stays Executing until it is stopped.
+    /// It stays RUNING until it is stopped.
     /// </summary>
     public sealed class HostAct_Stand : CpxAction
     {

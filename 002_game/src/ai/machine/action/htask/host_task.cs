@@ -20,7 +20,7 @@ using UnityEngine;
 namespace game.ai.machine.action.htask
 {
     /// <summary>
-    /// Base for queued walking tasks. Status moves Ready, then Running via Start, then ends once at
+    /// Base for queued walking tasks. Status moves IDLE, then RUNING via Start, then ends once at
     /// Success or Failed; the callback fires only on that final change.
     /// </summary>
     public abstract class HostTask
@@ -65,7 +65,7 @@ namespace game.ai.machine.action.htask
 
         /// <summary>
         /// Both Accomplish and Abort do nothing once the task has ended, so the callback never runs
-        /// twice. A task still Ready can also end this way.
+        /// twice. A task still IDLE can also end this way.
         /// </summary>
         public void Accomplish()
         {
