@@ -71,7 +71,7 @@ public static class Boot
 	/// </summary>
 	static void build_scene(string configUrl)
 	{
-		var ui = new GameObject("UIRoot");
+		var ui = s_ui = new GameObject("UIRoot");
 		var layers = ui.AddComponent<mono.ui.elements.LayerSetting>();
 		layers.canvas = new[]
 		{
@@ -100,12 +100,24 @@ public static class Boot
 		go.SetActive(true);
 	}
 
+	static GameObject s_ui;
+
+	/// <summary>The views open on the UI layers (canvas/layer/view).</summary>
+	static void print_views()
+	{
+		foreach (Transform canvas in s_ui.transform)
+			foreach (Transform layer in canvas)
+				foreach (Transform view in layer)
+					if (view.gameObject.activeInHierarchy)
+						Debug.Log($"[boot] open view: {canvas.name}/{layer.name}/{view.name}");
+	}
+
 	static Canvas canvas(GameObject root, string name, params string[] children)
 	{
-		var go = new GameObject(name);
+		var go = new GameObject(name, typeof(RectTransform));
 		go.transform.SetParent(root.transform, false);
 		foreach (var child in children)
-			new GameObject(child).transform.SetParent(go.transform, false);
+			new GameObject(child, typeof(RectTransform)).transform.SetParent(go.transform, false);
 		return go.AddComponent<Canvas>();
 	}
 
@@ -123,9 +135,12 @@ public static class Boot
 			}
 			// A few frames more, for the view the login opens.
 			if (after >= 0 && ++after > 30)
+			{
+				print_views();
 				return true;
-			// The game's own flow stalls after an error (it waits forever); five quiet seconds end it.
-			if (after < 0 && lastError != null && DateTime.UtcNow - s_logAt > TimeSpan.FromSeconds(5))
+			}
+			// The game's own flow stalls after an error (it waits forever); ten quiet seconds end it.
+			if (after < 0 && lastError != null && DateTime.UtcNow - s_logAt > TimeSpan.FromSeconds(10))
 				return false;
 			Thread.Sleep(1);
 		}

@@ -1,9 +1,10 @@
 // The build's packing step (example --pack, run after the build): turns the plain data in the data
 // folder into the catalogues the start reads, with the project's own writers, the way the game's
 // editor tools would: bundlejo.json -> bundle.ver and version.ver, lua/*.lua -> the Lua pack and its
-// index lua/meta64.bytes; and the server stand-in's copy of the same version (the server is not
-// newer): site/android/res/version.ver, bundle.ver, <major>_<minor>_<point>/bundle.ver and each
-// hot-update assembly as <file>.<hash>, where the pre-login's download looks for them.
+// index lua/meta64.bytes, tree/*.json -> the trees' binary form (tree/*.bytes); and the server
+// stand-in's copy of the same version (the server is not newer): site/android/res/version.ver,
+// bundle.ver, <major>_<minor>_<point>/bundle.ver and each hot-update assembly as <file>.<hash>, where
+// the pre-login's download looks for them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 using pure.assetdb;
+using pure.database.structure;
 using pure.refactor.serialize;
 using pure.utils.mathTools;
 using HashCode = pure.utils.mathTools.HashCode;
@@ -22,15 +24,17 @@ public static class Pack
 	public static void Run(string data, string site)
 	{
 		pack_lua(data, Asset_Lua.metaFile);
+		foreach (var tree in Directory.GetFiles(Path.Combine(data, "tree"), "*.json"))
+			pack_tree(tree, Path.ChangeExtension(tree, ".bytes"));
 		var jo = JsonNode.Parse(File.ReadAllText(Path.Combine(data, AssetDB.JSON_FILE))).AsObject();
 		var ver = version(jo["version"].AsArray());
 		File.WriteAllBytes(Path.Combine(data, VersionData.FILE), version_file(ver, version(jo["sdk"].AsArray())));
 		new AssetDBWriter(Path.Combine(data, AssetDB.BIN_FILE), catalogue(data, jo, ver)).Write();
-		Site(data, site, ver);
+		pack_site(data, site, ver);
 	}
 
 	/// <summary>The server stand-in's site for the data folder's assets at version ver.</summary>
-	public static void Site(string data, string site, long ver)
+	static void pack_site(string data, string site, long ver)
 	{
 		var jo = JsonNode.Parse(File.ReadAllText(Path.Combine(data, AssetDB.JSON_FILE))).AsObject();
 		var db = catalogue(data, jo, ver);
@@ -97,6 +101,57 @@ public static class Pack
 		if (asset is Asset_Bundle bundle && jo["dependencies"] is JsonArray deps)
 			bundle.dependencies = deps.Select(d => (string)d).ToArray();
 		return asset;
+	}
+
+	/// <summary>
+	/// A tree file as TreeDecoder reads it: the string pool block, then a block of canvases; a canvas
+	/// is its key, its root's type code and one block per child node; a node is its type code, its
+	/// fields as the node's reader reads them (in the JSON, in order: {"bool"|"int"|"string": value})
+	/// and one block per child. The type codes are the ones the hot-update's TreeWrap registers.
+	/// </summary>
+	static void pack_tree(string json, string to)
+	{
+		using var pool = new ValuePool<string>();
+		using var strings = new ByteArray();
+		using var canvases = new ByteArray();
+		foreach (var c in JsonNode.Parse(File.ReadAllText(json))["canvases"].AsArray())
+		{
+			using var canvas = new ByteArray();
+			canvas.WriteString((string)c["key"], pool);
+			canvas.WriteInt((int)c["type"]);
+			write_children(canvas, c, pool);
+			canvases.WriteByteArray(canvas);
+		}
+		for (int i = 0; i < pool.Count; i++)
+			strings.WriteString(pool[i]);
+		using var ba = new ByteArray();
+		ba.WriteByteArray(strings);
+		ba.WriteByteArray(canvases);
+		File.WriteAllBytes(to, ba.ToBuffer());
+	}
+
+	static void write_children(ByteArray parent, JsonNode node, ValuePool<string> pool)
+	{
+		if (node["children"] is not JsonArray children)
+			return;
+		foreach (var child in children)
+		{
+			using var ba = new ByteArray();
+			ba.WriteInt((int)child["type"]);
+			foreach (var field in child["fields"]?.AsArray() ?? new JsonArray())
+			{
+				var (kind, value) = field.AsObject().Single();
+				switch (kind)
+				{
+					case "bool": ba.WriteBool((bool)value); break;
+					case "int": ba.WriteInt((int)value); break;
+					case "string": ba.WriteString((string)value, pool); break;
+					default: throw new InvalidDataException($"{kind}: a field is bool, int or string");
+				}
+			}
+			write_children(ba, child, pool);
+			parent.WriteByteArray(ba);
+		}
 	}
 
 	/// <summary>

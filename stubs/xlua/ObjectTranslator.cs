@@ -65,9 +65,11 @@ namespace XLua
             delayWrap[type] = byState ?? (L => byPtr(L));
         }
 
+        /// <summary>The last creator given for a type wins (a process holding two copies of the
+        /// hot-update assembly, as the tests do, registers the shared System types twice).</summary>
         public void AddInterfaceBridgeCreator(Type type, Func<int, LuaEnv, LuaBase> creator)
         {
-            interfaceBridgeCreators.Add(type, creator);
+            interfaceBridgeCreators[type] = creator;
         }
 
         public void RegisterPushAndGetAndUpdate<T>(Action<IntPtr, T> push, GetFunc<T> get, UpdateFunc<T> update)

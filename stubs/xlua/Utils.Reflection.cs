@@ -18,6 +18,14 @@ namespace XLua
 
         static readonly HashSet<Type> s_privateAccessible = new HashSet<Type>();
 
+        /// <summary>C# operators and the Lua metamethods they answer.</summary>
+        static readonly Dictionary<string, string> s_operators = new Dictionary<string, string>
+        {
+            { "op_Addition", "__add" }, { "op_Subtraction", "__sub" }, { "op_Multiply", "__mul" },
+            { "op_Division", "__div" }, { "op_Modulus", "__mod" }, { "op_UnaryNegation", "__unm" },
+            { "op_Equality", "__eq" }, { "op_LessThan", "__lt" }, { "op_LessThanOrEqual", "__le" },
+        };
+
         /// <summary>Registers type's members by reflection, non-public ones too when privateAccessible.</summary>
         public static void ReflectionWrap(RealStatePtr L, Type type, bool privateAccessible)
         {
@@ -57,6 +65,13 @@ namespace XLua
                 arraySet = ArraySet;
             }
             if (typeof(Delegate).IsAssignableFrom(type)) RegisterFunc(L, OBJ_META_IDX, "__call", DelegateCall);
+            foreach (var op in s_operators)
+            {
+                if (!type.GetMethods(STATIC).Any(m => m.IsSpecialName && m.Name == op.Key)) continue;
+                var f = member(type, op.Key, true);
+                // Lua hands __unm its operand twice
+                RegisterFunc(L, OBJ_META_IDX, op.Value, op.Value == "__unm" ? unary(type, f) : f);
+            }
             EndObjectRegister(type, L, translator, ReflectIndex, ReflectNewIndex, null, arrayGet, arraySet);
         }
 
@@ -224,8 +239,45 @@ namespace XLua
                 LuaAPI.lua_pushstdcallcfunction(L, member(type, name, false));
                 return 2;
             }
+            var ext = extension(type, name);
+            if (ext != null)
+            {
+                LuaAPI.lua_pushboolean(L, true);
+                LuaAPI.lua_pushstdcallcfunction(L, ext);
+                return 2;
+            }
             LuaAPI.lua_pushboolean(L, false);
             return 1;
+        }
+
+        static lua_CSFunction unary(Type type, lua_CSFunction f)
+        {
+            lock (s_members)
+            {
+                lua_CSFunction u;
+                string key = type.AssemblyQualifiedName + "|__unm";
+                if (!s_members.TryGetValue(key, out u)) s_members.Add(key, u = L => { LuaAPI.lua_settop(L, 1); return f(L); });
+                return u;
+            }
+        }
+
+        /// <summary>The extension methods named name (InternalGlobals.extensionMethodMap, which the
+        /// generated InternalGlobalsWrap fills) of type or a type it derives from, called as
+        /// obj:name(...); null when there is none.</summary>
+        static lua_CSFunction extension(Type type, string name)
+        {
+            var map = InternalGlobals.extensionMethodMap;
+            if (map == null) return null;
+            string key = type.AssemblyQualifiedName + "|" + name + "|ext";
+            lock (s_members)
+            {
+                lua_CSFunction f;
+                if (s_members.TryGetValue(key, out f)) return f;
+                var methods = map.Where(p => p.Key.IsAssignableFrom(type)).SelectMany(p => p.Value).Where(m => m.Name == name).Cast<MethodBase>().ToArray();
+                f = methods.Length == 0 ? null : (lua_CSFunction)(L => invoke(L, methods, null, 1, null));
+                s_members.Add(key, f);
+                return f;
+            }
         }
 
         /// <summary>obj[key] = value for a field or property; pushes whether it was one.</summary>

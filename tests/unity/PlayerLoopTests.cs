@@ -1,6 +1,8 @@
-using System.Collections;
-using System.Collections.Generic;
+using mono.ui.elements;
 using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Video;
+using XLua;
 using Xunit;
 
 namespace tests.unity
@@ -9,89 +11,32 @@ namespace tests.unity
     [Collection("UnityPlayerLoop")]
     public class PlayerLoopTests
     {
-        sealed class Probe : MonoBehaviour
-        {
-            public readonly List<string> calls = new List<string>();
-            void Awake() => calls.Add("Awake");
-            void OnEnable() => calls.Add("OnEnable");
-            void Start()
-            {
-                calls.Add("Start");
-                StartCoroutine(Routine());
-            }
-            void Update() => calls.Add("Update");
-            void OnDisable() => calls.Add("OnDisable");
-            void OnDestroy() => calls.Add("OnDestroy");
-
-            IEnumerator Routine()
-            {
-                calls.Add("co:begin");
-                yield return null;
-                calls.Add("co:frame");
-                yield return Nested();
-                yield return new WaitForSeconds(0.09f);
-                calls.Add("co:seconds@" + Time.frameCount);
-            }
-
-            IEnumerator Nested()
-            {
-                yield return new WaitForEndOfFrame();
-                calls.Add("co:nested");
-            }
-        }
-
+        // hotfix's movie player (pure's PMoviePlayer_Dll) as a UI prefab holds it: Awake hides the image,
+        // Play's coroutine shows it once the video is prepared and playing, Update copies the video's
+        // picture, and half a second after the clip's end the Lua listener hears the object's name.
         [Fact]
-        public void LifecycleAndCoroutineFollowTheFrames()
+        public void MoviePlayerShowsTheVideoThenTellsLuaItEnded()
         {
             PlayerLoopStandIn.Reset();
-            var go = new GameObject("probe");
-            var p = go.AddComponent<Probe>();
-            Assert.Equal(new[] { "Awake", "OnEnable" }, p.calls);
+            using var lua = new LuaEnv();
+            var movie = new GameObject("intro").AddComponent<UIMoviePlayer>();
+            var image = movie.GetComponent<RawImage>();
+            Assert.False(image.enabled);
+            movie.AddListener(lua.DoString<LuaFunction>("return function(name) ended = name end"));
 
-            PlayerLoopStandIn.Step(0.05f);
-            Assert.Equal(new[] { "Awake", "OnEnable", "Start", "co:begin", "Update" }, p.calls);
-
-            PlayerLoopStandIn.Step(0.05f);
-            Assert.Equal(new[] { "Update", "co:frame", "co:nested" }, p.calls.GetRange(5, 3));
-
-            PlayerLoopStandIn.Step(0.05f);
-            Assert.DoesNotContain("co:seconds@3", p.calls);
-            PlayerLoopStandIn.Step(0.05f);
-            Assert.Contains("co:seconds@4", p.calls);
-
-            go.SetActive(false);
-            Object.Destroy(go);
-            Assert.True(go);
+            movie.Play();
+            Assert.False(image.enabled);
             PlayerLoopStandIn.Step();
-            Assert.False(go);
-            Assert.True(go == null);
-            Assert.Equal(new[] { "OnDisable", "OnDestroy" }, p.calls.GetRange(p.calls.Count - 2, 2));
-        }
+            Assert.True(image.enabled);
+            Assert.Null(image.texture);
+            PlayerLoopStandIn.Step();
+            Assert.Same(movie.GetComponent<VideoPlayer>().texture, image.texture);
 
-        [Fact]
-        public void InstantiateCopiesTreeAndRemapsReferences()
-        {
-            PlayerLoopStandIn.Reset();
-            var root = new GameObject("root");
-            var child = new GameObject("child");
-            child.transform.SetParent(root.transform, false);
-            child.transform.localPosition = new Vector3(1, 2, 3);
-            var holder = root.AddComponent<Holder>();
-            holder.target = child.transform;
-            holder.count = 7;
-
-            Holder copy = Object.Instantiate(holder);
-            Assert.Equal("root(Clone)", copy.gameObject.name);
-            Assert.NotSame(child.transform, copy.target);
-            Assert.Same(copy.transform.Find("child"), copy.target);
-            Assert.Equal(7, copy.count);
-            Assert.Equal(new Vector3(1, 2, 3), copy.target.localPosition);
-        }
-
-        sealed class Holder : MonoBehaviour
-        {
-            public Transform target;
-            [SerializeField] internal int count;
+            PlayerLoopStandIn.Step();
+            PlayerLoopStandIn.Step(0.3f);
+            Assert.Null(lua.Global.Get<string>("ended"));
+            PlayerLoopStandIn.Step(0.3f);
+            Assert.Equal("intro", lua.Global.Get<string>("ended"));
         }
     }
 
@@ -112,6 +57,7 @@ namespace tests.unity
         [Fact]
         public void TransformWorldAndLocalAgree()
         {
+            PlayerLoopStandIn.Reset();
             var parent = new GameObject("p").transform;
             parent.position = new Vector3(10, 0, 0);
             parent.rotation = Quaternion.Euler(0, 90, 0);

@@ -2,7 +2,7 @@
 local DataInitor = {}
 
 function DataInitor.init()
-	print("[lua] DataInitor.init")
+	print("DataInitor.init")
 end
 
 return DataInitor

@@ -3,9 +3,9 @@
 local Main = {}
 
 function Main.main()
-	print("[lua] Main.main")
+	print("Main.main")
 	CS.pure.native.NativeManager.AddHandler("startLogin", function(args)
-		print("[lua] startLogin: open LoginView")
+		print("startLogin: open LoginView")
 		CS.game.mediator.PanelManager.Open("LoginView")
 	end)
 end

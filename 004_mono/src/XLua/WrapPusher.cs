@@ -19,6 +19,15 @@ namespace XLua
         public WrapPusher(LuaEnv luaenv, System.IntPtr L) : base(luaenv, L)
         {
         }
+
+        /// <summary>
+        /// Declared so that the statics below, and with them the IniterAdder, are set up when the
+        /// first WrapPusher is created (.NET runs field initialisers of a class without one only on
+        /// a first static field access, which nothing makes).
+        /// </summary>
+        static WrapPusher()
+        {
+        }
         
         //pure.utils.tween.EaseType
         int pureutilstweenEaseType_TypeID = -1;

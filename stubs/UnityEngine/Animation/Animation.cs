@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         public bool legacy { get; set; }
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
 
         // no curves are held here, so sampling leaves the object as it is
@@ -65,8 +64,6 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        public int fullPathHash { get; set; }
-        public int shortNameHash { get; set; }
         public float normalizedTime { get; set; }
         public float length { get; set; }
     }
@@ -114,10 +111,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => Set(name, AnimatorControllerParameterType.Float, value);
         public void SetFloat(int id, float value) => Set(id, AnimatorControllerParameterType.Float, value);
         public float GetFloat(string name) => Get(StringToHash(name));
-        public float GetFloat(int id) => Get(id);
-        public void SetInteger(string name, int value) => Set(name, AnimatorControllerParameterType.Int, value);
         public void SetInteger(int id, int value) => Set(id, AnimatorControllerParameterType.Int, value);
-        public int GetInteger(string name) => (int)Get(StringToHash(name));
         public int GetInteger(int id) => (int)Get(id);
         public void SetTrigger(string name) => Set(name, AnimatorControllerParameterType.Trigger, 1f);
         public void SetTrigger(int id) => Set(id, AnimatorControllerParameterType.Trigger, 1f);
@@ -132,11 +126,7 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) => Play(StringToHash(stateName), -1);
-        public void Play(string stateName, int layer) => Play(StringToHash(stateName), layer);
-        public void Play(string stateName, int layer, float normalizedTime) => Play(StringToHash(stateName), layer);
-        public void Play(int stateNameHash) => Play(stateNameHash, -1);
         public void Play(int stateNameHash, int layer) => m_Playing[Math.Max(0, layer)] = stateNameHash;
-        public void Play(int stateNameHash, int layer, float normalizedTime) => Play(stateNameHash, layer);
 
 
         // back to the controller's start: parameters at their defaults, no state played
@@ -233,15 +223,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in this)
-                    if (s.enabled) return true;
-                return false;
-            }
-        }
 
         public void AddClip(AnimationClip clip, string newName) => m_Clips[newName] = clip;
         public AnimationClip GetClip(string name) => m_Clips.TryGetValue(name, out AnimationClip c) ? c : null;
@@ -308,9 +289,6 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     [Serializable]
@@ -319,20 +297,6 @@ namespace UnityEngine
         [SerializeField] Keyframe[] m_Keys;
 
         public AnimationCurve() { m_Keys = Array.Empty<Keyframe>(); }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public Keyframe[] keys
-        {
-            get => (Keyframe[])m_Keys.Clone();
-            set
-            {
-                m_Keys = (Keyframe[])(value ?? Array.Empty<Keyframe>()).Clone();
-                Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-            }
-        }
-
-        public int length => m_Keys.Length;
-        public Keyframe this[int index] => m_Keys[index];
 
 
         // cubic Hermite between the keys around 'time', clamped to the end keys outside them
@@ -351,12 +315,6 @@ namespace UnityEngine
             float m0 = a.outTangent * dt, m1 = b.inTangent * dt;
             if (float.IsInfinity(m0) || float.IsInfinity(m1)) return a.value;
             return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * m0 + (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * m1;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
         }
 
     }
@@ -387,7 +345,6 @@ namespace UnityEngine
 
         public GradientMode mode { get; set; }
         public GradientColorKey[] colorKeys { get => (GradientColorKey[])m_ColorKeys.Clone(); set => m_ColorKeys = (GradientColorKey[])value.Clone(); }
-        public GradientAlphaKey[] alphaKeys { get => (GradientAlphaKey[])m_AlphaKeys.Clone(); set => m_AlphaKeys = (GradientAlphaKey[])value.Clone(); }
 
 
         public Color Evaluate(float time)
@@ -430,8 +387,6 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
         public bool isPlaying => m_Playing;
-
-        public void Play() => Play(true);
         public void Play(bool withChildren)
         {
             m_Playing = true;

@@ -1,7 +1,9 @@
 // Unity stand-in: asset bundles, TextAsset, Resources. There is no engine bundle format here: a bundle
 // is a folder (or a file, which holds no assets), and each file in the folder is an asset named by its
-// file name without extension: "*.shader" files are shaders (Shader.Find of that name), "*.prefab" files
-// are blank placeholder GameObjects (the art is not shipped), "*.asset" files are ScriptableObjects
+// file name without extension: "*.shader" files are shaders (Shader.Find of the name their source
+// declares, `Shader "Pure/Hud/Image"`, else of the file name), "*.prefab" files are blank placeholder
+// UI GameObjects (the art is not shipped; an optional JSON {"children": [{"name": .., "children": ..}]}
+// gives the named children the code looks up), "*.asset" files are ScriptableObjects
 // written as JSON {"type": "Namespace.Type, assembly", "fields": {name: value}} (a field value that is
 // itself such an object is another ScriptableObject), every other file is a TextAsset of its bytes.
 // Loads complete at once; the async forms are done on return.
@@ -10,6 +12,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -41,10 +44,17 @@ namespace UnityEngine
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
                 case ".shader":
-                    return Shader.Find(name);
+                    Match declared = Regex.Match(File.ReadAllText(file), "^\\s*Shader\\s+\"([^\"]+)\"");
+                    return Shader.Find(declared.Success ? declared.Groups[1].Value : name);
                 case ".prefab":
-                    // a prefab lives outside the scenes: kept across scene loads, no lifecycle
-                    var go = new GameObject(name);
+                    // a prefab lives outside the scenes: kept inactive (out of Find and the lifecycle;
+                    // the code activates what it instantiates) and across scene loads
+                    var go = new GameObject(name, typeof(RectTransform));
+                    go.SetActive(false);
+                    string text = File.ReadAllText(file);
+                    if (text.Trim().Length > 0)
+                        using (JsonDocument doc = JsonDocument.Parse(text))
+                            AddChildren(go, doc.RootElement);
                     Object.DontDestroyOnLoad(go);
                     return go;
                 case ".asset":
@@ -56,6 +66,17 @@ namespace UnityEngine
                     }
                 default:
                     return new TextAsset(File.ReadAllBytes(file)) { name = name };
+            }
+        }
+
+        static void AddChildren(GameObject go, JsonElement e)
+        {
+            if (!e.TryGetProperty("children", out JsonElement children)) return;
+            foreach (JsonElement c in children.EnumerateArray())
+            {
+                var child = new GameObject(c.GetProperty("name").GetString(), typeof(RectTransform));
+                child.transform.SetParent(go.transform, false);
+                AddChildren(child, c);
             }
         }
 

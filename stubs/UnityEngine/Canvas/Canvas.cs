@@ -36,21 +36,12 @@ namespace UnityEngine
             set => m_Camera = value;
         }
 
-        public float scaleFactor
-        {
-            get => m_ScaleFactor;
-            set { m_ScaleFactor = value > 0f ? value : 1f; FitToScreen(); }
-        }
-
         public float referencePixelsPerUnit
         {
             get => m_ReferencePixelsPerUnit;
             set => m_ReferencePixelsPerUnit = value;
         }
-
-        public bool pixelPerfect { get; set; }
         public bool overrideSorting { get; set; }
-        public int sortingOrder { get; set; }
         public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
 
         public bool isRootCanvas => ParentCanvas() == null;
@@ -118,7 +109,6 @@ namespace UnityEngine
 
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
         public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
 
         public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) => m_BlocksRaycasts;
@@ -146,27 +136,16 @@ namespace UnityEngine
         public void SetColor(Color color) => m_Color = color;
         public Color GetColor() => m_Color;
         public void SetAlpha(float alpha) => m_Alpha = alpha;
-        public float GetAlpha() => m_Alpha;
 
         public void SetMesh(Mesh mesh) => m_Mesh = mesh;
-        public Mesh GetMesh() => m_Mesh;
         public void SetMaterial(Material material, int index)
         {
             if (index >= m_Materials.Count) materialCount = index + 1;
             m_Materials[index] = material;
         }
-        public void SetMaterial(Material material, Texture texture)
-        {
-            materialCount = Math.Max(materialCount, 1);
-            m_Materials[0] = material;
-            m_Texture = texture;
-        }
-        public Material GetMaterial() => GetMaterial(0);
-        public Material GetMaterial(int index) => index < m_Materials.Count ? m_Materials[index] : null;
         public void SetTexture(Texture texture) => m_Texture = texture;
         public void SetAlphaTexture(Texture texture) => m_AlphaTexture = texture;
         Texture m_AlphaTexture;
-        public Texture GetTexture() => m_Texture;
 
         public void Clear()
         {
@@ -222,8 +201,6 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(world);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
             => ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local) && rect.rect.Contains(local);
 
@@ -232,12 +209,6 @@ namespace UnityEngine
 
         public static Ray ScreenPointToRay(Camera cam, Vector2 screenPos)
             => cam != null ? cam.ScreenPointToRay(screenPos) : new Ray(new Vector3(screenPos.x, screenPos.y, -100f), Vector3.forward);
-
-        public static Vector2 PixelAdjustPoint(Vector2 point, Transform elementTransform, Canvas canvas)
-        {
-            if (canvas == null || !canvas.pixelPerfect || canvas.renderMode == RenderMode.WorldSpace) return point;
-            return new Vector2(Mathf.Round(point.x), Mathf.Round(point.y));
-        }
 
     }
 }

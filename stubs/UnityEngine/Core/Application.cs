@@ -26,12 +26,6 @@ namespace UnityEngine
         static string s_StreamingAssetsPath;
         static string s_PersistentDataPath;
 
-        public static string dataPath
-        {
-            get => s_DataPath;
-            set => s_DataPath = value;
-        }
-
         public static string streamingAssetsPath
         {
             get => s_StreamingAssetsPath ?? Path.Combine(s_DataPath, "StreamingAssets");

@@ -15,7 +15,6 @@ namespace UnityEngine
 
     public interface ILogger
     {
-        bool logEnabled { get; set; }
         void Log(LogType logType, object message);
         void Log(LogType logType, object message, Object context);
         void LogException(Exception exception);
@@ -58,7 +57,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => unityLogger.Log(LogType.Warning, message, context);
         public static void LogError(object message) => unityLogger.Log(LogType.Error, message);
         public static void LogError(object message, Object context) => unityLogger.Log(LogType.Error, message, context);
-        public static void LogErrorFormat(string format, params object[] args) => unityLogger.Log(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => unityLogger.LogException(exception);
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine.Assertions.Comparers
         readonly bool m_Relative;
 
         public FloatComparer() : this(kEpsilon, false) { }
-        public FloatComparer(bool relative) : this(kEpsilon, relative) { }
-        public FloatComparer(float error) : this(error, false) { }
         public FloatComparer(float error, bool relative) { m_Error = error; m_Relative = relative; }
 
         public bool Equals(float a, float b) => m_Relative ? AreEqualRelative(a, b, m_Error) : AreEqual(a, b, m_Error);

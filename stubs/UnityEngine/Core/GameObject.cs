@@ -34,8 +34,6 @@ namespace UnityEngine
             foreach (Type c in components)
                 if (c != typeof(RectTransform) && c != typeof(Transform)) AddComponent(c);
         }
-
-        public GameObject gameObject => this;
         public Transform transform => m_Transform;
         public Scene scene => m_Scene;
 
@@ -50,7 +48,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
 
         public void SetActive(bool value)
         {
@@ -176,12 +173,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-            return null;
-        }
 
         public Component[] GetComponents(Type type)
         {
@@ -202,11 +193,6 @@ namespace UnityEngine
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && c is T t) results.Add(t);
         }
-        public void GetComponents(Type type, List<Component> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents(type));
-        }
 
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -221,15 +207,6 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-
-        public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            var list = new List<Component>();
-            foreach (GameObject go in SubTree())
-                if (includeInactive || go.activeInHierarchy) list.AddRange(go.GetComponents(type));
-            return list.ToArray();
-        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -248,8 +225,6 @@ namespace UnityEngine
                     if (!c.m_Destroyed && c is T t) result.Add(t);
             }
         }
-
-        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
         public Component GetComponentInParent(Type type, bool includeInactive)
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
@@ -262,16 +237,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T), false);
-        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
-
-        public Component[] GetComponentsInParent(Type type) => GetComponentsInParent(type, false);
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            var list = new List<Component>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.m_GameObject.activeInHierarchy) list.AddRange(t.m_GameObject.GetComponents(type));
-            return list.ToArray();
-        }
         public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {
@@ -288,34 +253,6 @@ namespace UnityEngine
                 foreach (Component c in t.m_GameObject.m_Components)
                     if (!c.m_Destroyed && c is T x) results.Add(x);
             }
-        }
-
-        public bool CompareTag(string tag) => this.tag == tag;
-
-        // ---- messages ----------------------------------------------------------------------------
-
-
-        // ---- find --------------------------------------------------------------------------------
-
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (GameObject root in Roots())
-                {
-                    if (root.name != rootName || !root.activeInHierarchy) continue;
-                    if (slash < 0) return root;
-                    Transform t = root.m_Transform.Find(path.Substring(slash + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            foreach (GameObject go in AllInHierarchyOrder())
-                if (go.name == name && go.activeInHierarchy) return go;
-            return null;
         }
 
 
@@ -340,17 +277,5 @@ namespace UnityEngine
     {
         public MissingReferenceException() { }
         public MissingReferenceException(string message) : base(message) { }
-    }
-
-    public class MissingComponentException : Exception
-    {
-        public MissingComponentException() { }
-        public MissingComponentException(string message) : base(message) { }
-    }
-
-    public class UnassignedReferenceException : Exception
-    {
-        public UnassignedReferenceException() { }
-        public UnassignedReferenceException(string message) : base(message) { }
     }
 }

@@ -43,8 +43,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool Has(Behaviour b, Message m) => Methods(b.GetType())[(int)m] != null;
-
         internal static void Call(Behaviour b, Message message, object arg = null)
         {
             MethodInfo mi = Methods(b.GetType())[(int)message];
@@ -52,15 +50,6 @@ namespace UnityEngine
             object result = Invoke(b, mi, arg);
             if (result is IEnumerator routine && b is MonoBehaviour mb && !mb.m_Destroyed)
                 mb.StartCoroutine(routine);
-        }
-
-        internal static bool Send(MonoBehaviour mb, string methodName, object value)
-        {
-            MethodInfo mi = Find(mb.GetType(), methodName);
-            if (mi == null) return false;
-            object result = Invoke(mb, mi, value);
-            if (result is IEnumerator routine && !mb.m_Destroyed) mb.StartCoroutine(routine);
-            return true;
         }
 
         static object Invoke(object target, MethodInfo mi, object arg)

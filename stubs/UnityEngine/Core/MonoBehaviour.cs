@@ -22,26 +22,8 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo mi = LifeCycle.Find(GetType(), methodName);
-            if (mi == null || !typeof(IEnumerator).IsAssignableFrom(mi.ReturnType))
-            {
-                Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
-                return null;
-            }
-            var routine = (IEnumerator)mi.Invoke(this, mi.GetParameters().Length == 1 ? new[] { value } : null);
-            if (m_Destroyed || m_GameObject == null || !m_GameObject.activeInHierarchy) return null;
-            return Coroutines.Start(this, routine, methodName);
-        }
-
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.m_Routine == routine);
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
-        public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.m_MethodName == methodName);
         public void StopAllCoroutines() => Coroutines.StopAll(this);
-
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -71,21 +71,6 @@ namespace UnityEngine
             frameEnded?.Invoke();
         }
 
-        public static void Run(int frames)
-        {
-            for (int i = 0; i < frames; i++) Step();
-        }
-
-        public static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames; i++)
-            {
-                if (condition()) return true;
-                Step();
-            }
-            return condition();
-        }
-
         public static bool hasQuit { get; private set; }
 
         public static void Quit()
@@ -113,12 +98,6 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (mb.m_Started && mb.isActiveAndEnabled) LifeCycle.Call(mb, message);
-        }
-
-        internal static void SendToAll(LifeCycle.Message message, object arg)
-        {
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-                if (!mb.m_Destroyed && mb.m_Awoken) LifeCycle.Call(mb, message, arg);
         }
 
         static readonly List<Action> s_NextFrame = new List<Action>();

@@ -53,28 +53,15 @@ namespace UnityEngine
     {
         internal bool m_IsDone;
         internal float m_Progress;
-        System.Action<AsyncOperation> m_Completed;
 
         public bool isDone => m_IsDone;
         public float progress => m_IsDone ? 1f : m_Progress;
-        public int priority { get; set; }
-
-        public event System.Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_IsDone) value(this);
-                else m_Completed += value;
-            }
-            remove => m_Completed -= value;
-        }
 
         internal void Complete()
         {
             if (m_IsDone) return;
             m_IsDone = true;
             m_Progress = 1f;
-            m_Completed?.Invoke(this);
         }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static bool imeIsSelected { get; set; }
-        public static Touch[] touches { get => (Touch[])s_Touches.Clone(); set => s_Touches = value ?? new Touch[0]; }
         public static int touchCount => s_Touches.Length;
         public static Touch GetTouch(int index) => s_Touches[index];
 

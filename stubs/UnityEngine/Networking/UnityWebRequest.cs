@@ -42,7 +42,6 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
         public bool isHttpError => result == Result.ProtocolError;
         public bool isNetworkError => result == Result.ConnectionError;
-        public string text => m_Data == null ? null : Encoding.UTF8.GetString(m_Data);
         internal bool m_AssetBundle;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET");
@@ -116,8 +115,6 @@ namespace UnityEngine
     public class WWWForm
     {
         readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-
-        public void AddField(string fieldName, string value) => m_Fields.Add(new KeyValuePair<string, string>(fieldName, value));
 
         public byte[] data
         {

@@ -45,9 +45,6 @@ namespace UnityEngine
             y = Mathf.Clamp(y, 0, m_Height - 1);
             return m_Pixels[y * m_Width + x];
         }
-
-
-        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight, int miplevel)
         {
             var r = new Color[blockWidth * blockHeight];
@@ -56,8 +53,6 @@ namespace UnityEngine
                     r[j * blockWidth + i] = m_Pixels[(y + j) * m_Width + x + i];
             return r;
         }
-
-        public void SetPixels(Color[] colors) => Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length));
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors, int miplevel)
         {
             for (int j = 0; j < blockHeight; j++)
@@ -73,8 +68,6 @@ namespace UnityEngine
 
         // pixels are kept on the CPU side only: nothing to upload
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
     }
 
     public class RenderTexture : Texture
@@ -97,12 +90,7 @@ namespace UnityEngine
         public bool useMipMap { get; set; }
         public bool autoGenerateMips { get; set; } = true;
         public static RenderTexture active { get; set; }
-
-        public bool Create() => true;
-        public void Release() { }
         public void DiscardContents() { }
-
-        public static RenderTexture GetTemporary(int width, int height) => GetTemporary(width, height, 0, RenderTextureFormat.Default);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
         {
@@ -153,16 +141,10 @@ namespace UnityEngine
 
         public static void EnableKeyword(string keyword) => s_GlobalKeywords.Add(keyword);
         public static void DisableKeyword(string keyword) => s_GlobalKeywords.Remove(keyword);
-        public static bool IsKeywordEnabled(string keyword) => s_GlobalKeywords.Contains(keyword);
         public static void SetGlobalColor(string name, Color value) => s_Globals[PropertyToID(name)] = value;
-        public static void SetGlobalColor(int nameID, Color value) => s_Globals[nameID] = value;
         public static void SetGlobalFloat(string name, float value) => s_Globals[PropertyToID(name)] = value;
-        public static void SetGlobalFloat(int nameID, float value) => s_Globals[nameID] = value;
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals[PropertyToID(name)] = value;
-        public static void SetGlobalVector(int nameID, Vector4 value) => s_Globals[nameID] = value;
         public static void SetGlobalMatrix(string name, Matrix4x4 value) => s_Globals[PropertyToID(name)] = value;
-        public static void SetGlobalMatrix(int nameID, Matrix4x4 value) => s_Globals[nameID] = value;
-        public static void SetGlobalTexture(string name, Texture value) => s_Globals[PropertyToID(name)] = value;
         public static void SetGlobalTexture(int nameID, Texture value) => s_Globals[nameID] = value;
     }
 
@@ -229,53 +211,30 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => m_Props[Shader.PropertyToID(name)] = value;
         public void SetFloat(int nameID, float value) => m_Props[nameID] = value;
-        public float GetFloat(string name) => Get(Shader.PropertyToID(name), 0f);
-        public float GetFloat(int nameID) => Get(nameID, 0f);
         public void SetInt(string name, int value) => m_Props[Shader.PropertyToID(name)] = (float)value;
         public void SetInt(int nameID, int value) => m_Props[nameID] = (float)value;
-        public int GetInt(string name) => (int)Get(Shader.PropertyToID(name), 0f);
-        public int GetInt(int nameID) => (int)Get(nameID, 0f);
         public void SetColor(string name, Color value) => m_Props[Shader.PropertyToID(name)] = value;
         public void SetColor(int nameID, Color value) => m_Props[nameID] = value;
-        public Color GetColor(string name) => Get(Shader.PropertyToID(name), Color.white);
         public Color GetColor(int nameID) => Get(nameID, Color.white);
         public void SetVector(string name, Vector4 value) => m_Props[Shader.PropertyToID(name)] = value;
         public void SetVector(int nameID, Vector4 value) => m_Props[nameID] = value;
-        public Vector4 GetVector(string name) => Get(Shader.PropertyToID(name), Vector4.zero);
-        public Vector4 GetVector(int nameID) => Get(nameID, Vector4.zero);
         public void SetMatrix(string name, Matrix4x4 value) => m_Props[Shader.PropertyToID(name)] = value;
-        public void SetMatrix(int nameID, Matrix4x4 value) => m_Props[nameID] = value;
-        public Matrix4x4 GetMatrix(string name) => Get(Shader.PropertyToID(name), Matrix4x4.identity);
         public void SetTexture(string name, Texture value) => m_Props[Shader.PropertyToID(name)] = value;
         public void SetTexture(int nameID, Texture value) => m_Props[nameID] = value;
-        public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name), null);
         public Texture GetTexture(int nameID) => Get<Texture>(nameID, null);
     }
 
     public sealed class MaterialPropertyBlock
     {
         readonly Dictionary<int, object> m_Props = new Dictionary<int, object>();
-
-        public bool isEmpty => m_Props.Count == 0;
         internal void CopyFrom(MaterialPropertyBlock other)
         {
             foreach (KeyValuePair<int, object> kv in other.m_Props) m_Props[kv.Key] = kv.Value;
         }
         public void Clear() => m_Props.Clear();
         public void SetFloat(int nameID, float value) => m_Props[nameID] = value;
-        public void SetFloat(string name, float value) => m_Props[Shader.PropertyToID(name)] = value;
-        public float GetFloat(int nameID) => m_Props.TryGetValue(nameID, out object v) && v is float f ? f : 0f;
         public void SetColor(int nameID, Color value) => m_Props[nameID] = value;
-        public void SetColor(string name, Color value) => m_Props[Shader.PropertyToID(name)] = value;
-        public Color GetColor(int nameID) => m_Props.TryGetValue(nameID, out object v) && v is Color c ? c : Color.clear;
-        public void SetVector(int nameID, Vector4 value) => m_Props[nameID] = value;
-        public void SetVector(string name, Vector4 value) => m_Props[Shader.PropertyToID(name)] = value;
-        public void SetTexture(int nameID, Texture value) => m_Props[nameID] = value;
-        public void SetTexture(string name, Texture value) => m_Props[Shader.PropertyToID(name)] = value;
         public void SetVectorArray(int nameID, Vector4[] values) => m_Props[nameID] = (Vector4[])values.Clone();
-        public void SetVectorArray(string name, Vector4[] values) => SetVectorArray(Shader.PropertyToID(name), values);
-        public void SetVectorArray(int nameID, List<Vector4> values) => m_Props[nameID] = values.ToArray();
-        public void SetVectorArray(string name, List<Vector4> values) => SetVectorArray(Shader.PropertyToID(name), values);
     }
 
     public struct CombineInstance
@@ -304,7 +263,6 @@ namespace UnityEngine
         public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])value.Clone(); }
         public Vector4[] tangents { get => (Vector4[])m_Tangents.Clone(); set => m_Tangents = (Vector4[])value.Clone(); }
         public Color[] colors { get => (Color[])m_Colors.Clone(); set => m_Colors = (Color[])value.Clone(); }
-        public Color32[] colors32 { get => Array.ConvertAll(m_Colors, c => (Color32)c); set => m_Colors = Array.ConvertAll(value, c => (Color)c); }
         public Vector2[] uv { get => UV2(0); set => SetUVs(0, value); }
         public Vector2[] uv2 { get => UV2(1); set => SetUVs(1, value); }
         public int[] triangles
@@ -347,19 +305,11 @@ namespace UnityEngine
         public void SetNormals(Vector3[] inNormals) => m_Normals = (Vector3[])inNormals.Clone();
         public void SetColors(List<Color> inColors) => m_Colors = inColors.ToArray();
         public void SetColors(Color[] inColors) => m_Colors = (Color[])inColors.Clone();
-        public void SetColors(List<Color32> inColors) => m_Colors = inColors.ConvertAll(c => (Color)c).ToArray();
-        public void SetColors(Color32[] inColors) => m_Colors = Array.ConvertAll(inColors, c => (Color)c);
 
         public void SetUVs(int channel, List<Vector2> uvs) => m_UVs[channel] = uvs.ConvertAll(v => (Vector4)v);
         public void SetUVs(int channel, List<Vector3> uvs) => m_UVs[channel] = uvs.ConvertAll(v => (Vector4)v);
         public void SetUVs(int channel, List<Vector4> uvs) => m_UVs[channel] = new List<Vector4>(uvs);
         public void SetUVs(int channel, Vector2[] uvs) => m_UVs[channel] = new List<Vector2>(uvs).ConvertAll(v => (Vector4)v);
-        public void SetUVs(int channel, Vector4[] uvs) => m_UVs[channel] = new List<Vector4>(uvs);
-        public void GetUVs(int channel, List<Vector2> uvs)
-        {
-            uvs.Clear();
-            if (m_UVs[channel] != null) foreach (Vector4 v in m_UVs[channel]) uvs.Add(v);
-        }
         public void GetUVs(int channel, List<Vector4> uvs)
         {
             uvs.Clear();
@@ -387,11 +337,8 @@ namespace UnityEngine
             for (int i = 0; i < indices.Length; i++) shifted[i] = indices[i] + baseVertex;
             SetIndices(shifted, topology, submesh, calculateBounds);
         }
-        public void SetIndices(List<int> indices, MeshTopology topology, int submesh) => SetSubMesh(submesh, indices.ToArray(), topology);
         public void SetIndices(List<int> indices, MeshTopology topology, int submesh, bool calculateBounds) => SetIndices(indices.ToArray(), topology, submesh, calculateBounds);
         public void SetIndices(List<int> indices, MeshTopology topology, int submesh, bool calculateBounds, int baseVertex) => SetIndices(indices.ToArray(), topology, submesh, calculateBounds, baseVertex);
-        public int[] GetIndices(int submesh) => (int[])m_SubMeshes[submesh].Clone();
-        public int[] GetTriangles(int submesh) => GetIndices(submesh);
 
         public void RecalculateBounds()
         {
@@ -447,9 +394,6 @@ namespace UnityEngine
             }
             m_Tangents = tan;
         }
-
-        public void CombineMeshes(CombineInstance[] combine) => CombineMeshes(combine, true, true);
-        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) => CombineMeshes(combine, mergeSubMeshes, true);
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
         {
             var verts = new List<Vector3>();
@@ -487,8 +431,6 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f, 0u, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot, pixelsPerUnit, 0u, SpriteMeshType.Tight, Vector4.zero);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
         {
             if (texture == null) return null;
@@ -511,8 +453,6 @@ namespace UnityEngine
         public float pixelsPerUnit { get; internal set; } = 100f;
         public Vector4 border { get; internal set; }
         public bool packed { get; internal set; }
-        public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f),
-            new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0.2f));
 
         // the texture-space corners of the sprite as (0,0),(0,1),(1,1),(1,0) of its rect
         public Vector2[] uv

@@ -14,14 +14,11 @@ namespace UnityEngine
         bool m_MaterialsInstanced;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
         public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
         public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
         public int lightmapIndex { get; set; } = -1;
-        public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
 
         // world bounds: the mesh's bounds (when a MeshFilter holds one) through the transform
         public Bounds bounds
@@ -109,7 +106,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = Array.Empty<Transform>();
 
         // no skinning runs: the baked mesh is the shared mesh's vertices through this transform's scale-free pose
         public void BakeMesh(Mesh mesh)
@@ -131,7 +127,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 
     public sealed class MeshFilter : Component
@@ -172,7 +167,6 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 100f;
         public float aspectRatio { get; set; } = 1f;
         public float orthographicSize { get; set; } = 10f;
-        public bool orthographic { get; set; }
         public Material material { get; set; }
     }
 }

@@ -11,13 +11,8 @@ namespace UnityEngine
     public sealed class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name; }
 
         public Material material { get; set; }
-        public int fontSize { get; set; } = 16;
-        public bool dynamic => true;
-        public static event Action<Font> textureRebuilt;
-        internal static void RaiseRebuilt(Font f) => textureRebuilt?.Invoke(f);
     }
 
     public struct TextGenerationSettings
@@ -30,16 +25,13 @@ namespace UnityEngine
         public float scaleFactor;
         public FontStyle fontStyle;
         public TextAnchor textAnchor;
-        public bool alignByGeometry;
         public bool resizeTextForBestFit;
         public int resizeTextMinSize;
         public int resizeTextMaxSize;
-        public bool updateBounds;
         public VerticalWrapMode verticalOverflow;
         public HorizontalWrapMode horizontalOverflow;
         public Vector2 generationExtents;
         public Vector2 pivot;
-        public bool generateOutOfBounds;
     }
 
     public sealed class TextGenerator
@@ -47,7 +39,6 @@ namespace UnityEngine
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
 
         public TextGenerator() { }
-        public TextGenerator(int initialCapacity) { }
 
         public IList<UIVertex> verts => m_Verts;
         public int characterCountVisible { get; private set; }

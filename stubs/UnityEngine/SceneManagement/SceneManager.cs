@@ -16,13 +16,8 @@ namespace UnityEngine.SceneManagement
     public struct Scene : IEquatable<Scene>
     {
         internal int m_Handle;
-
-        public int handle => m_Handle;
         internal SceneManager.SceneData Data => SceneManager.Find(m_Handle);
-        public bool IsValid() => Data != null;
         public string name => Data?.name;
-        public string path => Data?.path;
-        public int buildIndex => Data?.buildIndex ?? -1;
         public bool isLoaded => Data != null && Data.loaded;
 
         public GameObject[] GetRootGameObjects()
@@ -116,10 +111,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByPath(string scenePath)
             => Wrap(s_Scenes.Find(s => string.Equals(s.path, scenePath, StringComparison.OrdinalIgnoreCase)));
-
-
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation();

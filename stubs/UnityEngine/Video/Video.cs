@@ -1,5 +1,7 @@
 // Unity stand-in: video. There is no decoder: a prepared player has an empty picture of the screen's
-// size and a length of 0, so playing reaches the end at once (raising loopPointReached).
+// size and a length of 0 (a clip's own length otherwise). Prepare finishes on the next frame; Play (at once
+// prepared if need be) shows the picture from time 0 and time advances with the frames; the frame after
+// time passes length raises loopPointReached and stops, or starts again from 0 when looping.
 namespace UnityEngine.Video
 {
     public enum VideoSource { VideoClip, Url }
@@ -26,7 +28,15 @@ namespace UnityEngine.Video
         public double length => source == VideoSource.VideoClip && clip != null ? clip.length : 0.0;
         public Texture texture { get; private set; }
 
+        int m_Run;
+
         public void Prepare()
+        {
+            int run = m_Run;
+            if (!isPrepared) PlayerLoopStandIn.NextFrame(() => { if (run == m_Run) Ready(); });
+        }
+
+        void Ready()
         {
             if (isPrepared) return;
             texture = new RenderTexture(Screen.width, Screen.height, 0);
@@ -35,14 +45,31 @@ namespace UnityEngine.Video
 
         public void Play()
         {
-            Prepare();
+            Ready();
+            if (isPlaying) return;
+            isPlaying = true;
             time = 0.0;
-            isPlaying = isLooping;
-            loopPointReached?.Invoke(this);
+            int run = ++m_Run;
+            PlayerLoopStandIn.Poll(() => run != m_Run || Advance());
+        }
+
+        // polled at the start of each frame while playing; true when playing ended
+        bool Advance()
+        {
+            if (time > length)
+            {
+                time = 0.0;
+                isPlaying = isLooping;
+                loopPointReached?.Invoke(this);
+                return !isPlaying;
+            }
+            time += Time.deltaTime;
+            return false;
         }
 
         public void Stop()
         {
+            m_Run++;
             isPlaying = false;
             isPrepared = false;
             texture = null;

@@ -30,7 +30,7 @@ namespace game.entry.utils
             req.storage = RemoteAssetSite.GetStorage();
             // The cache file is named from the full URL, timestamp included.
             req.storage?.SetName(RemoteAssetSite.UriToFileName(req.url));
-            req = AssetDB.loader.Load(req);
+            req = AssetDB.loader.Load(req, true);
             return req;
         }
 

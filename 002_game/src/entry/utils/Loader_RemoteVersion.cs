@@ -20,7 +20,7 @@ namespace game.entry.utils
             req.mode = LoadMode.Direct;
             req.storage = RemoteAssetSite.GetStorage();
             req.storage?.SetName( RemoteAssetSite.ObjectName("version.ver") );
-            AssetDB.loader.Load(req);
+            AssetDB.loader.Load(req, true);
 
             while (!req.isDone)
             {

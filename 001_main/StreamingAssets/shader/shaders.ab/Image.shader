@@ -1,0 +1,1 @@
+Shader "Pure/Hud/Image" { }
