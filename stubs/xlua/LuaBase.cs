@@ -55,6 +55,21 @@ namespace XLua
         {
         }
 
+        /// <summary>The value as T, as the translator makes it: a delegate of a function, an
+        /// interface of a table through its registered bridge.</summary>
+        public T Cast<T>()
+        {
+            lock (luaEnv.luaEnvLock)
+            {
+                IntPtr L = luaEnv.L;
+                LuaAPI.lua_getref(L, luaReference);
+                T ret;
+                luaEnv.translator.Get(L, -1, out ret);
+                LuaAPI.lua_pop(L, 1);
+                return ret;
+            }
+        }
+
         internal virtual void push(IntPtr L)
         {
             LuaAPI.lua_getref(L, luaReference);

@@ -80,7 +80,6 @@ namespace XLua.LuaDLL
         [DllImport(LUADLL, CallingConvention = CC)] static extern int lua_setiuservalue(IntPtr L, int idx, int n);
         [DllImport(LUADLL, CallingConvention = CC)] static extern int lua_pcallk(IntPtr L, int nargs, int nresults, int errfunc, IntPtr ctx, IntPtr k);
         [DllImport(LUADLL, CallingConvention = CC)] internal static extern int lua_next(IntPtr L, int idx);
-        [DllImport(LUADLL, CallingConvention = CC)] static extern int lua_gc(IntPtr L, int what, int data);
         [DllImport(LUADLL, CallingConvention = CC)] static extern IntPtr lua_setupvalue(IntPtr L, int funcindex, int n);
         [DllImport(LUADLL, CallingConvention = CC)] public static extern int luaL_ref(IntPtr L, int t);
         [DllImport(LUADLL, CallingConvention = CC)] static extern void luaL_unref(IntPtr L, int t, int reference);
@@ -254,11 +253,6 @@ namespace XLua.LuaDLL
         {
             lua_pushstring(L, message);
             return ERROR_RESULT;
-        }
-
-        internal static int lua_gc_collect(IntPtr L)
-        {
-            return lua_gc(L, 2, 0);
         }
 
         internal static int xluaL_loadbuffer(IntPtr L, byte[] buff, int size, string name)

@@ -349,14 +349,6 @@ return H
             }
         }
 
-        public void FullGc()
-        {
-            lock (luaEnvLock)
-            {
-                LuaAPI.lua_gc_collect(L);
-            }
-        }
-
         internal bool isDisposed
         {
             get { return disposed; }

@@ -75,20 +75,6 @@ namespace XLua
         public TResult Func<T1, T2, T3, TResult>(T1 a1, T2 a2, T3 a3) { return func<TResult>(a1, a2, a3); }
         public TResult Func<T1, T2, T3, T4, TResult>(T1 a1, T2 a2, T3 a3, T4 a4) { return func<TResult>(a1, a2, a3, a4); }
 
-        /// <summary>The function as a delegate of type T.</summary>
-        public T Cast<T>()
-        {
-            lock (luaEnv.luaEnvLock)
-            {
-                IntPtr L = luaEnv.L;
-                LuaAPI.lua_getref(L, luaReference);
-                T ret;
-                luaEnv.translator.Get(L, -1, out ret);
-                LuaAPI.lua_pop(L, 1);
-                return ret;
-            }
-        }
-
         public override string ToString()
         {
             return "function :" + luaReference;

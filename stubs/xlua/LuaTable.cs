@@ -144,21 +144,6 @@ namespace XLua
             }
         }
 
-        /// <summary>The table as T: an interface through its registered bridge, or whatever the
-        /// translator makes of a table for T.</summary>
-        public T Cast<T>()
-        {
-            lock (luaEnv.luaEnvLock)
-            {
-                IntPtr L = luaEnv.L;
-                LuaAPI.lua_getref(L, luaReference);
-                T ret;
-                luaEnv.translator.Get(L, -1, out ret);
-                LuaAPI.lua_pop(L, 1);
-                return ret;
-            }
-        }
-
         public override string ToString()
         {
             return "table :" + luaReference;

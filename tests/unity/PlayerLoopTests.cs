@@ -1,4 +1,12 @@
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using mono.ui.elements;
+using mono.ui.utils;
+using pure.ticker;
+using pure.ui;
+using pure.utils.memory;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
@@ -37,6 +45,40 @@ namespace tests.unity
             Assert.Null(lua.Global.Get<string>("ended"));
             PlayerLoopStandIn.Step(0.3f);
             Assert.Equal("intro", lua.Global.Get<string>("ended"));
+        }
+
+        // the project's UITween (pure's UITween_Dll) on a panel: Start caches its look, OnEnable with playOnAwake
+        // fades the CanvasGroup from its alpha to the data's value as TickerCenter's behaviour ticks the frames
+        // (tweens run on the system clock), isPlaying ends with the group, and OnDisable puts the cached alpha back.
+        [Fact]
+        public void UITweenFadesOnEnableAndRestoresOnDisable()
+        {
+            PlayerLoopStandIn.Reset();
+            // Reset destroys the long-lived object that holds TickerCenter's frame driver once per process
+            RuntimeHelpers.RunClassConstructor(typeof(TickerCenter).TypeHandle);
+            var driver = typeof(TickerCenter).GetNestedType("ticker", BindingFlags.NonPublic);
+            if (Object.FindObjectsOfType(driver).Length == 0) GameObjectUtils.longLiveObject.AddComponent(driver);
+            var go = new GameObject("panel", typeof(RectTransform), typeof(CanvasGroup));
+            var group = go.GetComponent<CanvasGroup>();
+            var tween = go.AddComponent<UITween>();
+            tween.datas = new[] { new UITweenData { parameter = UITweenParameter.Alpha, value = 0.5f } };
+            tween.duration = 0.2f;
+            tween.playOnAwake = true;
+            PlayerLoopStandIn.Step();
+            go.SetActive(false);
+            go.SetActive(true);
+            var seen = new List<float>();
+            for (int i = 0; i < 200 && tween.isPlaying; i++)
+            {
+                Thread.Sleep(5);
+                PlayerLoopStandIn.Step();
+                seen.Add(group.alpha);
+            }
+            Assert.False(tween.isPlaying);
+            Assert.Contains(seen, a => a > 0.5f && a < 1f);
+            Assert.Equal(0.5f, group.alpha);
+            go.SetActive(false);
+            Assert.Equal(1f, group.alpha);
         }
     }
 

@@ -109,18 +109,12 @@ namespace pure.assetdb
         }
 
         /// <summary>
-        /// The key a module is filed under in the index: FNV-1a (32 bit) of the UTF-8 bytes of the
-        /// name as require gets it (e.g. "Main").
+        /// The key a module is filed under in the index: the string hash of the name as require
+        /// gets it (e.g. "Main").
         /// </summary>
         public static int KeyOf(string module)
         {
-            uint hash = 2166136261;
-            foreach (var b in System.Text.Encoding.UTF8.GetBytes(module))
-            {
-                hash ^= b;
-                hash *= 16777619;
-            }
-            return (int) hash;
+            return pure.utils.mathTools.GUID.GetHashCode(module);
         }
 
         /// <summary>

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal Coroutines.Wait m_Wait;
         internal float m_WaitUntil;
@@ -29,9 +28,9 @@ namespace UnityEngine
 
         static readonly List<Coroutine> s_Running = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            var c = new Coroutine { m_Owner = owner, m_Routine = routine };
             c.m_Stack.Push(routine);
             s_Running.Add(c);
             Advance(c);

@@ -1,15 +1,13 @@
-// Unity stand-in: MonoBehaviour, the game's script base: coroutines and Invoke; its messages
+// Unity stand-in: MonoBehaviour, the game's script base: coroutines; its messages
 // (Awake, Start, Update ...) are called by the stand-in player loop (PlayerLoopStandIn).
 using System;
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
         internal bool m_Started;
-
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -19,7 +17,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
                 return null;
             }
-            return Coroutines.Start(this, routine, null);
+            return Coroutines.Start(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.m_Routine == routine);

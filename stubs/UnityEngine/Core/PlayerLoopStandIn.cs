@@ -1,8 +1,6 @@
 // Unity stand-in: the player loop. Not an engine type: the host (example, tests) drives frames with it.
 //   PlayerLoopStandIn.Step()            one frame of frameDeltaTime seconds (default 1/30)
 //   PlayerLoopStandIn.Step(dt)          one frame of dt seconds (unscaled; Time.timeScale applies)
-//   PlayerLoopStandIn.Run(frames)       that many frames
-//   PlayerLoopStandIn.RunUntil(cond, maxFrames)  steps until cond() is true; returns whether it became true
 //   PlayerLoopStandIn.Quit()            OnApplicationQuit to every behaviour; hasQuit turns true (Application.Quit calls it)
 //   PlayerLoopStandIn.Reset()           destroys every object, clears coroutines, zeroes Time
 // A frame: Time advances; Start for behaviours not yet started; FixedUpdate (as many fixed steps as the

@@ -25,14 +25,9 @@ namespace pure.utils.debug
             Debug.Log(message);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Debug.Log(message, context);
-        }
-
         public static void Log(bool fromLua, string message)
         {
-            Debug.Log(fromLua ? "[lua] " + message : message);
+            Debug.Log(tagged(fromLua, message));
         }
 
         public static void Warn(object message)
@@ -40,14 +35,9 @@ namespace pure.utils.debug
             Debug.LogWarning(message);
         }
 
-        public static void Warn(object message, Object context)
-        {
-            Debug.LogWarning(message, context);
-        }
-
         public static void Warn(bool fromLua, string message)
         {
-            Debug.LogWarning(fromLua ? "[lua] " + message : message);
+            Debug.LogWarning(tagged(fromLua, message));
         }
 
         public static void Error(object message)
@@ -62,7 +52,12 @@ namespace pure.utils.debug
 
         public static void Error(bool fromLua, string message)
         {
-            Debug.LogError(fromLua ? "[lua] " + message : message);
+            Debug.LogError(tagged(fromLua, message));
+        }
+
+        static string tagged(bool fromLua, string message)
+        {
+            return fromLua ? "[lua] " + message : message;
         }
 
         /// <summary>

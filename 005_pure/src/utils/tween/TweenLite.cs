@@ -1,7 +1,6 @@
 using System;
 using pure.utils.memory;
 using pure.utils.tween.calc;
-using UnityEngine;
 using XLua;
 
 namespace pure.utils.tween
@@ -32,7 +31,7 @@ namespace pure.utils.tween
         public TweenLite()
         {
             ease = TweenEasingFunctions.Linear;
-            _interpolator = DefaultInterpolator();
+            _interpolator = Interpolator<T>.Default();
         }
 
         public static TweenLite<T> Obtain()
@@ -40,20 +39,6 @@ namespace pure.utils.tween
             var t = pool.Get();
             t.autoCleanUp = true;
             return t;
-        }
-
-        private static Interpolator<T> DefaultInterpolator()
-        {
-            var type = typeof(T);
-            object ip = null;
-            if (type == typeof(float)) ip = FloatInterpolator.instance;
-            else if (type == typeof(int)) ip = IntInterpolator.instance;
-            else if (type == typeof(Vector2)) ip = Vector2Interpolator.instance;
-            else if (type == typeof(Vector3)) ip = Vector3Interpolator.instance;
-            else if (type == typeof(Vector4)) ip = Vector4Interpolator.instance;
-            else if (type == typeof(Color)) ip = ColorInterpolator.instance;
-            else if (type == typeof(Rect)) ip = RectInterpolator.instance;
-            return (Interpolator<T>) ip;
         }
 
         public override void Update()
@@ -132,7 +117,7 @@ namespace pure.utils.tween
             endValue = default(T);
             currentValue = default(T);
             execute = null;
-            _interpolator = DefaultInterpolator();
+            _interpolator = Interpolator<T>.Default();
             _cycle = 0;
         }
 

@@ -1,6 +1,5 @@
 using System;
 using pure.utils.tween.calc;
-using UnityEngine;
 
 namespace pure.utils.tween
 {
@@ -20,27 +19,13 @@ namespace pure.utils.tween
         private int _loopCount;
         private TweenWrapMode _loopType;
         private TweenEasingCallback _ease = TweenEasingFunctions.Linear;
-        private Interpolator<T> _interpolator = DefaultInterpolator();
+        private Interpolator<T> _interpolator = Interpolator<T>.Default();
         private double _startTime;
         private double _elapsed;
 
         public TweenState state { get; private set; } = TweenState.STOPPED;
 
         public T endValue => _end;
-
-        private static Interpolator<T> DefaultInterpolator()
-        {
-            var type = typeof(T);
-            object ip = null;
-            if (type == typeof(float)) ip = new FloatInterpolator();
-            else if (type == typeof(int)) ip = new IntInterpolator();
-            else if (type == typeof(Vector2)) ip = new Vector2Interpolator();
-            else if (type == typeof(Vector3)) ip = new Vector3Interpolator();
-            else if (type == typeof(Vector4)) ip = new Vector4Interpolator();
-            else if (type == typeof(Color)) ip = new ColorInterpolator();
-            else if (type == typeof(Rect)) ip = new RectInterpolator();
-            return (Interpolator<T>) ip;
-        }
 
         public TweenStruct<T> SetStartValue(T value)
         {
@@ -145,7 +130,7 @@ namespace pure.utils.tween
             _loopCount = 0;
             _loopType = TweenWrapMode.None;
             _ease = TweenEasingFunctions.Linear;
-            _interpolator = DefaultInterpolator();
+            _interpolator = Interpolator<T>.Default();
             _startTime = 0;
             _elapsed = 0;
         }
