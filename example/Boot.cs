@@ -27,7 +27,8 @@ public static class Boot
 	/// </summary>
 	public static bool Run(string persistent, params string[] withoutConfig)
 	{
-		using var server = new LocalServer(siteFolder, withoutConfig);
+		using var game = new GameServer();
+		using var server = new LocalServer(siteFolder, game.address, withoutConfig);
 		// Under Unity's Mono an assembly loaded from bytes finds another one loaded from bytes by
 		// name; .NET asks the host, which answers with the loaded one.
 		AppDomain.CurrentDomain.AssemblyResolve += resolve_loaded;
@@ -66,16 +67,17 @@ public static class Boot
 
 	/// <summary>
 	/// The first scene: the UI root with its LayerSetting (canvases Group_Scene, Group_UI,
-	/// Group_Space and their layers), and the GameStarter object with the arguments the scene
-	/// holds, set before it wakes.
+	/// Group_Space and their layers) and the UI's AudioSource, and the GameStarter object with the
+	/// arguments the scene holds, set before it wakes.
 	/// </summary>
 	static void build_scene(string configUrl)
 	{
 		var ui = s_ui = new GameObject("UIRoot");
 		var layers = ui.AddComponent<mono.ui.elements.LayerSetting>();
+		ui.AddComponent<AudioSource>();
 		layers.canvas = new[]
 		{
-			canvas(ui, "Group_Scene", "Scene"),
+			canvas(ui, "Group_Scene", "Scene", "FloatText"),
 			canvas(ui, "Group_UI", "Bottom", "Middle", "Top"),
 			canvas(ui, "Group_Space", "Space"),
 		};
@@ -96,6 +98,7 @@ public static class Boot
 			prefab = new AssetPtr { file = "" },
 			layerSetting = layers,
 			bindMethod = BindMethod.Tree | BindMethod.Machine | BindMethod.Property | BindMethod.Lua,
+			serverMode = pure.net.socket.ServerMode.Server,
 		};
 		go.SetActive(true);
 	}

@@ -86,6 +86,9 @@ public static class Pack
 		if (asset is AddressAsset address)
 		{
 			address.bundleName = (string)jo["bundle"];
+			// A prefab's id (Unity's asset guid; the data folder has no meta files): the MD5 of its path.
+			if (asset is Asset_Prefab)
+				address.guid = MD5.HashData(System.Text.Encoding.UTF8.GetBytes(asset.file));
 			return asset;
 		}
 		var file = (IFileAsset)asset;

@@ -1,8 +1,8 @@
 /* Stand-in for the native library nav that 005_pure/src/physic/NavDll P/Invokes (navmesh and tile
  * pathfinder, RVO crowd, plants). A plain one: it keeps the scenes and agents it is given, treats
  * everything as passable ground at height 0 (triangle/tile 0), returns straight paths from start to
- * end, moves agents by their given velocity and pushes plants away from colliders. There are no
- * jump paths. */
+ * end, moves agents by their given velocity capped at their maxSpeed, as RVO does, and pushes plants
+ * away from colliders. There are no jump paths. */
 #include <math.h>
 #include <stdint.h>
 #include <stdlib.h>
@@ -137,7 +137,11 @@ static int straight_path(vec3t from, vec3t to, unsigned char *buf, int *size)
 static int update_agents(rvo_in rvo, agent *a, int ca, bullet *b, int cb)
 {
     for (int i = 0; i < ca; i++) {
+        float speed = sqrtf(a[i].prefVelocity.x * a[i].prefVelocity.x + a[i].prefVelocity.z * a[i].prefVelocity.z);
+        float k = speed > a[i].maxSpeed ? a[i].maxSpeed / speed : 1;
         a[i].velocity = a[i].prefVelocity;
+        a[i].velocity.x *= k;
+        a[i].velocity.z *= k;
         a[i].pos.x += a[i].velocity.x * rvo.delta;
         a[i].pos.z += a[i].velocity.z * rvo.delta;
         a[i].velocity.y = 0;

@@ -11,8 +11,8 @@ namespace stubs.server
 {
 	/// <summary>
 	/// GET or POST /config (any query) answers the JSON object of config.json in the site folder,
-	/// "{site}" in its values replaced by this server's root URL; any other path answers the file at
-	/// that path under the site folder, or 404.
+	/// "{site}" in its values replaced by this server's root URL and "{game}" by the game server's
+	/// address; any other path answers the file at that path under the site folder, or 404.
 	/// </summary>
 	public sealed class LocalServer : IDisposable
 	{
@@ -25,8 +25,9 @@ namespace stubs.server
 		public string configUrl => url + "config";
 		public Action<string> log = Console.WriteLine;
 
+		/// <param name="game">the game server's address (GameServer.address)</param>
 		/// <param name="without">config keys left out of the answer</param>
-		public LocalServer(string site, params string[] without)
+		public LocalServer(string site, string game, params string[] without)
 		{
 			_site = Path.GetFullPath(site).TrimEnd(Path.DirectorySeparatorChar);
 			var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -37,7 +38,7 @@ namespace stubs.server
 			var config = JsonNode.Parse(File.ReadAllText(Path.Combine(_site, "config.json"))).AsObject();
 			foreach (var key in without)
 				config.Remove(key);
-			_config = config.ToJsonString().Replace("{site}", url.TrimEnd('/'));
+			_config = config.ToJsonString().Replace("{site}", url.TrimEnd('/')).Replace("{game}", game);
 			_listener.Prefixes.Add(url);
 			_listener.Start();
 			_thread = new Thread(serve) { IsBackground = true, Name = "LocalServer" };

@@ -122,6 +122,7 @@ function H.setup(import_type, log, logwarn, searcher)
         end })
     end
     CS = ns(nil)
+    typeof = function(t) return t.UnderlyingSystemType end
     print = function(...)
         local n, t = select('#', ...), {}
         for i = 1, n do t[i] = tostring((select(i, ...))) end

@@ -1,5 +1,7 @@
 // xLua stand-in: the reflection access for types that have no generated wrap: public fields,
-// properties and methods of objects and classes, array elements and delegate calls.
+// properties and methods of objects and classes, array elements and delegate calls. As in xLua, a
+// type's wrap holds its own members without [BlackList] ones; inherited ones come from the base
+// type's wrap.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +13,7 @@ namespace XLua
 {
     public static partial class Utils
     {
-        const BindingFlags INSTANCE = BindingFlags.Public | BindingFlags.Instance;
+        const BindingFlags INSTANCE = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
         const BindingFlags STATIC = BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy;
 
         static readonly Dictionary<string, lua_CSFunction> s_members = new Dictionary<string, lua_CSFunction>();
@@ -52,6 +54,8 @@ namespace XLua
             return f;
         }
 
+        static bool open(MemberInfo m) => !m.IsDefined(typeof(BlackListAttribute), false);
+
         /// <summary>The metatable of a type without a wrap: members found by reflection.</summary>
         internal static void ReflectionWrap(IntPtr L, ObjectTranslator translator, Type type)
         {
@@ -72,7 +76,7 @@ namespace XLua
                 // Lua hands __unm its operand twice
                 RegisterFunc(L, OBJ_META_IDX, op.Value, op.Value == "__unm" ? unary(type, f) : f);
             }
-            EndObjectRegister(type, L, translator, ReflectIndex, ReflectNewIndex, null, arrayGet, arraySet);
+            EndObjectRegister(type, L, translator, of(type, "__index", ReflectIndex), of(type, "__newindex", ReflectNewIndex), null, arrayGet, arraySet);
         }
 
         /// <summary>The class table of a type without a wrap: its constructors, static members and
@@ -81,11 +85,11 @@ namespace XLua
         {
             bool creatable = !type.IsAbstract && (type.IsValueType || type.GetConstructors().Length > 0);
             BeginClassRegister(type, L, creatable ? member(type, ".ctor", true) : null, 0, 0, 0);
-            foreach (var name in type.GetMethods(flags(type, true)).Where(m => !m.IsSpecialName).Select(m => m.Name).Distinct())
+            foreach (var name in type.GetMethods(flags(type, true)).Where(m => !m.IsSpecialName && open(m)).Select(m => m.Name).Distinct())
             {
                 RegisterFunc(L, CLS_IDX, name, member(type, name, true));
             }
-            foreach (var f in type.GetFields(flags(type, true)))
+            foreach (var f in type.GetFields(flags(type, true)).Where(open))
             {
                 if (type.IsEnum || f.IsLiteral)
                 {
@@ -95,7 +99,7 @@ namespace XLua
                 RegisterFunc(L, CLS_GETTER_IDX, f.Name, member(type, f.Name, true));
                 if (!f.IsInitOnly) RegisterFunc(L, CLS_SETTER_IDX, f.Name, member(type, "set_" + f.Name, true));
             }
-            foreach (var p in type.GetProperties(flags(type, true)).Where(p => p.GetIndexParameters().Length == 0))
+            foreach (var p in type.GetProperties(flags(type, true)).Where(p => p.GetIndexParameters().Length == 0 && open(p)))
             {
                 if (p.CanRead) RegisterFunc(L, CLS_GETTER_IDX, p.Name, member(type, p.Name, true));
                 if (p.CanWrite) RegisterFunc(L, CLS_SETTER_IDX, p.Name, member(type, "set_" + p.Name, true));
@@ -114,16 +118,16 @@ namespace XLua
                 if (s_members.TryGetValue(key, out f)) return f;
                 if (name == ".ctor")
                 {
-                    var ctors = type.GetConstructors().Cast<MethodBase>().ToArray();
+                    var ctors = type.GetConstructors().Where(open).Cast<MethodBase>().ToArray();
                     f = L => invoke(L, ctors, null, 2, type);
                 }
                 else
                 {
                     var bf = flags(type, isStatic);
-                    var methods = type.GetMethods(bf).Where(m => m.Name == name).Cast<MethodBase>().ToArray();
+                    var methods = type.GetMethods(bf).Where(m => m.Name == name && open(m)).Cast<MethodBase>().ToArray();
                     string fieldName = name.StartsWith("set_") ? name.Substring(4) : name;
-                    FieldInfo field = type.GetField(fieldName, bf);
-                    PropertyInfo prop = type.GetProperties(bf).FirstOrDefault(p => p.Name == fieldName && p.GetIndexParameters().Length == 0);
+                    FieldInfo field = type.GetFields(bf).FirstOrDefault(x => x.Name == fieldName && open(x));
+                    PropertyInfo prop = type.GetProperties(bf).FirstOrDefault(p => p.Name == fieldName && p.GetIndexParameters().Length == 0 && open(p));
                     if (methods.Length > 0)
                     {
                         f = L => invoke(L, methods, null, 1, null);
@@ -170,11 +174,15 @@ namespace XLua
                 }
                 var ps = m.GetParameters();
                 var inParams = ps.Where(p => !p.IsOut).ToArray();
-                if (nArgs > inParams.Length || inParams.Skip(nArgs).Any(p => !p.IsOptional)) continue;
+                var last = inParams.LastOrDefault();
+                // a params array takes the Lua arguments from its place on, unless they are one array
+                Type elem = last != null && last.IsDefined(typeof(ParamArrayAttribute), false) && !(nArgs == inParams.Length && translator.Assignable(L, firstArg + nArgs - 1, last.ParameterType)) ? last.ParameterType.GetElementType() : null;
+                int fixedN = elem == null ? inParams.Length : inParams.Length - 1;
+                if ((elem == null && nArgs > fixedN) || inParams.Take(fixedN).Skip(nArgs).Any(p => !p.IsOptional)) continue;
                 bool fits = true;
                 for (int i = 0; i < nArgs && fits; i++)
                 {
-                    Type t = inParams[i].ParameterType;
+                    Type t = i < fixedN ? inParams[i].ParameterType : elem;
                     fits = translator.Assignable(L, firstArg + i, t.IsByRef ? t.GetElementType() : t);
                 }
                 if (!fits) continue;
@@ -183,7 +191,13 @@ namespace XLua
                 {
                     Type t = ps[i].ParameterType.IsByRef ? ps[i].ParameterType.GetElementType() : ps[i].ParameterType;
                     if (ps[i].IsOut) continue;
-                    if (lua < firstArg + nArgs) args[i] = translator.GetObject(L, lua++, t);
+                    if (elem != null && i == ps.Length - 1)
+                    {
+                        var arr = Array.CreateInstance(elem, firstArg + nArgs - lua);
+                        for (int j = 0; j < arr.Length; j++) arr.SetValue(translator.GetObject(L, lua++, elem), j);
+                        args[i] = arr;
+                    }
+                    else if (lua < firstArg + nArgs) args[i] = translator.GetObject(L, lua++, t);
                     else args[i] = ps[i].DefaultValue;
                     if (args[i] == null && t.IsValueType) args[i] = Activator.CreateInstance(t);
                 }
@@ -211,9 +225,8 @@ namespace XLua
             return LuaAPI.luaL_error(L, "invalid arguments to " + methods.Select(m => m.DeclaringType.FullName + "." + m.Name).FirstOrDefault());
         }
 
-        /// <summary>obj[key] for a string key: (true, value) for a field, property or method, else false.</summary>
-        [MonoPInvokeCallback(typeof(lua_CSFunction))]
-        static int ReflectIndex(RealStatePtr L)
+        /// <summary>obj[key] for a string key: (true, value) for a field, property or method of type, else false.</summary>
+        static int ReflectIndex(RealStatePtr L, Type type)
         {
             var translator = ObjectTranslatorPool.Instance.Find(L);
             object obj = translator.GetObject(L, 1, typeof(object));
@@ -223,17 +236,16 @@ namespace XLua
                 LuaAPI.lua_pushboolean(L, false);
                 return 1;
             }
-            Type type = obj.GetType();
             var bf = flags(type, false);
-            FieldInfo field = type.GetField(name, bf);
-            PropertyInfo prop = field == null ? type.GetProperties(bf).FirstOrDefault(p => p.Name == name && p.CanRead && p.GetIndexParameters().Length == 0) : null;
+            FieldInfo field = type.GetFields(bf).FirstOrDefault(f => f.Name == name && open(f));
+            PropertyInfo prop = field == null ? type.GetProperties(bf).FirstOrDefault(p => p.Name == name && p.CanRead && p.GetIndexParameters().Length == 0 && open(p)) : null;
             if (field != null || prop != null)
             {
                 LuaAPI.lua_pushboolean(L, true);
                 translator.PushAny(L, field != null ? field.GetValue(obj) : prop.GetValue(obj));
                 return 2;
             }
-            if (type.GetMethods(bf).Any(m => m.Name == name))
+            if (type.GetMethods(bf).Any(m => m.Name == name && open(m)))
             {
                 LuaAPI.lua_pushboolean(L, true);
                 LuaAPI.lua_pushstdcallcfunction(L, member(type, name, false));
@@ -248,6 +260,18 @@ namespace XLua
             }
             LuaAPI.lua_pushboolean(L, false);
             return 1;
+        }
+
+        /// <summary>f for type, one per type and key.</summary>
+        static lua_CSFunction of(Type type, string key, Func<RealStatePtr, Type, int> f)
+        {
+            lock (s_members)
+            {
+                lua_CSFunction g;
+                key = type.AssemblyQualifiedName + "|" + key;
+                if (!s_members.TryGetValue(key, out g)) s_members.Add(key, g = L => f(L, type));
+                return g;
+            }
         }
 
         static lua_CSFunction unary(Type type, lua_CSFunction f)
@@ -280,17 +304,16 @@ namespace XLua
             }
         }
 
-        /// <summary>obj[key] = value for a field or property; pushes whether it was one.</summary>
-        [MonoPInvokeCallback(typeof(lua_CSFunction))]
-        static int ReflectNewIndex(RealStatePtr L)
+        /// <summary>obj[key] = value for a field or property of wrapped; pushes whether it was one.</summary>
+        static int ReflectNewIndex(RealStatePtr L, Type wrapped)
         {
             var translator = ObjectTranslatorPool.Instance.Find(L);
             object obj = translator.getUserdata(L, 1);
             string name = LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TSTRING ? LuaAPI.lua_tostring(L, 2) : null;
-            Type type = obj == null ? null : obj.GetType();
+            Type type = obj == null ? null : wrapped;
             var bf = type == null ? INSTANCE : flags(type, false);
-            FieldInfo field = name == null || type == null ? null : type.GetField(name, bf);
-            PropertyInfo prop = field == null && name != null && type != null ? type.GetProperties(bf).FirstOrDefault(p => p.Name == name && p.CanWrite && p.GetIndexParameters().Length == 0) : null;
+            FieldInfo field = name == null || type == null ? null : type.GetFields(bf).FirstOrDefault(f => f.Name == name && open(f));
+            PropertyInfo prop = field == null && name != null && type != null ? type.GetProperties(bf).FirstOrDefault(p => p.Name == name && p.CanWrite && p.GetIndexParameters().Length == 0 && open(p)) : null;
             if (field != null) field.SetValue(obj, translator.GetObject(L, 3, field.FieldType));
             else if (prop != null) prop.SetValue(obj, translator.GetObject(L, 3, prop.PropertyType));
             // a by-value userdata was changed through a boxed copy: write the copy back

@@ -120,12 +120,13 @@ namespace XLua
             }
         }
 
-        /// <summary>Pushes type's class table (creator, if any, is its __call), its metatable and
-        /// empty static getter and setter tables.</summary>
+        /// <summary>Pushes type's class table (with UnderlyingSystemType, which typeof reads; creator,
+        /// if any, is its __call), its metatable and empty static getter and setter tables.</summary>
         public static void BeginClassRegister(Type type, RealStatePtr L, Delegate creator, int class_field_count, int static_getter_count, int static_setter_count)
         {
             var translator = ObjectTranslatorPool.Instance.Find(L);
             LuaAPI.lua_createtable(L, 0, class_field_count);
+            setfield(L, "UnderlyingSystemType", () => translator.PushAny(L, type));
             LuaAPI.lua_pushvalue(L, -1);
             translator.setClassRef(type, LuaAPI.luaL_ref(L, LuaIndexes.LUA_REGISTRYINDEX));
             LuaAPI.lua_createtable(L, 0, 3);

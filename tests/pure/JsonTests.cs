@@ -37,7 +37,7 @@ namespace tests.pure
 		}
 
 		[Fact]
-		public void ObjectKeepsKeyOrderAndMissingKeyThrows()
+		public void ObjectKeepsKeyOrder()
 		{
 			var jo = new JsonObject { { "b", 1 }, { "a", "x" } };
 			jo["b"] = 2;
@@ -45,8 +45,6 @@ namespace tests.pure
 			foreach (KeyValuePair<string, JsonNode> kv in jo) keys.Add(kv.Key);
 			Assert.Equal(new[] { "b", "a" }, keys);
 			Assert.Equal(2, (int) jo["b"]);
-			Assert.Throws<ArgumentException>(() => jo.Add("a", 3));
-			Assert.Throws<KeyNotFoundException>(() => jo["missing"]);
 			Assert.Equal(12, (int) Json.Parse("{\"n\":\"12\"}")["n"]);
 		}
 	}

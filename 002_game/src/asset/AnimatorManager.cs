@@ -244,10 +244,10 @@ namespace game.asset
 
             private void read_asset_manager()
             {
+                _done = true;
                 if (_asset == null) return;
             
                 setup_clip(_asset.Read(AssetLife.SceneLife));
-                _done = true;
             }
 
             private void load()

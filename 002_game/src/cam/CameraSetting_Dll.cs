@@ -19,6 +19,7 @@ namespace game.cam
         /// 震动系统
         /// </summary>
         public CameraShaker shaker { get; }= new CameraShaker();
+        Vector3 _shake;
 
         Camera _cam;
 
@@ -213,7 +214,12 @@ namespace game.cam
             this.update_action();
             if (this._action == null) return;
 
+            // The shake offset goes on after following and comes off before the next follow.
+            this.transform.position -= this._shake;
             this._action.Follow(target);
+            this._shake = Vector3.zero;
+            float size = 0;
+            if (this.shaker.Get(ref this._shake, ref size)) this.transform.position += this._shake;
         }
 
         /// <summary>

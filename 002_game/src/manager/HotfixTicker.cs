@@ -11,6 +11,9 @@ namespace game.manager
 	{
 		private static bool s_started = false;
 
+		/// <summary>Per-frame updates of hotfix managers, run after the HUD.</summary>
+		public static System.Action onPostTick;
+
 		public static void Start()
 		{
 			// Repeat calls are ignored so the callbacks are installed only once.
@@ -25,11 +28,12 @@ namespace game.manager
 			var now = GameTicker.GetTime();
 			TutorCenter.Tick(now.time);
 			TimeScalar.Update(now.time);
-			// Only the Lua tick stops while paused; tutorials, time scaling and the entity update
-			// keep running.
+			// Only the Lua tick (and the game server's, which hands Lua its frames) stops while
+			// paused; tutorials, time scaling and the entity update keep running.
 			if (!GameTicker.paused)
 			{
 				LuaManager.Tick(now.time);
+				pure.net.socket.LuaServer.Tick(now.time);
 			}
 			EntityManager.mainThread.Execute(now.time);
 			EntityManager.Update(now.time);
@@ -42,6 +46,7 @@ namespace game.manager
 			AnimatorManager.Update();
 			LogManager.Tick(now.time);
 			HudManager.Update(now.time);
+			if (onPostTick != null) onPostTick();
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace game.mediator
     {
         private static Layer s_debug_layer;
         private static LayerGroup[] groups;
-        public static AudioSource uiAudioSource { get; private set; }
+        public static AudioSource uiAudioSource { get => UIManager.uiAudioSource; private set => UIManager.uiAudioSource = value; }
         public static Layer debugUILayer
         {
             get

@@ -133,12 +133,13 @@ namespace game.net
                     }
                     md5.TransformFinalBlock(buffer, 0, 0);
                     HashCode hashCode = md5.Hash;
-                    // On mismatch the downloaded file stays under its hash-suffixed name and is
-                    // not rotated in.
+                    // On mismatch the downloaded file is deleted, so no retry rotates it in.
                     if (hashCode != hash)
                     {
                         errno = -1;
                         errmsg = String.Format("{0}.hash={1}\r\n{2}.hash={3}", path, hashCode, _oss.bucketName, hash);
+                        fs.Close();
+                        File.Delete(dstFile);
                         return;
                     }
                     // Closed before rotating so the finished file can be moved while the using

@@ -154,7 +154,7 @@ namespace game.ui
         }
         /// <summary>
         /// The value is clamped to 0..1 and applied only to the axes that are enabled; the other
-        /// axis stays 0. It is applied on the next Scroll redraw.
+        /// axis stays 0. It is applied on the next ScrollPreset redraw.
         /// </summary>
         void IValueField<float>.SetValue(float val)
         {
@@ -165,7 +165,7 @@ namespace game.ui
             if (_scrollSetting.useVertical)
                 dst.y = val;
             scrollPreset = dst;
-            Invalidate(InvalidateType.Scroll);
+            Invalidate(InvalidateType.ScrollPreset);
         }
 
         protected override void OnDisable()

@@ -565,9 +565,10 @@ namespace game.ui
 				var p = _layout.CalcItemPos(index);
 				Vector2 pos = default(Vector2);
 				// Maps the item's position into a 0–1 scroll value over the scrollable length; if
-				// the content is no larger than the viewport the divisor is zero or negative.
+				// the content is no larger than the viewport the divisor is zero or negative. Item y
+				// runs down from 0 while the scroll value counts from the bottom.
 				if (clipRect.horizontal) pos[0] = p.x / (_contentSize.x - viewport.width);
-				if (clipRect.vertical) pos[1] = p.y / (_contentSize.y - viewport.height);
+				if (clipRect.vertical) pos[1] = 1 + p.y / (_contentSize.y - viewport.height);
 				base.OnScrollChanged(pos);
 				// The position is only recorded here; it is applied in the next Draw through the
 				// SCROLL_PRESET stage.

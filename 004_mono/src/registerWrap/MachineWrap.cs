@@ -107,9 +107,7 @@ namespace registerWrap
 			CpxMachineFactory.Register(-1739309862, () => new game.ai.machine.action.serv.AIAct_ListernClientMove(), __aiact_listernclientmove_reader__);
 			CpxMachineFactory.Register(1643165901, () => new game.ai.machine.action.npc.AIAct_BackActionTree(), __aiact_backactiontree_reader__);
 			CpxMachineFactory.Register(975954305, () => new game.ai.machine.action.npc.AIAct_BackBirthPlace(), __aiact_backbirthplace_reader__);
-			// Registered with null instead of a reader, so nothing here reads settings for this
-			// action from the packed bytes.
-			CpxMachineFactory.Register(704161233, () => new game.ai.machine.action.npc.AIAct_CallHelp(), null);
+			CpxMachineFactory.Register(704161233, () => new game.ai.machine.action.npc.AIAct_CallHelp(), __aiact_callhelp_reader__);
 			CpxMachineFactory.Register(-1667622994, () => new game.ai.machine.action.npc.AIAct_CallPolice(), __aiact_callpolice_reader__);
 			CpxMachineFactory.Register(-1043685384, () => new game.ai.machine.action.npc.AIAct_Flee(), __aiact_flee_reader__);
 			CpxMachineFactory.Register(-1043632301, () => new game.ai.machine.action.npc.AIAct_Help(), __aiact_help_reader__);
@@ -186,8 +184,7 @@ namespace registerWrap
 			CpxMachineFactory.Register(-1229757627, () => new game.ai.machine.action.buff.AIAct_BuffFrozen(), __aiact_bufffrozen_reader__);
 			CpxMachineFactory.Register(1477792827, () => new game.ai.machine.action.buff.AIAct_BuffVertigo(), __aiact_buffvertigo_reader__);
 			CpxMachineFactory.Register(555411170, () => new game.ai.machine.action.assist.AIAct_AssistCheckDistance(), __aiact_assistcheckdistance_reader__);
-			// Like AIAct_CallHelp, this action is registered without a reader.
-			CpxMachineFactory.Register(-33822120, () => new game.ai.machine.action.assist.AIAct_AssistCheckHostMode(), null);
+			CpxMachineFactory.Register(-33822120, () => new game.ai.machine.action.assist.AIAct_AssistCheckHostMode(), __aiact_assistcheckhostmode_reader__);
 			CpxMachineFactory.Register(1443055504, () => new dl.sequence.entity.AIAct_AddVisibilityAux(), __aiact_addvisibilityaux_reader__);
 			CpxMachineFactory.Register(-1325537400, () => new dl.sequence.entity.AIAct_CircleShadown(), __aiact_circleshadown_reader__);
 			CpxMachineFactory.Register(1766171234, () => new dl.sequence.entity.AIAct_HudRenderer(), __aiact_hudrenderer_reader__);

@@ -233,9 +233,7 @@ namespace registerWrap {
             TreeFactory.Register(508604866, ()=>new game.ai.firefx.hit.FireFxHit_HitAway(), __firefxhit_hitaway_reader__);
             TreeFactory.Register(-1784706104, ()=>new game.ai.firefx.hit.FireFxHit_HitDnf(), __firefxhit_hitdnf_reader__);
             TreeFactory.Register(-471390227, ()=>new game.ai.firefx.hit.FireFxHit_HitPull(), __firefxhit_hitpull_reader__);
-            // HitPunch is one of the few non-root types registered without a reader, so nothing is
-            // read from the data for it at this point.
-            TreeFactory.Register(-1399313190, ()=>new game.ai.firefx.hit.FireFxHit_HitPunch(), null);
+            TreeFactory.Register(-1399313190, ()=>new game.ai.firefx.hit.FireFxHit_HitPunch(), __firefxhit_hitpunch_reader__);
             TreeFactory.Register(-471390014, ()=>new game.ai.firefx.hit.FireFxHit_HitPush(), __firefxhit_hitpush_reader__);
             TreeFactory.Register(52056837, ()=>new game.ai.firefx.hit.FireFxHit_IterTargets(), __firefxhit_itertargets_reader__);
             TreeFactory.Register(-1454253086, ()=>new game.ai.firefx.hit.FireFxHit_RuntimeProperty_Add(), __firefxhit_runtimeproperty_add_reader__);
@@ -287,9 +285,7 @@ namespace registerWrap {
             TreeFactory.Register(-885532109, ()=>new game.ai.firefx.bullet.BulletAct_CreateTrap(), __bulletact_createtrap_reader__);
             TreeFactory.Register(1821992535, ()=>new game.ai.firefx.bullet.BulletAct_DisposeWithRunner(), __bulletact_disposewithrunner_reader__);
             TreeFactory.Register(996952815, ()=>new game.ai.firefx.bullet.BulletAct_Dissolve(), __bulletact_dissolve_reader__);
-            // BulletAct_Fall is registered without a reader, so it gets no settings from the
-            // packed bytes here.
-            TreeFactory.Register(-633356571, ()=>new game.ai.firefx.bullet.BulletAct_Fall(), null);
+            TreeFactory.Register(-633356571, ()=>new game.ai.firefx.bullet.BulletAct_Fall(), __bulletact_fall_reader__);
             TreeFactory.Register(-241632851, ()=>new game.ai.firefx.bullet.BulletAct_FetchTarget(), __bulletact_fetchtarget_reader__);
             TreeFactory.Register(1414486044, ()=>new game.ai.firefx.bullet.BulletAct_LookAt(), __bulletact_lookat_reader__);
             TreeFactory.Register(-633048418, ()=>new game.ai.firefx.bullet.BulletAct_Play(), __bulletact_play_reader__);

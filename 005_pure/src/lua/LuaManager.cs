@@ -153,7 +153,8 @@ namespace pure.lua
 
         /// <summary>
         /// Order matters: Main runs, then each runner's Enter, then the ticker starts, and that
-        /// last step throws if GameTicker is missing.
+        /// step throws if GameTicker is missing; then LuaServer takes proxy_center and, in Server
+        /// mode, connects.
         /// </summary>
         public static void Start()
         {
@@ -163,6 +164,14 @@ namespace pure.lua
                 r.Enter();
             }
             ticker = new LuaTicker();
+            LuaServer.Init();
+            // Each new Lua state gets its own link to the game server.
+            if (LuaServer.serverMode == ServerMode.Server)
+            {
+                var server = net.http.RemoteAssetSite.GameServer;
+                var at = server.LastIndexOf(':');
+                LuaServer.Connect(server.Substring(0, at), int.Parse(server.Substring(at + 1)));
+            }
         }
 
         /// <summary>

@@ -375,7 +375,9 @@ namespace pure.record
 
         public void CopyTo(long rhs)
         {
-            
+            int ver;
+            var buf = ReadFile(out ver);
+            RecordManager.WriteRecord(accountId, rhs, buf, ver);
         }
     }
 

@@ -61,6 +61,9 @@ namespace pure.ui
 
 		public TabEvent changeHandler { get; } = new TabEvent();
 
+		[NonSerialized]
+		private SimpleEvent<string> _events = new SimpleEvent<string>();
+
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
 			if(eventData.button != PointerEventData.InputButton.Left)
@@ -79,6 +82,7 @@ namespace pure.ui
 			if(!IsActive() || _isOn)//Already Selected
 				return;
 			trigger_click();
+			_events.Invoke(name);
 		}
 
 		void trigger_click()
@@ -128,22 +132,27 @@ namespace pure.ui
 
 		public void RemoveAllListeners()
 		{
+			_events.RemoveAllListeners();
 		}
 
 		public void AddListener(Action<string> action)
 		{
+			_events.AddListener(action);
 		}
 
 		public void RemoveListener(Action<string> action)
 		{
+			_events.RemoveListener(action);
 		}
 
 		public void AddListener(LuaFunction call)
 		{
+			_events.AddListener(call.Cast<Action<string>>());
 		}
 
 		public void RemoveListener(LuaFunction call)
 		{
+			_events.RemoveListener(call.Cast<Action<string>>());
 		}
 
 		public void ManualInvoke()
@@ -152,6 +161,7 @@ namespace pure.ui
 			{
 				changeHandler.Invoke(this);
 			}
+			_events.Invoke(name);
 		}
 	}
 }

@@ -121,13 +121,12 @@ namespace pure.ui
             if (_bar && _bar.textfield) _textStyle.Validate(_bar.textfield);
         }
 
-        /// <summary>
-        /// Only direction and tween settings are re-sent here. Range and wholeNumber changes reach
-        /// the bar only through DrawStyle.
-        /// </summary>
         private void draw_setting()
         {
             if (!_bar) return;
+            _bar.maxValue = maxValue;
+            _bar.minValue = minValue;
+            _bar.wholeNumber = wholeNumber;
             _bar.direction = _direction;
             _bar.tweenMode = tweenMode;
             _bar.tweenDuraton = _tweenDuration;

@@ -237,6 +237,7 @@ namespace pure.ui
                     _labels[i].text = labs[i];
                 }
             }
+            Invalidate(InvalidateType.Data);
         }
 
         /// <summary>

@@ -214,13 +214,17 @@ namespace pure.ui {
             get { return _tweener != null; }
         }
 
-        protected void Start() {
+        // Awake comes before OnEnable, whose Play needs the targets.
+        protected void Awake() {
             if (!_transform)
                 _transform = GetComponent<RectTransform>();
             if (!_canvasGroup)
                 _canvasGroup = GetComponent<CanvasGroup>();
             if (!_colorGroup)
                 _colorGroup = GetComponent<UIColorGroup_Dll>();
+        }
+
+        protected void Start() {
             // The state captured here is what Restore returns to on disable.
             this.Cache();
         }

@@ -3,7 +3,8 @@
 // file name without extension: "*.shader" files are shaders (Shader.Find of the name their source
 // declares, `Shader "Pure/Hud/Image"`, else of the file name), "*.prefab" files are blank placeholder
 // UI GameObjects (the art is not shipped; an optional JSON {"children": [{"name": .., "children": ..}]}
-// gives the named children the code looks up), "*.asset" files are ScriptableObjects
+// gives the named children the code looks up), "*.wav" files are blank placeholder AudioClips,
+// "*.asset" files are ScriptableObjects
 // written as JSON {"type": "Namespace.Type, assembly", "fields": {name: value}} (a field value that is
 // itself such an object is another ScriptableObject), every other file is a TextAsset of its bytes.
 // Loads complete at once; the async forms are done on return.
@@ -47,16 +48,18 @@ namespace UnityEngine
                     Match declared = Regex.Match(File.ReadAllText(file), "^\\s*Shader\\s+\"([^\"]+)\"");
                     return Shader.Find(declared.Success ? declared.Groups[1].Value : name);
                 case ".prefab":
-                    // a prefab lives outside the scenes: kept inactive (out of Find and the lifecycle;
-                    // the code activates what it instantiates) and across scene loads
-                    var go = new GameObject(name, typeof(RectTransform));
-                    go.SetActive(false);
+                    // a prefab asset lives outside the scenes: active as authored, but not active in
+                    // the hierarchy (out of Find; its components wake in the instances), and kept
+                    // across scene loads
+                    var go = new GameObject(name, typeof(RectTransform)) { m_Asset = true };
                     string text = File.ReadAllText(file);
                     if (text.Trim().Length > 0)
                         using (JsonDocument doc = JsonDocument.Parse(text))
                             AddChildren(go, doc.RootElement);
                     Object.DontDestroyOnLoad(go);
                     return go;
+                case ".wav":
+                    return new AudioClip { name = name };
                 case ".asset":
                     using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
                     {

@@ -14,6 +14,8 @@ namespace UnityEngine
         internal Transform m_Transform;
         bool m_ActiveSelf = true;
         internal Scene m_Scene;
+        // the root of a prefab asset: its tree is in no scene, so not active in the hierarchy
+        internal bool m_Asset;
 
         public int layer { get; set; }
         public bool isStatic { get; set; }
@@ -44,7 +46,7 @@ namespace UnityEngine
             {
                 if (m_Destroyed) return false;
                 for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                    if (!t.m_GameObject.m_ActiveSelf) return false;
+                    if (!t.m_GameObject.m_ActiveSelf || t.m_GameObject.m_Asset) return false;
                 return true;
             }
         }

@@ -2,12 +2,16 @@
 //   PlayerLoopStandIn.Step()            one frame of frameDeltaTime seconds (default 1/30)
 //   PlayerLoopStandIn.Step(dt)          one frame of dt seconds (unscaled; Time.timeScale applies)
 //   PlayerLoopStandIn.Quit()            OnApplicationQuit to every behaviour; hasQuit turns true (Application.Quit calls it)
-//   PlayerLoopStandIn.Reset()           destroys every object, clears coroutines, zeroes Time
+//   PlayerLoopStandIn.Reset()           destroys every object, clears coroutines and posted work, zeroes Time
+// As Unity's player does, it makes a main-thread SynchronizationContext current on the thread that drives
+// it (on first use, Reset and Step); work posted to that context runs in Step.
 // A frame: Time advances; Start for behaviours not yet started; FixedUpdate (as many fixed steps as the
-// time allows) and WaitForFixedUpdate; Update; coroutines (null, WaitForSeconds, awaited ones);
-// LateUpdate; Canvas.willRenderCanvases; WaitForEndOfFrame; then the objects given to Destroy are destroyed.
+// time allows) and WaitForFixedUpdate; Update; coroutines (null, WaitForSeconds, awaited ones); work
+// posted to the main-thread context; LateUpdate; Canvas.willRenderCanvases; WaitForEndOfFrame; then the
+// objects given to Destroy are destroyed.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -16,7 +20,9 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<(Object obj, float at)> s_PendingDestroy = new List<(Object, float)>();
         internal static int s_SuspendActivation;
+        static readonly MainThreadContext s_Context = new MainThreadContext();
 
+        static PlayerLoopStandIn() => SynchronizationContext.SetSynchronizationContext(s_Context);
 
         public static float frameDeltaTime { get; set; } = 1f / 30f;
 
@@ -32,6 +38,7 @@ namespace UnityEngine
 
         public static void Step(float deltaTime)
         {
+            SynchronizationContext.SetSynchronizationContext(s_Context);
             float unscaled = Math.Min(deltaTime, Time.maximumDeltaTime);
             Time.frameCount++;
             Time.unscaledDeltaTime = unscaled;
@@ -62,6 +69,7 @@ namespace UnityEngine
 
             Each(LifeCycle.Message.Update);
             Coroutines.Resume(Coroutines.Wait.NextFrame);
+            s_Context.Run();
             Each(LifeCycle.Message.LateUpdate);
             Canvas.SendWillRenderCanvases();
             Coroutines.Resume(Coroutines.Wait.EndOfFrame);
@@ -88,8 +96,37 @@ namespace UnityEngine
             s_NextFrame.Clear();
             s_Polls.Clear();
             Coroutines.Clear();
+            s_Context.Clear();
+            SynchronizationContext.SetSynchronizationContext(s_Context);
             Time.Reset();
             hasQuit = false;
+        }
+
+        // Unity's main-thread context: what is posted to it, from any thread, runs in the next Step
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly List<(SendOrPostCallback, object)> m_Posted = new List<(SendOrPostCallback, object)>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                lock (m_Posted) m_Posted.Add((d, state));
+            }
+
+            internal void Run()
+            {
+                (SendOrPostCallback d, object state)[] due;
+                lock (m_Posted)
+                {
+                    due = m_Posted.ToArray();
+                    m_Posted.Clear();
+                }
+                foreach (var (d, state) in due) d(state);
+            }
+
+            internal void Clear()
+            {
+                lock (m_Posted) m_Posted.Clear();
+            }
         }
 
         static void Each(LifeCycle.Message message)

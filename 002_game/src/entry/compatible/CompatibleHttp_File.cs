@@ -192,13 +192,15 @@ namespace game.entry.compatible
                             var code = (HashCode)md5.Hash;
                             md5.Clear();
                             rs.Close();
-                            // On a mismatch the "path.hash" temp file is left in place, and the
-                            // next attempt truncates it.
+                            // On a mismatch the "path.hash" temp file is deleted, so the next
+                            // attempt does not rotate it in.
                             if (code != hash)
                             {
                                 errno = -1;
                                 errmsg = string.Format("src:{0}.hash={1}\r\n:dst:{2}.hash={3}",
                                     requestFile, hash, saveFile, code);
+                                fs.Close();
+                                System.IO.File.Delete(saveFile);
                                 return;
                             }
                             fs.Close();

@@ -5,8 +5,8 @@ using pure.net.http;
 namespace game.entry.starter
 {
     /// <summary>
-    /// Loads the remote config and hands it to RemoteAssetSite. On failure the config is not
-    /// parsed.
+    /// Loads the remote config, hands it to RemoteAssetSite and starts the records with its
+    /// UploadRecord and RecordServerURL, as LoginAct_INit does. On failure the config is not parsed.
     /// </summary>
     internal class BeginTask_LoadConfig : GameTask
     {
@@ -24,6 +24,7 @@ namespace game.entry.starter
             }
 
             RemoteAssetSite.ParseConfigInfo(loader.result);
+            pure.record.RecordManager.Start((int)loader.result["UploadRecord"], (string)loader.result["RecordServerURL"]);
         }
     }
 }

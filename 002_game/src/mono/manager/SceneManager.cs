@@ -120,11 +120,12 @@ namespace game.mono.manager
             specialMode = SceneSpecialMode.None;
             PathGuideManager.Clear();
             var prev = current;
-            current = new SceneEntity();
-            current.AddListener(on_scene_inited);
+            var next = new SceneEntity();
+            next.AddListener(on_scene_inited);
             // The listener is attached before InitData, so a Loaded event raised during init is
             // still caught.
-            current.InitData(data, prev);
+            next.InitData(data, prev);
+            current = next;
             currentSceneId = current.placeId;
             {
                 // A pending go-to-scene host task whose destination is this scene counts as done

@@ -47,12 +47,12 @@ namespace game.mono.mono
         public Vector3 tailPos
         {
             // Throws when paths is empty.
-            get { return paths[paths.Count - 1].ToVec(); }
+            get { return get_line(true)[paths.Count - 1]; }
         }
 
         public Vector3 headPos
         {
-            get { return paths[0].ToVec(); }
+            get { return get_line(true)[0]; }
         }
 
         public Vector3[] GetWaypoint3D(bool head)
@@ -117,17 +117,11 @@ namespace game.mono.mono
             // segment + 1 samples so both ends are included; segment 100 gives 101 points at t =
             // 0, 0.01 … 1.
             Vector3[] points = new Vector3[segment + 1];
-            Matrix4x4 local  = transform.localToWorldMatrix;
             for (int i = 0; i < points.Length; i++)
             {
                 // The waypoints come from get_line, which already applied the local matrix when
                 // relative is set.
-                Vector3 p = interpolator.Interpolate((float)i / segment);
-                if (relative)
-                {
-                    p = local.MultiplyPoint(p);
-                }
-                points[i] = p;
+                points[i] = interpolator.Interpolate((float)i / segment);
             }
             return points;
         }

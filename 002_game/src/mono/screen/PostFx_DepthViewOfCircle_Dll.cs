@@ -60,9 +60,7 @@ namespace game.mono.screen
 				mat.SetVector(property.offset, new Vector4(0, sampleScale, 0, 0));
 				Graphics.Blit(temporary2, temporary, mat, 0);
 
-				// This binds temporary2, which holds only the horizontal pass; the vertical result
-				// stays in temporary.
-				mat.SetTexture(property.blurTex, temporary2);
+				mat.SetTexture(property.blurTex, temporary);
 				mat.SetFloat(property.lerpFactor, lerpFactor);
 				mat.SetFloat(property.nearFactor, nearFactor);
 				var n = transform.forward.y;

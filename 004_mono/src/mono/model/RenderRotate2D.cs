@@ -76,8 +76,8 @@ namespace mono.model
                 float step = 360f / _max;
                 float halfStep = step * 0.5f;
                 // The half-step shift centres sector 0 on angle zero. With step 45, orientation 10
-                // gives 347.5/45, so 7; orientation 30 gives 7.5/45, so 0.
-                int dir = (int)(Mathf.Repeat(((IRotatable)_entity).orientation - halfStep, 360f) / step) + _offset;
+                // gives 32.5/45, so 0; orientation 30 gives 52.5/45, so 1.
+                int dir = (int)(Mathf.Repeat(((IRotatable)_entity).orientation + halfStep, 360f) / step) + _offset;
                 // Wraps after the offset so the result stays in 0..maxDir-1, for example 7+1
                 // becomes 0.
                 dir = (int)Mathf.Repeat(dir, _max);

@@ -200,12 +200,13 @@ namespace pure.net.http
                     HashCode hashdown = (HashCode)md.Hash;
                     md.Clear();
                     rsFile.Close();
-                    // On mismatch the temp file remains and the next attempt truncates and
-                    // rewrites it.
+                    // On mismatch the temp file is deleted, so the next attempt cannot rotate it in.
                     if (hashdown != hash)
                     {
                         errno = -1;
                         errmsg = $"src:{rqUrl}.hash={hash}\r\n:dst:{saveFile}.hash={hashdown}";
+                        fs.Close();
+                        File.Delete(saveFile);
                         return;
                     }
 
@@ -442,12 +443,10 @@ namespace pure.net.http
                 first = true;
 
                 string val = (string)kv.Value;
-                str.AppendFormat("{0}={1}", kv.Key, val);
+                str.AppendFormat("{0}={1}", Uri.EscapeDataString(kv.Key), Uri.EscapeDataString(val));
             }
 
-            // The whole joined string is escaped, so '=' and '&' are encoded too, e.g. "a=1&b=2"
-            // becomes "a%3D1%26b%3D2".
-            string data = Uri.EscapeDataString(str.ToString());
+            string data = str.ToString();
             return Encoding.UTF8.GetBytes(data);
         }
 

@@ -58,6 +58,10 @@ namespace pure.net.http
         }
 		const string RESOURCE_KEY = "ResourceURL";
 		const string REMOTE_KEY = "RemoteURL";
+		const string SERVER_KEY = "GameServer";
+
+		/// <summary>The game server's address, "ip:port", from the config's GameServer key.</summary>
+		public static string GameServer { get; private set; }
 
 		/// <summary>
 		/// Default hook that builds the storage config from an "oss" key; a missing key leaves
@@ -81,6 +85,8 @@ namespace pure.net.http
         public static void ParseConfigInfo(JsonNode jo)
         {
 			read_service(jo);
+			if (jo.ContainsKey(SERVER_KEY))
+				GameServer = (string)jo[SERVER_KEY];
 			// ResourceURL takes priority over RemoteURL and also sets hotloadAsset, which lets
 			// BundleLoader download remote bundles.
 			if (jo.ContainsKey(RESOURCE_KEY))

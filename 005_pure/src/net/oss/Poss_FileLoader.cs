@@ -180,12 +180,13 @@ namespace pure.net.oss
                     md.TransformFinalBlock(buffer, 0, 0);
     
                     HashCode hashdown = (HashCode)md.Hash;
-                    // On a mismatch the temp file is left in place and the next attempt overwrites
-                    // it from offset 0.
+                    // On a mismatch the temp file is deleted, so the next attempt cannot rotate it in.
                     if (hashdown != hash)
                     {
                         errno  = -1;
                         errmsg = $"{path}.hash={hashdown}\r\n{_oss.bucketName}.hash={hash}";
+                        fs.Close();
+                        File.Delete(dst);
                         return;
                     }
 

@@ -1,3 +1,7 @@
+using System;
+using System.Buffers.Binary;
+using System.Collections.Generic;
+using System.Net.Sockets;
 using XLua;
 using pure.lua;
 using UnityEngine;
@@ -94,7 +98,7 @@ namespace pure.net.socket
     public static class LuaServer
     {
         /// <summary>
-        /// Intended upper limit on messages handled per frame.
+        /// Upper limit on the frames Tick hands to parse per frame.
         /// </summary>
         public static int maxMessagePerFrame = 300;
         
@@ -125,9 +129,105 @@ namespace pure.net.socket
         }
 
 
+        static Socket s_socket;
+        static bool s_connecting;
+        static string s_ip;
+        static int s_port;
+        // the link Lua was last told of (null: none)
+        static Socket s_told;
+        static readonly List<LuaBytes> s_queue = new List<LuaBytes>();
+        static readonly Queue<byte[]> s_frames = new Queue<byte[]>();
+        static byte[] s_received = new byte[4096];
+        static int s_count;
+
+        /// <summary>
+        /// A change of the link reaches Lua first (a new link after an old one: false, then true);
+        /// then the queue is written, what arrived is read, and at most maxMessagePerFrame frames
+        /// go to parse. A frame is its length (int, the bytes after it), code (ushort), requestKey
+        /// (int) and the payload, big-endian; parse gets it without its length.
+        /// </summary>
         [XLua.BlackList]
         public static void Tick(double time)
         {
+            // Writable: the connect has ended, and the socket's error tells how.
+            if (s_connecting && s_socket.Poll(0, SelectMode.SelectWrite))
+            {
+                s_connecting = false;
+                s_socket.Blocking = true;
+                var error = (SocketError)(int)s_socket.GetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Error);
+                if (error != SocketError.Success)
+                {
+                    Debug.LogWarning($"[LuaServer] connect {s_ip}:{s_port} failed: {error}");
+                    Close();
+                }
+            }
+            var linked = s_connecting ? null : s_socket;
+            if (linked != s_told)
+            {
+                if (s_told != null)
+                    parser.setConnected(false);
+                s_told = linked;
+                if (linked != null)
+                    parser.setConnected(true);
+            }
+            if (s_socket != null && !s_connecting)
+            {
+                try
+                {
+                    write();
+                    read();
+                }
+                catch (SocketException)
+                {
+                    Close();
+                }
+            }
+            for (int i = 0; i < maxMessagePerFrame && s_frames.Count > 0; i++)
+                parser.parse(s_frames.Dequeue());
+        }
+
+        static void write()
+        {
+            while (s_queue.Count > 0)
+            {
+                var m = s_queue[0];
+                var payload = m.buffer ?? Array.Empty<byte>();
+                var frame = new byte[10 + payload.Length];
+                BinaryPrimitives.WriteInt32BigEndian(frame, 6 + payload.Length);
+                BinaryPrimitives.WriteUInt16BigEndian(frame.AsSpan(4), m.code);
+                BinaryPrimitives.WriteInt32BigEndian(frame.AsSpan(6), m.requestKey);
+                payload.CopyTo(frame, 10);
+                s_socket.Send(frame);
+                s_queue.RemoveAt(0);
+            }
+        }
+
+        static void read()
+        {
+            while (s_socket.Poll(0, SelectMode.SelectRead))
+            {
+                if (s_count == s_received.Length)
+                    Array.Resize(ref s_received, s_count * 2);
+                var n = s_socket.Receive(s_received, s_count, s_received.Length - s_count, SocketFlags.None);
+                // Readable with nothing to read: the server closed the link.
+                if (n == 0)
+                {
+                    Close();
+                    break;
+                }
+                s_count += n;
+            }
+            int at = 0;
+            while (s_count - at >= 4)
+            {
+                var length = BinaryPrimitives.ReadInt32BigEndian(s_received.AsSpan(at));
+                if (s_count - at - 4 < length)
+                    break;
+                s_frames.Enqueue(s_received.AsSpan(at + 4, length).ToArray());
+                at += 4 + length;
+            }
+            s_count -= at;
+            Buffer.BlockCopy(s_received, at, s_received, 0, s_count);
         }
 
 
@@ -148,22 +248,48 @@ namespace pure.net.socket
         }
 
 
+        /// <summary>
+        /// Queues the message until the link is up; with replace, a queued message of the same
+        /// code is replaced.
+        /// </summary>
         [BlackList]
         public static void Send(LuaBytes message, bool replace)
         {
+            var at = replace ? s_queue.FindIndex(m => m.code == message.code) : -1;
+            if (at >= 0)
+                s_queue[at] = message;
+            else
+                s_queue.Add(message);
         }
 
 
 
+        /// <summary>
+        /// Starts connecting without blocking (Tick sees it end); an open link is closed first.
+        /// </summary>
         [XLua.BlackList]
         public static void Connect(string ip, int port)
         {
+            Close();
+            s_ip = ip;
+            s_port = port;
+            s_count = 0;
+            s_socket = new Socket(SocketType.Stream, ProtocolType.Tcp) { Blocking = false };
+            s_connecting = true;
+            try
+            {
+                s_socket.Connect(ip, port);
+            }
+            catch (SocketException e) when (e.SocketErrorCode == SocketError.WouldBlock)
+            {
+            }
         }
 
 
         [XLua.BlackList]
         public static void Reconnect()
         {
+            Connect(s_ip, s_port);
         }
 
 
@@ -179,6 +305,11 @@ namespace pure.net.socket
         [XLua.BlackList]
         public static void Close()
         {
+            if (s_socket == null)
+                return;
+            s_socket.Close();
+            s_socket = null;
+            s_connecting = false;
         }
     }
 }

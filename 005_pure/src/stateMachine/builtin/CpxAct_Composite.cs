@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.stateMachine.machine;
@@ -50,42 +49,6 @@ namespace pure.stateMachine.builtin
         protected abstract RpxContext get_context(CpxInput input);
         protected abstract void on_start(CpxInput input, CpxOutput output);
         protected abstract BehaviorStatus on_update(CpxInput input, CpxOutput output);
-
-        /// <summary>
-        /// Runs list[index..] in order as a sequence: finishes as many as possible in one update,
-        /// stops at the first one still running and resumes there on the next update.
-        /// </summary>
-        protected static BehaviorStatus update_in_order(IList<CpxAction> list, RpxContext context, ref int index,
-            CpxInput input, CpxOutput output)
-        {
-            while (index < list.Count)
-            {
-                var child = list[index];
-                var status = child.Update(input, output);
-                switch (status)
-                {
-                    case BehaviorStatus.Running:
-                        return status;
-
-                    case BehaviorStatus.Success:
-                        child.Stop(input, output);
-                        index ++;
-                        break;
-
-                    case BehaviorStatus.Failure:
-                        // The first failure ends the sequence; later children are never run.
-                        child.Stop(input, output);
-                        context.status = CompStatus.FAILURE;
-                        return status;
-
-                    default:
-                        throw new ArgumentOutOfRangeException();
-                }
-            }
-            // An empty list succeeds at once.
-            context.status = CompStatus.COMPLETE;
-            return BehaviorStatus.Success;
-        }
 
         /// <summary>
         /// Per-instance cursor over the children, reset to 0 when the context is cleaned.

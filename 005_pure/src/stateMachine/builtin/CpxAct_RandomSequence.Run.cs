@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using pure.behavior;
 using pure.database.structure.tree;
@@ -29,7 +30,33 @@ namespace pure.stateMachine.builtin
         sealed protected override BehaviorStatus on_update(CpxInput input, CpxOutput output)
         {
             var context = this.GetContext<RpxRandomSequence>(input);
-            return update_in_order(context.picked, context, ref context.index, input, output);
+            var picked = context.picked;
+            while (context.index < picked.Count)
+            {
+                var child = picked[context.index];
+                var status = child.Update(input, output);
+                switch (status)
+                {
+                    case BehaviorStatus.Running:
+                        return status;
+
+                    case BehaviorStatus.Success:
+                        child.Stop(input, output);
+                        context.index++;
+                        break;
+
+                    case BehaviorStatus.Failure:
+                        child.Stop(input, output);
+                        context.status = CompStatus.FAILURE;
+                        return status;
+
+                    default:
+                        throw new ArgumentOutOfRangeException();
+                }
+            }
+            // Nothing picked succeeds at once.
+            context.status = CompStatus.COMPLETE;
+            return BehaviorStatus.Success;
         }
 
         /// <summary>

@@ -32,7 +32,33 @@ namespace pure.stateMachine.builtin
         sealed protected override BehaviorStatus on_update(CpxInput input, CpxOutput output)
         {
             var context =this.GetContext<RpxIndexComposite>(input);
-            return update_in_order(children, context, ref context.index, input, output);
+            while (context.index < numChildren)
+            {
+                var child = GetChildAt(context.index);
+                var status = child.Update(input, output);
+                switch (status)
+                {
+                    case BehaviorStatus.Running:
+                        return status;
+
+                    case BehaviorStatus.Success:
+                        child.Stop(input, output);
+                        context.index ++;
+                        break;
+
+                    case BehaviorStatus.Failure:
+                        // The first failure ends the sequence; later children are never run.
+                        child.Stop(input, output);
+                        context.status = CompStatus.FAILURE;
+                        return status;
+
+                    default:
+                        throw new ArgumentOutOfRangeException();
+                }
+            }
+            // An empty sequence succeeds at once.
+            context.status = CompStatus.COMPLETE;
+            return BehaviorStatus.Success;
         }
     }
 }

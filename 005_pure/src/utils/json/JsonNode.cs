@@ -10,8 +10,7 @@ namespace pure.utils.json
     /// A JSON value: object, array or a primitive (string, number, boolean). A JSON null is held
     /// as a C# null. Primitives convert implicitly from and to string, int, long, float, double and
     /// bool, so nodes are read as (string)jo["id"] and written as jo["version"] = 2. The indexers
-    /// of a primitive throw; an object's string indexer throws for a missing key (check
-    /// ContainsKey first).
+    /// of a primitive throw; an object's string indexer gives null for a missing key.
     /// </summary>
     public abstract class JsonNode : IEnumerable
     {

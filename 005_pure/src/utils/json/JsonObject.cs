@@ -6,7 +6,7 @@ namespace pure.utils.json
 {
     /// <summary>
     /// A JSON object; keys keep the order they were added in. Enumerates KeyValuePair&lt;string,
-    /// JsonNode&gt;. The setter adds or replaces; Add throws for a key already present.
+    /// JsonNode&gt;. The setter and Add add or replace; a missing key reads as null.
     /// </summary>
     public class JsonObject : JsonNode
     {
@@ -25,7 +25,7 @@ namespace pure.utils.json
 
         public override JsonNode this[string key]
         {
-            get { return _map[key]; }
+            get { return _map.TryGetValue(key, out var v) ? v : null; }
             set
             {
                 if (!_map.ContainsKey(key))
@@ -41,8 +41,7 @@ namespace pure.utils.json
 
         public override void Add(string key, JsonNode value)
         {
-            _map.Add(key, value);
-            _keys.Add(key);
+            this[key] = value;
         }
 
         public override IEnumerator GetEnumerator()

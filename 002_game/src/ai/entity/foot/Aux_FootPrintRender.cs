@@ -101,9 +101,9 @@ namespace game.ai.entity.foot
                     _foot.AddPoint(now, self.position, self.orientation);
                 }
 
-                // A slot stopped here stays stopped even if Use is called again, so a later Add
-                // makes a new trail.
-                return _foot.running && !_foot.Empty();
+                // Kept while the trail runs or still shows prints; a trail stopped here stays
+                // stopped even if Use is called again.
+                return _foot.running || !_foot.Empty();
             }
 
             internal void Stop()

@@ -127,6 +127,12 @@ namespace dl.entity.impl
 			}
 		}
 
+		static EntityVisibiltyManager()
+		{
+			// Joins the game's ticker on first use (Lua's first call), so Update runs every frame.
+			HotfixTicker.onPostTick += Update;
+		}
+
 		private static void Update()
 		{
 			// The lists are rebuilt on every pass, so entities that left the scene are not carried

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace dl.sequence.entity {
     /// <summary>
-    /// The setting field is not copied onto the attached Aux_Visibility, so it keeps its default.
+    /// Attaches an Aux_Visibility that starts with this action's setting.
     /// </summary>
     public class AIAct_AddVisibilityAux : CpxAction {
         public VisibleSetting setting;
@@ -14,7 +14,7 @@ namespace dl.sequence.entity {
             base.GetContext<RpxZero>(input).status =
                 pure.database.structure.tree.CompStatus.COMPLETE;
             
-            entity.Attach(new Aux_Visibility());
+            entity.Attach(new Aux_Visibility { setting = setting });
         }
 
         protected override pure.behavior.BehaviorStatus OnUpdate(CpxInput input, CpxOutput output) {
