@@ -22,6 +22,8 @@ namespace tests.pure
 
 		public HttpLoaderTests()
 		{
+			// as in the player, the main-thread context is current when the game first runs
+			UnityEngine.PlayerLoopStandIn.Reset();
 			RuntimeHelpers.RunClassConstructor(typeof(ThreadSystem).TypeHandle);
 			ThreadPool.GetMaxThreads(out _workers, out _io);
 			ThreadPool.SetMaxThreads(16, 16);
