@@ -70,6 +70,39 @@ namespace XLua
             }
         }
 
+        /// <summary>Two references to the same Lua value (raw equality) in the same environment are
+        /// equal; a released one equals only itself.</summary>
+        public override bool Equals(object o)
+        {
+            LuaBase other = o as LuaBase;
+            if (other == null || other.luaEnv != luaEnv) return false;
+            if (other == this) return true;
+            lock (luaEnv.luaEnvLock)
+            {
+                if (disposed || other.disposed || luaEnv.isDisposed) return false;
+                IntPtr L = luaEnv.L;
+                LuaAPI.lua_getref(L, luaReference);
+                LuaAPI.lua_getref(L, other.luaReference);
+                bool eq = LuaAPI.lua_rawequal(L, -1, -2) != 0;
+                LuaAPI.lua_pop(L, 2);
+                return eq;
+            }
+        }
+
+        /// <summary>The referenced value's address (a string's text), alike for equal references.</summary>
+        public override int GetHashCode()
+        {
+            lock (luaEnv.luaEnvLock)
+            {
+                if (disposed || luaEnv.isDisposed) return base.GetHashCode();
+                IntPtr L = luaEnv.L;
+                LuaAPI.lua_getref(L, luaReference);
+                int hash = LuaAPI.lua_type(L, -1) == LuaTypes.LUA_TSTRING ? LuaAPI.lua_tostring(L, -1).GetHashCode() : LuaAPI.lua_topointer(L, -1).GetHashCode();
+                LuaAPI.lua_pop(L, 1);
+                return hash;
+            }
+        }
+
         internal virtual void push(IntPtr L)
         {
             LuaAPI.lua_getref(L, luaReference);

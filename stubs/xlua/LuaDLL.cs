@@ -65,6 +65,7 @@ namespace XLua.LuaDLL
         [DllImport(LUADLL, CallingConvention = CC)] public static extern IntPtr lua_touserdata(IntPtr L, int idx);
         [DllImport(LUADLL, CallingConvention = CC)] internal static extern IntPtr lua_tothread(IntPtr L, int idx);
         [DllImport(LUADLL, CallingConvention = CC)] internal static extern IntPtr lua_topointer(IntPtr L, int idx);
+        [DllImport(LUADLL, CallingConvention = CC)] internal static extern int lua_rawequal(IntPtr L, int idx1, int idx2);
         [DllImport(LUADLL, CallingConvention = CC, EntryPoint = "lua_isinteger")] static extern int lua_isinteger_(IntPtr L, int idx);
         [DllImport(LUADLL, CallingConvention = CC)] internal static extern int lua_rawget(IntPtr L, int idx);
         [DllImport(LUADLL, CallingConvention = CC)] internal static extern int lua_rawgeti(IntPtr L, int idx, long n);

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using pure.utils.json;
 using Xunit;
 
@@ -35,6 +36,31 @@ namespace tests.boot
 			Assert.Contains("[boot] AssetUtils.systemReady", output);
 			Assert.Equal(0, code);
 			Directory.Delete(persistent, true);
+		}
+
+		[Fact]
+		public void Start_in_Server_mode_without_GameServer_in_the_config_warns_and_gets_ready()
+		{
+			var example = Path.Combine(Path.GetDirectoryName(Boot.dataFolder.TrimEnd('/')), "example.dll");
+			var start = new ProcessStartInfo("dotnet", $"\"{example}\" --without GameServer") { RedirectStandardOutput = true, RedirectStandardError = true };
+			string output, errors = null;
+			int code;
+			using (var p = Process.Start(start))
+			{
+				// a thread of its own: ThreadSystem has capped the pool an async read would wait on
+				var readErrors = new Thread(() => errors = p.StandardError.ReadToEnd());
+				readErrors.Start();
+				output = p.StandardOutput.ReadToEnd();
+				readErrors.Join();
+				p.WaitForExit();
+				code = p.ExitCode;
+			}
+			Directory.Delete(output.Split('\n').First(l => l.StartsWith("[boot] data ")).Split(", persistent ")[1].Trim(), true);
+
+			// LuaManager.Start does not connect, says why, and the start goes on.
+			Assert.Contains("Warning: [LuaServer] connect failed: no GameServer in the config", errors);
+			Assert.Contains("[boot] AssetUtils.systemReady", output);
+			Assert.Equal(0, code);
 		}
 	}
 }

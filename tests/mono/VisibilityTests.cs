@@ -43,6 +43,32 @@ namespace tests.mono
         }
 
         [Fact]
+        public void Ticker_leaves_the_players_as_they_are_without_a_follow_target()
+        {
+            PlayerLoopStandIn.Reset();
+            HotfixTicker.Start();
+            SceneCenter.followTarget = null;
+            var players = new[] { 4f, 8f }.Select(x =>
+            {
+                var e = new CharacterEntity { entityType = EntityType.Player };
+                e.MoveTo(new Vector3(x, 0, 0));
+                e.Attach(new Aux_Visibility { setting = VisibleSetting.Shield });
+                return EntityManager.Add(e);
+            }).ToArray();
+            EntityVisibiltyManager.SetMaxPlayer(2);
+            try
+            {
+                GameTicker.postCallback();
+                Assert.All(players, p => Assert.Equal(VisibleSetting.Shield, p.GetAttach<Aux_Visibility>().setting));
+            }
+            finally
+            {
+                EntityVisibiltyManager.SetMaxPlayer(-1);
+                foreach (var p in players) EntityManager.Remove(p);
+            }
+        }
+
+        [Fact]
         public void Add_visibility_action_hands_its_setting_on()
         {
             var e = new CharacterEntity();

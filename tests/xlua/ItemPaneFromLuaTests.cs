@@ -1,6 +1,9 @@
 // The game's Lua building a list view: a GameObject made with its component type (typeof, params
 // Type[]), and the UIItemPane filled from a Lua table through ItemPane_Dll's generated wrap.
 using mono.ui.controls;
+using mono.ui.elements;
+using mono.ui.grid;
+using pure.utils.memory;
 using UnityEngine;
 using XLua;
 using Xunit;
@@ -23,6 +26,40 @@ namespace tests.xlua
 					pane:SetList({ 'sword', 'shield' })
 					return pane");
 				Assert.Equal(2, pane.length);
+			}
+		}
+
+		// hotfix's UIDataPane over a ScrollView, rows of 40 px: the same table handed back from Lua
+		// is found in the list and brought to the top
+		[Fact]
+		public void LuaScrollsTheUIDataPaneToATableOfItsList()
+		{
+			PlayerLoopStandIn.Reset();
+			GameObjectPool.ClearPool(LifeMode.LongLife);
+			XLuaRegister.Init();
+			var prefab = new GameObject("scroll", typeof(RectTransform));
+			var content = new GameObject("content", typeof(RectTransform));
+			content.transform.SetParent(prefab.transform, false);
+			prefab.AddComponent<ScrollView>().content = (RectTransform)content.transform;
+			var go = new GameObject("list", typeof(RectTransform));
+			((RectTransform)go.transform).sizeDelta = new Vector2(100, 150);
+			go.SetActive(false);
+			var pane = go.AddComponent<UIDataPane>();
+			pane.prefab = prefab;
+			var layout = go.AddComponent<GridLayout_Align>();
+			layout.size = 1;
+			layout.columnWidth = 100;
+			layout.rowHeight = 40;
+			go.SetActive(true);
+			using (var env = new LuaEnv())
+			{
+				env.Global.Set("pane", pane);
+				env.DoString("items = {} for i = 1, 20 do items[i] = { name = 'item' .. i } end pane:SetList(items)");
+				PlayerLoopStandIn.Step();
+				PlayerLoopStandIn.Step();
+				env.DoString("pane:ScrollTo(items[16])");
+				PlayerLoopStandIn.Step();
+				Assert.Equal(600f, pane.GetComponentInChildren<ScrollView>().content.anchoredPosition.y, 2);
 			}
 		}
 	}

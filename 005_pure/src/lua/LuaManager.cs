@@ -169,6 +169,11 @@ namespace pure.lua
             if (LuaServer.serverMode == ServerMode.Server)
             {
                 var server = net.http.RemoteAssetSite.GameServer;
+                if (server == null)
+                {
+                    GlobalLogger.Warn("[LuaServer] connect failed: no GameServer in the config");
+                    return;
+                }
                 var at = server.LastIndexOf(':');
                 LuaServer.Connect(server.Substring(0, at), int.Parse(server.Substring(at + 1)));
             }

@@ -120,7 +120,17 @@ namespace UnityEngine
                     due = m_Posted.ToArray();
                     m_Posted.Clear();
                 }
-                foreach (var (d, state) in due) d(state);
+                foreach (var (d, state) in due)
+                {
+                    try
+                    {
+                        d(state);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
             }
 
             internal void Clear()

@@ -47,12 +47,12 @@ namespace game.ai.firefx.bullet
 
             bullet.orientMode = orientMode;
 
-            Vector3 firePoint = ctx.position;
+            Vector3 firePoint = bullet.position;
             Vector3 toPoint   = bullet.destinty;
 
             Vector3 position = firePoint;
             ctx.position = position;
-            ctx.dir = (position - toPoint);
+            ctx.dir = (toPoint - position);
             // The threshold is the length of the direction vector before it is normalized.
             ctx.threshhold = ctx.dir.magnitude;
             ctx.dir = ctx.dir.normalized;

@@ -76,6 +76,7 @@ namespace dl.entity.impl
 		private static void handler_player_visibility(List<IModelEntity> list)
 		{
 			var me = SceneCenter.followTarget;
+			if (me == null) return;
 			list.Sort((x,y)=>
 			{
 				var disa = me.DistanceTo(x);
