@@ -12,20 +12,28 @@ namespace tests.boot
 	// game per process (the game keeps its frame driver, thread pool and caches in statics).
 	public class BootTests
 	{
+		// Runs the built example with the given arguments; the persistent folder is the run's own.
+		static (string output, string errors, int code, string persistent) Start(string args)
+		{
+			var example = Path.Combine(Path.GetDirectoryName(Boot.dataFolder.TrimEnd('/')), "example.dll");
+			var start = new ProcessStartInfo("dotnet", $"\"{example}\"{args}") { RedirectStandardOutput = true, RedirectStandardError = true };
+			string output, errors = null;
+			using (var p = Process.Start(start))
+			{
+				// a thread of its own: ThreadSystem has capped the pool an async read would wait on
+				var readErrors = new Thread(() => errors = p.StandardError.ReadToEnd());
+				readErrors.Start();
+				output = p.StandardOutput.ReadToEnd();
+				readErrors.Join();
+				p.WaitForExit();
+				return (output, errors, p.ExitCode, output.Split('\n').First(l => l.StartsWith("[boot] data ")).Split(", persistent ")[1].Trim());
+			}
+		}
+
 		[Fact]
 		public void Start_on_a_fresh_install_takes_the_servers_assemblies_and_gets_ready()
 		{
-			var example = Path.Combine(Path.GetDirectoryName(Boot.dataFolder.TrimEnd('/')), "example.dll");
-			var start = new ProcessStartInfo("dotnet", $"\"{example}\"") { RedirectStandardOutput = true };
-			string output;
-			int code;
-			using (var p = Process.Start(start))
-			{
-				output = p.StandardOutput.ReadToEnd();
-				p.WaitForExit();
-				code = p.ExitCode;
-			}
-			var persistent = output.Split('\n').First(l => l.StartsWith("[boot] data ")).Split(", persistent ")[1].Trim();
+			var (output, _, code, persistent) = Start("");
 
 			// No local record yet: the pre-login downloads every hot-update assembly the server lists
 			// and records it; HotfixDll loads them from the cache, and the login runs through.
@@ -41,21 +49,8 @@ namespace tests.boot
 		[Fact]
 		public void Start_in_Server_mode_without_GameServer_in_the_config_warns_and_gets_ready()
 		{
-			var example = Path.Combine(Path.GetDirectoryName(Boot.dataFolder.TrimEnd('/')), "example.dll");
-			var start = new ProcessStartInfo("dotnet", $"\"{example}\" --without GameServer") { RedirectStandardOutput = true, RedirectStandardError = true };
-			string output, errors = null;
-			int code;
-			using (var p = Process.Start(start))
-			{
-				// a thread of its own: ThreadSystem has capped the pool an async read would wait on
-				var readErrors = new Thread(() => errors = p.StandardError.ReadToEnd());
-				readErrors.Start();
-				output = p.StandardOutput.ReadToEnd();
-				readErrors.Join();
-				p.WaitForExit();
-				code = p.ExitCode;
-			}
-			Directory.Delete(output.Split('\n').First(l => l.StartsWith("[boot] data ")).Split(", persistent ")[1].Trim(), true);
+			var (output, errors, code, persistent) = Start(" --without GameServer");
+			Directory.Delete(persistent, true);
 
 			// LuaManager.Start does not connect, says why, and the start goes on.
 			Assert.Contains("Warning: [LuaServer] connect failed: no GameServer in the config", errors);
