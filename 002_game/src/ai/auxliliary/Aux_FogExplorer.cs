@@ -37,7 +37,7 @@ namespace game.ai.auxliliary
         void ITicker.Tick(double now)
         {
             // A zero or negative radius turns the explorer off completely.
-            if (_detectRadius<=0) return;
+            if (_detectRadius<=0 || _data==null) return;
             Vector3 pos = _entity.position;
             if (pos!=_prev)
             {
