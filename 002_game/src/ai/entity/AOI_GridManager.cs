@@ -189,6 +189,7 @@ namespace game.ai.entity
                 if (entity.aoiblock != null)
                 {
                     entity.aoiblock.Remove(entity);
+                    entity.aoiblock = null;
                 }
 
                 if (grid != null)
