@@ -60,6 +60,7 @@ namespace game.ai.entity
 			// The lock count restarts on every enter, so a reattached handler starts with no
 			// users.
 			_usage = 0;
+			_exit = false;
 			OnEnter();
         }
 
@@ -95,11 +96,9 @@ namespace game.ai.entity
         [BlackList]
         void ITicker.Tick(double now)
         {
-	        // Exit already ran do_exit when it set _exit, so OnExit can run again here on the next
-	        // tick.
+	        // Exit already ran do_exit when it set _exit, so nothing is left to do here.
 	        if (_exit)
 	        {
-		        do_exit();
 		        return;
 	        }
 
