@@ -338,6 +338,7 @@ namespace game.ai.entity
             {
                 //让拥有者通知自己离开
                 quit();
+                _entity.Detach(this);
             }
         }
 
