@@ -181,7 +181,7 @@ namespace game.ai.entity
             if (_auxilary.Count > 0)
             {
                 // Only parts without a prefab are loaded, but every part goes into the mesh merge.
-                foreach (var aux in _auxilary.Values.Where(aux => !aux.prefab))
+                foreach (var aux in _auxilary.Values.Where(aux => !aux.prefab).ToList())
                 {
                     e = loader.Load(aux.slot.prefab, AssetLife.RemoveImmediatorly);
 	                while (e.MoveNext()) yield return null;
@@ -197,6 +197,8 @@ namespace game.ai.entity
                     if (!aux.avatar)
                     {
                         GlobalLogger.Error(string.Format("{0} has no AvatarInfo", aux.prefab));
+                        aux.prefab = null;
+                        success    = false;
                         // When a part has no AvatarInfo the build stops early without the merge
                         // and leaves the invalid flags set, so the next draw retries.
                         yield break;
