@@ -101,7 +101,7 @@ namespace game.ai.entity
 					// Only parts without a cached prefab are loaded. If any load fails, the
 					// rebuild stops without clearing the invalidate flags, so the next DrawModel
 					// tries again.
-					foreach ( var aux in _auxilary.Values.Where( aux=>!aux.prefab ) ) {
+					foreach ( var aux in _auxilary.Values.Where( aux=>!aux.prefab ).ToList() ) {
 						IEnumerator e = loader.Load( aux.file.prefab, AssetLife.SceneLife );
 						while ( e.MoveNext() ) yield return null;
 						if ( !loader.prefab ) {
