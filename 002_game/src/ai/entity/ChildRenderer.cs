@@ -116,6 +116,8 @@ namespace game.ai.entity
 
 			if ( _main.rdisplay == RenderDisplay.DisplayInstance ) {
 
+				RemoveModel();
+
 				var id = _main.prefab.ToLong();
 				if ( !NpcInstance_Dll.TryGetInstance( id, out _inst ) ) {
 					GlobalLogger.Error( id + " is not npc instance" );
