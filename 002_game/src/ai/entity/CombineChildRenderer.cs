@@ -230,7 +230,7 @@ namespace game.ai.entity {
 			// Combining needs a skinned renderer and is skipped for borrowed NPC instances.
 			if ( !_inst && smr && _parts.Count > 0 ) {
 				using ( var partlock = new RecycleListVO< AvatarPart >() ) {
-					foreach ( var aux in _parts.Values.Where( aux => !aux.prefab ) ) {
+					foreach ( var aux in _parts.Values.Where( aux => !aux.prefab ).ToList() ) {
 
 						if ( instantLoad ) { 
 							loader.Read( aux.slot.prefab, AssetLife.SceneLife );
@@ -334,6 +334,7 @@ namespace game.ai.entity {
 			// animator fields are left as they are.
 			if ( _inst ) {
 				GameObjectUtils.SetActive( model, false );
+				_inst = null;
 				model = null;
 				Invoke();
 			} else {
