@@ -281,6 +281,7 @@ namespace game.ai.entity
             if ((data.hitMode & HitMode.Hit) == 0)
                 return info;
 
+            info.SetSource(HitSource.Hit);
             info = this.get_hitaway(info);
             return info;
         }
