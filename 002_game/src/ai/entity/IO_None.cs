@@ -204,9 +204,9 @@ namespace game.ai.entity
 				touchId = pointerId,
 				fingerId = fingerId,
 			};
-			// Events fire only when the phase differs from the stored one. A Stationary phase
+			// Events fire on Began, or when the phase differs from the stored one. A Stationary phase
 			// produces nothing, and Moved only produces Drag after Began has been stored.
-			if(orign.phase != touch.phase) {
+			if(orign.phase != touch.phase || touch.phase == TouchPhase.Began) {
 				switch (touch.phase)
 				{
 					case TouchPhase.Began:
@@ -233,7 +233,8 @@ namespace game.ai.entity
 						_fingers[fingerId] = now;
 						return;
 				}
-			} else if(touch.phase == TouchPhase.Moved) {
+			}
+			if(touch.phase == TouchPhase.Moved) {
 				now.type = TouchEventType.Drag;
 				// Delta since the previous drag of this finger, not since the touch began.
 				now.screenDelta = now.screen - orign.screen;
