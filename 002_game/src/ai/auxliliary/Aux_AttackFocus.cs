@@ -44,6 +44,7 @@ namespace game.ai.auxliliary {
         }
 
         void IAuxiliary.Enter() {
+            _exit = false;
         }
 
         void ITicker.Tick(double now) {

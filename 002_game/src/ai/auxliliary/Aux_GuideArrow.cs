@@ -58,6 +58,7 @@ namespace game.ai.auxliliary
 
         public void Enter()
         {
+            _exit = false;
             _loadproc = load_process();
         }
 

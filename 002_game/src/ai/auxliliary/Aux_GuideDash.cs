@@ -71,7 +71,7 @@ namespace game.ai.auxliliary
 
         public void Enter()
         {
-            
+            _exit = false;
         }
 
         void ITicker.Tick(double now)

@@ -58,6 +58,7 @@ namespace game.ai.entity
 
 		void IAuxiliary.Enter()
 		{
+			_exit = false;
 			// Registering the ticker first and invalidating everything means the first tick after
 			// entering redraws the whole label, including building its pooled object.
 			HudManager.AddTicker(this);
