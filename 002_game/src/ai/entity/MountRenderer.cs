@@ -103,7 +103,7 @@ namespace game.ai.entity
             var loader = new PrefabLoader();
             e = loader.Load(_main.prefab, AssetLife.RemoveImmediatorly);
             while (e.MoveNext())
-                yield break;
+                yield return null;
 
             if (!loader.prefab)
                 yield break;
