@@ -257,6 +257,7 @@ namespace game.ai.entity.handler.dnf
             if (info.isTargetDead)
             {
                 deadly = true;
+                mark_dead();
             }
 
             _collide = false;
