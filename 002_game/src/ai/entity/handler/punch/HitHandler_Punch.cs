@@ -110,9 +110,9 @@ namespace game.ai.entity.handler.punch
             _location.passable = true;
 
             IPhysicScene scene = self.navScene;
-            // Location is only queried when there is horizontal knock-back; a purely vertical or
-            // zero hit, or no nav scene, treats ground as y = 0.
-            if (scene != null && _velocity.ToVec2().sqrMagnitude > 0)
+            // Location is queried whenever there is a nav scene; with no nav scene, ground is
+            // treated as y = 0.
+            if (scene != null)
             {
                 scene.GetLocationInfo(ref _location);
             }
