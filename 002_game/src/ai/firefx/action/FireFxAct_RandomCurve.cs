@@ -43,8 +43,8 @@ namespace game.ai.firefx.action
 
             ctx.paths.Clear();
             // Total path length is duration × speed. Random legs are added and the last one is
-            // clamped so the sum equals it exactly. A zero length still adds one zero-length leg
-            // and stops.
+            // clamped so the sum equals it exactly; a zero-length leg (the ray is blocked at the
+            // host) ends the path early. A zero length still adds one zero-length leg and stops.
             var d = duration * speed;
             var sd = 0F;
             var cur = host.position;
@@ -58,7 +58,7 @@ namespace game.ai.firefx.action
                 cur = cur + diff;
 
                 paths.Add(cur);
-                if (sd >= d)
+                if (sd >= d || diff.sqrMagnitude <= 0F)
                     break;
             }
             ctx.interpolate.waypoints = paths;
