@@ -94,6 +94,7 @@ namespace game.ai.firefx.bullet
             }
             else {
                 // On a failed setup the pooled object is returned right away.
+                GameObjectPool.Back(go);
                 ctx.clear();
                 ctx.status = CompStatus.COMPLETE;
             }
