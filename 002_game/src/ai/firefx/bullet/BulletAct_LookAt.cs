@@ -105,7 +105,7 @@ namespace game.ai.firefx.bullet
 
             if (updatePosition)
             {
-                Vector3 pos = bullet.position;
+                Vector3 pos = hostPos;
 
                 Vector3 offset = bullet.position - pos;
 
