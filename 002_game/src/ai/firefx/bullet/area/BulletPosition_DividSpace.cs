@@ -35,7 +35,7 @@ namespace game.ai.firefx.bullet.area
 
             if (calc_end)
             {
-                bullet.destinty = myPos + dir * (calc_start ? 1 : bullet.index + 1);
+                bullet.destinty = myPos + dir * (bullet.index + 1);
             }
 
             var context = GetContext<pure.behavior.DefaultContext>(input);
