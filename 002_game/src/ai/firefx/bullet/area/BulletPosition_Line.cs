@@ -35,7 +35,7 @@ namespace game.ai.firefx.bullet.area
             // The vector is scaled to a length of step times index: with dist 10, step 2 and index
             // 3 it becomes 6 long.
             direct *= length * bullet.index / dist;
-            bullet.MoveTo(myPos+direct);
+            bullet.MoveTo(targetPos+direct);
             var context = GetContext<pure.behavior.DefaultContext>(input);
             context.status = pure.database.structure.tree.CompStatus.COMPLETE;
         }
