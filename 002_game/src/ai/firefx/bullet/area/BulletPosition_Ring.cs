@@ -38,9 +38,9 @@ namespace game.ai.firefx.bullet.area
                 }
                 case BulletRingRadiusMode.InOut:
                 {
-                    // This value is not floored, so in InOut mode the band moves smoothly with the
-                    // index: with 4 per ring, index 2 starts halfway into ring 0.
-                    var nth = (float) bullet.index / numBulletPerRing;
+                    // InOut floors the ring number and counts from the inner ring: with 4 per ring,
+                    // indices 0 to 3 all land in ring 0.
+                    var nth = Mathf.Floor((float) bullet.index / numBulletPerRing);
                     var fromRadius = minRadius + nth * space;
                     var toRadius =  fromRadius + space;
                     radius = Mathf.Lerp(fromRadius, toRadius, host.nextRandom);
