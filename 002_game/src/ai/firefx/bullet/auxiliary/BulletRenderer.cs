@@ -119,7 +119,7 @@ namespace game.ai.firefx.bullet.auxiliary
             if (_played) return;
             _played = true;
             update_transform();
-            GameObjectUtils.SetActive(gameObject, true);
+            GameObjectUtils.SetActive(gameObject, _visible);
             if (_fx)
             {
                 update_timescale();
@@ -187,6 +187,7 @@ namespace game.ai.firefx.bullet.auxiliary
                     // world scale without the old scale mixed in.
                     _transform.localScale = Vector3.one;
                     final_scale = _transform.worldToLocalMatrix.MultiplyVector(final_scale);
+                    _transform.localScale = _scale;
                 }
             }
 
