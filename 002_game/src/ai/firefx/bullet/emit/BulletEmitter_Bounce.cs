@@ -60,8 +60,10 @@ namespace game.ai.firefx.bullet.emit {
       var ctx = GetContext<Context>(input);
       if (ctx.status == CompStatus.RUNING) {
         input.GetTimeScale().CalcTime(input.now, timeScaleType, ref ctx.prevTime, ref ctx.passTime);
-        if (ctx.passTime > time)
+        if (ctx.passTime > time) {
           do_emit(input, output, true);
+          ctx.status = CompStatus.COMPLETE;
+        }
       }
 
       if (ctx.status == CompStatus.WAIT) {
