@@ -70,7 +70,7 @@ namespace game.ai.firefx.bullet.emit {
 
       if (ctx.status == CompStatus.WAIT) {
         input.GetTimeScale().CalcTime(input.now, durationScaleType, ref ctx.prevTime, ref ctx.passTime);
-        if (ctx.passTime > time) {
+        if (ctx.passTime > duration) {
           ctx.status = CompStatus.COMPLETE;
         }
       }

@@ -51,7 +51,7 @@ namespace game.ai.firefx.bullet.emit {
 
     /// <summary>
     /// Running waits for time before emitting; the duration phase then holds the node until
-    /// passTime again exceeds time.
+    /// passTime exceeds duration.
     /// </summary>
     protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output) {
       var ctx = GetContext<Context>(input);
@@ -63,7 +63,7 @@ namespace game.ai.firefx.bullet.emit {
 
       if (ctx.status == CompStatus.WAIT) {
         input.GetTimeScale().CalcTime(input.now, durationScaleType, ref ctx.prevTime, ref ctx.passTime);
-        if (ctx.passTime > time) {
+        if (ctx.passTime > duration) {
           ctx.status = CompStatus.COMPLETE;
         }
       }
