@@ -116,6 +116,10 @@ namespace game.ai.firefx.hit
 			var context=GetContext<DefaultContext>(input);
 			var target=input.currentTarget;
 			context.status=CompStatus.COMPLETE;
+			if (target==null)
+			{
+				return;
+			}
 			float p=get_power(input,output,ground);
 			float ln=get_powerlength(target,p);
 			
@@ -135,8 +139,6 @@ namespace game.ai.firefx.hit
 				;
 			
 			var source=HitSource.Hit;
-			// This dereferences target without a null check, so a null currentTarget throws here
-			// and not in get_powerlength.
 			var pp=target.hitCollection.onAir?air:ground;
 			hit_info.power=pp;
 			if (ln>0)

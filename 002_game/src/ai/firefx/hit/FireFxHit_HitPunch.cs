@@ -144,8 +144,11 @@ namespace game.ai.firefx.hit
 			context.status=CompStatus.COMPLETE;
 			float p=get_power(input,output,ground);
 			float w=0;
-			// get_weight reads target.physic without a null check, so a null target throws here.
-			w=get_weight(target,input);
+			// get_weight reads target.physic without a null check, so it is only called with a target.
+			if (target!=null)
+			{
+				w=get_weight(target,input);
+			}
 			float ln=get_powerlength(target,p,w);
 			if (ln<0)
 			{
