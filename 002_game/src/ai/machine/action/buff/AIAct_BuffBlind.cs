@@ -113,6 +113,9 @@ namespace game.ai.machine.action.buff {
 
             protected override void OnBuffExit() {
                 remove_runner();
+                System.IDisposable pending = _process as System.IDisposable;
+                if (pending != null) pending.Dispose();
+                _process = null;
             }
         }
     }
