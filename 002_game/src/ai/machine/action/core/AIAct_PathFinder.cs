@@ -55,10 +55,14 @@ namespace game.ai.machine.action.core
                 NavCppPath[] paths;
                 var result = scene.FindPath(cont, out paths);
                 // The result is a flag set; any result carrying Founded stores the paths. A failed
-                // search leaves any earlier path info in place.
+                // search removes any earlier path info.
                 if ((result & PathFoundResult.Founded)!= 0)
                 {
                     controller.blackboard.Set(AIMachineParameter.BB_PATH_INFO,paths);
+                }
+                else
+                {
+                    controller.blackboard.Remove(AIMachineParameter.BB_PATH_INFO);
                 }
             }catch(System.Exception err)
             {
