@@ -74,8 +74,8 @@ namespace game.ai.machine.action.host
             }
 
             /// <summary>
-            /// Returns false, ending the move, when there is no nav scene, the step is under 0.01,
-            /// the target is within 0.5, or the push fails or does not move the model.
+            /// Returns false, ending the move, when there is no nav scene, the target is within 0.5,
+            /// or the push fails or does not move the model. A step under 0.01 waits for later ticks.
             /// </summary>
             private bool advance(double now)
             {
@@ -89,7 +89,7 @@ namespace game.ai.machine.action.host
                 float dis = _source.Calculate() * (float)(now-_prevtime);
                 
                 if (dis > fv.magnitude) dis = fv.magnitude;
-                if (dis < 0.01f) return false;
+                if (dis < 0.01f) return fv.magnitude > 0.5f;
                 // The time is advanced only after a usable step, so tiny steps add up over later
                 // ticks.
                 _prevtime = now;
