@@ -66,6 +66,11 @@ namespace game.ai.machine.action.host
             {
                 _model = model;
                 _target = model.targets.Get(TargetType.Current);
+                if (_target == null)
+                {
+                    status = CompStatus.FAILURE;
+                    return;
+                }
                 // Already at the target: face it and finish at once without starting animation or
                 // pathfinding.
                 if (is_arrive())
