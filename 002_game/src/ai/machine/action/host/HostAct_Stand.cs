@@ -68,12 +68,13 @@ namespace game.ai.machine.action.host
             {
                 ctx.time = now;
                 var r = model.nextRandom;
+                var acc = 0f;
                 for (var i = 0; i < _floatWeights.Length; i++)
                 {
-                    // Picks the first index whose weight is above r. The weights are compared as
-                    // given, not as normalised or added up, and no mode is set when none is above
-                    // r.
-                    if (r < weights[i])
+                    // Picks the first index whose cumulative normalised weight is above r, and no
+                    // mode is set when none is above r.
+                    acc += _floatWeights[i];
+                    if (r < acc)
                     {
                         new AnimatorSetJob()
                             .SetInt(model, AnimatorType.RandomMode, i);
