@@ -145,7 +145,7 @@ namespace game.ai.machine.action.htask
         protected override void OnStop(CpxInput input, CpxOutput output)
         {
             Context ctx = GetContext<Context>(input);
-            CallLuaExit(ctx, ctx.task);
+            if (ctx.task != null) CallLuaExit(ctx, ctx.task);
             base.OnStop(input, output);
         }
 
