@@ -76,8 +76,8 @@ namespace game.ai.machine.action.npc {
             while (!hander.isDone) yield return null;
             if (hander.error) {
                 hander.Log();
-                // On a path error no runner is made and status stays Running, so this node keeps
-                // reporting Running.
+                // On a path error no runner is made and this node reports Failure.
+                ctx.status = CompStatus.FAILURE;
                 yield break;
             }
 
