@@ -39,10 +39,11 @@ namespace game.ai.machine.condition.core {
                 bb.Set(uuid, ret);
             }
             
+            ret.triggerChange = false;
             Vector3 origin = model.position;
             var area = JumpArea_Dll.FindArea(origin);
-            // Still inside the same valid area means nothing is recomputed, and the previous
-            // triggerChange is returned unchanged.
+            // Still inside the same valid area means nothing is recomputed, and no change is
+            // reported.
             if (area == ret.area && ret.area) return ret;
             if (area != null) {
                 var path = area.FindPath(origin);
