@@ -64,9 +64,9 @@ namespace game.ai.machine.vo {
 			// Buff property 6 above zero turns on bullet elimination.
 			bulletEliminator = source.getBuffProperty(6) > 0;
 
-			var ls = to_stringlist(source.fxlist);
+			var ls = to_stringlist(source.fxlist) ?? new string[0];
 			// If fxlist is neither a string list nor a LuaTable, to_stringlist returns null and
-			// ls.Count throws.
+			// an empty list is used instead.
 			if (ls.Count == 0) {
 				GlobalLogger.Error($"fireskill {skillId:X} fxlist is empty");
 				error = true;
