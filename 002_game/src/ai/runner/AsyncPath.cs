@@ -33,9 +33,9 @@ namespace game.ai.runner
         {
             if (_handler != null)
             {
-                // Only the handler goes back to the pool; its path, flags and positions keep their
-                // values until Handler.Back runs.
-                Handler.pool.Release(_handler);
+                // Handler.Back clears the handler's path, flags, excludes and positions before it
+                // goes back to the pool.
+                Handler.Back(_handler);
             }
             _handler = null;
         }
