@@ -60,7 +60,7 @@ namespace game.ai.runner
             // last point.
             if (reachEnd)
             {
-                Vector3 arriveStart = path[path.Length - 1];
+                Vector3 arriveStart = path.Length > 0 ? path[path.Length - 1] : entity.localPosition;
                 destiny = arriveStart;
                 Arrive();
             }
