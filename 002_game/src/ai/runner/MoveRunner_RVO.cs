@@ -38,7 +38,7 @@ namespace game.ai.runner
         {
             // With blockAtEnd the last waypoint must really be reached and cannot be skipped by
             // distance travelled.
-            return !blockAtEnd || index != path.Length - 1;
+            return !blockAtEnd || index - 1 != path.Length - 1;
         }
 
         protected override void Calc(double timepass)
