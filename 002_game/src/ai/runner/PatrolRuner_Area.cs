@@ -211,6 +211,7 @@ namespace game.ai.runner
             remove_runner();
             _entity = null;
             _data = null;
+            isOnce = false;
             RunnerPool<PatrolRuner_Area>.Release(this);
         }
 
