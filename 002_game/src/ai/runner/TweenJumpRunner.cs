@@ -230,6 +230,7 @@ namespace game.ai.runner
                 }
                 else
                 {
+                    _entity.navLayer = _data.dstLayer;
                     process_next(now);
                 }
             }
