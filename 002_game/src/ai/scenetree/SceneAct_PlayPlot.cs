@@ -39,7 +39,7 @@ namespace game.ai.scenetree
                 // returning Running.
                 if (ctx.plot)
                 {
-                    if (!ctx.plot.Done())
+                    if (ctx.plot.Done())
                         ctx.status = CompStatus.COMPLETE;
                 }
             }
