@@ -33,6 +33,7 @@ namespace game.ai.scenetree
 
             internal void Update(double now)
             {
+                if (_box == null) return;
                 // Limits polling to one call per second of input time.
                 if (now - _prevTime < 1) return;
                 _prevTime = now;
