@@ -161,6 +161,7 @@ namespace game.ai.scenetree
 				panel = null;
 				med = null;
 				started = false;
+				currentIndex = 0;
 			}
 		}
 		/// <summary>
