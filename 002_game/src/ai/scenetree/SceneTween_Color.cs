@@ -64,6 +64,7 @@ namespace game.ai.scenetree
             if (!target.TryGet(input.host, out var tar)) {
                 ctx.status = CompStatus.FAILURE;
                 GlobalLogger.Error($"No Target find at {target.mode} {target.id}");
+                return;
             }
 
             ctx.target = tar;
