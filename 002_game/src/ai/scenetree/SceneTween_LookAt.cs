@@ -194,7 +194,7 @@ namespace game.ai.scenetree
             {
                 // clear releases the lock and then nulls _physic, so a later Clean after Stop
                 // cannot release it a second time.
-                if (_physic != null)
+                if (_physic != null && !_paused)
                 {
                     _physic.orientIntepolateLockCount--;
                 }
@@ -202,6 +202,7 @@ namespace game.ai.scenetree
                 tween.Reset();
                 _target = null;
                 _physic = null;
+                _paused = false;
             }
 
             internal void Stop()
