@@ -151,8 +151,8 @@ namespace game.ai.scenetree
             }
 
             /// <summary>
-            /// Unlike the look-at step, clear here does not release the lock; only Stop does, and
-            /// it nulls _physic so the release happens once.
+            /// Unlike the look-at step, clear here does not release the lock; Stop and Clean do, and
+            /// Stop nulls _physic so the release happens once.
             /// </summary>
             private void clear()
             {
@@ -178,6 +178,12 @@ namespace game.ai.scenetree
             protected override void Clean()
             {
                 base.Clean();
+                if (_physic != null && !_paused)
+                {
+                    _physic.orientIntepolateLockCount--;
+                }
+
+                _paused = false;
                 clear();
             }
         }
