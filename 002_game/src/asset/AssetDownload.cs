@@ -150,21 +150,22 @@ namespace game.asset {
                 yield break;
             }
             var req = new Req_Bytes {
-                url = string.Format("{0}/{1}?{2}", RemoteAssetSite.ResourceRoot, "bundle.ver", _remote.version),
+                url = string.Format("{0}/{1}?{2}", RemoteAssetSite.ResourceRoot, "bundle.ver", _remoteVer),
                 mode = LoadMode.Raw,
                 progressBar = _progressBar,
                 fileSize = 1000
             };
             if ((req.storage = RemoteAssetSite.GetStorage()) != null) {
-                req.storage.SetVersion(_remote.version.version).SetName(RemoteAssetSite.ObjectName("bundle.ver"));
+                req.storage.SetVersion(_remoteVer.version).SetName(RemoteAssetSite.ObjectName("bundle.ver"));
             }
             _progressBar.SetPhase((int)Step.kLoadManifest);
             req = AssetDB.loader.Load<Req_Bytes>(req, true);
             while (!req.isDone) yield return null;
-            // On a failed download _remote stays empty, so compare finds nothing to fetch; only
-            // errorMessage reports the failure.
+            // On a failed download _remote stays empty; error is set so the pass ends before
+            // compare.
             if (req.error) {
                 _errmsg.AppendLine("remote bundle.ver download error");
+                error = true;
                 yield break;
             }
             // A new manifest invalidates every earlier resume entry, so the record is reset before
@@ -184,6 +185,10 @@ namespace game.asset {
             read_local();
             var step = load_remote();
             while (step.MoveNext()) yield return null;
+            if (error) {
+                isDone = true;
+                yield break;
+            }
 
             // Stamped after the manifest is in hand, so the next run can reuse asset.bin and the
             // resume entries.
