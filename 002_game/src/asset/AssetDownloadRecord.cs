@@ -82,8 +82,8 @@ namespace game.asset {
             if (slot.offset == 0) {
                 writer.Seek(0, System.IO.SeekOrigin.End);
                 // New entries are appended: name at the end, then hash and status just after.
-                slot.offset = writer.Seek(0, System.IO.SeekOrigin.End);
                 writer.WriteString(asset);
+                slot.offset = writer.Seek(0, System.IO.SeekOrigin.Current);
                 _cacheList.Add(asset, slot);
             }
             else {
