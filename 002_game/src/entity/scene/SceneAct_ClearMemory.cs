@@ -37,7 +37,7 @@ namespace game.entity.scene
                     
                     CoroutineTask.StopCoroutine(LifeMode.SceneLife);
                     AssetDB.FreeMemory(AssetLife.SceneLife); // 释放内存
-                    LuaManager.levelLoaded();
+                    LuaManager.levelLoaded?.Invoke();
                     
                     // Any streamed loads since the last write get the version file written once
                     // and the counter reset, so the file is not rewritten with no change.
