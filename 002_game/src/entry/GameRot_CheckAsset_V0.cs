@@ -70,13 +70,22 @@ namespace game.entry
 
                     progress = (float) cnt_done / cnt_total;
                     bar.SetProgress(cnt_done, cnt_total);
-                    // The loop ends once every unit has set ok; a worker that throws never sets
-                    // it, and the loop keeps waiting.
+                    // The loop ends once every unit has set ok; a worker that throws still sets
+                    // it and records its error.
                     if (cnt_ok >= units.Count) break;
                     yield return null;
                 }
 
                 yield return null;
+            }
+
+            foreach (var u in units)
+            {
+                if (u.err == null) continue;
+                isDone = true;
+                error  = true;
+                errmsg = u.err;
+                yield break;
             }
 
             isDone = true;
@@ -94,6 +103,22 @@ namespace game.entry
         }
 
         static void parse_table(cache_unit cache)
+        {
+            try
+            {
+                parse_table_core(cache);
+            }
+            catch (System.Exception e)
+            {
+                cache.err = string.Format("check table [{0}] fail: {1}", cache.type, e.Message);
+            }
+            finally
+            {
+                cache.ok = true;
+            }
+        }
+
+        static void parse_table_core(cache_unit cache)
         {
             var type  = cache.type;
             var sheet = cache.current.Sheet(type);
@@ -159,6 +184,7 @@ namespace game.entry
             /// </summary>
             internal int cnt_total = 1;
             internal bool ok;
+            internal string err;
 
             
 

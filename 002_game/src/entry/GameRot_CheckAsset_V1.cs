@@ -68,13 +68,22 @@ namespace game.entry
 
                     progress = (float) cnt_done / cnt_total;
                     bar.SetProgress(cnt_done, cnt_total);
-                    // This waits for every worker's ok flag; a worker that dies early never sets
-                    // it.
+                    // This waits for every worker's ok flag; a worker that fails still sets it and
+                    // records its error.
                     if (cnt_ok >= units.Count) break;
                     yield return null;
                 }
 
                 yield return null;
+            }
+
+            foreach (var u in units)
+            {
+                if (u.err == null) continue;
+                isDone = true;
+                error  = true;
+                errmsg = u.err;
+                yield break;
             }
 
             isDone = true;
@@ -92,6 +101,22 @@ namespace game.entry
         }
 
         static void parse_table(cache_unit cache)
+        {
+            try
+            {
+                parse_table_core(cache);
+            }
+            catch (System.Exception e)
+            {
+                cache.err = string.Format("check table [{0}] fail: {1}", cache.type, e.Message);
+            }
+            finally
+            {
+                cache.ok = true;
+            }
+        }
+
+        static void parse_table_core(cache_unit cache)
         {
             var type  = cache.type;
             var sheet = cache.current.Sheet(type);
@@ -158,6 +183,7 @@ namespace game.entry
             /// </summary>
             internal int cnt_total = 1;
             internal bool ok;
+            internal string err;
 
             
 
