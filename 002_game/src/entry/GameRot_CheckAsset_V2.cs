@@ -43,7 +43,7 @@ namespace game.entry
                     next    = next_db,
                 };
                 units.Add(u);
-                ThreadSystem.Run<cache_unit>(parse_table, u);
+                ThreadSystem.Run<cache_unit>(parse_table_guarded, u);
             }
 
 
@@ -65,6 +65,13 @@ namespace game.entry
                         cnt_total += u.cnt_total;
                         cnt_done += u.cnt_done;
                         if (u.ok) cnt_ok++;
+                        if (u.err != null)
+                        {
+                            isDone = true;
+                            error  = true;
+                            errmsg = string.Format("check table [{0}] fail: {1}", u.type, u.err);
+                            yield break;
+                        }
                     }
 
                     progress = (float) cnt_done / cnt_total;
@@ -129,6 +136,18 @@ namespace game.entry
             cache.ok = true;
         }
 
+        static void parse_table_guarded(cache_unit cache)
+        {
+            try
+            {
+                parse_table(cache);
+            }
+            catch (System.Exception e)
+            {
+                cache.err = e.Message ?? e.GetType().Name;
+            }
+        }
+
         class cache_unit
         {
             internal AssetType     type;
@@ -139,6 +158,7 @@ namespace game.entry
             internal int cnt_done;
             internal int cnt_total = 1;
             internal bool ok;
+            internal volatile string err;
 
             
 
