@@ -28,8 +28,11 @@ namespace game.entry {
                 // this coroutine.
                 bool done = false;
                 ThreadSystem.Run(()=> {
-                    run();
-                    done = true;
+                    try {
+                        run();
+                    } finally {
+                        done = true;
+                    }
                 });
 
                 var start = Time.unscaledTime;
@@ -48,7 +51,7 @@ namespace game.entry {
         private static void run() {
             var ret = pure.lua.LuaManager.Require<XLua.LuaTable>("DataInitor");
             if (ret==null) {
-                // Throwing here leaves done false, so the progress loop above keeps spinning.
+                // Throwing here still sets done, so the progress loop above ends; dataReady stays false.
                 throw new System.Exception("DataInitor.lua lost");
             }
             XLua.LuaFunction ldInit;
