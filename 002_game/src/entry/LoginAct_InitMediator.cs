@@ -23,9 +23,10 @@ namespace game.entry {
         private static void start(RpxZero ctx, string file) {
             string fileId = Asset_Tree.FileToID(file);
             var af = AssetDB.instance.SelectOne<Asset_Tree>(AssetType.Tree, fileId);
-            // On every early return the status stays running, so this step never finishes.
+            // On every early return the error is logged and the step is marked finished.
             if (af==null) {
                 GlobalLogger.Error($"{fileId} lost ");
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
             // The tree is read synchronously here when it has not been read yet.
@@ -34,6 +35,7 @@ namespace game.entry {
             }
             if (af.error) {
                 GlobalLogger.Error($"{fileId} parse error ");
+                ctx.status = CompStatus.COMPLETE;
                 return;
             }
 
