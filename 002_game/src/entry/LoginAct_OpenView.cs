@@ -28,13 +28,15 @@ namespace game.entry {
 			Context ctx = this.GetContext<Context>(input);
 			ctx.status = CompStatus.RUNING;
 
-			// The status stays running when the file or table is missing, because process is null
-			// and never completes.
+			// The step completes at once when the file or table is missing, because there is
+			// no view to open.
 			if (string.IsNullOrEmpty(luaFile)) {
+				ctx.status = CompStatus.COMPLETE;
 				return;
 			}
 			string name = Path.GetFileNameWithoutExtension(luaFile);
 			if (!LuaManager.TryGet(name, out ctx.lua)) {
+				ctx.status = CompStatus.COMPLETE;
 				return;
 			}
 			ctx.process = open_view(ctx, this.prefab);
