@@ -150,10 +150,10 @@ namespace game.entry.compatible
                 if (byteTotal == 0)
                     byteTotal = get_filelength(requestFile);
 
-                // When byteTotal is still zero or below after that, nothing is fetched and errno
-                // stays 0.
+                // When byteTotal is still zero after that, nothing is fetched and errno stays 0.
+                // An unknown length (below zero) is fetched until the stream ends.
                 byteLoaded = 0;
-                if (byteLoaded < byteTotal)
+                if (byteLoaded < byteTotal || byteTotal < 0)
                 {
                     req = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(requestFile);
                     rep = req.GetResponse();

@@ -153,9 +153,9 @@ namespace pure.net.http
                     byteTotal = get_filelength(rqUrl);
                 }
                 this.byteLoaded = 0L;
-                // Always false after a reset unless byteTotal is 0 or less, so an empty or
-                // unknown-size file is skipped with errno 0 and nothing is written.
-                if (byteLoaded >= byteTotal)
+                // Always false after a reset unless byteTotal is 0, so an empty file is skipped with
+                // errno 0 and nothing is written; an unknown size (-1) is fetched until the stream ends.
+                if (byteLoaded >= byteTotal && byteTotal >= 0)
                 {
                     return;
                 }
