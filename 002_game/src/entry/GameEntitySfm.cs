@@ -482,15 +482,23 @@ namespace game.entry {
                 throw new Exception($"ConfigData lost, file = {game.configFile}");
             }
             bool done = false;
+            Exception error = null;
             // Configuration parsing runs on a worker thread; the coroutine polls done each frame
             // until it finishes.
             pure.utils.task.ThreadSystem.Run(() => {
-                cgf.Init();
-                cgf.protoVer.Init();
+                try {
+                    cgf.Init();
+                    cgf.protoVer.Init();
+                } catch(Exception e) {
+                    error = e;
+                }
                 done = true;
             });
             while(!done) {
                 yield return null;
+            }
+            if(error != null) {
+                throw new Exception($"ConfigData init failed, file = {game.configFile}", error);
             }
         }
 

@@ -23,14 +23,26 @@ namespace game.entry.prepare
                 throw new Exception("ConfigData lost, file: " + entity.configFile);
             }
 
+            Exception error = null;
             ThreadSystem.Run(() =>
             {
-                cgf.Init();
-                cgf.protoVer.Init();
+                try
+                {
+                    cgf.Init();
+                    cgf.protoVer.Init();
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
                 isDone = true;
             });
 
             while (!isDone) yield return null;
+            if (error != null)
+            {
+                throw new Exception("ConfigData init failed, file: " + entity.configFile, error);
+            }
         }
     }
 }
