@@ -28,11 +28,22 @@ namespace game.entry.prepare
             {
                 bar.SetProgress(0, duration);
 
-                // If run throws, isDone is never set and the wait loop below never ends.
+                // If run throws, the task reports the error and isDone is still set so the wait loop below ends.
                 pure.utils.task.ThreadSystem.Run(() =>
                 {
-                    run();
-                    isDone = true;
+                    try
+                    {
+                        run();
+                    }
+                    catch (Exception e)
+                    {
+                        errmsg = e.Message;
+                        error = true;
+                    }
+                    finally
+                    {
+                        isDone = true;
+                    }
                 });
 
                 var start = Time.unscaledTime;
