@@ -29,7 +29,7 @@ namespace game.entry.prepare
                 while( !ab.available ) yield return null;
             }
 
-            // isDone is only set on this path; the warm-up path does not set it.
+            // Without warm-up the task completes here.
             if (!warmUp){
                 isDone = true;
                 yield break;
@@ -62,6 +62,8 @@ namespace game.entry.prepare
                     s_cache.Add(sn, shader);
                 }
             }
+
+            isDone = true;
         }
     }
 }
