@@ -301,6 +301,7 @@ namespace game.mediator {
             // Order matters: Active first, then attach to the layer, then BeforeFade callbacks,
             // then the show animation, and AfterFade callbacks last.
             _status = MediatorStatus.Active;
+            stop_cull();
             addto_renderlist();
             on_show(_intent,_intentposition,ShowHidePhase.BeforeFade);
             invoke_event(MediatorEventType.OnShow);
