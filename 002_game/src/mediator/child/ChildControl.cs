@@ -65,15 +65,29 @@ namespace game.mediator.child
         public int GetTransformIndex(string childName)
         {
             RectTransform result = mediator.transform as RectTransform;
-            // Walks children from last to first, so the sibling index returned is one past the
-            // last child already under this transform; e.g. the last present child at sibling 3
-            // gives 4. With none present it returns the child count.
-            for (int i = children.Length - 1; i >= 0; i--)
+            // Walks the children ordered before childName from last to first, so the sibling index
+            // returned is one past the nearest earlier child already under this transform; e.g. that
+            // child at sibling 3 gives 4. Otherwise it takes the sibling index of the nearest later
+            // present child. With none present it returns the child count.
+            int pos = children.Length;
+            for (int i = 0; i < children.Length; i++)
+            {
+                if (children[i].name == childName) { pos = i; break; }
+            }
+            for (int i = pos - 1; i >= 0; i--)
             {
                 var inst = result.Find(children[i].name);
                 if (inst)
                 {
                     return inst.GetSiblingIndex() + 1;
+                }
+            }
+            for (int i = pos + 1; i < children.Length; i++)
+            {
+                var inst = result.Find(children[i].name);
+                if (inst)
+                {
+                    return inst.GetSiblingIndex();
                 }
             }
             return children.Length;
