@@ -41,7 +41,7 @@ namespace game.mediator.child
         {
             // Unless the panel closes on an empty stack, the bottom entry is never popped by the
             // back button.
-            if (!_closeAsStackEmpty && _stack.Count <= 1) return;
+            if (_stack.Count == 0 || (!_closeAsStackEmpty && _stack.Count <= 1)) return;
             _stack.Peek().Hide(null);
             update_backbutton();
         }
