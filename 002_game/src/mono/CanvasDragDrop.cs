@@ -105,7 +105,7 @@ namespace game.mono {
                     eventData.pressEventCamera, out localPointer ) ) {
                 // The item tracks the pointer minus the grab offset; target feedback is updated
                 // only when the point maps onto the layer.
-                Vector2 curt = _transfrom.InverseTransformPoint( localPointer );
+                Vector2 curt = localPointer;
                 _transfrom.anchoredPosition = curt - _offset;
 
                 _manager.ProcessDrag( eventData, this, _dragData );
@@ -123,6 +123,7 @@ namespace game.mono {
             if(graphic)
                 graphic.color = _sourceColor;
             _manager.HandleDragEnd( eventData, this, _dragData );
+            invoke( _dragData );
             _transfrom.localScale = Vector3.one;
         }
 
