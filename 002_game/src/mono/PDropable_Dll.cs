@@ -81,6 +81,11 @@ namespace game.mono {
         Transform IUIElement.transform => transform;
 
         protected override void OnDestroy() {
+            if (_manager)
+            {
+                _manager.RemoveDrop(this);
+                _manager = null;
+            }
             RemoveAllListeners();
             base.OnDestroy();
         }
