@@ -144,12 +144,15 @@ namespace game.mono.area
          private void do_caculate()
         {
             var aoi = SceneCenter.aoi;
-            // If the lookup is missing, _status stays Caculating and detection never restarts.
+            // If the lookup is missing, the status returns to Idle so detection can try again.
             if (aoi == null)
             {
+                _status = Status.Idle;
                 return;
             }
             // Locks the cache first, then the AOI, always in that order.
+            try
+            {
             lock (_cache)
             {
                 lock (aoi)
@@ -164,7 +167,7 @@ namespace game.mono.area
                             {
                                 for (int i = 0; i < npcList.Length; i++)
                                 {
-                                    var m = npcList[i].entity;
+                                    var m = npcList[i] ? npcList[i].entity : null;
                                     if (m != null && new aoi_filter(this).Check(m))
                                     {
                                         _cache.inRange.Add(m);
@@ -212,6 +215,12 @@ namespace game.mono.area
                     // Set last, inside the lock, so the main thread sees a filled list.
                     _status = Status.Complete;
                 }
+            }
+            }
+            catch
+            {
+                _status = Status.Idle;
+                throw;
             }
         }
 
