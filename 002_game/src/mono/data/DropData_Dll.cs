@@ -127,6 +127,7 @@ namespace game.mono.data {
             // Each axis gets a random value in -0.5..0.5, scaled per axis by rotateSpeed.
             var rotate = new Vector3(0.5f - en.nextRandom, 0.5f - en.nextRandom, 0.5f - en.nextRandom);
             rotate = Vector3.Scale(rotate, rotateSpeed);
+            var spin = rotate;
             // With flyDuration at zero or below, the flight is skipped and the entity lands on dst
             // at once.
             if (flyDuration > 0) {
@@ -158,9 +159,8 @@ namespace game.mono.data {
                     p += src;
                     en.MoveTo(p);
                     transform.eulerAngles = rotate;
-                    // Doubles the rotation every frame, so the spin speeds up geometrically; after
-                    // 60 frames it is 2^60 times the start.
-                    rotate += rotate;
+                    // Adds the same spin step every frame, so the rotation turns at a steady rate.
+                    rotate += spin;
                     if (percent > 1f) {
                         break;
                     }
