@@ -56,9 +56,10 @@ namespace game.mono.data.npc {
 				return;
 			}
 			_animator = body.GetComponentInChildren<Animator>();
-			// Lists are appended without being cleared, so enabling the component again adds
+			// Both lists are refilled from empty, so enabling the component again adds no
 			// duplicates.
 			GetComponentsInChildren(_renderers.list);
+			_materials.Clear();
 			for (var i = 0; i < _renderers.Count; i++)
 			{
 				var r = _renderers[i];
