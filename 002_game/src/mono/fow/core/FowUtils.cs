@@ -109,7 +109,7 @@ namespace game.mono.fow.core {
             // Sample at the cell centre. With beginx 0, deltax 2 and x 3, posX is 7.
             float posX = beginx + x * deltax + deltax * 0.5f;
             float posZ = beginy + y * deltay + deltay * 0.5f;
-            Ray ray = new Ray(new Vector3(posX, beginy + heightRange, posZ), Vector3.down);
+            Ray ray = new Ray(new Vector3(posX, heightRange, posZ), Vector3.down);
             // Any collider hit within heightRange below the origin marks the cell as an obstacle.
             if(Physics.Raycast(ray, heightRange)) {
                 return true;
