@@ -74,6 +74,7 @@ namespace game.mono.fx
         {
             // Detaches the mesh first so the collider does not keep a reference to a destroyed
             // mesh.
+            if (!_target || _target.name != "__RUNTIME_MESH_BAKE__") return;
             _collider.sharedMesh = null;
             DestroyImmediate(_target);
         }
