@@ -44,15 +44,15 @@ namespace game.mono.isometric
             float y = param_y * (boundary.height - size.y) + boundary.y;
             Rect rect2=new Rect(new Vector2(x,y),size);
 
-            if (rect2.x <= rect.x) rect2.x = rect.x;
-            if (rect2.xMax >= rect.xMax) rect2.xMax = rect.xMax;
-            if (rect2.y <= rect.y) rect2.y = rect.y;
-            if (rect2.yMax >= rect.yMax) rect2.yMax = rect.yMax;
+            if (rect2.x <= boundary.x) rect2.x = boundary.x;
+            if (rect2.xMax >= boundary.xMax) rect2.xMax = boundary.xMax;
+            if (rect2.y <= boundary.y) rect2.y = boundary.y;
+            if (rect2.yMax >= boundary.yMax) rect2.yMax = boundary.yMax;
             Vector3 pos =matrixT.MultiplyPoint(rect2.position);
             // The rect is on the ground plane, so its y goes into world z and the height stays
             // unchanged.
             pos.z=pos.y;
-            pos.y = transform.localPosition.y;
+            pos.y = transform.position.y;
             transform.position = pos;
         }
     }
