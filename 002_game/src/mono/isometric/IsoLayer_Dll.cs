@@ -101,10 +101,11 @@ public abstract class IsoLayer_Dll : IsoGraphics {
 			List<IIsoLayerMeshModifier> list = cacher.list;
 			this.GetComponents(list);
 			Mesh meshRef = this._mesh;
-			// Every modifier receives the original mesh, so only the last modifier's result is
-			// kept.
+			// Each modifier receives the previous modifier's result; replaced meshes are destroyed.
 			for (int i = 0; i < list.Count; i++) {
 				this._mesh = list[i].ModifyMesh(meshRef);
+				if (meshRef && meshRef != this._mesh) DestroyImmediate(meshRef);
+				meshRef = this._mesh;
 			}
 		}
 	}
