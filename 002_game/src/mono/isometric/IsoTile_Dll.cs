@@ -32,6 +32,7 @@ namespace game.mono.isometric
         private bool _visible;
         private Coroutine _loadingProcess;
         private bool _readTextureImmediatorly;
+        private bool _loadingDone;
         private Asset_Texture _asset;
         private bool _rendering;
 
@@ -264,7 +265,9 @@ namespace game.mono.isometric
             if (_texture) return;
             if (_loadingProcess == null)
             {
-                _loadingProcess = StartCoroutine(read_assetbundle());
+                _loadingDone = false;
+                Coroutine process = StartCoroutine(read_assetbundle());
+                if (!_loadingDone) _loadingProcess = process;
             }
         }
 
@@ -302,6 +305,7 @@ namespace game.mono.isometric
             {
                 // Clears the handle even if setting the texture throws, so later loads are not
                 // blocked.
+                _loadingDone = true;
                 _loadingProcess = null;
             }
         }
