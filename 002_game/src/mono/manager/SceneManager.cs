@@ -88,6 +88,10 @@ namespace game.mono.manager
             // Clearing call_teleport makes ensure_enviorment fetch every Lua function again,
             // because it uses call_teleport alone as the "already loaded" test.
             call_teleport = null;
+            has_enter_scene = null;
+            goto_scene = null;
+            call_scene_loaded = null;
+            call_scene_started = null;
         }
 
         [LuaNameSpace]
@@ -173,9 +177,8 @@ namespace game.mono.manager
                 ensure_enviorment();
                 onCompleteEvent.Invoke();
                 onCompleteEvent.RemoveAllListeners();
-                // This is not null-checked, unlike the other Lua calls, so it depends on the Lua
-                // table providing onSceneLoaded.
-                call_scene_loaded.Action();
+                // Like the other Lua calls, this is skipped if the Lua table lacks onSceneLoaded.
+                if (call_scene_loaded != null) call_scene_loaded.Action();
                 ready = true;
             }
         }
@@ -262,6 +265,7 @@ namespace game.mono.manager
         [BlackList]
         public static void GotoScene(string place)
         {
+            ensure_enviorment();
             if (goto_scene != null) goto_scene.Action(place);
         }
 
