@@ -155,13 +155,15 @@ namespace game.mediator
         public static bool TryWorldToUI(Vector3 position, RectTransform rect, out Vector2 anchor)
         {
             // Falls back to Camera.main when the scene has no main camera set.
-            var worldCam = SceneCenter.mainCamera ?? Camera.main;
+            Camera worldCam = SceneCenter.mainCamera;
+            if (worldCam == null) worldCam = Camera.main;
             return VectorMath.TryWorldToUI(position, worldCam, rect, out anchor);
         }
 
         public static bool TryWorldToUI(Vector3 position, RectTransform rect, Camera uiCam, out Vector2 anchor)
         {
-            var worldCam = SceneCenter.mainCamera ?? Camera.main;
+            Camera worldCam = SceneCenter.mainCamera;
+            if (worldCam == null) worldCam = Camera.main;
             return VectorMath.TryWorldToUI(position, worldCam, rect, uiCam, out anchor);
         }
     }

@@ -209,7 +209,8 @@ namespace game.ui
 
         private IEnumerator load_process()
         {
-            var worldCamera = SceneCenter.mainCamera??Camera.main;
+            Camera worldCamera = SceneCenter.mainCamera;
+            if (worldCamera == null) worldCamera = Camera.main;
             if (!worldCamera)
                 yield break;
 

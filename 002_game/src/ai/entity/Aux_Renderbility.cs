@@ -26,7 +26,8 @@ namespace game.ai.entity
 
         private bool calc()
         {
-            var cam = SceneCenter.mainCamera ?? Camera.main;
+            Camera cam = SceneCenter.mainCamera;
+            if (cam == null) cam = Camera.main;
             if (!cam) return false;
             if (!_entity.visible) return false;
             Vector3 v = _entity.position;

@@ -225,7 +225,8 @@ namespace game.ai.entity
 		{
 			if (transform)
 			{											
-				var camera = SceneCenter.mainCamera ?? Camera.main;
+				Camera camera = SceneCenter.mainCamera;
+				if (camera == null) camera = Camera.main;
                 var bone = get_bone();
                 var slot = entity.boneCollection.GetSlot(bone);
                 var hudPos = slot.position;

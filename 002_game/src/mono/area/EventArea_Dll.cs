@@ -40,7 +40,8 @@ namespace game.mono.area
 
         private bool detect_camera()
         {
-            var cam = SceneCenter.mainCamera ?? Camera.main;
+            Camera cam = SceneCenter.mainCamera;
+            if (cam == null) cam = Camera.main;
             if (!cam)
             {
                 return false;

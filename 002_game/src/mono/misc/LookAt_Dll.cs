@@ -13,9 +13,10 @@ namespace game.mono.misc
 
 		public void Tick(double now)
 		{
-			// Unity null checks are not applied by ??, so a destroyed SceneCenter camera is not
-			// replaced by Camera.main.
-			var camera = SceneCenter.mainCamera ?? Camera.main;
+			// Unity null checks are not applied by ??, so == null is used to replace a destroyed
+			// SceneCenter camera with Camera.main.
+			Camera camera = SceneCenter.mainCamera;
+			if (camera == null) camera = Camera.main;
 			transform.LookAt(camera.transform);
 		}
 

@@ -132,7 +132,8 @@ namespace game.mono.mono
                 if (!_main)
                 {
                     // Falls back to Camera.current when no main camera is set.
-                    _main = SceneCenter.mainCamera ?? Camera.current;
+                    _main = SceneCenter.mainCamera;
+                    if (_main == null) _main = Camera.current;
                 }
                 int a, b;
                 if (!_reflectCam)
@@ -244,7 +245,8 @@ namespace game.mono.mono
         [BlackList]
         public override void Tick(double now)
         {
-            var curCam = SceneCenter.mainCamera ?? Camera.current;
+            Camera curCam = SceneCenter.mainCamera;
+            if (curCam == null) curCam = Camera.current;
             if (!curCam || !curCam.enabled) return;
             if (!_renderer) _renderer = GetComponent<Renderer>();
             // Counter local to this instance, passed to the cache as its frame key.

@@ -1076,7 +1076,8 @@ namespace game.mono.plant
 
             internal static bool detect_camera(Rect bounds)
             {
-                var cam = SceneCenter.mainCamera ?? Camera.main;
+                Camera cam = SceneCenter.mainCamera;
+                if (cam == null) cam = Camera.main;
                 if (!cam) return false;
                 var verts = VectorMath.verts;
                 // The area's corners are projected on the y = 0 plane, with the Rect's y used as

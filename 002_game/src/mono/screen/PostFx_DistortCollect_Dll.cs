@@ -50,7 +50,8 @@ namespace game.mono.screen
         {
             // Falls back to the current camera when the scene has no main camera; with neither,
             // distortion is turned off.
-            var camera = SceneCenter.mainCamera ?? Camera.current;
+            Camera camera = SceneCenter.mainCamera;
+            if (camera == null) camera = Camera.current;
             if (!camera) return false;
             GeometryUtility.CalculateFrustumPlanes(camera, plants);
 

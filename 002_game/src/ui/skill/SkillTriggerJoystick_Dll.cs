@@ -98,7 +98,8 @@ namespace game.ui.skill {
         bool transfer_corrds( IMovable en, Vector2 position, out Vector3 world ) {
             var mousePos = position;
 
-            var cam = game.manager.SceneCenter.mainCamera ?? Camera.main;
+            Camera cam = game.manager.SceneCenter.mainCamera;
+            if (cam == null) cam = Camera.main;
             var tran = cam.transform;
             // Negated so the rotation follows the camera heading in the x/z plane.
             float rotationY = -tran.rotation.eulerAngles.y * Mathf.Deg2Rad;

@@ -20,7 +20,8 @@ namespace game.ai.firefx.bullet.area
         protected override void OnStart(BulletInput input, BulletOutput output)
         {
             var hit = new Vector2(Screen.width * screen.x, Screen.height * screen.y);
-            var cam = game.manager.SceneCenter.mainCamera ?? Camera.main;
+            Camera cam = game.manager.SceneCenter.mainCamera;
+            if (cam == null) cam = Camera.main;
             var ctx = GetContext<pure.behavior.DefaultContext>(input);
             if (!cam)
             {
