@@ -34,8 +34,9 @@ namespace game.mono.mono
             Invalidate(InvalidateType.All);
         }
 
-        protected virtual void OnDisable()
+        protected override void OnDisable()
         {
+            base.OnDisable();
             ClearChildren();
         }
 

@@ -50,6 +50,12 @@ namespace game.mono.mono
             }
         }
 
+        protected virtual void OnDisable()
+        {
+            // Deactivation stops the pending draw coroutine without running its finally block.
+            _coroutine = null;
+        }
+
         protected bool IsInvalidate(InvalidateType property)
         {
             return _invalidCache.IsInvalidate(property);
