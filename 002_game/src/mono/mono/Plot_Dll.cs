@@ -25,6 +25,7 @@ namespace game.mono.mono
 
         public bool       canQuick;
         private bool      _playing;
+        private ILuaActionCallBack _call;
         public bool       canProcess = true;
 
         public SceneActData_Dll action;
@@ -126,6 +127,7 @@ namespace game.mono.mono
             if (mode != SceneSpecialMode.None)
                 SceneManager.AddLocker(this);
             _playing = true;
+            _call = call;
             // The locker is added before the runner starts and removed only after it finishes.
             Aux_SceneTreeRunner runner = new Aux_SceneTreeRunner(src);
             runner.SetPlot(this);
@@ -149,6 +151,7 @@ namespace game.mono.mono
                 SceneManager.RemoveLocker(this);
             }
             _playing = false;
+            _call = null;
             // The callback is disposed right after onComplete.
             if (call != null)
             {
@@ -178,6 +181,19 @@ namespace game.mono.mono
 
         protected void OnDestroy()
         {
+            // Destruction stops play_go, so its locker and callback are released here.
+            if (_playing)
+            {
+                if (mode != SceneSpecialMode.None)
+                {
+                    SceneManager.RemoveLocker(this);
+                }
+                _playing = false;
+                ILuaActionCallBack call = _call;
+                _call = null;
+                if (call != null)
+                    call.Dispose();
+            }
             // Only the registered owner unregisters, so a replaced plot leaves the newer one in
             // place.
             if (map.ContainsKey(plotId) && map[plotId] == this)
