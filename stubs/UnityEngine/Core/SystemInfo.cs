@@ -32,6 +32,7 @@ namespace UnityEngine
         public static AmbientMode ambientMode { get; set; }
         public static Color ambientLight { get; set; }
         public static Color ambientSkyColor { get; set; }
+        public static Color ambientEquatorColor { get; set; }
         public static Color ambientGroundColor { get; set; }
         public static float ambientIntensity { get; set; } = 1f;
         public static SphericalHarmonicsL2 ambientProbe { get; set; }

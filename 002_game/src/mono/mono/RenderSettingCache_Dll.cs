@@ -99,7 +99,8 @@ namespace game.mono.mono
 
         private void private_setup()
         {
-            // ambientEquatorColor is held but not applied here.
+            // ambientEquatorColor is applied here with the other ambient values.
+            RenderSettings.ambientEquatorColor = ambientEquatorColor;
             RenderSettings.ambientGroundColor  = ambientGroundColor;
             RenderSettings.ambientIntensity    = ambientIntensity;
             RenderSettings.ambientLight        = ambientLight;
