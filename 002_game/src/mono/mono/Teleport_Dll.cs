@@ -186,13 +186,12 @@ namespace game.mono.mono
 
             void move_to(long a, Teleport_Dll b)
             {
-                // Any raise clears all listeners, even when the id does not match.
+                // Only a raise with a matching id moves the entity and removes this listener.
                 if (a == entranceId) {
                     en.MoveTo(b.RandomPosition());
                     en.orientation = b.transform.eulerAngles.y;
+                    delayEnter.RemoveListener(move_to);
                 }
-
-                delayEnter.RemoveAllListeners();
             }
         }
 
@@ -239,6 +238,9 @@ namespace game.mono.mono
             if (!teleports.Contains(this)) {
                 teleports.Add(this);
             }
+
+            // Moves an entity that MoveToEntrance left waiting for this entrance.
+            if (type == TeleportType.Entrance) delayEnter.Invoke(id, this);
 
             if (type == TeleportType.Teleport) {
                 make_entity();
