@@ -110,7 +110,7 @@ namespace game.mono.plant
             // starts before plants reach the edge of the screen.
             _bounds = _area ? RectMath2F.Extend(_area.bounds, expend, expend) : Rect.zero;
 
-            _using_gpu = check_gpuinstancing_capability();
+            _using_gpu = gpuInstancing && check_gpuinstancing_capability();
 
             // A re-enable drops the old renderer state before the mode is chosen again.
             release_vo();
