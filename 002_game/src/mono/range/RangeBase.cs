@@ -47,7 +47,7 @@ namespace game.mono.range
 		/// </summary>
 		public Rect GetQTreeDetectRect(Vector3 center)
 		{
-			if (mode == RangeMode.Round)
+			if (mode == RangeMode.Round || !area)
 			{
 				var rect = new Rect(center.ToVec2() - Vector2.one * radius,
 					Vector2.one * radius * 2);
