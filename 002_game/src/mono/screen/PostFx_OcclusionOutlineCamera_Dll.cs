@@ -101,8 +101,7 @@ namespace game.mono.screen
                 var temp2 = RenderTexture.GetTemporary(w, h, 0, RenderTextureFormat.ARGB32);
 
 
-                // The first two passes set "_offset" while the loop sets "_offsets", so the two
-                // refer to different shader properties.
+                // The first two passes and the loop all set the same "_offset" shader property.
                 material.SetVector("_offset", new Vector4(0, sampleScale, 0, 0));
                 Graphics.Blit(_renderTexture, temp, material, 0);
                 material.SetVector("_offset", new Vector4(sampleScale, 0, 0, 0));
@@ -112,9 +111,9 @@ namespace game.mono.screen
                 for (int i = 0; i < iteration; i++)
                 {
                     temp.DiscardContents();
-                    material.SetVector("_offsets", new Vector4(0, sampleScale, 0, 0));
+                    material.SetVector("_offset", new Vector4(0, sampleScale, 0, 0));
                     Graphics.Blit(temp2, temp, material, 0);
-                    material.SetVector("_offsets", new Vector4(sampleScale, 0, 0, 0));
+                    material.SetVector("_offset", new Vector4(sampleScale, 0, 0, 0));
                     temp2.DiscardContents();
                     Graphics.Blit(temp, temp2, material, 0);
                 }
