@@ -41,9 +41,12 @@ namespace game.mono.screen
 
         protected void OnRenderImage(RenderTexture source, RenderTexture destination)
         {
-            // Returning without a blit leaves destination unwritten when the lerp factor is at or
-            // below 0.001.
-            if (lerpFactor <= 0.001f) return;
+            // When the lerp factor is at or below 0.001 the source is copied through unblurred.
+            if (lerpFactor <= 0.001f)
+            {
+                Graphics.Blit(source, destination);
+                return;
+            }
             if (property == null) property = new IntProperty();
             if (_material == null)
             {
