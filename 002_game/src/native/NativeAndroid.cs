@@ -76,7 +76,7 @@ namespace game.native
         {
             try
             {
-                using (var thr = new AndroidThread())
+                using (var thr = new AndroidThread(false))
                     if (mainThreadBridge != null)
                     {
                         mainThreadBridge.CallStatic("unityCall", o.ToString());
@@ -93,7 +93,7 @@ namespace game.native
         {
             try
             {
-                using (var thr = new AndroidThread())
+                using (var thr = new AndroidThread(false))
                 {
                     // Appends the Unity object's name, only when the context is still alive.
                     if (context)
@@ -121,10 +121,10 @@ namespace game.native
         {
             try
             {
-                using (var thr = new AndroidThread())
+                using (var thr = new AndroidThread(false))
                     if (mainThreadBridge != null)
                     {
-                        var ret = mainThreadBridge.CallStatic<object>("unityInvoke", arg.ToString());
+                        var ret = mainThreadBridge.CallStatic<string>("unityInvoke", arg.ToString());
                         return ret;
                     }
             }
@@ -143,7 +143,7 @@ namespace game.native
         {
             try
             {
-                using (var thr = new AndroidThread())
+                using (var thr = new AndroidThread(false))
                     if (mainThreadBridge != null)
                     {
                         var ret = mainThreadBridge.CallStatic<int>("netStatus");
