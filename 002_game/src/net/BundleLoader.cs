@@ -39,6 +39,7 @@ namespace game.net
                     yield return null;
             }
 
+            if (!error)
             {
                 var e = load_local();
                 while (e.MoveNext())
@@ -143,12 +144,14 @@ namespace game.net
                 return;
             if (_asset.storge != AssetStorge.Persist)
                 return;
-            using (var fs = new FileStream(_asset.fileURL, FileMode.Open, FileAccess.Read))
+            // The stream stays open while the bundle is in use; it is only closed when loading fails.
+            var fs = new FileStream(_asset.fileURL, FileMode.Open, FileAccess.Read);
             {
                 _bundle = AssetBundle.LoadFromStream(fs);
             }
             if (!_bundle)
             {
+                fs.Dispose();
                 print_error("LoadFromStream");
             }
         }

@@ -136,14 +136,15 @@ namespace pure.net.ab
 			if (this._bundle) return;
 			if (_asset.storge != AssetStorge.Persist) return;
 
-			// The stream is closed as soon as LoadFromStream returns.
-			using (var fileStream = new System.IO.FileStream(_asset.fileURL, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+			// The stream stays open while the bundle is in use; it is only closed when loading fails.
+			var fileStream = new System.IO.FileStream(_asset.fileURL, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 			{
 				this._bundle = AssetBundle.LoadFromStream(fileStream);
 			}
 
 			if (this._bundle == null)
 			{
+				fileStream.Dispose();
 				print_error("LoadFromStream");
 			}
 		}
