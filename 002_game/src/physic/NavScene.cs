@@ -306,14 +306,14 @@ namespace game.physic
                     _pos = _world_to_local.MultiplyPoint(_pos);
                 }
 
-                // On a failed lookup a dynamic scene returns the position in local space, not the
-                // input.
-                if (try_get_surface(_ptr, ref _pos) && dynamic)
+                // On a failed lookup the input position is returned.
+                bool found = try_get_surface(_ptr, ref _pos);
+                if (found && dynamic)
                 {
                     _pos = _local_to_world.MultiplyPoint(_pos);
                 }
 
-                return _pos;
+                return found ? _pos : pos;
             }
         }
 
@@ -704,8 +704,8 @@ namespace game.physic
         {
             private NavScene _scene;
             /// <summary>
-            /// The count is raised before the pointer is checked, so a throw here leaves it raised,
-            /// because Dispose never runs.
+            /// The count is raised before the pointer is checked and lowered again before a throw,
+            /// because Dispose never runs then.
             /// </summary>
             public Locker(NavScene sc)
             {
@@ -715,6 +715,7 @@ namespace game.physic
 
                 if (sc._ptr == ScenePtr.Zero)
                 {
+                    Interlocked.Decrement(ref _scene._cntlock);
                     throw new Exception("Nav Scene CPP is nil");
                 }
             }
