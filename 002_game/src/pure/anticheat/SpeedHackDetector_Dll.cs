@@ -25,6 +25,7 @@ namespace pure.anticheat
 
         private byte _cheatCount;
         private long _prevticks;
+        private long _lastFrameTicks;
 
         private struct time_count
         {
@@ -56,9 +57,11 @@ namespace pure.anticheat
             if (!LuaManager.inited) return;
             long ticks = get_reliable_tick();
             long duration = ticks - _prevticks;
-            // A backwards jump or a gap longer than one second, such as a hitch or a pause,
+            long frameGap = ticks - _lastFrameTicks;
+            _lastFrameTicks = ticks;
+            // A backwards jump or a gap between frames longer than one second, such as a hitch or a pause,
             // restarts every baseline instead of counting as cheating.
-            if (duration < 0 || duration > TICKS_PER_SECOND)
+            if (duration < 0 || frameGap < 0 || frameGap > TICKS_PER_SECOND)
             {
                 //超过1秒
                 reset_detector();
