@@ -88,6 +88,7 @@ namespace pure.ui
 
         protected override void OnEnable()
         {
+            base.OnEnable();
         }
 
 
@@ -97,6 +98,7 @@ namespace pure.ui
             // the next draw.
             _sprite = null;
             _tags.Clear();
+            base.OnDisable();
         }
 
         private readonly List<game.ui.ImageTag> _tags = new List<game.ui.ImageTag>();
