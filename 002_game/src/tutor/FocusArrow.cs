@@ -226,8 +226,9 @@ namespace game.tutor
             if (!on && ++_count >= _maxCount)
             {
                 complete();
+                return;
             }
-            // Forwarded after complete so the target still gets the last release.
+            // On the last release complete releases the target itself.
             pressable.ManualInvoke(on);
         }
 
@@ -284,6 +285,10 @@ namespace game.tutor
 
         public void Stop()
         {
+            if (_arrow && _arrow.forcePause && _go && _go.activeSelf)
+            {
+                pure.ticker.GameTicker.Resume();
+            }
             if(_go)
             {
                 GameObjectPool.Back(_go);
@@ -293,8 +298,9 @@ namespace game.tutor
                 UnityEngine.Object.DestroyImmediate(_trigger);
                 _trigger = null;
             }
-            // Releases the target so stopping mid-press does not leave it held.
-            if(_target is IUIPressable)
+            // Releases the target so stopping mid-press does not leave it held; a completed step
+            // has released it already.
+            if(status != Status.Success && _target is IUIPressable)
             {
                 ((IUIPressable)_target).ManualInvoke(false);
             }
