@@ -114,11 +114,12 @@ namespace game.tutor
         [LuaNameSpace]
         public static void Register(string key, TutorRegister comp)
         {
-            // The first register for a key wins; later ones with the same key are ignored and fire
-            // no events.
-            if (!m_cache.ContainsKey(key))
+            // The first live register for a key wins; later ones with the same key are ignored and
+            // fire no events, unless the cached one has been destroyed.
+            TutorRegister old;
+            if (!m_cache.TryGetValue(key, out old) || old == null)
             {
-                m_cache.Add(key, comp);
+                m_cache[key] = comp;
                 invoke_events();
             }          
         }
