@@ -104,7 +104,7 @@ namespace game.ui
                 content = clipRect.content;
                 // Resets the scroll offset, so a restyle always starts at the top left.
                 content.anchoredPosition = Vector2.zero;
-                viewport = clipRect.viewport ?? clipRect.GetComponent<RectTransform>();
+                viewport = clipRect.viewport ? clipRect.viewport : clipRect.GetComponent<RectTransform>();
                 UpdateContentSetting();
                 viewport.anchorMin = Vector2.zero;
                 viewport.anchorMax = Vector2.one;
