@@ -15,6 +15,11 @@ namespace game.ui
         /// Writes the stored colour back to every listed field that implements
         /// IValueField&lt;Color&gt;. Other components are ignored.
         /// </summary>
+        private void OnDisable()
+        {
+            OnDisabled();
+        }
+
         protected void OnDisabled()
         {
             for (int i = 0; i < list.Length; i++)
