@@ -228,11 +228,11 @@ namespace game.ui
             using (var d = default(RecycleListVO<Canvas>))
             {
                 var canvas = d.list;
-                // The first canvas returned is used as the root; with no canvas above this object
+                // The root of the nearest canvas is used; with no canvas above this object
                 // the drop-down does not open.
                 gameObject.GetComponentsInParent(false, canvas);
                 if (canvas.Count == 0) return;
-                var rootCanvas = canvas[0];
+                var rootCanvas = canvas[0].rootCanvas;
                 _blocker = create_block(rootCanvas);
                 GameObjectUtils.SetActive(_pane.gameObject, true);
                 pane.SetList(_datas);
