@@ -20,8 +20,8 @@ namespace game.ui
         protected override IEnumerator DoFade(IDataPane pane, CellFade_Dll.CellInOut inout, Action call)
         {
             var items = pane.GetRenderItems();
-            // Nothing rendered: returns without invoking the callback.
-            if (items.Length == 0) yield break;
+            // Nothing rendered: invokes the callback and returns.
+            if (items.Length == 0) { call?.Invoke(); yield break; }
             // The lowest index shown is the start, so delays begin at 0. E.g. indices 4..7 with
             // interval 0.1 give delays 0, 0.1, 0.2, 0.3.
             int startIndex = int.MaxValue;
