@@ -49,9 +49,9 @@ namespace game.ui
             var m = ((IDataList) pane).length % size;
             var row = Mathf.CeilToInt(((IDataList) pane).length / (float) size);
             // c is the row count in this item's column: columns left of m have one extra row.
-            var c = item.column < m ? row : row - 1;
-            // mm is the cell count in this item's row: the last row has m, others size.
-            var mm = item.row == row - 1 ? m : size;
+            var c = (m == 0 || item.column < m) ? row : row - 1;
+            // mm is the cell count in this item's row: a partial last row has m, others size.
+            var mm = (item.row == row - 1 && m != 0) ? m : size;
             var rect = _rectTransoform.rect;
             // Gap = free space / (cells - 1); one cell gets no gap. E.g. width 500, 3 cells of
             // 100: gap 100, x = 0, 200, 400.
