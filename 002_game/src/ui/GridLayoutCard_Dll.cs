@@ -275,10 +275,10 @@ namespace game.ui
                     _velocity[axis] = 0;
                 }
 
-                // Position is applied only while velocity is non-zero. A snap that has just
-                // finished has already zeroed velocity, but its exact final position was set in
-                // the branch above.
-                if (_velocity != Vector2.zero)
+                // Position is applied whenever it changed. A snap that has just finished has
+                // already zeroed velocity, but its exact final position was set in the branch
+                // above.
+                if (_velocity != Vector2.zero || position != _currentPosition)
                 {
                     SetContentAnchorPosition(position);
                 }
@@ -346,6 +346,7 @@ namespace game.ui
             output[axis] = index * cardSize + _currentPosition[axis];
 
             var min = output[axis] + cardSize;
+            if (!loop) return output;
 
             // The item's trailing edge is past the left half, so it is shifted forward by whole
             // content lengths.
@@ -376,8 +377,8 @@ namespace game.ui
             var axis = (int)this.direction;
             var min = -this._contentSize;
             var newPos = this._currentPosition + delta;
-            if (newPos[axis] < min) offset[axis] = (min - _currentPosition[axis]);
-            if (newPos[axis] > 0) offset[axis] = (0 - _currentPosition[axis]);
+            if (newPos[axis] < min) offset[axis] = (min - newPos[axis]);
+            if (newPos[axis] > 0) offset[axis] = (0 - newPos[axis]);
             return offset;
         }
         #endregion
