@@ -43,11 +43,11 @@ namespace game.ui
             {
                 var item = this._list[i];
                 // Rebinding an existing path replaces its callback; passing a non-function removes
-                // it. The listener stays attached in that case, and on_click then finds no entry
-                // for the name.
+                // it. Its listener is detached in that case.
                 if(item.path != path) continue;
                 if(newOne == null)
                 {
+                    if(item.behavior != null) item.behavior.RemoveListener(on_click);
                     this._list.RemoveAt(i);
                     return;
                 }
@@ -158,12 +158,14 @@ namespace game.ui
                 if(item.path != path) continue;
                 if(newOne == null)
                 {
+                    if(item.behavior != null) item.behavior.RemoveListener(on_click);
                     this._list.RemoveAt(i);
                     return;
                 }
                 item.call = newOne;
                 return;
             }
+            if(newOne == null) return;
             clickable.AddListener(on_click);
             this._list.Add(new closure(path, clickable, newOne));
         }
