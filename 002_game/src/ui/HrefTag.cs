@@ -39,7 +39,7 @@ namespace game.ui
         /// </summary>
         private static readonly Regex reg_href = new Regex("<a[ \\t]+href[ \\t]*=([^ \">\\t]+).*>([^<]+)</a>");
 
-        private static readonly Regex reg_color = new Regex("color[ \\t]*=[ \\t]*([^ \\t]+)");
+        private static readonly Regex reg_color = new Regex("color[ \\t]*=[ \\t]*([^ \\t>]+)");
 
         private static readonly Regex reg_size = new Regex("size[ \\t]*=[ \\t]*(\\d+)");
 
