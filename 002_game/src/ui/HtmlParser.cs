@@ -95,10 +95,10 @@ namespace game.ui
                 stream.Append(ch);
                 if (tagged)
                 {
-                    // A tag run ends only at a '>' seen after some '/', so the opening tag, its
-                    // content and the closing tag are read as one segment.
-                    if (ch == '/') separating = true;
-                    if (ch == '>' && separating)
+                    // A tag run ends only at a '>' seen after a "</" or right after a '/', so the
+                    // opening tag, its content and the closing tag are read as one segment.
+                    if (ch == '/' && stream.Length > 1 && stream[stream.Length - 2] == '<') separating = true;
+                    if (ch == '>' && (separating || (stream.Length > 1 && stream[stream.Length - 2] == '/')))
                     {
                         end = true;
                         break;
@@ -190,7 +190,7 @@ namespace game.ui
         {
             v = 0;
             var match = reg.Match(str);
-            if (match.Success && float.TryParse(match.Groups[1].Value, out v))
+            if (match.Success && float.TryParse(match.Groups[1].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v))
             {
                 return true;
             }
