@@ -158,7 +158,7 @@ namespace game.ui
             for (var i = 0; i < transform.childCount; i++)
             {
                 _children[i] = new Layer(0,transform.GetChild(i))
-                {depth = 1 + i<<16+depth};
+                {depth = ((1 + i) << 16) + depth};
             }
         }
 
