@@ -206,6 +206,7 @@ namespace game.ui
         {
             var margin = axis == 0 ? _margin.x : _margin.z;
             var vel = 0f;
+            var counted = false;
             var prop = axis == 0
                 ? DrivenTransformProperties.AnchoredPositionX
                 : DrivenTransformProperties.AnchoredPositionY;
@@ -246,11 +247,8 @@ namespace game.ui
 
                 child.SetInsetAndSizeFromParentEdge(edge, margin, size);
 
-                // Spacing is skipped by child index, not by the last child actually placed.
-                if (i != rectTransform.childCount - 1)
-                {
-                    size += _space[axis];
-                }
+                // Spacing follows every placed child; the trailing one is removed from the total below.
+                size += _space[axis];
 
                 margin += size;
 
@@ -260,7 +258,11 @@ namespace game.ui
                     continue;
 
                 vel += size;
+                counted = true;
             }
+
+            if (counted)
+                vel -= _space[axis];
 
             var max = vel + (axis == 0 ? _margin.y + _margin.x : _margin.z + _margin.w);
             return max;
@@ -344,6 +346,7 @@ namespace game.ui
             }
             else
             {
+                var placed = false;
                 for (var i = 0; i < rectTransform.childCount; i++)
                 {
                     var child = rectTransform.GetChild(i) as RectTransform;
@@ -369,8 +372,10 @@ namespace game.ui
                         size = child.rect.size[axis];
                     }
 
-                    // Here spacing is added after every child, including the last.
-                    size += _space[axis];
+                    // Spacing is added between counted children, not after the last.
+                    if (placed)
+                        size += _space[axis];
+                    placed = true;
 
                     sum += size;
                 }
