@@ -300,9 +300,9 @@ namespace game.ui
             clear_movie();
             stop_loading();
             StopAllCoroutines();
-            // Clearing _rtext breaks the cache match, so the next make_tags reparses; this matters
-            // when m_Text is not empty.
-            _rtext = string.Empty;
+            // Clearing _rtext breaks the cache match, so the next make_tags reparses, whatever
+            // m_Text holds.
+            _rtext = null;
             _tags = ZeroBuffer<ITextTag>.Buffer;
             if (_spriteGraphic)
             {
