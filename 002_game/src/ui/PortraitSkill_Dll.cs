@@ -120,11 +120,10 @@ namespace game.ui
             runnerHost.buffCollection.isPortait = true; //用来去除物理攻击
             _heap.Add(runnerHost);
 
-            // Without targetPos, the model's rotated forward unit vector is used as is, which is a
-            // direction near the origin rather than a point ahead of the model.
+            // Without targetPos, a point one unit ahead of the model is used.
             var target = targetPos
                 ? targetPos.position
-                : _model.transform.rotation * Vector3.forward;
+                : _model.transform.position + _model.transform.rotation * Vector3.forward;
             _fireControl = new FireCtrl(runnerHost, fire, this)
             {
                 bulletWorld = _world,
