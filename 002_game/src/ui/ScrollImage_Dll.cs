@@ -188,6 +188,9 @@ namespace game.ui
                     }
 
                     toFill.AddUIVertexQuad(vertex);
+                    _contours = new Vector3[] { points[0], points[1], points[2], points[3] };
+                    _triangles.Clear();
+                    _triangles.AddRange(new[] { 0, 1, 2, 2, 3, 0 });
                     break;
                 case ImageShape.Round:
                     var radianPerEdge = Mathf.PI * 2 / numEdge;
@@ -198,8 +201,8 @@ namespace game.ui
                     // extends past the shorter side.
                     var radius = rL.width > rL.height ? rL.width : rL.height;
                     radius *= 0.5f;
-                    // Outline and triangles are rebuilt only in the circular branch; the
-                    // rectangular shapes leave the previous values in place.
+                    // Outline and triangles are rebuilt here for the circle; the rectangular
+                    // shapes set their own in their branch.
                     _contours = new Vector3[numEdge + 1];
                     _triangles.Clear();
                     for (int i = 0; i <= numEdge; i++)
