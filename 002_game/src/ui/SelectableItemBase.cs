@@ -627,6 +627,9 @@ namespace game.ui
 				GameObjectPool.Back(renderer.gameObject);
 
 				renderer = null;
+				_canvasGroup = null;
+				focus = null;
+				sound = null;
 			}
 
 			if (_closureClick != null)
