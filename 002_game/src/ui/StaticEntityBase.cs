@@ -51,7 +51,7 @@ namespace game.ui
             if (!transform) return;
             // Exact equality is intended: once committed, later ticks return here without touching
             // the navigator or the index.
-            if (_transformPosition == position) return;//let the inaccuratable position skip recalc
+            if (_navScene != null && _transformPosition == position) return;//let the inaccuratable position skip recalc
             // Without a navigator for navLayer the position is left uncommitted, so the next tick
             // tries again.
             if (!EntityManager.TryGetNavigator(navLayer, out _navScene)) return;
