@@ -22,6 +22,7 @@ namespace game.ui
         public float interval = 0.1f;
         [SerializeField] private PText_Dll _renderer;
         private AudioSource _audio;
+        private Coroutine _print;
 
         public string text
         {
@@ -31,8 +32,7 @@ namespace game.ui
                 if (_text != value)
                 {
                     _text = value;
-                    // Changing the text restarts printing; a running print is not stopped first,
-                    // so two coroutines can write to the renderer together.
+                    // Changing the text restarts printing; a running print is stopped first.
                     StartPrint();
                 }
             }
@@ -49,7 +49,9 @@ namespace game.ui
         {
             // Printing is only started while active and enabled; text set while inactive is not
             // printed on re-enable.
-            if (isActiveAndEnabled) StartCoroutine(DoPrint());
+            if (_print != null) StopCoroutine(_print);
+            _print = null;
+            if (isActiveAndEnabled) _print = StartCoroutine(DoPrint());
         }
 
         private System.Collections.IEnumerator DoPrint()
