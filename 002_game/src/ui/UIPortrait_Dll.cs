@@ -155,6 +155,7 @@ namespace game.ui
 
         public void OnDrag(PointerEventData evt)
         {
+            if (!_dragable) return;
             // Horizontal pixels times dragSpeed become degrees: with speed 1, dragging 90 px left
             // from yaw 10 gives 100.
             var deltaUV = (_startDrag.x - evt.position.x) * dragSpeed + _orientation;
@@ -170,7 +171,7 @@ namespace game.ui
 
         public void OnPointerClick(PointerEventData evt)
         {
-            if (evt.button != PointerEventData.InputButton.Left)
+            if (!_clickable || evt.button != PointerEventData.InputButton.Left)
                 return;
             clickEvent.Invoke();
         }
