@@ -194,6 +194,7 @@ namespace game.ui
                             _mask.GetVertics(maskVers);
                             if (maskVers.Count == 0)
                             {
+                                _triangles.Clear();
                                 return;
                             }
                             var rectVers = ps2.list;//[v2]
