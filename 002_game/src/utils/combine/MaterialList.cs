@@ -50,6 +50,7 @@ namespace game.utils.combine
             foreach (var kv in s_cache)
             {
                 kv.Value.dispose_texture();
+                kv.Value._disposed = true;
             }
 
             s_cache.Clear();
@@ -169,7 +170,7 @@ namespace game.utils.combine
                 for (int i = 0; i < materials.Count; i++)
                 {
                     Material m = materials[i];
-                    TextureArea area = s_areas[i];
+                    TextureArea area = find_area(i, total);
                     // Areas the packer left unplaced get no slot, so GetTextureOffset returns zero
                     // for them.
                     if (area.status == TextureArea.Status.Nothing) continue;
@@ -205,6 +206,16 @@ namespace game.utils.combine
 
                 material.name = string.Format("__material_list_[{0:X}]__", _id);
             }
+        }
+
+        private static TextureArea find_area(int index, int size)
+        {
+            for (int k = 0; k < size; k++)
+            {
+                if (s_areas[k].id == index) return s_areas[k];
+            }
+
+            return s_areas[index];
         }
 
         private static void collect_info(int index, Material m, ICollection<int> properties)
@@ -246,7 +257,7 @@ namespace game.utils.combine
                 {
                     clear_infos(p_rect, size);
                     bool success = pack.Pack(p_rect, size);
-                    if (!success)
+                    if (success)
                         return true;
                     if (pack.width <= MAX_SIZE || pack.height <= MAX_SIZE)
                     {
