@@ -29,7 +29,12 @@ namespace dl.UI
             {
                 // The lookup is retried each frame until found. After that, the width is copied
                 // once and the height is kept.
-                _dataPaneRT = dataPane.GetComponentInChildren<ScrollRect_Dll>().content
+                var paneScroll = dataPane.GetComponentInChildren<ScrollRect_Dll>();
+                if (paneScroll == null || paneScroll.content == null)
+                {
+                    return;
+                }
+                _dataPaneRT = paneScroll.content
                         .GetComponent<RectTransform>();
                 if (_dataPaneRT == null)
                 {
