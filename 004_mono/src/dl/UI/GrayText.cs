@@ -9,6 +9,7 @@ namespace dl.UI
         PText_Dll m_pTextDll;
         
         public Material grayMaterial;
+        Material m_grayMat;
 
         public override void SetValue(bool val)
         {
@@ -35,7 +36,11 @@ namespace dl.UI
                 return baseMaterial;
             }
             
-            var grayMat      = new Material(baseMaterial);
+            if (m_grayMat != null)
+            {
+                Object.Destroy(m_grayMat);
+            }
+            var grayMat      = m_grayMat = new Material(baseMaterial);
             // The gray copy keeps the base material's properties but uses the gray material's
             // shader.
             grayMat.shader = grayMaterial.shader;
