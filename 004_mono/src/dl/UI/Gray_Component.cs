@@ -18,6 +18,7 @@ namespace dl.UI
     {
         bool m_isNotGray = true;
         pure.ui.IImage m_image;
+        Material m_grayMaterialInstance;
 
         public Material grayMaterial;
         public override void SetValue(bool val)
@@ -40,14 +41,29 @@ namespace dl.UI
         /// </summary>
         public override Material GetModifiedMaterial(Material baseMaterial)
         {   
-            if(m_image == null)
+            if(m_image == null || GetValue())
             {
                 return baseMaterial;
             }
+            if (m_grayMaterialInstance != null)
+            {
+                Destroy(m_grayMaterialInstance);
+            }
             Material newMaterial = new Material(baseMaterial);
             newMaterial.shader = grayMaterial.shader;
+            m_grayMaterialInstance = newMaterial;
             baseMaterial = GetValue()? baseMaterial : newMaterial;
 			return baseMaterial;
 		}
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (m_grayMaterialInstance != null)
+            {
+                Destroy(m_grayMaterialInstance);
+                m_grayMaterialInstance = null;
+            }
+        }
     }
 }
