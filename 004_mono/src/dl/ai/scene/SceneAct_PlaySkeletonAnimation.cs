@@ -107,7 +107,11 @@ namespace dl.ai.scene
 	            var now = SystemTime.GetTime();
 	            while (SystemTime.GetTime() - now <= duration)
 		            yield return null;
-	            _sg.AnimationState.SetEmptyAnimation(0, 0);
+	            if (_sg)
+	            {
+		            _sg.AnimationState.Complete -= animationCompelete;
+		            _sg.AnimationState.SetEmptyAnimation(0, 0);
+	            }
 	            ctx.status = CompStatus.COMPLETE;
             }
 		}
@@ -137,6 +141,7 @@ namespace dl.ai.scene
 			if (_loopTime >= loopTime)
 			{
 				_loopTime = 0;
+				_sg.AnimationState.Complete -= animationCompelete;
 				_sg.AnimationState.SetEmptyAnimation(track.TrackIndex, track.MixDuration);
 				context.status = CompStatus.COMPLETE;
 			}
@@ -144,10 +149,13 @@ namespace dl.ai.scene
 
 		private void try_play_animation(GameObject o)
 		{
-			// The SkeletonGraphic found first is kept for later runs of this node.
-			_sg = _sg ?? o.GetComponent<SkeletonGraphic>();
+			// The SkeletonGraphic of the current instance is used for this run of the node.
+			if (_sg)
+				_sg.AnimationState.Complete -= animationCompelete;
+			_sg = o.GetComponent<SkeletonGraphic>();
 			if (!_sg)
 				return;
+			_loopTime = 0;
 			_sg.AnimationState.Complete += animationCompelete;
 			// Loops track 0, and completions are counted by the Complete handler.
 			_sg.AnimationState.SetAnimation(0, animName, true);
