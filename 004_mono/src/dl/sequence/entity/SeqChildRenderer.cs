@@ -181,6 +181,7 @@ namespace dl.sequence.entity
             {
                 _meshr = model.GetComponentInChildren<SeqMeshRenderer_Dll>();
                 _renderer.enabled = true;
+                _renderEnabled = true;
             }
 
             if (_meshr)
