@@ -29,6 +29,7 @@ namespace dl.sequence.scene {
 
         internal SeqMaterialData(Material m) {
             material = m;
+            _cutoff = m && m.IsKeywordEnabled("CUT_OFF");
         }
 
         internal void Dispose() {

@@ -355,11 +355,11 @@ namespace dl.sequence.scene {
         /// </summary>
         private void reset_property() {
             _threshold = 0;
-            _cutoff = false;
+            _cutoff = _material && _material.IsKeywordEnabled("CUT_OFF");
             _src = BlendMode.OneMinusDstAlpha;
             _dst = BlendMode.DstAlpha;
             _zwrite = -1;
-            _zoffset = 0;
+            _zoffset = int.MinValue;
         }
 
         private void set_zoffset(int v) {
