@@ -106,6 +106,8 @@ namespace dl.sequence.scene
 
         public void Restart()
         {
+            if (_info.state != null && _info.state.blockTag)
+                minus_block(true);
             _info = new RenderInfo(null);
             _invalid.Invalidate(InvalidateType.State);
         }
