@@ -38,9 +38,9 @@ namespace mono.fbx
             {
                 // Mouse pixels are used directly as degrees.
                 float xasix = Input.mousePosition.x - startx;
-                // C# keeps the sign of the left side, so a drag of 600 gives 60 and -600 gives
-                // -60.
-                xasix %= 540f;
+                // C# keeps the sign of the left side, so a drag of 600 gives 240 and -600 gives
+                // -240.
+                xasix %= 360f;
                 // X and Z are reset to zero, so any tilt on those axes is lost while dragging.
                 transform.localEulerAngles = new Vector3(0, (xasix + startrotate), 0);
             }
