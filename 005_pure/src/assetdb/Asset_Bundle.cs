@@ -262,6 +262,12 @@ namespace pure.assetdb
             if (!nativeBundle)
             {
                 nativeBundle = UnityEngine.AssetBundle.LoadFromFile(fileURL);
+                if (!nativeBundle)
+                {
+                    _status = Status.Error;
+                    _eventHandler.Invoke(this, LoadStatus.Error);
+                    return;
+                }
                 _status = Status.Loaded;
                 _eventHandler.Invoke(this, LoadStatus.Complete);
             }
