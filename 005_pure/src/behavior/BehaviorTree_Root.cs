@@ -66,15 +66,16 @@ namespace pure.behavior
                 {
                     return;
                 }
-                _countAll = 0;
+                int count = 0;
                 try
                 {
                     // Counts every node reachable through Foreach with the true flag; each node's
                     // hierarchyId must fall in 0 to count - 1.
                     Foreach(delegate (BehaviorTree<T1, T2> o)
                     {
-                        _countAll++;
+                        count++;
                     }, true);
+                    _countAll = count;
                 }
                 catch (System.Exception e)
                 {
