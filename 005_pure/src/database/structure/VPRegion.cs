@@ -102,17 +102,18 @@ namespace pure.database.structure
         {
             // Masking the sign bit keeps the code non-negative, so the modulo results are valid
             // indexes.
-            var code = key.GetHashCode() & 0x7fffffff;
+            var code = comparer.GetHashCode(key) & 0x7fffffff;
             var h0 = hash_0(code, capacity);
             var h1 = hash_1(code, capacity);
 
             var probe = h0;
+            var free = -1;
 
             for (int i = 1; i < capacity; ++i)
             {
-                // A Removed slot has a default key, so re-adding a key equal to default can reuse
-                // that slot; the status check then revives it as a new live entry.
-                if (comparer.Equals(keys[probe].key, key))
+                // Removed slots are not matched by key; an empty slot with a default key matches
+                // a key equal to default, and the status check then makes it a new live entry.
+                if ((keys[probe].status & Status.Removed) == 0 && comparer.Equals(keys[probe].key, key))
                 {
                     if ((keys[probe].status & Status.Data) == 0)
                     {
@@ -125,11 +126,19 @@ namespace pure.database.structure
                 }
                 else if ((keys[probe].status & Status.Data) == 0)
                 {
-                    keys[probe] = new Entry { key = key, status = Status.Data, ptr = idx };
-                    values[probe] = value;
-                    indexer[idx] = probe;
-                    idx++;
-                    return probe;
+                    if ((keys[probe].status & Status.Removed) != 0)
+                    {
+                        if (free == -1) free = probe;
+                    }
+                    else
+                    {
+                        if (free != -1) probe = free;
+                        keys[probe] = new Entry { key = key, status = Status.Data, ptr = idx };
+                        values[probe] = value;
+                        indexer[idx] = probe;
+                        idx++;
+                        return probe;
+                    }
                 }
                  
                 var next = (h0 + i * h1) % capacity;
@@ -140,6 +149,14 @@ namespace pure.database.structure
                     throw new Exception(string.Format("code:{0} , m:{1}, h0:{2}, h1:{3},p:{4}", code, capacity, h0, h1, next));
                 }
                 probe = next;
+            }
+            if (free != -1)
+            {
+                keys[free] = new Entry { key = key, status = Status.Data, ptr = idx };
+                values[free] = value;
+                indexer[idx] = free;
+                idx++;
+                return free;
             }
             return -1;
         }
@@ -176,7 +193,7 @@ namespace pure.database.structure
 
         int find_location(TK key)
         {
-            var wCode = key.GetHashCode() & 0x7fffffff;
+            var wCode = _comparer.GetHashCode(key) & 0x7fffffff;
             var h0 = hash_0(wCode, this.Capacity);
             var h1 = hash_1(wCode, this.Capacity);
 
