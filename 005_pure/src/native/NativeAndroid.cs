@@ -70,7 +70,7 @@ namespace pure.native
         {
             try
             {
-                using (new AndroidThread())
+                using (new AndroidThread(false))
                 {
                     mainThreadBridge?.CallStatic("unityCall", o.ToString());
                 }
@@ -89,7 +89,7 @@ namespace pure.native
         {
             try
             {
-                using (new AndroidThread())
+                using (new AndroidThread(false))
                 {
                     if (context)
                     {
@@ -113,9 +113,9 @@ namespace pure.native
         {
             try
             {
-                using (new AndroidThread())
+                using (new AndroidThread(false))
                 {
-                    return mainThreadBridge?.CallStatic<object>("unityInvoke", arg.ToString());
+                    return mainThreadBridge?.CallStatic<string>("unityInvoke", arg.ToString());
                 }
             }
             catch (System.Exception e)
@@ -131,7 +131,7 @@ namespace pure.native
         {
             try
             {
-                using (new AndroidThread())
+                using (new AndroidThread(false))
                 {
                     // Reports 0 when the class is missing or the call fails.
                     return mainThreadBridge?.CallStatic<int>("netStatus") ?? 0;
