@@ -49,6 +49,7 @@ namespace pure.net.ab
 			// Failure of the last download attempt stops here, even if an older local copy exists.
 			if(error)
 			{
+				if (_bundle) { _bundle.Unload(true); _bundle = null; }
 				_req.HandleError();
 				yield break;
 			}
