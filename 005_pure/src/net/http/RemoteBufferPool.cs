@@ -13,7 +13,7 @@ namespace pure.net.http
         const int BLOCK_SIZE = 8 * 1024;
 
         /// <summary>
-        /// Returns how many pooled blocks were dropped; the stack is recreated on the next Obtain.
+        /// Returns how many pooled blocks were dropped; the stack is recreated on the next Obtain or Release.
         /// </summary>
         public static int Clear()
         {
@@ -51,6 +51,10 @@ namespace pure.net.http
                 // the pool.
                 if (buffer != null)
                 {
+                    if (s_buff_pool == null)
+                    {
+                        s_buff_pool = new Stack<byte[]>();
+                    }
                     s_buff_pool.Push(buffer);
                 }
             }
