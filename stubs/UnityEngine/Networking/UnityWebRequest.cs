@@ -1,5 +1,5 @@
-// Unity stand-in: UnityWebRequest over .NET's HttpClient (GET, POST of a string or a form, asset
-// bundle downloads). The request runs in the background; its operation is done on the first frame
+// Unity stand-in: UnityWebRequest over .NET's HttpClient (GET, POST of a string, a form or raw
+// bytes with set headers, asset bundle downloads). The request runs in the background; its operation is done on the first frame
 // after the answer came.
 using System;
 using System.Collections.Generic;
@@ -19,6 +19,8 @@ namespace UnityEngine.Networking
             ProtocolError,
             DataProcessingError
         }
+
+        public const string kHttpVerbPOST = "POST";
 
         static readonly HttpClient s_Client = new HttpClient();
 
@@ -43,6 +45,11 @@ namespace UnityEngine.Networking
         public bool isHttpError => result == Result.ProtocolError;
         public bool isNetworkError => result == Result.ConnectionError;
         internal bool m_AssetBundle;
+        readonly List<KeyValuePair<string, string>> m_Headers = new List<KeyValuePair<string, string>>();
+        public UploadHandler uploadHandler { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+
+        public void SetRequestHeader(string name, string value) => m_Headers.Add(new KeyValuePair<string, string>(name, value));
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET");
 
@@ -71,16 +78,21 @@ namespace UnityEngine.Networking
         {
             try
             {
-                using (var msg = new HttpRequestMessage(new HttpMethod(method), url) { Content = m_Content })
-                using (HttpResponseMessage resp = await s_Client.SendAsync(msg).ConfigureAwait(false))
+                using (var msg = new HttpRequestMessage(new HttpMethod(method), url) { Content = m_Content ?? (uploadHandler != null ? new ByteArrayContent(uploadHandler.data) : null) })
                 {
-                    responseCode = (long)resp.StatusCode;
-                    m_Data = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    if (resp.IsSuccessStatusCode) result = Result.Success;
-                    else
+                    foreach (KeyValuePair<string, string> h in m_Headers)
+                        if (h.Key.StartsWith("Content-", StringComparison.OrdinalIgnoreCase)) msg.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                        else msg.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                    using (HttpResponseMessage resp = await s_Client.SendAsync(msg).ConfigureAwait(false))
                     {
-                        result = Result.ProtocolError;
-                        error = $"HTTP/1.1 {responseCode} {resp.ReasonPhrase}";
+                        responseCode = (long)resp.StatusCode;
+                        m_Data = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                        if (resp.IsSuccessStatusCode) result = Result.Success;
+                        else
+                        {
+                            result = Result.ProtocolError;
+                            error = $"HTTP/1.1 {responseCode} {resp.ReasonPhrase}";
+                        }
                     }
                 }
             }
@@ -92,6 +104,24 @@ namespace UnityEngine.Networking
         }
 
         public void Dispose() => m_Content?.Dispose();
+    }
+
+    public class UploadHandler
+    {
+        internal byte[] data;
+    }
+
+    public sealed class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data) => this.data = data;
+    }
+
+    public class DownloadHandler
+    {
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler
+    {
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation

@@ -83,9 +83,13 @@ namespace pure.net.http
                 case FormType.Json:
                     var json = _req.form as JsonNode;
                     if (json == null) throw new Exception($"{_req.url} require JsonObject , now is {_req.form}");
-                    // JSON is sent as its string form through the string overload of Post.
+                    // JSON is sent as its raw UTF-8 string form with a JSON content type.
                     string str = json.ToString();
-                    return UnityWebRequest.Post(_req.url, str);
+                    var web = new UnityWebRequest(_req.url, UnityWebRequest.kHttpVerbPOST);
+                    web.uploadHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(str));
+                    web.downloadHandler = new DownloadHandlerBuffer();
+                    web.SetRequestHeader("Content-Type", "application/json");
+                    return web;
             }
             throw new Exception($"{_req.url} has no right structure");
         }
