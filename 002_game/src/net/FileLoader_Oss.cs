@@ -26,6 +26,7 @@ namespace game.net
         private LoadThreadPolicy _policy;
         private ProgressCallback _progress;
         private OssService _oss;
+        private String _objectName;
         /// <summary>
         /// Number of download attempts; 1 means no retry.
         /// </summary>
@@ -44,6 +45,7 @@ namespace game.net
             hash = req.fileHashCode;
             byteTotal = req.fileSize;
             _oss = o;
+            _objectName = o.objectName;
             clean = true;
             return this;
         }
@@ -54,6 +56,7 @@ namespace game.net
             hash = asset.hashCode;
             byteTotal = asset.fileSize;
             _oss = o;
+            _objectName = o.objectName;
             clean = true;
             return this;
         }
@@ -108,7 +111,7 @@ namespace game.net
                 }
                 byteLoaded = 0;
                 String dstFile = String.Format("{0}.{1}", path, hash);
-                String objectFile = String.Format("{0}.{1}", _oss.objectName, hash);
+                String objectFile = String.Format("{0}.{1}", _objectName, hash);
                 OssClient osc = new OssClient(_oss.endpoint, _oss.accessKeyId, _oss.accessKeySecret);
                 OssObject oso = osc.GetObject(_oss.bucketName, objectFile);
                 using (FileStream fs = new FileStream(dstFile, FileMode.OpenOrCreate, FileAccess.Write))
@@ -155,8 +158,8 @@ namespace game.net
             }
             finally
             {
-                // done is set even after an error; begin resets it before each retry.
-                done = true;
+                // done is set here only when no further attempt follows; otherwise begin sets it after the last try.
+                done = errno == 0 || _aborted;
             }
         }
     }

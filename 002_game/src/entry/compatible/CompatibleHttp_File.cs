@@ -116,6 +116,7 @@ namespace game.entry.compatible
             }
 
             // finish.
+            done = true;
             if (_progress != null) _progress(0, true);
             RemoteBufferPool.Release(buffer);
         }
@@ -222,9 +223,9 @@ namespace game.entry.compatible
             {
                 if (req != null) req.Abort();
                 if (rep != null) rep.Close();
-                // done is set in finally, so it becomes true on every exit path, including early
-                // returns and exceptions.
-                this.done = true;
+                // done is set here only when no further attempt follows; otherwise begin sets it
+                // after the last try.
+                this.done = errno == 0 || _aborted;
             }
         }
 

@@ -113,8 +113,9 @@ namespace pure.net.http
                 }
             }
 
-            // Unlike the bucket loader, done is not set here after the loop; download's finally
-            // sets it per attempt.
+            // As in the bucket loader, done is set here after the last attempt; download's finally
+            // sets it only when no further attempt follows.
+            done = true;
             this._progress?.Invoke(0, true);
             RemoteBufferPool.Release(bytes);
         }
@@ -234,7 +235,7 @@ namespace pure.net.http
                     response.Close();
                 }
 
-                done = true;
+                done = errno == 0 || _aborted;
             }
         }
         

@@ -35,6 +35,7 @@ namespace pure.net.oss
         private ProgressCallback   _progress;
         
         private Poss_Service        _oss;
+        private string              _objectName;
 
         public void MarkDone()
         {
@@ -67,6 +68,7 @@ namespace pure.net.oss
             hash      = req.fileHashCode;
             byteTotal = req.fileSize;
             _oss      = o;
+            _objectName = o.objectName;
             clean     = true;
             return this;
         }
@@ -78,6 +80,7 @@ namespace pure.net.oss
             hash      = asset.hashCode;
             byteTotal = asset.fileSize;
             _oss      = o;
+            _objectName = o.objectName;
             clean     = true;
             return this;
         }
@@ -149,7 +152,7 @@ namespace pure.net.oss
                 string dst     = $"{path}.{hash}";
                 // The remote object name carries the hash suffix too, so each content version is
                 // fetched from its own object.
-                string objname = $"{_oss.objectName}.{hash}";
+                string objname = $"{_objectName}.{hash}";
 
                 OssClient client = new OssClient(_oss.endpoint, _oss.accessKeyId, _oss.accessKeySecret);
                 OssObject obj    = client.GetObject(_oss.bucketName, objname);
@@ -203,8 +206,8 @@ namespace pure.net.oss
             }
             finally
             {
-                // done is also set per attempt here; begin clears it again before the next try.
-                done = true;
+                // done is set here only when no further attempt follows; otherwise begin sets it after the last try.
+                done = errno == 0 || _aborted;
             }
         }
     }
