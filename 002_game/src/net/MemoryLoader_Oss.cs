@@ -20,6 +20,7 @@ namespace game.net
 
         private readonly Request _request;
         private readonly OssService _obj;
+        private readonly string _objectName;
 
         public bool error { get; private set; }
         public bool fatal { get { return false; } }
@@ -37,6 +38,7 @@ namespace game.net
         {
             _request = req;
             _obj = oss;
+            _objectName = oss.objectName;
             // Starts at 1 rather than 0 so progress ratios never divide by zero before the size is
             // known.
             byteTotal = 1;
@@ -54,7 +56,7 @@ namespace game.net
 
             // Complete is only called on success and only for remote requests; a failed load
             // leaves the request untouched.
-            if (!error && _request is IRemoteRequest)
+            if (!error && !_cancel && _request is IRemoteRequest)
             {
                 var req = (IRemoteRequest) _request;
                 req.Complete(this);
@@ -66,7 +68,7 @@ namespace game.net
             try
             {
                 var client = new OssClient(_obj.endpoint, _obj.accessKeyId, _obj.accessKeySecret);
-                var ossObject = client.GetObject(_obj.bucketName, _obj.objectName);
+                var ossObject = client.GetObject(_obj.bucketName, _objectName);
                 using (var mem = new MemoryStream())
                 {
                     using (var stream = ossObject.Content)

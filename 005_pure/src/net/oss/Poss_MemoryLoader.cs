@@ -45,11 +45,13 @@ namespace pure.net.oss
 
         private readonly Request      _request;
         private readonly Poss_Service _obj;
+        private readonly string       _objectName;
 
         public Poss_MemoryLoader(Request req, Poss_Service oss)
         {
             _request  = req;
             _obj      = oss;
+            _objectName = oss.objectName;
             byteTotal = 1;
         }
 
@@ -67,7 +69,7 @@ namespace pure.net.oss
 
             // Complete is only called on success; a cancel also skips it because error stays false
             // but data may be null.
-            if (!error && _request is IRemoteRequest runner)
+            if (!error && !_cancel && _request is IRemoteRequest runner)
             {
                 runner.Complete(this);
             }
@@ -79,7 +81,7 @@ namespace pure.net.oss
             {
                 OssClient client = new OssClient(_obj.endpoint, _obj.accessKeyId, _obj.accessKeySecret);
 
-                OssObject obj = client.GetObject(_obj.bucketName, _obj.objectName);
+                OssObject obj = client.GetObject(_obj.bucketName, _objectName);
 
                 using (MemoryStream ns = new MemoryStream())
                 using (Stream rs = obj.Content)
