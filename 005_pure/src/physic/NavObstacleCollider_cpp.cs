@@ -168,7 +168,9 @@ namespace pure.physic
                 dir = this.dir,
                 pathId = this.pathId,
                 jumpId = this.jumpId,
-                type = this.type
+                type = this.type,
+                srcLayer = this.srcLayer,
+                dstLayer = this.dstLayer
             };
             for (int k = 0; k < path.paths.Length; k++)
             {
