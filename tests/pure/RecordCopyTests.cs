@@ -1,6 +1,14 @@
+using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using global::pure.record;
+using global::pure.ticker;
+using global::pure.utils.task;
 using UnityEngine;
+using XLua;
 using Xunit;
 
 namespace tests.pure
@@ -19,6 +27,70 @@ namespace tests.pure
 			Assert.Equal(4, ver);
 			Directory.Delete(Application.persistentDataPath, true);
 			Application.persistentDataPath = keep;
+		}
+
+		[Fact]
+		public void AccountDownloadCutShortEndsWithAnError()
+		{
+			// as in HttpLoaderTests: the download runs on ThreadSystem's workers, the HTTP client and server need pool threads
+			PlayerLoopStandIn.Reset();
+			RuntimeHelpers.RunClassConstructor(typeof(ThreadSystem).TypeHandle);
+			ThreadPool.GetMaxThreads(out var workers, out var io);
+			ThreadPool.SetMaxThreads(16, 16);
+			var keep = Application.persistentDataPath;
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+
+			// one record whose head announces 10 bytes of content, of which the answer holds 3
+			var answer = new MemoryStream();
+			var w = new BinaryWriter(answer);
+			w.Write(8 + 29 + 10); w.Write(1);
+			w.Write((byte)1); w.Write(0x7bL); w.Write(2L); w.Write(0L); w.Write(10);
+			w.Write(new byte[] { 1, 2, 3 });
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+			probe.Stop();
+			using var listener = new HttpListener();
+			listener.Prefixes.Add(url);
+			listener.Start();
+			new Thread(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						var ctx = listener.GetContext();
+						ctx.Request.InputStream.CopyTo(Stream.Null);
+						ctx.Response.ContentLength64 = answer.Length;
+						ctx.Response.OutputStream.Write(answer.ToArray());
+						ctx.Response.Close();
+					}
+				}
+				catch (Exception) { }
+			}) { IsBackground = true }.Start();
+
+			using var env = new LuaEnv();
+			env.DoString("state, err = 0, 0; function loaded(s, e) state = s; err = e end");
+			RecordManager.SetAccount(0x7b);
+			RecordManager.Start(1, url);
+			try
+			{
+				RecordManager.LoadAccount(0x7b, true, env.Global.Get<LuaFunction>("loaded"));
+				for (int i = 0; i < 500 && env.Global.Get<int>("state") == 0; i++)
+				{
+					Thread.Sleep(10);
+					GameTicker.mainThreadTicker.Execute(0);
+				}
+
+				Assert.Equal(1, env.Global.Get<int>("state"));
+				Assert.Equal(1, env.Global.Get<int>("err"));
+			}
+			finally
+			{
+				RecordManager.Start(0, null);
+				ThreadPool.SetMaxThreads(workers, io);
+				Application.persistentDataPath = keep;
+			}
 		}
 	}
 }

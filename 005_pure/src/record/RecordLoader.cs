@@ -99,7 +99,7 @@ namespace pure.record
                     {
                         // Response layout: a 4-byte total size, a 4-byte record count, then for
                         // each record a 29-byte head followed by its content.
-                        stream.Read(int32, 0, 8); //read total file size
+                        readFully(stream, int32, 8); //read total file size
                         total = BitConverter.ToInt32(int32, 0);
                         var count = BitConverter.ToInt32(int32, 4);
                         loaded += 8;
@@ -107,7 +107,7 @@ namespace pure.record
                         {
                             // Head is a type byte, three longs (account, rec, scene) and an int
                             // content length: 1+8+8+8+4 = 29.
-                            int l = stream.Read(int32, 0, 29); // read head
+                            int l = readFully(stream, int32, 29); // read head
                             loaded += l;
                             int flen;
                             RecordVO vo;
@@ -139,6 +139,7 @@ namespace pure.record
                                 while (flen > 0)
                                 {
                                     l = stream.Read(int32, 0, Math.Min(flen, int32.Length));
+                                    if (l <= 0) throw new EndOfStreamException();
                                     flen -= l;
                                     loaded += l;
                                     os.Write(int32, 0, l);
@@ -167,12 +168,24 @@ namespace pure.record
                     req.Abort();
                 if (response != null)
                     response.Close();
-                done = true;
                 // Success saves the downloaded set to the cache. Failure restores the previous set
                 // from it.
                 if (!error) _dbase.WriteCache();
                 else _dbase.ReadCache();
+                done = true;
             }
+        }
+
+        private static int readFully(Stream stream, byte[] buf, int count)
+        {
+            var off = 0;
+            while (off < count)
+            {
+                var n = stream.Read(buf, off, count - off);
+                if (n <= 0) throw new EndOfStreamException();
+                off += n;
+            }
+            return count;
         }
     }
 }
