@@ -9,7 +9,7 @@ namespace pure.refactor.property
     [System.AttributeUsage(System.AttributeTargets.Property | System.AttributeTargets.Field)]
     public class EditableAttribute : System.Attribute
     {
-        public int order { get; }
+        public int order { get; set; }
     }
 
 
@@ -290,7 +290,7 @@ namespace pure.refactor.property
         private static void init_streamwriter() {
             if (stream_writer == null) {
                 stream_writer = new Dictionary<Type, StreamWriter > {
-                    { typeof(string), (p,o,b,l) => pure.refactor.serialize.ByteArrayTools.WriteString(b, p.GetValue(o).ToString(),l)},
+                    { typeof(string), (p,o,b,l) => pure.refactor.serialize.ByteArrayTools.WriteString(b, p.GetValue(o)?.ToString(),l)},
                     { typeof(Vector2), (p,o,b,l) => pure.refactor.serialize.ByteArrayTools.WriteVec2(b, (Vector2)p.GetValue(o)) },
                     { typeof(Vector3), (p,o,b,l) => pure.refactor.serialize.ByteArrayTools.WriteVec3(b, (Vector3)p.GetValue(o))},
                     { typeof(Vector4), (p,o,b,l) => pure.refactor.serialize.ByteArrayTools.WriteVec4(b, (Vector4)p.GetValue(o))},
@@ -300,13 +300,13 @@ namespace pure.refactor.property
                     { typeof(string[]), (p,o,b,l) => pure.refactor.serialize.ByteArrayTools.WriteArray<string>(b, (string[])p.GetValue(o),l)},
                     { typeof(int[]), (p,o,b,l) => pure.refactor.serialize.ByteArrayTools.WriteArray<int>(b, (int[])p.GetValue(o),l)},
 
-                    { typeof(int), (p,o,b,l) => b.WriteInt((int)p.GetValue(o))},
-                    { typeof(float), (p,o,b,l) => b.WriteFloat((float)p.GetValue(o))},
-                    { typeof(bool), (p,o,b,l) => b.WriteBool((bool)p.GetValue(o))},
-                    { typeof(short), (p,o,b,l) => b.WriteShort((short)p.GetValue(o))},
-                    { typeof(byte), (p,o,b,l) => b.WriteByte((byte)p.GetValue(o))},
-                    { typeof(uint), (p,o,b,l) => b.WriteUint((uint)p.GetValue(o))},
-                    { typeof(long), (p,o,b,l) => b.WriteLong((long)p.GetValue(o))},
+                    { typeof(int), (p,o,b,l) => b.WriteInt((int)(p.GetValue(o) ?? default(int)))},
+                    { typeof(float), (p,o,b,l) => b.WriteFloat((float)(p.GetValue(o) ?? default(float)))},
+                    { typeof(bool), (p,o,b,l) => b.WriteBool((bool)(p.GetValue(o) ?? default(bool)))},
+                    { typeof(short), (p,o,b,l) => b.WriteShort((short)(p.GetValue(o) ?? default(short)))},
+                    { typeof(byte), (p,o,b,l) => b.WriteByte((byte)(p.GetValue(o) ?? default(byte)))},
+                    { typeof(uint), (p,o,b,l) => b.WriteUint((uint)(p.GetValue(o) ?? default(uint)))},
+                    { typeof(long), (p,o,b,l) => b.WriteLong((long)(p.GetValue(o) ?? default(long)))},
 
                 };
             }
