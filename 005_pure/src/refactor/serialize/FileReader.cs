@@ -70,10 +70,11 @@ namespace pure.refactor.serialize
             int len = ReadInt();
             if (len > 0)
             {
-                // The string's byte length must fit within the buffer size given to the
-                // constructor.
-                _stream.Read(_buffer, 0, len);
-                return StringConvert.GetString(_buffer, 0, len);
+                // A string longer than the buffer size given to the constructor is read
+                // into a temporary array.
+                byte[] buf = len <= _buffer.Length ? _buffer : new byte[len];
+                _stream.Read(buf, 0, len);
+                return StringConvert.GetString(buf, 0, len);
             }
 
             return string.Empty;
