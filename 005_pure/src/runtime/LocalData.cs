@@ -202,7 +202,7 @@ namespace pure.runtime
         public static float ReadFloat(string key, float defaultVal)
         {
             read_file();
-            return !s_cache.TryGetValue(key, out var str) || !float.TryParse(str, out var val) ? defaultVal : val;
+            return !s_cache.TryGetValue(key, out var str) || !float.TryParse(str, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var val) ? defaultVal : val;
         }
 
         [LuaNameSpace]
@@ -214,7 +214,7 @@ namespace pure.runtime
         public static double ReadDouble(string key, double defaultVal)
         {
             read_file();
-            return !s_cache.TryGetValue(key, out var str) || !double.TryParse(str, out var val) ? defaultVal : val;
+            return !s_cache.TryGetValue(key, out var str) || !double.TryParse(str, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var val) ? defaultVal : val;
         }
 
         [LuaNameSpace]
