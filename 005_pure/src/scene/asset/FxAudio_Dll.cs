@@ -16,10 +16,8 @@ namespace pure.scene.asset
         {
             if (audioSource && audioSource.clip)
             {
-                // Converts the delay from seconds to samples of the clip: 0.5 s at 44100 Hz gives
-                // 22050.
-                var delaySample = (ulong) (delay * audioSource.clip.frequency);
-                audioSource.Play(delaySample);
+                // Starts the clip after the delay, given in seconds.
+                audioSource.PlayDelayed(delay);
             }
         }
 
