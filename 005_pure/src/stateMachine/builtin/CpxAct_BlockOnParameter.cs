@@ -18,13 +18,13 @@ namespace pure.stateMachine.builtin
         #region ====== core ======
 
         /// <summary>
-        /// The parameter is checked once here: if the comparison already holds the node starts as
-        /// running, otherwise it is complete at once.
+        /// The parameter is checked once here: if the comparison already holds the node is complete
+        /// at once, otherwise it starts as running.
         /// </summary>
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var ctx = this.GetContext<RpxZero>(input);
-            ctx.status = check(input) ? CompStatus.RUNING : CompStatus.COMPLETE;
+            ctx.status = check(input) ? CompStatus.COMPLETE : CompStatus.RUNING;
         }
 
         bool check(CpxInput input)
