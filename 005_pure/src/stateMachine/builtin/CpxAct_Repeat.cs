@@ -36,7 +36,7 @@ namespace pure.stateMachine.builtin
                 var child = GetChildAt(0);
                 var status = BehaviorStatus.Success;
                 // Within one update, a finished child is reset and run again right away, until it
-                // reports Running or the loop count is reached.
+                // reports Running or the loop count is reached; with no limit it runs once per update.
                 while(true)
                 {
                     status = child.Update(input, output);
@@ -49,6 +49,8 @@ namespace pure.stateMachine.builtin
                     }
                     
                     child.Reset(input,output);
+                    if (maxLoops <= 0)
+                        return BehaviorStatus.Running;
                 }
                 // The child's last status is returned as it is, so hitting the limit yields that
                 // run's Success or Failure.
