@@ -85,11 +85,11 @@ namespace pure.stateMachine.core
         }
 
         /// <summary>
-        /// Subscribers are notified once, then the event is dropped.
+        /// Subscribers are notified once on explicit Dispose, then the event is dropped.
         /// </summary>
         protected virtual void DoDispose(bool disposing)
         {
-            if (disposeEvent != null)
+            if (disposing && disposeEvent != null)
                 disposeEvent.Invoke();
             disposeEvent = null;
         }
