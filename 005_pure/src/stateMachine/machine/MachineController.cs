@@ -122,22 +122,28 @@ namespace pure.stateMachine.machine
         private static void match_transition(CpxController ctrl)
         {
             int i, max;
-            for (i = 0, max = ctrl.machines.Length; i < max; i++)
-                collect_state(ctrl.machines[i], helpDict);
-            foreach (var s in helpDict.Values)
+            try
             {
-                foreach (var t in s.transitions)
+                for (i = 0, max = ctrl.machines.Length; i < max; i++)
+                    collect_state(ctrl.machines[i], helpDict);
+                foreach (var s in helpDict.Values)
                 {
-                    t.PairSourceAndDestiny(helpDict);
-                    t.control = ctrl;
-                    // A transition read under one state should name that state as its source; a
-                    // mismatch is logged and the transition is kept.
-                    if (s != t.source)
-                        GlobalLogger.Error(string.Format("transition error: {0} != [{1} {2}]", t.uuid, s, s.uuid));
+                    foreach (var t in s.transitions)
+                    {
+                        t.PairSourceAndDestiny(helpDict);
+                        t.control = ctrl;
+                        // A transition read under one state should name that state as its source; a
+                        // mismatch is logged and the transition is kept.
+                        if (s != t.source)
+                            GlobalLogger.Error(string.Format("transition error: {0} != [{1} {2}]", t.uuid, s, s.uuid));
+                    }
                 }
             }
-            // Cleared so the next controller load begins with an empty map.
-            helpDict.Clear();
+            finally
+            {
+                // Cleared so the next controller load begins with an empty map.
+                helpDict.Clear();
+            }
         }
 
         /// <summary>
@@ -268,8 +274,7 @@ namespace pure.stateMachine.machine
 
         /// <summary>
         /// Reads the uuid, the name, then the states in their stored order. An unregistered state
-        /// code stops reading right away, leaving the remaining array slots null and the enter
-        /// state not filled in from the default.
+        /// code is logged and that state is removed from the array, keeping the order of the others.
         /// </summary>
         internal void ReadByte(IByteReader bytes, IList<string> stringPool, string file)
         {
@@ -280,6 +285,7 @@ namespace pure.stateMachine.machine
 
             // status
             states = new CpxState[bytes.ReadInt()];
+            var antinull = false;
             for (int i = 0, max = states.Length; i < max; i++)
             {
                 var child = bytes.ReadChild();
@@ -290,7 +296,8 @@ namespace pure.stateMachine.machine
                     GlobalLogger.Error(
                         new Exception(string.Format("Machine state {0} not register!",
                             CpxMachineFactory.GetName(c))));
-                    return;
+                    antinull = true;
+                    continue;
                 }
                 state.ReadByte(child, stringPool, file);
                 // If several states carry the flag, the last one read wins.
@@ -308,6 +315,18 @@ namespace pure.stateMachine.machine
                         break;
                 }
                 states[i] = state;
+            }
+
+            if (antinull)
+            {
+                using (var l = new RecycleListVO<CpxState>())
+                {
+                    var ls = l.list;
+                    foreach (var s in states)
+                        if (s != null)
+                            ls.Add(s);
+                    this.states = ls.ToArray();
+                }
             }
 
             // When no state is marked as the enter state, the default state is used for it.
