@@ -88,7 +88,7 @@ namespace pure.stateMachine.machine
             }
             catch (Exception e)
             {
-                GlobalLogger.Error(e.Message);
+                GlobalLogger.Error(e);
             }
             finally
             {
@@ -136,7 +136,7 @@ namespace pure.stateMachine.machine
             {
                 _updating = true;
                 for (int i = 0; i < _machines.Length; i++)
-                    _machines[i].UpdateNow(now);
+                    _machines[i]?.UpdateNow(now);
             }
             catch (Exception e)
             {
@@ -175,7 +175,7 @@ namespace pure.stateMachine.machine
                 return;
             for (int i = 0; i < _machines.Length; i++)
             {
-                _machines[i].Exit();
+                _machines[i]?.Exit();
             }
             _machines = null;
         }
