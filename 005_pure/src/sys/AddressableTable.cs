@@ -128,6 +128,7 @@ namespace pure.scene
             if (_push_to_lua != null && _luaState == LuaManager.luaState) return;
 
             _luaState = LuaManager.luaState;
+            _push_to_lua = null;
 
             if (_luaState == null) return;
 
@@ -142,6 +143,14 @@ namespace pure.scene
                 Application.logMessageReceivedThreaded += InvokeLog;
                 logCallback += on_log;
             }
+        }
+        protected void OnDestroy()
+        {
+            if (logStorage != 0)
+            {
+                Application.logMessageReceivedThreaded -= InvokeLog;
+            }
+            logCallback -= on_log;
         }
         bool ignoreable(string content)
         {
@@ -288,6 +297,7 @@ namespace pure.scene
             // it is stopped.
             flush_queue();
             StopAllCoroutines();
+            _delay = null;
         }
         class Slot
         {
