@@ -1,8 +1,4 @@
-using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using global::game.asset;
 using global::pure.assetdb;
@@ -18,24 +14,14 @@ namespace tests.game
 	// The update pass that LoginAct_LoadBundleFiles runs: the server's bundle.ver, then the compare,
 	// the downloads and the new catalogue.
 	[Collection("UnityPlayerLoop")]
-	public class AssetDownloadTests : IDisposable
+	public class AssetDownloadTests : WorkerRoom
 	{
-		// ThreadSystem caps the process's thread pool at 2 threads; the HTTP client needs some more.
-		readonly int _workers, _io;
 		readonly string _persistent = Application.persistentDataPath;
 		readonly bool _hotload = AssetUtils.hotloadAsset;
 
-		public AssetDownloadTests()
+		public override void Dispose()
 		{
-			PlayerLoopStandIn.Reset();
-			RuntimeHelpers.RunClassConstructor(typeof(ThreadSystem).TypeHandle);
-			ThreadPool.GetMaxThreads(out _workers, out _io);
-			ThreadPool.SetMaxThreads(16, 16);
-		}
-
-		public void Dispose()
-		{
-			ThreadPool.SetMaxThreads(_workers, _io);
+			base.Dispose();
 			Application.persistentDataPath = _persistent;
 			AssetUtils.hotloadAsset = _hotload;
 		}
@@ -55,38 +41,12 @@ namespace tests.game
 			public void Dispose() { }
 		}
 
-		// A site on 127.0.0.1 that has no file at all: every request gets 404.
-		static HttpListener empty_site(out string url)
-		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
-			probe.Stop();
-			var listener = new HttpListener();
-			listener.Prefixes.Add(url);
-			listener.Start();
-			new Thread(() =>
-			{
-				try
-				{
-					while (true)
-					{
-						var ctx = listener.GetContext();
-						ctx.Response.StatusCode = 404;
-						ctx.Response.Close();
-					}
-				}
-				catch (Exception) { }
-			}) { IsBackground = true }.Start();
-			return listener;
-		}
-
 		[Fact]
 		public void A_failed_bundle_ver_download_keeps_the_installed_catalogue()
 		{
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 			var installed = new AssetDB().MakeCurrent();
-			using var site = empty_site(out var url);
+			using var site = TestSite.Serve(null, out var url);
 			RemoteAssetSite.ParseConfigInfo(Json.Parse($"{{\"ResourceURL\":\"{url}\"}}"));
 
 			var download = new AssetDownload(new Bar());

@@ -1,12 +1,9 @@
-using System;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using global::game.entry;
 using global::pure.assetdb;
 using global::pure.behavior;
 using global::pure.stateMachine.machine;
-using global::pure.utils.task;
 using UnityEngine;
 using Xunit;
 
@@ -14,22 +11,8 @@ namespace tests.game
 {
 	// Steps of a login machine (LoginAct_*), updated once a frame by the machine as the game does.
 	[Collection("UnityPlayerLoop")]
-	public class LoginStepTests : IDisposable
+	public class LoginStepTests : WorkerRoom
 	{
-		// ThreadSystem caps the process's thread pool at 2 threads, and the test runner blocks pool
-		// threads: the steps' workers need some more.
-		readonly int _workers, _io;
-
-		public LoginStepTests()
-		{
-			PlayerLoopStandIn.Reset();
-			RuntimeHelpers.RunClassConstructor(typeof(ThreadSystem).TypeHandle);
-			ThreadPool.GetMaxThreads(out _workers, out _io);
-			ThreadPool.SetMaxThreads(16, 16);
-		}
-
-		public void Dispose() => ThreadPool.SetMaxThreads(_workers, _io);
-
 		[Fact]
 		public void Init_mediator_with_a_panel_tree_the_catalogue_lacks_ends_the_step()
 		{

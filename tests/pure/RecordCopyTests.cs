@@ -1,12 +1,7 @@
-using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using global::pure.record;
 using global::pure.ticker;
-using global::pure.utils.task;
 using UnityEngine;
 using XLua;
 using Xunit;
@@ -32,11 +27,8 @@ namespace tests.pure
 		[Fact]
 		public void AccountDownloadCutShortEndsWithAnError()
 		{
-			// as in HttpLoaderTests: the download runs on ThreadSystem's workers, the HTTP client and server need pool threads
-			PlayerLoopStandIn.Reset();
-			RuntimeHelpers.RunClassConstructor(typeof(ThreadSystem).TypeHandle);
-			ThreadPool.GetMaxThreads(out var workers, out var io);
-			ThreadPool.SetMaxThreads(16, 16);
+			// the download runs on ThreadSystem's workers, the HTTP client and server need pool threads
+			using var room = new WorkerRoom();
 			var keep = Application.persistentDataPath;
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 
@@ -46,28 +38,7 @@ namespace tests.pure
 			w.Write(8 + 29 + 10); w.Write(1);
 			w.Write((byte)1); w.Write(0x7bL); w.Write(2L); w.Write(0L); w.Write(10);
 			w.Write(new byte[] { 1, 2, 3 });
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
-			probe.Stop();
-			using var listener = new HttpListener();
-			listener.Prefixes.Add(url);
-			listener.Start();
-			new Thread(() =>
-			{
-				try
-				{
-					while (true)
-					{
-						var ctx = listener.GetContext();
-						ctx.Request.InputStream.CopyTo(Stream.Null);
-						ctx.Response.ContentLength64 = answer.Length;
-						ctx.Response.OutputStream.Write(answer.ToArray());
-						ctx.Response.Close();
-					}
-				}
-				catch (Exception) { }
-			}) { IsBackground = true }.Start();
+			using var site = TestSite.Serve(_ => answer.ToArray(), out var url);
 
 			using var env = new LuaEnv();
 			env.DoString("state, err = 0, 0; function loaded(s, e) state = s; err = e end");
@@ -88,7 +59,6 @@ namespace tests.pure
 			finally
 			{
 				RecordManager.Start(0, null);
-				ThreadPool.SetMaxThreads(workers, io);
 				Application.persistentDataPath = keep;
 			}
 		}
