@@ -21,10 +21,11 @@ namespace tests.game
 	{
 		class Node : ITutorNode
 		{
-			public long groupId => 15;
+			public Node(long group, string key, string skin) { groupId = group; tutorKey = key; prefab = skin; }
+			public long groupId { get; }
 			public long guid => 1;
-			public string tutorKey => "bag";
-			public string prefab => "TutorArrow";
+			public string tutorKey { get; }
+			public string prefab { get; }
 			public int status { get; set; }
 			public int maxCount => 1;
 			public string description => "";
@@ -60,7 +61,7 @@ namespace tests.game
 				ui.canvas = new[] { group.AddComponent<Canvas>() };
 				CanvasManager.Init(ui);
 
-				ArrowQueue.Add(new Node());
+				ArrowQueue.Add(new Node(15, "bag", "TutorArrow"));
 				Assert.NotNull(CanvasManager.uiGroup.GetLayerByName("Top").transform.GetComponentInChildren<TutorArrow>(true));
 				ArrowQueue.RemoveGroup(15);
 			}
@@ -69,23 +70,6 @@ namespace tests.game
 				Application.streamingAssetsPath = old;
 				Directory.Delete(data, true);
 			}
-		}
-
-		class Step : ITutorNode
-		{
-			public Step(long group, string key) { groupId = group; tutorKey = key; }
-			public long groupId { get; }
-			public long guid => 1;
-			public string tutorKey { get; }
-			public string prefab => "TutorStep";
-			public int status { get; set; }
-			public int maxCount => 1;
-			public string description => "";
-			public float duration => 0;
-			public Vector2 extend => Vector2.zero;
-			public bool autoSize => false;
-			public int shape => 0;
-			public object targetObject => null;
 		}
 
 		// CanvasManager takes its UI root once a process: these cases give it theirs and let the
@@ -159,7 +143,7 @@ namespace tests.game
 				var panel = open_panel("pause");
 				try
 				{
-					ArrowQueue.Add(new Step(16, "pause"));
+					ArrowQueue.Add(new Node(16, "pause", "TutorStep"));
 					TutorCenter.Tick(0);
 					Assert.True(GameTicker.paused);
 					ArrowQueue.RemoveGroup(16);
@@ -182,7 +166,7 @@ namespace tests.game
 				var panel = open_panel("mail");
 				try
 				{
-					ArrowQueue.Add(new Step(17, "mail"));
+					ArrowQueue.Add(new Node(17, "mail", "TutorStep"));
 					TutorCenter.Tick(0);
 					Assert.True(top.GetComponentInChildren<TutorArrow>(true).gameObject.activeInHierarchy);
 					ArrowQueue.RemoveGroup(17);
