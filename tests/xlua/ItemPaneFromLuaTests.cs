@@ -2,8 +2,6 @@
 // Type[]), and the UIItemPane filled from a Lua table through ItemPane_Dll's generated wrap.
 using mono.ui.controls;
 using mono.ui.elements;
-using mono.ui.grid;
-using pure.utils.memory;
 using UnityEngine;
 using XLua;
 using Xunit;
@@ -34,23 +32,8 @@ namespace tests.xlua
 		[Fact]
 		public void LuaScrollsTheUIDataPaneToATableOfItsList()
 		{
-			PlayerLoopStandIn.Reset();
-			GameObjectPool.ClearPool(LifeMode.LongLife);
+			var pane = tests.game.DataPanes.Make();
 			XLuaRegister.Init();
-			var prefab = new GameObject("scroll", typeof(RectTransform));
-			var content = new GameObject("content", typeof(RectTransform));
-			content.transform.SetParent(prefab.transform, false);
-			prefab.AddComponent<ScrollView>().content = (RectTransform)content.transform;
-			var go = new GameObject("list", typeof(RectTransform));
-			((RectTransform)go.transform).sizeDelta = new Vector2(100, 150);
-			go.SetActive(false);
-			var pane = go.AddComponent<UIDataPane>();
-			pane.prefab = prefab;
-			var layout = go.AddComponent<GridLayout_Align>();
-			layout.size = 1;
-			layout.columnWidth = 100;
-			layout.rowHeight = 40;
-			go.SetActive(true);
 			using (var env = new LuaEnv())
 			{
 				env.Global.Set("pane", pane);
