@@ -128,6 +128,7 @@ namespace pure.ticker
             finally
             {
                 _updating = false;
+                clearing = false;
                 purge_items();
             }
         }
@@ -216,9 +217,20 @@ namespace pure.ticker
 
         public virtual void Clear()
         {
-            // Clearing during a pass sets the flag, but it is reset before OnExecute reads it
-            // again, and the loop bound read earlier stays.
+            // Clearing during a pass nulls the slots and keeps the flag set until the pass ends,
+            // so the loop bound read earlier stays valid.
             clearing = true;
+            if (_updating)
+            {
+                for (var i = 0; i < _queue.Count; ++i)
+                {
+                    _queue[i] = null;
+                }
+
+                _needpurge = true;
+                return;
+            }
+
             _queue.Clear();
             _updating = false;
             clearing = false;
