@@ -104,6 +104,8 @@ namespace pure.ui
 
             _dirty = _newlist.Count > 0;
             _icons.Clear();
+            for (int i = 0; i < _newlist.Count; i++)
+                _icons.Add(_newlist[i].id, _newlist[i]);
             for (int i = 0; i < _textures.Count; i++)
                 _textures[i].Dispose();
             _textures.Clear();
