@@ -59,6 +59,7 @@ namespace pure.ui
             }
 
             _ptr = altas.Insert(sprite);
+            overrideSprite = null;
             mark_dirty();
         }
 
