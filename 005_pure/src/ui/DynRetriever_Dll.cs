@@ -106,6 +106,7 @@ namespace pure.ui
             if (_ptr != null)
             {
                 _ptr.Release();
+                _image.overrideSprite = null;
             }
 
             _ptr = _atlas.Insert(spr);
