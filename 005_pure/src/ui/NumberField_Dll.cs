@@ -1002,6 +1002,7 @@ namespace pure.ui
 
         private void stop_corountine()
         {
+            if (_process != null) _value = _targetValue;
             _process = null;
             StopAllCoroutines();
         }
@@ -1108,7 +1109,6 @@ namespace pure.ui
                 draw_style();
             var fontH = _font.fontHeight;
             var fontW = _font.size.x;
-            var areaH = _font.size.y;
 
             var rawRect = rectTransform.rect;
             var scale = (rawRect.height - _margin.x - _margin.y) / fontH;
@@ -1119,9 +1119,9 @@ namespace pure.ui
             // Width from the widest glyph times the number of characters shown, plus the gaps.
             // Example: 3 characters of width 20, gap 2, scale 1 gives 64.
             var w = (fontW * length + _letterSpace * Math.Max(0, length - 1)) * scale;
-            var h = areaH;
+            var h = fontH;
             _preferSize.x = w;
-            // Preferred height uses the full strip height, not one glyph row.
+            // Preferred height uses one glyph row, not the full strip height.
             _preferSize.y = h + _margin.x + _margin.y;
         }
 
