@@ -193,7 +193,7 @@ namespace pure.ui
 
             Vector4 padding; 
             {
-                var tPadding = DataUtility.GetPadding(sprite);
+                var tPadding = sprite ? DataUtility.GetPadding(sprite) : Vector4.zero;
                 var rect = info.rect;
                 // rect.y is mirrored against the texture height before the gaps are taken. For
                 // texture 1024x512 and rect (0,256,512,256) with no sprite padding, rect.y becomes
