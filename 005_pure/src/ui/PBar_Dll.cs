@@ -73,11 +73,11 @@ namespace pure.ui
         /// <summary>
         /// 悬浮条
         /// </summary>
-        public RectTransform overRect { get{ return _overRect;}set{ _overRect = value;} }
+        public RectTransform overRect { get{ return _overRect;}set{ _overRect = value; _referenceCached = false;} }
         /// <summary>
         /// 底条
         /// </summary>
-        public RectTransform baseRect { get { return _baseRect; } set { _baseRect = value; } } 
+        public RectTransform baseRect { get { return _baseRect; } set { _baseRect = value; _referenceCached = false; } } 
         /// <summary>
         /// 值:minValue - maxValue
         /// </summary>
@@ -265,6 +265,7 @@ namespace pure.ui
         private void draw_no_tween()
         {
             ensure_reference();
+            _tweener.StopTween();
             var ratio = normalizedValue;
 
             // Setting both bars to the same ratio removes any visible gap.
