@@ -22,7 +22,6 @@ namespace pure.ui
 		[SerializeField] private  Sprite _sprite;
 		[Range(0, 1)][SerializeField] private float    _fillAmount = 1;
 		[SerializeField] private  Vector2    _skew        = Vector2.zero;
-		private                   float      _fillSegment = 0;
 		#endregion
 
 		#region props
@@ -159,10 +158,8 @@ namespace pure.ui
 			set
 			{
 				value = Mathf.Clamp01(value);
-				// Changes are detected against _fillSegment, which is only refreshed for Round
-				// shapes. With 20 edges and a fill of 0.5 the segment is 0.025, so setting 0.501
-				// (0.02505) differs by less than 0.0001 and is ignored.
-				if (Mathf.Abs(value / _numEdge - _fillSegment) > 0.0001f)
+				// Changes are detected against the stored _fillAmount.
+				if (!value.Equals(_fillAmount))
 				{
 					_fillAmount = value;
 					SetVerticesDirty();
@@ -205,8 +202,6 @@ namespace pure.ui
 						ImageFiller_Rect.Fill(this, sprite, toFill, _keepAspect, _skew, _thickness);
 					break;
 				case ImageShape.Round:
-					// Records the fill per edge that the fillAmount setter compares against.
-					_fillSegment = _fillAmount / _numEdge;
 					if (_fillCenter)
 						ImageFiller_Round.Fill(this, sprite, toFill, _startAngle * Mathf.Deg2Rad, numEdge, _fillAmount, _skew, _clockWise);
 					else
