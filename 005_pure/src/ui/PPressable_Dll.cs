@@ -51,7 +51,7 @@ namespace pure.ui
 		public override void OnPointerDown(PointerEventData eventData)
 		{
 			// Only the left button counts, and nothing is reported while inactive.
-			if (!this.IsActive() || eventData.button != PointerEventData.InputButton.Left)
+			if (!this.IsActive() || !this.IsInteractable() || eventData.button != PointerEventData.InputButton.Left)
 				return;
 
 			_events.Invoke(this.name, true);
