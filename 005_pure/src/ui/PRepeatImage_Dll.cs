@@ -298,9 +298,9 @@ namespace pure.ui
 			{
 				tileHeight = (yMax - yMin);
 			}
-			// Sprites that cannot rely on texture wrapping are built from separate quads;
-			// otherwise one quad with scaled UVs repeats the texture.
-			if (_sprite && (hasBorder || _sprite.packed || _sprite.texture.wrapMode != TextureWrapMode.Repeat))
+			// Sprites that cannot rely on texture wrapping, or that need gaps, are built from
+			// separate quads; otherwise one quad with scaled UVs repeats the texture.
+			if (_sprite && (hasBorder || (_fillCenter && _interval != 0f) || _sprite.packed || _sprite.texture.wrapMode != TextureWrapMode.Repeat))
 			{
 				int nTilesW;
 				int nTilesH;
@@ -374,10 +374,9 @@ namespace pure.ui
 					clipped = uvMax;
 					for (int row = 0; row < nTilesH; row++)
 					{
-						// Border strips are stepped without the gap, so they can fall out of line
-						// with spaced centre tiles.
-						float y1 = yMin + row * tileHeight;
-						float y2 = yMin + (row + 1) * tileHeight;
+						float step = _fillCenter ? tileHeight + _interval : tileHeight;
+						float y1 = yMin + row * step;
+						float y2 = yMin + (row + 1) * step;
 						if (_direction == Direction.Horiazontal)
 						{
 							y2 = yMax;
@@ -393,8 +392,9 @@ namespace pure.ui
 					clipped = uvMax;
 					for (int col = 0; col < nTilesW; col++)
 					{
-						float x1 = xMin + col * tileWidth;
-						float x2 = xMin + (col + 1) * tileWidth;
+						float step = _fillCenter ? tileWidth + _interval : tileWidth;
+						float x1 = xMin + col * step;
+						float x2 = xMin + (col + 1) * step;
 						if (_direction == Direction.Vertical)
 						{
 							x2 = xMax;
@@ -419,6 +419,14 @@ namespace pure.ui
 			// The UV range is scaled by the tile count, so wrapping repeats the texture: 100 units
 			// over 25-unit tiles gives a scale of 4.
 			Vector2 uvScale = new Vector2((xMax - xMin) / tileWidth, (yMax - yMin) / tileHeight);
+			if (_direction == Direction.Horiazontal)
+			{
+				uvScale.y = 1f;
+			}
+			else
+			{
+				uvScale.x = 1f;
+			}
 			AddQuad(toFill, new Vector2(xMin, yMin) + (Vector2)pixelAdjustedRect.position, new Vector2(xMax, yMax) + (Vector2)pixelAdjustedRect.position, color, Vector2.Scale(uvMin, uvScale), Vector2.Scale(uvMax, uvScale));
 		}
 
