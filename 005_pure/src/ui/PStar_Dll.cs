@@ -352,7 +352,7 @@ namespace pure.ui
 		public void CalculateLayoutInputHorizontal()
 		{
 			// Auto mode reports zero size so layout groups leave the rect size to the parent.
-			if(_mode == AlignMode.Auto)
+			if(_mode == AlignMode.Auto || !_sprite)
 			{
 				_preferSize.x = 0;
 				return;
@@ -362,6 +362,11 @@ namespace pure.ui
 
 		public void CalculateLayoutInputVertical()
 		{
+			if(!_sprite)
+			{
+				_preferSize.y = 0;
+				return;
+			}
 			_preferSize.y = calculdate_height();
 		}
 
