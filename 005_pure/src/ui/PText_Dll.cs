@@ -86,6 +86,8 @@ namespace pure.ui
 			bool need_close = false;
 			bool cut = false;
 			int i = 0;
+			int visible = 0, keep_len = 0, keep_i = 0;
+			bool keep_close = false;
 
 			while(i < c)
 			{
@@ -105,9 +107,19 @@ namespace pure.ui
 				}
 				sb_0.Append(_char);
 				i++;
-				// Stops one short of the limit, leaving space for the suffix.
-				if(sb_0.Length >= limited_count - 1)
+				visible++;
+				if(visible == limited_count - 1)
 				{
+					keep_len = sb_0.Length;
+					keep_i = i;
+					keep_close = need_close;
+				}
+				// Past the limit, goes back to one short of it, leaving space for the suffix.
+				if(visible > limited_count)
+				{
+					sb_0.Length = keep_len;
+					i = keep_i;
+					need_close = keep_close;
 					cut = true;
 					break;
 				}
