@@ -42,7 +42,9 @@ namespace pure.ui
 		{
 			this.ValidateToggleIsInGroup(toggle);
 			// The event is raised only when the selected index actually changes.
-			var pre = get_value();
+			var pre = this._toggles.FindIndex(x => x != toggle && x.isOn);
+			if(pre < 0)
+				pre = get_value();
 			for(int index = 0; index < this._toggles.Count; ++index)
 			{
 				if(!(this._toggles[index] == toggle))

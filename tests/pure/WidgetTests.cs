@@ -1,0 +1,57 @@
+using mono.ui.elements;
+using pure.ui;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace tests.pure
+{
+    [Collection("UnityPlayerLoop")]
+    public class WidgetTests
+    {
+        // turning on a toggle below the selected one changes the selection, so the group reports it
+        [Fact]
+        public void ToggleGroupReportsSelectingALowerToggle()
+        {
+            PlayerLoopStandIn.Reset();
+            var group = new GameObject("group", typeof(RectTransform)).AddComponent<ToggleGroup>();
+            var first = new GameObject("first", typeof(RectTransform)).AddComponent<PToggle>();
+            var second = new GameObject("second", typeof(RectTransform)).AddComponent<PToggle>();
+            first.group = group;
+            second.group = group;
+            second.isOn = true;
+            var changes = 0;
+            group.AddListener(n => changes++);
+            first.isOn = true;
+            Assert.Equal(1, changes);
+        }
+
+        // a coloured text that fits its rect is shown whole, not cut to "a..."
+        [Fact]
+        public void EllipsisKeepsColouredTextThatFits()
+        {
+            PlayerLoopStandIn.Reset();
+            var text = new GameObject("label", typeof(RectTransform)).AddComponent<PText>();
+            ((RectTransform)text.transform).sizeDelta = new Vector2(200, 30);
+            text.font = new Font();
+            text.useEllipsis = true;
+            text.text = "<color=red>abc</color>";
+            text.Rebuild(CanvasUpdate.PreRender);
+            Assert.Equal(3, text.cachedTextGenerator.characterCountVisible);
+        }
+
+        // hiding a number field while it counts up char by char leaves it on the value it was given
+        [Fact]
+        public void NumberFieldHiddenMidTweenKeepsItsValue()
+        {
+            PlayerLoopStandIn.Reset();
+            var go = new GameObject("gold", typeof(RectTransform));
+            var field = go.AddComponent<NumberField>();
+            field.changeMode = NumberField_Dll.NumberChangeMode.CharByChar;
+            field.value = 100;
+            for (var i = 0; i < 4; i++) PlayerLoopStandIn.Step();
+            go.SetActive(false);
+            Assert.Equal(100, field.value);
+        }
+    }
+}
