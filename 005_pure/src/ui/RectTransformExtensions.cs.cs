@@ -212,11 +212,15 @@ namespace pure.ui
             }
 
             var rect = GetScreenBounds(transform);
+            var root = transform.GetRootCanvas();
 
-            if (targetCoordinator)
+            if (targetCoordinator && root)
             {
-                rect.min = targetCoordinator.InverseTransformPoint(rect.min);
-                rect.max = targetCoordinator.InverseTransformPoint(rect.max);
+                var canvasRect = root.transform as RectTransform;
+                var canvasOrigin = Vector2.Scale(canvasRect.rect.size, canvasRect.pivot);
+                var targetOrigin = Vector2.Scale(targetCoordinator.rect.size, targetCoordinator.pivot);
+                rect.min = (Vector2)targetCoordinator.InverseTransformPoint(canvasRect.TransformPoint(rect.min - canvasOrigin)) + targetOrigin;
+                rect.max = (Vector2)targetCoordinator.InverseTransformPoint(canvasRect.TransformPoint(rect.max - canvasOrigin)) + targetOrigin;
             }
 
             return rect;
@@ -322,7 +326,7 @@ namespace pure.ui
             if (prect != root && prect && prect != null)
             {
                 screen = prect.InverseTransformPoint(screen);
-                screen = screen + Vector2.Scale(prect.pivot, prect.sizeDelta);
+                screen = screen + Vector2.Scale(prect.pivot, prect.rect.size);
             }
             // Insets are taken from the left and bottom edges, which matches the bottom-left
             // origin used above.
@@ -414,12 +418,12 @@ namespace pure.ui
             Vector3 minOffset = new Vector3();
             // Lowest and highest anchoredPosition that keep the child's sizeDelta box inside the
             // parent; the child's pivot moves the limits.
-            minOffset.x = parentVec.x * (0 - parent.pivot.x) + child.sizeDelta.x * child.pivot.x;
-            minOffset.y = parentVec.y * (0 - parent.pivot.y) + child.sizeDelta.y * child.pivot.y;
+            minOffset.x = parentVec.x * (0 - child.anchorMin.x) + child.sizeDelta.x * child.pivot.x;
+            minOffset.y = parentVec.y * (0 - child.anchorMin.y) + child.sizeDelta.y * child.pivot.y;
 
             Vector3 maxOffset = new Vector3();
-            maxOffset.x = parentVec.x * (1f - parent.pivot.x) - child.sizeDelta.x * child.pivot.x;
-            maxOffset.y = parentVec.y * (1f - parent.pivot.y) - child.sizeDelta.y * child.pivot.y;
+            maxOffset.x = parentVec.x * (1f - child.anchorMin.x) - child.sizeDelta.x * (1f - child.pivot.x);
+            maxOffset.y = parentVec.y * (1f - child.anchorMin.y) - child.sizeDelta.y * (1f - child.pivot.y);
 
             anchoredPosition.x = Mathf.Clamp(anchoredPosition.x, minOffset.x, maxOffset.x);
             anchoredPosition.y = Mathf.Clamp(anchoredPosition.y, minOffset.y, maxOffset.y);
