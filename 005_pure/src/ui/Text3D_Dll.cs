@@ -58,7 +58,7 @@ namespace pure.ui {
                 _anim = GetComponent<Animation>();
                 _clip = _anim.clip;
                 // The Animation component only plays legacy clips.
-                _clip.legacy = true;
+                if (_clip) _clip.legacy = true;
             }
             base.OnEnable();
         }
@@ -74,7 +74,7 @@ namespace pure.ui {
         /// </summary>
         public IEnumerator DoAnimation() {
             isPlaying = false;
-            if (!_anim) yield break;
+            if (!_anim || !_clip) yield break;
             _anim.Play();
             _clip.wrapMode = WrapMode.Once;
             AnimationState state = _anim[_clip.name];
