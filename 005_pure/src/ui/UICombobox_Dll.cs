@@ -131,7 +131,7 @@ namespace pure.ui
 			var offsetH=itemRectRect.min - contentRect.min + (Vector2)(itemRect.localPosition);
 
 			var template = _trigger.template;
-			template.sizeDelta = new Vector2 ((template.sizeDelta * 2.0f).x, offsetH.y+itemRectRect.height * _rowCount);
+			template.sizeDelta = new Vector2 (template.sizeDelta.x, offsetH.y+itemRectRect.height * _rowCount);
 		}
 
 		private void DrawData(){
