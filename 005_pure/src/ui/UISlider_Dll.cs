@@ -120,7 +120,8 @@ namespace pure.ui
 		{
 			base.DrawStyle ();
 
-			set_slider (GetComponentInChildren<Slider> ());
+			set_slider (null);
+			_slider = GetComponentInChildren<Slider> ();
 
 			if (_slider) {
 				_slider.direction = _direction;
@@ -129,6 +130,9 @@ namespace pure.ui
 				// than a half-updated one.
 				_slider.maxValue = _maxValue;
 				_slider.minValue = _minValue;
+			}
+			set_slider (_slider);
+			if (_slider) {
 				_slider.value=_value;
 			}
 
