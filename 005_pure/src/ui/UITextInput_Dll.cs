@@ -161,6 +161,7 @@ namespace pure.ui
             else
             {
                 _text.color = normalColor;
+                _field.contentType = this.contentType;
                 _field.text = _currentText;
             }
         }
