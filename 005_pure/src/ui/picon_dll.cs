@@ -129,6 +129,11 @@ namespace pure.ui
                         {
                             yield break;
                         }
+                        if (_movie)
+                        {
+                            _movie.asset = null;
+                            _movie.enabled = false;
+                        }
                         _image.sprite = loader.asset;
                         _image.enabled = true;
                         break;
