@@ -121,6 +121,8 @@ namespace game.ui
                 while (e.MoveNext())
                     yield return null;
                 
+                if (!_animation)
+                    yield break;
                 
                 // Pins the last frame so the element ends in the clip's final pose before the clip
                 // is cleared.

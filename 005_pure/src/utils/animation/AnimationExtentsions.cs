@@ -41,7 +41,7 @@ namespace pure.utils.animation
             }
             // This forces the final pose even if a state broke out early on wrap-around.
             a.SetNotmalizeTime(1);
-            a.Sample();
+            if (a) a.Sample();
         }
 
         /// <summary>
