@@ -95,7 +95,7 @@ namespace pure.utils.mathTools
             inter = Vector2.zero;
             if (!p.Equals(0))
             {
-                inter = a.point + a.direction.normalized*p;
+                inter = a.point + a.direction*(VectorMath.Cross(b.direction, b.point - a.point)/p);
                 return true;
             }
 
