@@ -7,7 +7,7 @@ namespace pure.utils.mathTools
         /// <summary>
         /// Indices follow Unity's column-major order (row + 4*column), so [11] puts -z into w and
         /// [14] is the z translation. For example, fov 90 and aspect 2 give yScale 1 and xScale
-        /// 0.5, and near 1 with far 3 gives [10]=-1.5 and [14]=-3.
+        /// 0.5, and near 1 with far 3 gives [10]=-2 and [14]=-3.
         /// </summary>
         public static void viewLH(float fov, float aspect, float near, float far, out Matrix4x4 perspect)
         {
@@ -18,7 +18,7 @@ namespace pure.utils.mathTools
             perspect[0] = xScale;
             perspect[5] = yScale;
             
-            perspect[10] = far / (near - far);
+            perspect[10] = (far + near) / (near - far);
             perspect[11] = -1;
             perspect[14] = near * far / (near - far) * 2;
             perspect[15] = 0;
