@@ -23,5 +23,15 @@ namespace tests.pure
 			Assert.NotSame(b, pool.Get());
 			Assert.Equal(2, pool.countActive);
 		}
+
+		class Cached : IRecycle { public void Reset() { } }
+
+		[Fact]
+		public void CachePoolWithStepAboveSizeRefillsWhenEmpty()
+		{
+			var pool = new CachePool<Cached>(10, 20);
+			for (var i = 0; i < 10; i++) pool.Get();
+			Assert.NotNull(pool.Get());
+		}
 	}
 }

@@ -42,6 +42,11 @@ namespace pure.utils.memory
 
                 // When empty it refills only the first _step slots with new items, so Get never
                 // fails.
+                if (_pool.Length < _step)
+                {
+                    expend();
+                }
+
                 for (int i = 0; i < _step; i++)
                 {
                     _pool[i] = new T();
