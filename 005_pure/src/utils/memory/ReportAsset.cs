@@ -117,6 +117,7 @@ namespace pure.utils.memory
                     yield return null;
                 }
             }
+            if (!running) yield break;
             if (on_update != null)
             {
                 // The write phase always reports a fixed rate of 0.5.
@@ -333,7 +334,7 @@ namespace pure.utils.memory
                 {
                     foreach (var item in e)
                     {
-                        if (!item.GetType().checkable()) break;
+                        if (item != null && !item.GetType().checkable()) break;
 
                         /// loop next element
                         search_fields(item, paths, usageStack, closed);
