@@ -65,6 +65,7 @@ namespace pure.utils.mesh
 
             // Two triangles per cell, three indices each; 2x3 segments need 36.
             int indicCount = seg.x * seg.y * 2 * 3;
+            int indicStart = indics.Count;
 
             for (int i = 0; i < indicCount; i++)
             {
@@ -84,7 +85,7 @@ namespace pure.utils.mesh
                     int d = a + 1;
 
 
-                    int i = (y * seg.x + x) * 2 * 3;
+                    int i = indicStart + (y * seg.x + x) * 2 * 3;
                     indics[i] = a;
                     indics[i + 1] = b;
                     indics[i + 2] = c;
