@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using global::pure.database.structure;
 using global::pure.utils.mathTools;
+using global::pure.utils.polygen;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +39,24 @@ namespace tests.pure
 			Assert.Equal(new[] { 2, 3, 4 }, list);
 			fixed (int* _ = list.FixBlock())
 				Assert.Equal(2, *list[0]);
+		}
+
+		[Fact]
+		public void PerspectiveMapsNearAndFarToClipEnds()
+		{
+			Perspective_LH.viewLH(90, 2, 1, 3, out var m);
+			Assert.Equal(-1f, m.MultiplyPoint(new Vector3(0, 0, -1)).z, 4);
+			Assert.Equal(1f, m.MultiplyPoint(new Vector3(0, 0, -3)).z, 4);
+		}
+
+		[Fact]
+		public void PointOnStraightEdgeMovesWithTheEdge()
+		{
+			var square = new List<Vector3> { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(2, 0, 2), new Vector3(0, 0, 2) };
+			var grown = new List<Vector3>();
+			PolygenUtils.Expend(square, grown, -1);
+			Assert.Equal(new Vector3(-1, 0, -1), grown[0]);
+			Assert.Equal(new Vector3(1, 0, -1), grown[1]);
 		}
 	}
 }

@@ -287,6 +287,8 @@ namespace pure.utils.polygen
         public static List<Vector2> CreateConcaveOutside(List<Vector2> corners)
         {
             List<Vector2> openList = new List<Vector2>(); //结果列表
+            if (corners.Count == 0)
+                return openList;
             // Starts at the leftmost point, which is always on the outline.
             Vector2 point = corners.OrderBy(a => a.x).ToList()[0]; //获取起始点
 
@@ -296,6 +298,8 @@ namespace pure.utils.polygen
 
             openList.Add(point);
             corners.Remove(point);
+            if (corners.Count == 0)
+                return openList;
 
             do
             {
@@ -432,11 +436,17 @@ namespace pure.utils.polygen
                     int t = (i == 0) ? c - 1 : i - 1; //t : i-1; i;  i:i,i+1
                     int ii = i;
                     float vc = VectorMath.Cross(VectorMath.ToVec2(ls[t]), VectorMath.ToVec2(ls[ii]));
+                    var dir = ls[ii] - ls[t];
+                    // A point on a straight run moves along the normal of its edge.
+                    if (Mathf.Abs(vc) < 0.00001f && Vector3.Dot(ls[t], ls[ii]) > 0)
+                    {
+                        dir = new Vector3(-ls[ii].z, 0, ls[ii].x);
+                        vc = VectorMath.Cross(VectorMath.ToVec2(ls[ii]), VectorMath.ToVec2(dir));
+                    }
                     // Clamps nearly parallel edges so the division stays finite; such points can
                     // still move very far.
                     if (Mathf.Abs(vc) < 0.00001f)
                         vc = 0.00001f;
-                    var dir = ls[ii] - ls[t];
                     Vector3 current = pList[i];
                     current.x = pList[i].x + offset / vc * dir.x;
                     current.z = pList[i].z + offset / vc * dir.z;
