@@ -304,8 +304,8 @@ namespace pure.utils.tween
 
         public virtual IEnumerator WaitForCompletion()
         {
-            // Yields at most once, so it does not wait for the tween to stop.
-            if (state != TweenState.STOPPED)
+            // Yields every frame until the tween stops.
+            while (state != TweenState.STOPPED)
             {
                 yield return false;
             }
