@@ -20,9 +20,9 @@ namespace UnityEngine.Assertions.Comparers
         public static bool AreEqualRelative(float expected, float actual, float error)
         {
             if (expected == actual) return true;
-            float abs = Math.Abs(expected), abs2 = Math.Abs(actual);
-            float num = Math.Abs((actual - expected) / (abs > abs2 ? abs : abs2));
-            return num <= error;
+            float absExpected = Math.Abs(expected), absActual = Math.Abs(actual);
+            float relativeError = Math.Abs((actual - expected) / (absExpected > absActual ? absExpected : absActual));
+            return relativeError <= error;
         }
     }
 }
