@@ -71,8 +71,8 @@ namespace game.ui {
             var offset = rectTransform.pivot * rectTransform.rect.size;
             for (int i = 0; i < length; i++) {
                 var p = _interpolator.Interpolate((float)i / length);
-                control.TryWorld2Map(p, out var xor);
-                _vertics[i] = xor-offset;
+                control.TryWorld2Map(p, out var mapPos);
+                _vertics[i] = mapPos-offset;
             }
             SetVerticesDirty();
         }

@@ -26,10 +26,10 @@ namespace game.entry.prepare
             foreach (var asset in sheet)
             {
                 // The login file's machine is skipped, and the set removes duplicate assets.
-                if (!(asset is Asset_Machine zo) ||
-                    zo.file == file) continue;
+                if (!(asset is Asset_Machine machine) ||
+                    machine.file == file) continue;
 
-                set.Add(zo);
+                set.Add(machine);
             }
             if (set.Count == 0)
             {
@@ -38,9 +38,9 @@ namespace game.entry.prepare
             }
 
             var i = 0;
-            foreach (var zo in set)
+            foreach (var machine in set)
             {
-                zo.Read();
+                machine.Read();
                 // Progress is computed before the increment, so it tops out at (n-1)/n. With 4
                 // machines it reaches 0.75.
                 progress = (float) i / set.Count;

@@ -46,9 +46,9 @@ public abstract class NpcGroup_Dll:AwakableMono{
 			int n  = 0;
 			for(int j = 0;j<npcs.Length;++j){
 				if(!npcs[j]) continue;
-				var ggj = npcs[j].body;
-				if(!ggj) continue;
-				p2 += ggj.transform.position;
+				var body = npcs[j].body;
+				if(!body) continue;
+				p2 += body.transform.position;
 				++n;
 			}
 			if(n==0) return Vector3.zero;
