@@ -87,8 +87,8 @@ namespace game.mediator
         {
             if (groups == null)
                 return;
-            // flag stays true once the blocker is found, including into later groups.
-            var flag = blocker == null;
+            // reached stays true once the blocker is found, including into later groups.
+            var reached = blocker == null;
 
             for (int i = 0, imax = groups.Length; i < imax; i++)
             {
@@ -99,19 +99,19 @@ namespace game.mediator
                 for (int j = 0, jmax = group.numChildren; j < jmax; j++)
                 {
                     var l = group.GetChildAt(j);
-                    if (l == blocker) flag = true;
+                    if (l == blocker) reached = true;
                     // Null children are logged and skipped, so their enabled state is not changed.
                     if (l == null)
                     {
                         GlobalLogger.Error(string.Format("{0} at {1} lost", j, group.name));
                         continue;
                     }
-                    l.enabled = flag;
+                    l.enabled = reached;
                 }
 
                 // A group is enabled only if the blocker was reached by its last child, or
                 // earlier.
-                group.enabled = flag;
+                group.enabled = reached;
             }
         }
 

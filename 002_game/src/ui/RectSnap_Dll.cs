@@ -92,29 +92,29 @@ namespace game.ui
             float size = rectTransform.rect.size[axis];
             if (axis == 0)
             {
-                bool flag = false;
+                bool snapped = false;
                 float pos = 0f;
                 if ((_snap & Snap.Left_Left) != 0)
                 {
                     pos = _targetRect.x;
-                    flag = true;
+                    snapped = true;
                 }
                 else if ((_snap & Snap.Left_Right) != 0)
                 {
                     pos = _targetRect.xMax;
-                    flag = true;
+                    snapped = true;
                 }
                 else if ((_snap & Snap.Right_Left) != 0)
                 {
                     pos = _targetRect.x - size;
-                    flag = true;
+                    snapped = true;
                 }
                 else if ((_snap & Snap.Right_Right) != 0)
                 {
                     pos = _targetRect.xMax - size;
-                    flag = true;
+                    snapped = true;
                 }
-                if (flag)
+                if (snapped)
                 {
                     _tracker.Add(this, rectTransform, DrivenTransformProperties.AnchoredPositionX);
                     rectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, pos, size);
@@ -122,31 +122,31 @@ namespace game.ui
             }
             else
             {
-                bool flag = false;
+                bool snapped = false;
                 float pos = 0f;
                 if ((_snap & Snap.TopTop) != 0)
                 {
                     // TopTop aligns the tops: with target yMax = 200 and a height of 50, the
                     // bottom inset becomes 150.
                     pos = _targetRect.yMax - size;
-                    flag = true;
+                    snapped = true;
                 }
                 else if ((_snap & Snap.TopBottom) != 0)
                 {
                     pos = _targetRect.y - size;
-                    flag = true;
+                    snapped = true;
                 }
                 else if ((_snap & Snap.BottomTop) != 0)
                 {
                     pos = _targetRect.yMax;
-                    flag = true;
+                    snapped = true;
                 }
                 else if ((_snap & Snap.BottomBottom) != 0)
                 {
                     pos = _targetRect.y;
-                    flag = true;
+                    snapped = true;
                 }
-                if (flag)
+                if (snapped)
                 {
                     _tracker.Add(this, rectTransform, DrivenTransformProperties.AnchoredPositionY);
                     rectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, pos, size);

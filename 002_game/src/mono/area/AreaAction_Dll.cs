@@ -89,24 +89,24 @@ public abstract class AreaAction_Dll:TickableMono{
 	/// </summary>
 	public override void Tick(double now){
 		_updating=true;
-		bool flag=false;
+		bool prune=false;
 		try{
 			for(int i=0;i<_runner_list.Count;++i){
 				var tree=_runner_list[i];
 				try{
 					tree.Tick(now);
 					if(tree.disposable||tree.Done){
-						flag=true;
+						prune=true;
 					}
 				} catch{
 					tree.disposable=true;
-					flag           =true;
+					prune          =true;
 					throw;
 				}
 			}
 		} finally{
 			_updating=false;
-			if(flag){
+			if(prune){
 				_runner_list.RemoveAll(remove_item);
 			}
 		}

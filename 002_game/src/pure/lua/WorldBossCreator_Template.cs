@@ -122,13 +122,13 @@ namespace pure.lua
                 if (d == null) return;
                 // An npc already inactive or dead is hidden at once rather than playing its vanish
                 // act.
-                var flag = e.mode == ActionMode.InActivate ||
-                           e.mode == ActionMode.Dead;
+                var hideAtOnce = e.mode == ActionMode.InActivate ||
+                                  e.mode == ActionMode.Dead;
                 // Set inactive before the vanish act runs, so the act plays on an entity already
                 // out of action.
                 e.mode = ActionMode.InActivate;
                 SourceScene s;
-                if (!flag && e.actionCollection.TryGet(ActionType.BecomeInVisible, ActionPhase.Normal, out s)) {
+                if (!hideAtOnce && e.actionCollection.TryGet(ActionType.BecomeInVisible, ActionPhase.Normal, out s)) {
                     var tree = s.root;
                     if (tree != null) {
                         _tree = new SceneActRunner_Normal(tree);
