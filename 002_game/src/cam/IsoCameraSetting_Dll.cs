@@ -464,8 +464,7 @@ namespace game.cam
             Vector3 distorsion = Vector3.one;
             distorsion.z = dist.y;
 
-            Rect range = this.update_scene_size(distorsion.z);
-            return range;
+            return this.update_scene_size(distorsion.z);
         }
 
         /// <summary>

@@ -191,8 +191,7 @@ namespace game.lua {
         /// </summary>
         public static long AddBuff(FxBuffVO vo) {
             ensure_lua();
-            var rst = add_buff.Func<FxBuffVO, long>(vo);
-            return rst;
+            return add_buff.Func<FxBuffVO, long>(vo);
         }
 
         public static void RemoveBuff(long entityId, long buffInstanceId) {
@@ -211,8 +210,7 @@ namespace game.lua {
         /// </summary>
         public static FightResult ExcuteBuff(long sideA, long sideB, int buffId, BuffExecuteReason reason) {
             ensure_lua();
-            var rst = execute_buff.Func<long, long, int, int, FightResult>(sideA, sideB, buffId, (int) reason);
-            return rst;
+            return execute_buff.Func<long, long, int, int, FightResult>(sideA, sideB, buffId, (int) reason);
         }
 
         public static void ClearSkillCd(long entityId, ai.machine.vo.IAttackSource sk) {

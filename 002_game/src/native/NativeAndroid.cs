@@ -124,8 +124,7 @@ namespace game.native
                 using (var thr = new AndroidThread(false))
                     if (mainThreadBridge != null)
                     {
-                        var ret = mainThreadBridge.CallStatic<string>("unityInvoke", arg.ToString());
-                        return ret;
+                        return mainThreadBridge.CallStatic<string>("unityInvoke", arg.ToString());
                     }
             }
             catch (Exception e)
@@ -146,8 +145,7 @@ namespace game.native
                 using (var thr = new AndroidThread(false))
                     if (mainThreadBridge != null)
                     {
-                        var ret = mainThreadBridge.CallStatic<int>("netStatus");
-                        return ret;
+                        return mainThreadBridge.CallStatic<int>("netStatus");
                     }
             }
             catch (Exception e)

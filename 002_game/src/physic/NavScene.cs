@@ -127,8 +127,7 @@ namespace game.physic
                     ctx.destiny = _world_to_local.MultiplyPoint(ctx.destiny);
                 }
 
-                var result = find_path(_ptr, ctx, excludes, out path);
-                return result;
+                return find_path(_ptr, ctx, excludes, out path);
             }
         }
 

@@ -145,8 +145,7 @@ namespace game.physic
                     ctx.destiny = _world_to_local.MultiplyPoint(ctx.destiny);
                 }
 
-                var ret = find_path(_ptr, ctx, excludes, out path);
-                return ret;
+                return find_path(_ptr, ctx, excludes, out path);
             }
         }
 
@@ -253,8 +252,7 @@ namespace game.physic
                     // and dst is returned unconverted.
                     world_dir = _world_to_local.MultiplyVector(world_dir);
                 }
-                var ret = try_pushcast(_ptr, local_pos, world_dir, radius, length, out dst);
-                return ret;
+                return try_pushcast(_ptr, local_pos, world_dir, radius, length, out dst);
             }
         }
 
@@ -411,8 +409,7 @@ namespace game.physic
             var forward = q0 * Vector3.forward;
             forward = matrix.MultiplyVector(forward);
             var q1 = Quaternion.LookRotation(forward, Vector3.up);
-            var y = q1.eulerAngles.y;
-            return y;
+            return q1.eulerAngles.y;
         }
 
         public float WorldToLocalOrient(float val)

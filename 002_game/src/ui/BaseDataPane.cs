@@ -164,8 +164,7 @@ namespace game.ui
                         list.Add(value);
                     }
                 }
-                ISelectableItem[] result = list.ToArray();
-                return result;
+                return list.ToArray();
             }
         }
         #endregion

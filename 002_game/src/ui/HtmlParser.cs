@@ -158,8 +158,7 @@ namespace game.ui
             tags = s_tags.Count > 0 ? s_tags.ToArray() : ZeroBuffer<ITextTag>.Buffer;
             // Every '\n' becomes "\r\n"; because input '\r' is dropped first, no "\r\r\n" results
             // from input CRLFs.
-            var str_result = s_stream.ToString().Replace("\n", "\r\n");
-            return str_result;
+            return s_stream.ToString().Replace("\n", "\r\n");
         }
     }
 

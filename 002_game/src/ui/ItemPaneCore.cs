@@ -175,8 +175,7 @@ namespace game.ui
         {
             if (dataProvider != null && index >= 0 && index < dataProvider.Count)
             {
-                var data = dataProvider[index];
-                return data;
+                return dataProvider[index];
             }
 
             return null;

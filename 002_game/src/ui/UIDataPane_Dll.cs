@@ -454,8 +454,7 @@ namespace game.ui
 				var list = cache.list;
 				list.AddRange(_skinList);
 				list.Add(prefab);
-				GameObject[] ret = list.ToArray();
-				return ret;
+				return list.ToArray();
 			}
 		}
 

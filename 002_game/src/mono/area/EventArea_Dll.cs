@@ -270,8 +270,7 @@ namespace game.mono.area
                 }
                 PolygenUtils.Expend(c1, c2, width);
                 // The result is copied out before the pooled lists are returned.
-                var o = c2.ToArray();
-                return o;
+                return c2.ToArray();
             }
         }
     }

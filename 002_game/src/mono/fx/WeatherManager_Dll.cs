@@ -371,8 +371,7 @@ namespace game.mono.fx {
         public float clock {
             get {
                 if (useDebugClock) {
-                    var t = debugClock / 24f;
-                    return t;
+                    return debugClock / 24f;
                 } else
                 return ((Time.unscaledTime - _startTime + _loopStart) % loopDuration / loopDuration);
             }

@@ -199,8 +199,7 @@ public abstract class NpcInstance_Dll:MonoBehaviour,game.mono.interfaces.IAwaker
 	public IModelRenderer CreateRenderer(GameObject go,bool clearObjectAsDisposed=true){
 		var factoiry=GetComponentInChildren<IRendererFactory>();
 		if(factoiry!=null){
-			var rr=factoiry.Create(go,clearObjectAsDisposed);
-			return rr;
+			return factoiry.Create(go,clearObjectAsDisposed);
 		}
 		var render=new SingleRenderer(go,go.GetComponentInChildren<Animator>()){
 			clearObjectAsDisposed=clearObjectAsDisposed};
