@@ -47,16 +47,15 @@ namespace game.ui.skill
             {
                 return false;
             }
-            bool flag = (bool)modelEntity.attackCollection.GetLocationInfo();
-            return flag;
+            return (bool)modelEntity.attackCollection.GetLocationInfo();
         }
 
         void IPointerEnterHandler.OnPointerEnter(PointerEventData evt)
         {
             Vector2 pos;
             // Ignores enter events whose point cannot be mapped into the rectangle.
-            bool flag = RectTransformUtility.ScreenPointToLocalPointInRectangle(this._rectTransform, evt.position, this._canvasCamera, out pos);
-            if (!flag)
+            bool mapped = RectTransformUtility.ScreenPointToLocalPointInRectangle(this._rectTransform, evt.position, this._canvasCamera, out pos);
+            if (!mapped)
             {
                 return;
             }
