@@ -62,7 +62,7 @@ namespace game.ui
             ensure_camera();
             // A drag point outside the rect ends the press, so the next valid point starts a fresh
             // baseline instead of jumping.
-            if(!RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform,(Vector2)evt.position,_canvasCamera,out _currentPosition))
+            if(!RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform,evt.position,_canvasCamera,out _currentPosition))
             {
                 _press = false;
             }

@@ -93,7 +93,7 @@ namespace game.ui
         {
             if (evt.button == PointerEventData.InputButton.Right)return;
             ensure_camera();
-            if(!RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform,(Vector2)evt.position,_canvasCamera,out _pressPosition))
+            if(!RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform,evt.position,_canvasCamera,out _pressPosition))
             {
                 return ;
             }

@@ -53,7 +53,7 @@ namespace game.ui
 
         public virtual long GetValue()
         {
-            return mask? (long)mask.seed : 0;
+            return mask? mask.seed : 0;
         }
     }
 }

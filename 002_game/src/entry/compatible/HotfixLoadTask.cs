@@ -89,7 +89,7 @@ namespace game.entry.compatible
 
             while (!req.isDone)
             {
-                var total = (float)req.totalValue;
+                var total = req.totalValue;
                 if (total <= 0)
                     total = 100;
                 this.progress = req.currentValue / total;
