@@ -288,7 +288,7 @@ namespace game.ui {
 			int act = evt.action;
 			switch (act) {
 			// Action 0 is handled as a click; every other action is ignored here.
-			case 0:
+			case ListEvent.CLICK:
 				on_item_click (evt);
 				break;
             default:
