@@ -58,8 +58,7 @@ namespace dl.ai.machine
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxProgress>(input);
-            var status = ctx.MoveNext();
-            return status;
+            return ctx.MoveNext();
         }
     }
 }

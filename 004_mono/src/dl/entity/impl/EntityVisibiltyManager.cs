@@ -193,7 +193,7 @@ namespace dl.entity.impl
 			foreach (var id in ids)
 			{
 				// Replaces the whole set. Ids added earlier through AddPet are dropped.
-				s_my_pets.Add((long)id);
+				s_my_pets.Add(id);
 			}
 		}
 	}
