@@ -43,16 +43,16 @@ namespace main
 			// A failed load is only logged, so the remaining assemblies still load. Read failures,
 			// by contrast, throw and stop the loop.
 			LoadImageErrorCode err = RuntimeApi.LoadMetadataForAOTAssembly(buffer, HomologousImageMode.SuperSet);
-			if (err != 0)
+			if (err != LoadImageErrorCode.OK)
 				UnityEngine.Debug.LogError($"load meta {meta} fail, err:{err}");
 		}
 
 		private static void load_meta_version_0()
 		{
-			foreach (var i in metadatas)
+			foreach (var aname in metadatas)
 			{
 				var sheet = AssetDB.instance.Sheet(AssetType.Hotfix);
-				var path = get_meta_name(i);
+				var path = get_meta_name(aname);
 				var asset = sheet.SelectOne<Asset_Hotfix>(path);
 				if (asset == null)
 					throw new Exception(path + " lost");
