@@ -81,23 +81,23 @@ namespace dl.ai.scene
 			// completes and returns Success.
 			if ( ctx.currentLoop < loops || loops == -1 )
 			{
-				var root = input.host;
+				var host = input.host;
 				
 				// Squared lengths avoid a square root. For example, a distance of 2 compares
 				// against 4, so the host must be at least 2 units from the last fire point. A
 				// skipped shot does not move dueTime, so it is tried again on every update.
-				var dis = (root.position - ctx.firePosition).sqrMagnitude;
+				var dis = (host.position - ctx.firePosition).sqrMagnitude;
 				if ( dis < distance.Sqr() )
 				{
 					return;
 				}
 				
 				// offset.y is applied to world z, and world height is unchanged.
-				ctx.firePosition = root.position + new Vector3(offset.x, 0, offset.y);
+				ctx.firePosition = host.position + new Vector3(offset.x, 0, offset.y);
 				ctx.currentLoop++;
 				ctx.dueTime		= input.now + interval;
 				
-				new Runner(prefab, ctx.firePosition, root.orientation, duration).SetSourceKey(input.root.treeSourceKey).Start();
+				new Runner(prefab, ctx.firePosition, host.orientation, duration).SetSourceKey(input.root.treeSourceKey).Start();
 				ctx.status = CompStatus.RUNING;
 				return;
 			}

@@ -66,12 +66,12 @@ namespace dl.sequence.entity
             if (!_shadow) return;
             var crd = _entity.GetAttach<ComplexRenderer>();
             var mnt = _entity.isHost ? crd.GetChildByName("Mount_Shadow") : null;
-            var code = _entity.isHost ? crd.GetChildByName("horse") : null;
+            var horse = _entity.isHost ? crd.GetChildByName("horse") : null;
             // The round shadow is hidden while a host's horse or mount shadow child is on, so only
             // one shadow shows.
-            bool m3 = code != null && !code.isOff || mnt != null && !mnt.isOff;
+            bool mounted = horse != null && !horse.isOff || mnt != null && !mnt.isOff;
 
-            GameObjectUtils.SetActive(_shadow, _entity.visible && _entity.inView && !m3);
+            GameObjectUtils.SetActive(_shadow, _entity.visible && _entity.inView && !mounted);
             var ps = _entity.position;
             // Slightly above y = 0 so the quad does not z-fight with the ground.
             ps.y = 0.001f;

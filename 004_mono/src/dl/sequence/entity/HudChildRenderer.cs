@@ -64,22 +64,22 @@ namespace dl.sequence.entity
         {
             Validate();
             RemoveModel();
-            var prefab = new PrefabLoader();
+            var loader = new PrefabLoader();
             // InstantLoad renderers read the prefab at once; others load it over several ticks,
             // advancing one step per tick.
             if ((setting & ChildRendererSetting.InstantLoad) != 0)
             {
-                prefab.Read(_main.prefab, AssetLife.GameReady);
+                loader.Read(_main.prefab, AssetLife.GameReady);
             }
             else
             {
-                var it = prefab.Load(_main.prefab, AssetLife.GameReady);
+                var it = loader.Load(_main.prefab, AssetLife.GameReady);
                 while (it.MoveNext())
                     yield return null;
             }
 
-            if (!prefab.prefab) yield break;
-            _label = entity.Attach(new HudLabel(prefab.prefab, this.name));
+            if (!loader.prefab) yield break;
+            _label = entity.Attach(new HudLabel(loader.prefab, this.name));
             // The Lua script is added only when it is registered with LuaManager.
             if (!string.IsNullOrEmpty(this.lua) && LuaManager.TryGet(this.lua, out LuaTable _))
                 _label.AddLua(this.lua);

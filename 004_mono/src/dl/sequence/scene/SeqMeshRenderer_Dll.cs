@@ -244,7 +244,7 @@ namespace dl.sequence.scene {
             var frame = evt.frame;
 
             // An unknown direction or frame index leaves the previous mesh as it is.
-            if (!state.GetFrame(direction, frame, out var index)) {
+            if (!state.GetFrame(direction, frame, out var sframe)) {
                 return;
             }
 
@@ -291,12 +291,12 @@ namespace dl.sequence.scene {
                 scale = scale,
                 seg = evt.asset.segment,
             };
-            index.Generator(ref context);
+            sframe.Generator(ref context);
             _mesh.Clear();
             // UV1 carries per-vertex data for the shader: x is the depth offset (zorder times
             // zoffset), y is the state threshold.
             var param_vertics = new Vector3() {
-                x = zoffset * index.zorder,
+                x = zoffset * sframe.zorder,
                 y = state.threshold,
             };
             for (var i = 0; i < list_uvs.list.Count; i++) {
@@ -315,7 +315,7 @@ namespace dl.sequence.scene {
 
             if (_material) {
                 set_texture();
-                set_zoffset(index.zorder);
+                set_zoffset(sframe.zorder);
                 modify_material(ref evt);
             }
         }
