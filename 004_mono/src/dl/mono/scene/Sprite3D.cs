@@ -117,7 +117,7 @@ namespace dl.mono.scene
 			return mesh;
 		}
 		
-		private static Mesh make_mesh(Sprite spr, float s)
+		private static Mesh make_mesh(Sprite spr, float scale)
 		{
 			if (!spr)
 				return null;
@@ -128,7 +128,7 @@ namespace dl.mono.scene
 			{
 				return mesh;
 			}
-			mesh = generator_mesh(spr, s);
+			mesh = generator_mesh(spr, scale);
 			s_meshs.Add(spr.name, mesh);
 			return mesh;
 		}

@@ -82,26 +82,26 @@ namespace dl.sequence.entity
                     ls,
                     new aio_filter(self, this, range)
                 );
-                float k = float.PositiveInfinity;
-                IModelEntity t = null;
+                float bestScore = float.PositiveInfinity;
+                IModelEntity best = null;
                 var fw = VectorMath.Rotate(Vector3.forward, self.orientation);
                 for (int i = 0; i < ls.Count; i++)
                 {
-                    var st = ls[i];
-                    var dif = st.position - ps;
+                    var candidate = ls[i];
+                    var dif = candidate.position - ps;
                     float ang = Vector3.Angle(fw, dif.normalized);
                     // Score is distance plus a penalty that grows from 0 straight ahead to 1.5
                     // directly behind, so facing targets win near-ties; 4 units at 90 degrees
                     // scores 4.75.
-                    float f = dif.magnitude + ((1 - ((180 - ang) / 180)) * 1.5f);
-                    if (f < k)
+                    float score = dif.magnitude + ((1 - ((180 - ang) / 180)) * 1.5f);
+                    if (score < bestScore)
                     {
-                        k = f;
-                        t = st;
+                        bestScore = score;
+                        best = candidate;
                     }
                 }
 
-                return t;
+                return best;
             }
         }
 

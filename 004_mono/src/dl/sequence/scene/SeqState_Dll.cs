@@ -80,9 +80,9 @@ namespace dl.sequence.scene {
                         break;
                     }
                     case AnimatorControllerParameterType.Int: {
-                        var val1 = (int)slot.value;
-                        var val2 = (int) cond.value;
-                        if (!val1.Compare(val2, cond.compare)) {
+                        var slotValue = (int)slot.value;
+                        var condValue = (int) cond.value;
+                        if (!slotValue.Compare(condValue, cond.compare)) {
                             return false;
                         }
 
@@ -167,8 +167,8 @@ namespace dl.sequence.scene {
             _loading = CoroutineTask.StartCoroutine(load_texture());
         }
 
-        internal Material GetSharedMaterial(SeqAsset_Dll a) {
-            make_material(a);
+        internal Material GetSharedMaterial(SeqAsset_Dll asset) {
+            make_material(asset);
             return _mdata.material;
         }
 

@@ -86,12 +86,12 @@ namespace dl.sequence.ui
                 yield break;
             }
 
-            var l = new PrefabLoader();
-            var q = l.Load(path, AssetLife.Session);
+            var pfb_load = new PrefabLoader();
+            var loading = pfb_load.Load(path, AssetLife.Session);
             // Drives the loader's enumerator one step per frame instead of blocking.
-            while (q.MoveNext())
+            while (loading.MoveNext())
                 yield return null;
-            prefab = l.prefab;
+            prefab = pfb_load.prefab;
             var adst = prefab ? prefab.GetComponentInChildren<SeqAnimator_Dll>() : null;
             _controller.asset = adst ? adst.asset : null;
             _color = info.ucolor;

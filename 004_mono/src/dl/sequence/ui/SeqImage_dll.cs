@@ -206,17 +206,17 @@ namespace dl.sequence.ui
                 list[i].transform.SetSiblingIndex(i);
             }
             
-            using var list2 = PooledList<IAnimatorController>.Get();
+            using var controllers = PooledList<IAnimatorController>.Get();
             for (int i = 0; i < _rectTransform.childCount; i++)
             {
                 var im = _rectTransform.GetChild(i).GetComponent<SeqImageRenderer>();
                 var c = (IAnimatorController)im.GetController();
-                list2.list.Add(c);
+                controllers.list.Add(c);
             }
             
             // Called every frame to reconcile the part controllers with the shared parameter
             // record.
-            _adst.Update(list2.list,_animStandard);
+            _adst.Update(controllers.list,_animStandard);
             
 
             for (int i = 0; i < _rectTransform.childCount; i++)
