@@ -87,9 +87,9 @@ namespace game.ai.entity
 
 		public bool ChangeAuxilary(int aux, RenderSlot value)
 		{
-			string str;
+			string reason;
 			// A slot that isn't available removes the part for that key.
-			if (!value.Available(out str))
+			if (!value.Available(out reason))
 			{
 				AvatarPart part;
 				if (_auxilary.TryGetValue(aux, out part))

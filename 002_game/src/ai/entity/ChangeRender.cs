@@ -36,12 +36,12 @@ namespace game.ai.entity
                         part[slot.bone] = slot;
                         break;
                     case RenderDisplay.DisplayBone:
-                        var part2 = col[slot.bone];
-                        part2.main = slot;
+                        var bonePart = col[slot.bone];
+                        bonePart.main = slot;
                         break;
                     case RenderDisplay.DisplayMain:
-                        var part3 = col[RoleBone.Main];
-                        part3.main = slot;
+                        var mainPart = col[RoleBone.Main];
+                        mainPart.main = slot;
                         break;
                     case RenderDisplay.DisplayAnimation:
                         // The weapon mode comes from the prefab's m3 component, truncated to an
@@ -51,8 +51,8 @@ namespace game.ai.entity
                         job.SetInt(entity, AnimatorType.WeaponMode, parameter);
                         break;
                     case RenderDisplay.DisplayInstance:
-                        var w1 = col[RoleBone.Main];
-                        w1.main = slot;
+                        var instancePart = col[RoleBone.Main];
+                        instancePart.main = slot;
                         break;
                     default:
                         throw new System.ArgumentOutOfRangeException();

@@ -504,29 +504,29 @@ namespace game.ai.entity
 
 		private void update_mouse(int mouse, double now)
 		{
-			bool flag1 = Input.GetMouseButton(mouse);
-			// flag2 marks a press edge and flag3 a release edge, tracked in _umouse independently
+			bool pressed = Input.GetMouseButton(mouse);
+			// justPressed marks a press edge and justReleased a release edge, tracked in _umouse independently
 			// of UI state.
-			bool flag2 = flag1 && !_umouse[mouse];
-			bool flag3 = !flag1 && _umouse[mouse];
-			if (flag2)
+			bool justPressed = pressed && !_umouse[mouse];
+			bool justReleased = !pressed && _umouse[mouse];
+			if (justPressed)
 			{
 				_umouse[mouse] = true;
 			}
-			if(flag3)
+			if(justReleased)
 			{
 				_umouse[mouse] = false;
 			}
 			// A press over UI still raises a Down event, but it does not start a hold or record
 			// the press time.
-			if (flag2 && !(_overUI))
+			if (justPressed && !(_overUI))
 			{
 				_mouseDown[mouse] = _currentFrame;
 				_mouseHold[mouse] = true;
 				_pressPosition[mouse] = get_world();
 				_pressTime[mouse] = now;
 			}
-			if (flag2)
+			if (justPressed)
 			{
 				TouchInfo down = new TouchInfo() {
 					over = _overUI ? TouchOver.Mediator : TouchOver.Scene,
@@ -539,7 +539,7 @@ namespace game.ai.entity
 				};
 				_events.Invoke(down);
 			}
-			if (flag3)
+			if (justReleased)
 			{
 				TouchInfo up = new TouchInfo() {
 					over = _overUI ? TouchOver.Mediator : TouchOver.Scene,
@@ -570,8 +570,8 @@ namespace game.ai.entity
 
 			// Slot keys are treated as released while the IME is composing.
 			var pressed = Input.GetKey(key) && !Input.imeIsSelected;
-			var flag = pressed && !_keyHold[index];
-			if (flag)
+			var justPressed = pressed && !_keyHold[index];
+			if (justPressed)
 			{
 				_keyDown[index] = _currentFrame;
 				_keyHold[index] = true;

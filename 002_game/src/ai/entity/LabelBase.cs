@@ -344,12 +344,12 @@ namespace game.ai.entity
         /// <summary>
         /// 是否属性
         /// </summary>
-        /// <param name="arg0"></param>
-        /// <param name="arg1"></param>
+        /// <param name="property"></param>
+        /// <param name="args"></param>
         /// <returns></returns>
-		protected bool IsInvalidate(InvalidateType arg0, InvalidateType arg1)
+		protected bool IsInvalidate(InvalidateType property, InvalidateType args)
 		{
-			return _invalidCache.IsInvalidate(arg0, arg1);
+			return _invalidCache.IsInvalidate(property, args);
 		}
 
         /// <summary>

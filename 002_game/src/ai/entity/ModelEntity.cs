@@ -253,9 +253,9 @@ namespace game.ai.entity
 		private Quaternion get_local_rotate(Quaternion val)
 		{
 			if(!_usingDynamicSpace) return val;
-			var e3 = val.eulerAngles;
-			e3 = navScene.worldToLocal.MultiplyVector(e3);
-			return Quaternion.Euler(e3);
+			var euler = val.eulerAngles;
+			euler = navScene.worldToLocal.MultiplyVector(euler);
+			return Quaternion.Euler(euler);
 		}
 
 		public override void Initialize()

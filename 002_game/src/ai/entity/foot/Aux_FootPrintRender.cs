@@ -75,11 +75,11 @@ namespace game.ai.entity.foot
             internal foot_slot(GameObject go)
             {
                 prefab = go;
-                var go0 = GameObjectPool.Get(go, LifeMode.SceneLife);
-                go0.transform.SetParent(SceneCenter.rootTransform);
-                GameObjectUtils.SetActive(go0, true);
+                var instance = GameObjectPool.Get(go, LifeMode.SceneLife);
+                instance.transform.SetParent(SceneCenter.rootTransform);
+                GameObjectUtils.SetActive(instance, true);
 
-                _foot = go0.GetComponent<FootPrint_Dll>();
+                _foot = instance.GetComponent<FootPrint_Dll>();
                 _foot.running = true;
             }
 

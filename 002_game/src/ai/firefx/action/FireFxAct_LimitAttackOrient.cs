@@ -24,8 +24,8 @@ namespace game.ai.firefx.action
 
             if( supportAngle != 0 )
             {
-                var dir2 = ( input.ctrl.targetPos - input.host.position );
-                var dirV2= dir2.ToVec2();
+                var dir = ( input.ctrl.targetPos - input.host.position );
+                var dirV2= dir.ToVec2();
                 var angle = VectorMath.CalcOrientV2( dirV2 );
 
                 var newAngle = VectorMath.LimitAngle( angle , supportAngle , angleOffset );

@@ -25,10 +25,10 @@ namespace game.ai.personality.actions {
                 throw new Exception("call police require flee task");
             }
 
-            var task1 = new NpcTask_CallPolice() {
+            var callPolice = new NpcTask_CallPolice() {
                 wanted = task.awayfrom, location = task.location, count = count,
             };
-            output.nextTask = task1;
+            output.nextTask = callPolice;
             return BehaviorStatus.Success;
         }
     }

@@ -13,10 +13,10 @@ namespace game.ai.machine.action.host
         protected override void OnStart(CpxInput input, CpxOutput output)
         {
             var model = input.GetEntity<IModelEntity>();
-            var target3 = model.targets.Get(TargetType.Current);
-            if (target3 != null)
+            var target = model.targets.Get(TargetType.Current);
+            if (target != null)
             {
-                pick_drop(model, target3);
+                pick_drop(model, target);
             }
             
             GetContext<RpxZero>(input).status = CompStatus.FAILURE;
