@@ -28,17 +28,17 @@ namespace game.ai.entity
 
 				// The usual case, where every entry has a tree, keeps the array given. Only a bad
 				// list is copied without its bad entries, and each one is logged.
-				var flag = true;
+				var allValid = true;
 				for (int i = 0; i < list.Length; i++)
 				{
 					if (!list[i].treeSource)
 					{
-						flag = false;
+						allValid = false;
 						break;
 					}
 				}
 
-				if (flag == false)
+				if (allValid == false)
 				{
 					using (var l = new RecycleListVO<SourceScene>())
 					{

@@ -59,24 +59,24 @@ namespace game.ai.runner
                 _runner = null;
             }
 
-            var vector = _data.GetWaypoint3D(forward);
+            var points = _data.GetWaypoint3D(forward);
 
 
             // Fewer than two points cannot form a route.
-            if (vector.Length < 2)
+            if (points.Length < 2)
                 throw new System.Exception("Patrol Path .length is < 2");
 
             UnityEngine.Vector3[] waypoints;
             if (_data.type == EasePathType.LINE)
             {
-                waypoints = vector;
+                waypoints = points;
             }
             else
             {
                 // Curved routes are sampled into 100 points from t = 0 to 0.99, so the sampled
                 // route stops just short of its last point.
                 waypoints = new UnityEngine.Vector3[100];
-                _interpolator.waypoints = vector;
+                _interpolator.waypoints = points;
                 _interpolator.pathType = EasePathType.CATMULLROM;
                 for (int i = 0; i < 100; i++)
                 {

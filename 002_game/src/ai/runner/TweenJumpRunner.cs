@@ -277,26 +277,26 @@ namespace game.ai.runner
             using (var recycle = default(RecycleListVO<PathPoint>))
             {
                 to.Clear();
-                var temp = recycle.list;
+                var group = recycle.list;
                 for (int i = 0; i < src.Count; i++)
                 {
                     PathPoint e = src[i];
 
                     // Example: points A, B(block), C, D(block) give groups [A,B], [B,C,D] and [D].
-                    if (e.block && temp.Count >= 1)
+                    if (e.block && group.Count >= 1)
                     {
-                        temp.Add(e);
-                        to.Add(temp.ToArray());
-                        temp.Clear();
-                        temp.Add(e);
+                        group.Add(e);
+                        to.Add(group.ToArray());
+                        group.Clear();
+                        group.Add(e);
                     }
                     else
                     {
-                        temp.Add(e);
+                        group.Add(e);
                     }
                 }
-                if (temp.Count > 0)
-                    to.Add(temp.ToArray());
+                if (group.Count > 0)
+                    to.Add(group.ToArray());
             }
         }
 

@@ -137,10 +137,10 @@ namespace game.ai.firefx.action
         protected override BehaviorStatus OnUpdate(FireFxInput input, FireFxOutput output)
         {
             var ctx = GetContext<Context>(input);
-            var flag = ctx.process != null;
+            var hasProcess = ctx.process != null;
             // An ended coroutine (including after a path error) counts as success, so a failed
             // path never stalls the tree.
-            if (flag && !ctx.process.MoveNext())
+            if (hasProcess && !ctx.process.MoveNext())
             {
                 ctx.status = CompStatus.COMPLETE;
             }

@@ -100,18 +100,18 @@ namespace game.ai.firefx.bullet.emit {
       var bounces = ctrl.bulletBounceTargets;
       dst = null;
       using (var found = new RecycleListVO<IModelEntity>()) {
-        var tmp = found.list;
-        input.SearchTarget(center, input.host.orientation, sightData, searchRelation, false, tmp);
+        var candidates = found.list;
+        input.SearchTarget(center, input.host.orientation, sightData, searchRelation, false, candidates);
         // On the first emit the preset target is excluded; on later bounces the entity the bullet
         // just hit is excluded.
-        tmp.Remove(first ? ctrl.presetTarget : input.currentTarget);
-        tmp.Remove(input.host);
+        candidates.Remove(first ? ctrl.presetTarget : input.currentTarget);
+        candidates.Remove(input.host);
 
-        if (tmp.Count == 0) return false;
+        if (candidates.Count == 0) return false;
 
         var dis = float.PositiveInfinity;
-        for (var i = 0; i < tmp.Count; i++) {
-          var entity = tmp[i];
+        for (var i = 0; i < candidates.Count; i++) {
+          var entity = candidates[i];
           var auxNpc = entity.data as Aux_Npc;
           // Npc entities whose type shares no flag with npcType are skipped; entities without
           // Aux_Npc data are always eligible.

@@ -136,10 +136,10 @@ namespace game.ai.firefx.bullet.move
 					}
 
 
-					var temp = curPos.sqrMagnitude;
+					var sqrDistance = curPos.sqrMagnitude;
 
 					//超出最大距离
-					if (pc.stopped || temp > maxDistance.Sqr())
+					if (pc.stopped || sqrDistance > maxDistance.Sqr())
 					{
 						ctx.status = CompStatus.COMPLETE;
 					}

@@ -19,23 +19,23 @@ namespace game.ai.machine.condition.core {
             if (!(ctx.entity is IModelEntity model)) return false;
             var tgt = model.targets.Get(target);
             if (tgt == null) return false;
-            var tmp = tgt.position - model.position;
-            var flag = tmp.magnitude;
+            var offset = tgt.position - model.position;
+            var actual = offset.magnitude;
             switch (compare) {
                 case ValueCompareType.Less:
-                    return flag < distance;
+                    return actual < distance;
                 case ValueCompareType.LessEqual:
-                    return flag <= distance;
+                    return actual <= distance;
                 // Exact float equality. A moving target almost never hits it, so Equal and
                 // NotEqual are mostly useful for a distance of zero.
                 case ValueCompareType.Equal:
-                    return flag.Equals(distance);
+                    return actual.Equals(distance);
                 case ValueCompareType.GreatEqual:
-                    return flag >= distance;
+                    return actual >= distance;
                 case ValueCompareType.Great:
-                    return flag > distance;
+                    return actual > distance;
                 case ValueCompareType.NotEqual:
-                    return !flag.Equals(distance);
+                    return !actual.Equals(distance);
                 default:
                     throw new System.ArgumentOutOfRangeException();
             }

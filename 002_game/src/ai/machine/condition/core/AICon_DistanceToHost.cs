@@ -21,9 +21,9 @@ namespace game.ai.machine.condition.core {
             // With nothing being followed the condition fails, even for comparisons such as
             // Larger.
             if (followTarget == null) return false;
-            float tmp = (followTarget.position - model.position).sqrMagnitude;
+            float sqrDistance = (followTarget.position - model.position).sqrMagnitude;
             float target = distance.Sqr();
-            return tmp.Compare(target, compare);
+            return sqrDistance.Compare(target, compare);
         }
     }
 }
