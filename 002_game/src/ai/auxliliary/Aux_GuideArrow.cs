@@ -53,7 +53,7 @@ namespace game.ai.auxliliary
             _entity = entity as IModelEntity;
             if (_entity == null)
                 throw new Exception(entity + " must be typeof IModelEntity");
-            _prevpos = ((IMovable) _entity).position;
+            _prevpos = _entity.position;
         }
 
         public void Enter()
@@ -80,10 +80,10 @@ namespace game.ai.auxliliary
             try_findpath(now);
             // Unity's overloaded bool check, so a pooled or destroyed arrow also counts as absent.
             if (!_obj) return;
-            if (_hasnext && ((IMovable) _entity).movement == Movement.Stop)
+            if (_hasnext && _entity.movement == Movement.Stop)
             {
                 GameObjectUtils.SetActive(_obj, true);
-                var dir = _next - ((IMovable) _entity).position;
+                var dir = _next - _entity.position;
                 // Below 0.1 units of distance the direction is too short to give a stable angle,
                 // so the arrow keeps its last orientation.
                 if (dir.sqrMagnitude < 0.01) return;
@@ -144,7 +144,7 @@ namespace game.ai.auxliliary
                 _prevpos = Vector3.zero;
             }
             if (_findproc != null) return;
-            if (!require_newpath(((IMovable)_entity).position, now))return;
+            if (!require_newpath(_entity.position, now))return;
             _findproc = findpath_process(now);
         }
         
@@ -168,7 +168,7 @@ namespace game.ai.auxliliary
             using (var ao = new AsyncPath())
             {
                 _prevtime = now;
-                var curr = ((IMovable)_entity).position;
+                var curr = _entity.position;
                 var findBuilder = ao.finder.Find(_entity, _destiny);
                 while (!findBuilder.isDone) yield return null;
                 if (findBuilder.error) yield break;
@@ -179,7 +179,7 @@ namespace game.ai.auxliliary
                 // where the entity is after the asynchronous wait.
                 if (!path.GetNextPoint(curr, out var next)) yield break;
                 _next    = next;
-                _prevpos = ((IMovable) _entity).position;
+                _prevpos = _entity.position;
                 _hasnext = true;
             }
         }

@@ -66,7 +66,7 @@ namespace game.ai.auxliliary
                 throw new Exception(entity + " must be typeof IModelEntity");
             }
 
-            _targetPos     = ((IMovable)_entity).position;
+            _targetPos     = _entity.position;
         }
 
         public void Enter()
@@ -122,7 +122,7 @@ namespace game.ai.auxliliary
             // A repath needs the interval to have passed and at least _retryThreshold of movement
             // since the last line was drawn.
             if (now - _prevtime < _retryInterval) return false;
-            var curr = ((IMovable) _entity).position;
+            var curr = _entity.position;
 
             if ((curr - _moveBegin).sqrMagnitude < _retryThreshold.Sqr()) return false;
             // With only the end marker there is no segment to give a direction, so the line is
@@ -168,7 +168,7 @@ namespace game.ai.auxliliary
             // Old markers go back to the pool before the new ones are placed, so only one line is
             // ever shown.
             clear_marks();
-            _moveBegin = ((IMovable) _entity).position;
+            _moveBegin = _entity.position;
             _interpolator.waypoints = path.GetWaypoints();
             float len = _interpolator.totalDistance;
 

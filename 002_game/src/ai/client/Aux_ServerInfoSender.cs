@@ -32,7 +32,7 @@ namespace game.ai.client {
         }
 
         void ITicker.Tick(double now) {
-            OperateAuthority authority = _entity.operation.GetAuthority((IModelEntity)_entity);
+            OperateAuthority authority = _entity.operation.GetAuthority(_entity);
             // Under server authority nothing is sent.
             if (authority == OperateAuthority.Server)
                 return;

@@ -231,7 +231,7 @@ namespace game.ai.entity {
 			if ( boneMode == BoneBundleMode.None || _supportRenderer == null ) return;
 
 			// A hidden supporter provides no bone, so this child falls back to root.
-			_supportBone = ( (IRenderable)_supportRenderer ).visible ? _supportRenderer.FindBone( requireBone ) : null;
+			_supportBone = _supportRenderer.visible ? _supportRenderer.FindBone( requireBone ) : null;
 			// The Unity object check catches bones that have been destroyed even though the
 			// reference is not null.
 			_supportBoneTransform = _supportBone != null && _supportBone ? _supportBone.transform : null;

@@ -20,7 +20,7 @@ namespace game.ai.entity
         {
             // This assumes the entity implements IMovable. The effect follows the entity's
             // position every update.
-            t.position = ((IMovable)entity).position;
+            t.position = entity.position;
         }
     }
 }

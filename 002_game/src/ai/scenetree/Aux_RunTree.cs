@@ -36,7 +36,7 @@ namespace game.ai.scenetree
         void pure.ticker.ITicker.Tick(double now)
         {
             // Waits until the entity has a runtime animator controller before building the tree.
-            if (((pure.stateMachine.interfaces.IComplexEntity)_entity).runtimeController == null)
+            if (_entity.runtimeController == null)
                 return;
             if (_root == null && !get_tree())
             {

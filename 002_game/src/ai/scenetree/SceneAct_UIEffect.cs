@@ -69,10 +69,10 @@ namespace game.ai.scenetree
 			if (!try_play_fx(ctx.instance)) // 播放特效 没有则播放动画
 				try_play_animation(ctx.instance);
 			// 计时
-			var now = ((IComplexEntity)ctx.entity).time.time;
+			var now = ctx.entity.time.time;
 			while (true)
 			{
-				if (((IComplexEntity)ctx.entity).time.time - now > duration)
+				if (ctx.entity.time.time - now > duration)
 					break;
 				yield return null;
 			}

@@ -49,7 +49,7 @@ namespace game.ai.scenetree
 			if (modeler == null)
 				throw new System.Exception($"No entity found at host={host}, actor ={actor}");
 			var comp = new SceneActRunner_Actor(input.root, this, locked);
-            ctx.runner = ((IComplexEntity)modeler).Attach<SceneActRunner_Actor>(comp);
+            ctx.runner = modeler.Attach<SceneActRunner_Actor>(comp);
 			ctx.runner.SetPlot(input.plot); 
 			ctx.status = CompStatus.RUNING;
 			// The listener is removed in on_complete, which both completion and stop reach.

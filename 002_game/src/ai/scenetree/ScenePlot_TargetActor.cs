@@ -29,7 +29,7 @@ namespace game.ai.scenetree
 			}
 			var locked = modeler.isHost && lockHost;
 			var comp = new SceneActRunner_Actor(input.root, this, locked);
-			ctx.runner = ((IComplexEntity)modeler).Attach<SceneActRunner_Actor>(comp);
+			ctx.runner = modeler.Attach<SceneActRunner_Actor>(comp);
 			ctx.runner.SetPlot(input.plot);
 			ctx.status = CompStatus.RUNING; 
 			input.runner.processNext.AddListener(process_next);

@@ -35,7 +35,7 @@ namespace game.ai.scenetree
                 }
                 var locked = modeler.isHost && lockHost;
                 var comp = new SceneActRunner_Actor(input.root, this, locked);
-                ctx.runner.Add(((IComplexEntity) modeler).Attach<SceneActRunner_Actor>(comp));
+                ctx.runner.Add(modeler.Attach<SceneActRunner_Actor>(comp));
                 comp.SetPlot(input.plot);
             }
             // With no target found the step succeeds at once and registers no listener.

@@ -70,13 +70,13 @@ namespace game.ai.firefx.bullet
 
             bullet.orientMode = orientMode;
 
-            Vector3 dir = ((IMovable)bullet).position - launch.position;
+            Vector3 dir = bullet.position - launch.position;
             // The radius and angle are measured on the horizontal plane. Height is kept separately
             // as offsetY.
             dir.y = 0;
             ctx.length = dir.magnitude;
             ctx.angle = VectorMath.CalcOrientation(dir);
-            ctx.offsetY = ((IMovable)bullet).position.y - launch.position.y;
+            ctx.offsetY = bullet.position.y - launch.position.y;
 
 
             ctx.center = launch.position;
@@ -122,9 +122,9 @@ namespace game.ai.firefx.bullet
 
             // The bullet faces its movement for this frame. This is computed before MoveTo changes
             // its position.
-            UpdateRotate(rotate - ((IMovable)bullet).position, bullet, euler);
+            UpdateRotate(rotate - bullet.position, bullet, euler);
 
-            ((IMovable)bullet).MoveTo(rotate);
+            bullet.MoveTo(rotate);
 
             if (ctx.passTime >= ctx.duration)
             {

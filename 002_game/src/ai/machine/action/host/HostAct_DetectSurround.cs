@@ -35,8 +35,8 @@ namespace game.ai.machine.action.host
             
             protected override int CompareUnit(ISceneObject a, ISceneObject b)
             {
-                float da = (((IMovable)a).position - pos).ToVec2().sqrMagnitude;
-                float db = (((IMovable)b).position - pos).ToVec2().sqrMagnitude;
+                float da = (a.position - pos).ToVec2().sqrMagnitude;
+                float db = (b.position - pos).ToVec2().sqrMagnitude;
                 // Never returns 0, so equally distant objects have no stable order and either may
                 // end up first.
                 return da < db ? -1 : 1;
@@ -59,9 +59,9 @@ namespace game.ai.machine.action.host
                 // beyond the range, and the filter then trims the result to each object's own
                 // nearby range.
                 Vector2 vector = Vector2.one * this.range;
-                rectangle.position = ((IMovable)model).position.ToVec2() - vector;
+                rectangle.position = model.position.ToVec2() - vector;
                 rectangle.size = vector * 2f;
-                Vector3 pos = ((IMovable)model).position;
+                Vector3 pos = model.position;
                 aoi.GetObjectInArea(rectangle, list, new aoi_filter(model));
                 if (list.Count > 1)
                 {
@@ -103,13 +103,13 @@ namespace game.ai.machine.action.host
                 {
                     if (!e.active) return false;
                     if (!e.interactive) return false;
-                    if (((IMovable)e).navLayer != ((IMovable)_me).navLayer) return false;
+                    if (e.navLayer != _me.navLayer) return false;
                 }
                 var nearby = o.nearbyData;
                 if (nearby == null || !nearby.isActive || !nearby.visible) return false;
                 // The candidate's own nearby range decides whether the model is close enough, not
                 // this action's range.
-                return nearby.range.InRange(((IMovable)_me).position, ((IMovable)o).position);
+                return nearby.range.InRange(_me.position, o.position);
             }
         }
 

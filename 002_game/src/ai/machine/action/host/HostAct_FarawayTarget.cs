@@ -32,7 +32,7 @@ namespace game.ai.machine.action.host
                 return;
             }
             if (!is_too_far(model, me)) return;
-            var me_type = ((ISceneObject) me).entityType;
+            var me_type = me.entityType;
             // NPC targets are dropped only while they are in IdleSelected, which also puts the NPC
             // back to Idle. An NPC in any other mode stays targeted even when far away.
             if ((me_type & EntityType.Npc) != 0)
@@ -59,10 +59,10 @@ namespace game.ai.machine.action.host
         {
             // Being inside the target's own nearby range always counts as close enough, whatever
             // the distance field says.
-            if (((ISceneObject) en).nearbyData != null && ((ISceneObject) en).nearbyData.range.InRange(model.position, ((IMovable) en).position)) {
+            if (en.nearbyData != null && en.nearbyData.range.InRange(model.position, en.position)) {
                 return false;
             }
-            var aux_sp = ((IComplexEntity) en).GetAttach<IAuxSidePosition>();
+            var aux_sp = en.GetAttach<IAuxSidePosition>();
             // An IAuxSidePosition attachment replaces the target's position for the horizontal
             // distance. Without one, DistanceTo is used.
             var ds = aux_sp != null ? (model.position - aux_sp.position).ToVec2().magnitude : en.DistanceTo(model);

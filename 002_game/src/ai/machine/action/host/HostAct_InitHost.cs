@@ -35,9 +35,9 @@ namespace game.ai.machine.action.host
                 var phy = new Aux_Physic();
                 model.Attach(phy);
             }
-            ((ISceneObject) model).entityType = EntityType.Host;
+            model.entityType = EntityType.Host;
             model.shaderCollection.main.occlusion = true;
-            ((IEntity) model).name = "HostPlayer";
+            model.name = "HostPlayer";
             var ctx = GetContext<RpxZero>(input);
             ctx.status = CompStatus.COMPLETE;
             // Any attacks queued before init are discarded.

@@ -22,7 +22,7 @@ namespace game.ai.machine.action.host
             var ctx = GetContext<RpxZero>(input);
             ctx.status = CompStatus.RUNING;
             IModelEntity model = input.GetEntity<IModelEntity>();
-            model.operation.lastOptTime = ((IComplexEntity) model).time;
+            model.operation.lastOptTime = model.time;
         }
         
 
