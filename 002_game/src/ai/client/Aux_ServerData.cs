@@ -85,7 +85,7 @@ namespace game.ai.client {
         /// <summary>
         /// Without npc info the type reads as 0.
         /// </summary>
-        public NpcType npcType => _inst ? (NpcType) _inst.npcType : 0;
+        public NpcType npcType => _inst ? _inst.npcType : 0;
 
         //服务器端的
         public void SetNpcInfo(NpcInstance_Dll inst) {

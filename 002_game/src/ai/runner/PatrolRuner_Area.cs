@@ -226,7 +226,7 @@ namespace game.ai.runner
                 // Random angle and random fraction of the radius; e.g. radius 10 with 0.25 gives a
                 // point 2.5 from the centre.
                 float angleInRadians = Mathf.PI * _entity.nextRandom * 2f;
-                Vector3 unit = new Vector3((float)Mathf.Cos(angleInRadians), 0, (float)Mathf.Sin(angleInRadians));
+                Vector3 unit = new Vector3(Mathf.Cos(angleInRadians), 0, Mathf.Sin(angleInRadians));
                 var t = unit.normalized * (_patrolRadius * _entity.nextRandom);
                 t += _center;
                 t = sc.GetSurface(t);

@@ -43,7 +43,7 @@ namespace game.ai.scenetree
                     ctx.target = SceneCenter.followTarget as IModelEntity;
                     break;
                 case PropertySource.Target:
-                    ctx.target = input.host.targets.Get(target) as IModelEntity;
+                    ctx.target = input.host.targets.Get(target);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();

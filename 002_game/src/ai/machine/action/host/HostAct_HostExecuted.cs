@@ -30,7 +30,7 @@ namespace game.ai.machine.action.host
         protected override BehaviorStatus OnUpdate(CpxInput input, CpxOutput output)
         {
             var ctx = GetContext<RpxZero>(input);
-            return ((CompStatus) ctx.status).Get();
+            return ctx.status.Get();
         }
     }
 }

@@ -63,7 +63,7 @@ namespace game.ai.machine.action.host
             {
                 pick(ctx, model, input.now);
             }
-            return ((CompStatus) ctx.status).Get();
+            return ctx.status.Get();
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace game.ai.machine.action.host
         {
             var ctx = GetContext<Context>(input);
             ctx.OnUpdate(input);
-            return ((CompStatus) ctx.status).Get();
+            return ctx.status.Get();
         }
     }
 }
