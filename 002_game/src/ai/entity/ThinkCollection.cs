@@ -102,8 +102,7 @@ namespace game.ai.entity {
                     messages = _infos
                 };
                 try {
-                    var val = root.Update(ref vo);
-                    return val;
+                    return root.Update(ref vo);
                 }
                 finally {
                     _infos.Clear();

@@ -41,8 +41,7 @@ namespace game.ai.personality
 				s_input.debuging = vo.debug;
 				var re = base.Update(s_input, s_output);
 				// Only a Success result yields a task; any other status gives null.
-				var task = re == BehaviorStatus.Success ? s_output.nextTask : null;
-				return task;
+				return re == BehaviorStatus.Success ? s_output.nextTask : null;
 			}
 			finally
 			{

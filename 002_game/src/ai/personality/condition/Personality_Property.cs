@@ -43,8 +43,7 @@ namespace game.ai.personality.condition {
                 return host.nextRandom < 0.5f ? BehaviorStatus.Success : BehaviorStatus.Failure;
             }
             var v = host.propertyCollection.Get(propertyId);
-            var r = v.Compare(value, compare) ? BehaviorStatus.Success : BehaviorStatus.Failure;
-            return r;
+            return v.Compare(value, compare) ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
     }
 }

@@ -27,8 +27,7 @@ namespace game.ai.machine.condition.npc {
             var target = model.targets.Get(TargetType.Current);
             if (target == null) return false;
             var center = aux.birthPoint;
-            var res = range.InRange(target.position, center);
-            return res;
+            return range.InRange(target.position, center);
         }
     }
 }
