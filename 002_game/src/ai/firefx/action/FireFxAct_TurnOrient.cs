@@ -44,7 +44,7 @@ namespace game.ai.firefx.action
             // A random delta within angles is added to the current orientation; a duration of
             // 0.0001 or less applies it instantly.
             var orient = Mathf.Lerp(angles.x, angles.y, host.nextRandom);
-            if (duration <= 0.0001f)
+            if (duration <= FireFxInput.EPSILON)
             {
                 host.orientation += orient;
                 ctx.status = CompStatus.COMPLETE;

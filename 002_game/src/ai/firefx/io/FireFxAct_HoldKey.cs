@@ -45,7 +45,7 @@ namespace game.ai.firefx.io
                 {
                     // A hold shorter than 0.0001 seconds (the input EPSILON) is not recorded in
                     // keyholds.
-                    if (_Context.passTime > 0.0001f)
+                    if (_Context.passTime > FireFxInput.EPSILON)
                     {
                         input.keyholds.Add(slot, (float)_Context.passTime);
                     }
