@@ -84,7 +84,7 @@ namespace game.ai.scenetree
 
             // A near-zero duration or step mode applies the end colour at once instead of
             // tweening.
-            if (duration < 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration < SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 ctx.Stop(color);
             }

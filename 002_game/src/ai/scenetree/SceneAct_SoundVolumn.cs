@@ -34,7 +34,7 @@ namespace game.ai.scenetree
             ctx.source = source;
             // A duration of 0.0001 or less, or Quick mode, sets the target volume at once with no
             // tween.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 ctx.Stop(volumn);
             }

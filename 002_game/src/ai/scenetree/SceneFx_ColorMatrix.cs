@@ -95,7 +95,7 @@ namespace game.ai.scenetree
 
 
             // A near-zero duration or step mode applies the matrix at once.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 ctx.Stop((Vector4) color);
             }

@@ -89,7 +89,7 @@ namespace game.ai.scenetree
 
 
             // A near-zero duration or step mode jumps straight to value.y.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 ctx.Stop(value.y);
             }

@@ -71,7 +71,7 @@ namespace game.ai.scenetree
             ctx.status = CompStatus.RUNING;
             
             // A near-zero duration is treated like Quick mode and applies the end colour at once.
-            if (duration <= 0.0001f ||  input.mode == ProcessMode.Quick) {
+            if (duration <= SceneInput.EPSILON ||  input.mode == ProcessMode.Quick) {
                 ctx.Stop(end);
             }
             else ctx.tween.SetStartValue(start).SetEndValue(end).SetDuration(duration)

@@ -50,7 +50,7 @@ namespace game.ai.scenetree
             context.Cache(first, orient, instant);
             // Durations at or below 0.0001 finish at once, which also keeps a zero-length tween
             // from ever being played.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 context.Stop();
                 return;

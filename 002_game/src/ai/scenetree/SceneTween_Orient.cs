@@ -36,7 +36,7 @@ namespace game.ai.scenetree
             context.Cache(runner, finalOrient, instant);
             context.status = CompStatus.RUNING;
             // Durations at or below 0.0001, or fast mode, apply the final heading at once.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 context.Stop();
                 return;

@@ -56,7 +56,7 @@ namespace game.ai.scenetree
             context.direction = direction;
             // Quick mode or a near-zero duration jumps straight to the end point, and the heading
             // still follows the jump.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 context.Stop(dstPosition);
                 return;

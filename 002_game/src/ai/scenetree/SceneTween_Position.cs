@@ -33,7 +33,7 @@ namespace game.ai.scenetree
             context.dst = delta;
             context.status = CompStatus.RUNING;
             // Quick mode or a near-zero duration places the character at the end point at once.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 context.Stop(delta);
                 return;

@@ -26,7 +26,7 @@ namespace game.ai.scenetree
             context.entity = runner;
             context.status = CompStatus.RUNING;
             // Quick mode or a near-zero duration sets the final scale at once.
-            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 context.Stop(scale);
                 return;

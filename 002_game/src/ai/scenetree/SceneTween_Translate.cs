@@ -50,7 +50,7 @@ namespace game.ai.scenetree
             var mutualSrcPosition = get_position(context.runner, srcOffset);
             var dstPosition = get_position(target, dstOffset);
             context.dst = dstPosition;
-            if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+            if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
             {
                 context.Stop(dstPosition);
                 return;

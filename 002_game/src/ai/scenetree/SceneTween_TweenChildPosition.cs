@@ -55,7 +55,7 @@ namespace game.ai.scenetree
 
                 // Quick mode or a near-zero duration places the part at once; there are no loop
                 // settings, so the tween plays a single pass.
-                if (duration <= 0.0001f || input.mode == ProcessMode.Quick)
+                if (duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
                 {
                     context.Stop(dstPosition);
                 }
