@@ -73,9 +73,9 @@ namespace game.ai.auxliliary
             // 0.
             if (f.id==focus)return;
             focus = f;
-            var f1 = f.entity;
-            long id = f1 != null ? ((IEntity) f1).id : -1L;
-            int type = f1 != null ? (int) ((ISceneObject) f1).entityType : 0;
+            var focusEntity = f.entity;
+            long id = focusEntity != null ? focusEntity.id : -1L;
+            int type = focusEntity != null ? (int) focusEntity.entityType : 0;
             BridgeCallLua.SetFocus(id, type);
         }
 

@@ -72,8 +72,7 @@ namespace game.ai.entity
                 vo = _vo[code];
             }
 
-            var ret = (vo.code == code && vo.action != 0);
-            return ret;
+            return vo.code == code && vo.action != 0;
         }
 
         public bool TryGet(OperationCode opcode, out OperationVO vo)
@@ -270,10 +269,10 @@ namespace game.ai.entity
         {
             unchecked
             {
-                var code1 = code;
-                code1 = (code1 * 397) ^ slot;
-                code1 = (code1 * 397) ^ action;
-                return code1;
+                var hash = code;
+                hash = (hash * 397) ^ slot;
+                hash = (hash * 397) ^ action;
+                return hash;
             }
         }
 

@@ -467,8 +467,8 @@ namespace game.ai.scenetree
             }
             else
             {
-                Vector3 p1;
-                if (!to.TryGetPosition(input.host, out p1))
+                Vector3 toPos;
+                if (!to.TryGetPosition(input.host, out toPos))
                 {
                     GlobalLogger.Error(string.Format("to {0} is not target", to));
                 }
@@ -476,7 +476,7 @@ namespace game.ai.scenetree
                 {
                     // The destination sits at a percent of the way from `from` to `to`. With from
                     // at (0,0,0), to at (10,0,0) and percent 0.3, it is (3,0,0).
-                    var dst = Vector3.Lerp(p, p1, percent);
+                    var dst = Vector3.Lerp(p, toPos, percent);
                     
                     // The camera target is reused between nodes, and only created the first time,
                     // so consecutive tweens continue from one follower.
@@ -502,7 +502,7 @@ namespace game.ai.scenetree
                     ctx.status = pure.database.structure.tree.CompStatus.RUNING;
                     
                     // Near-zero durations skip the tween and jump straight to the destination.
-                    if(duration <= 0.0001f || input.mode == ProcessMode.Quick)
+                    if(duration <= SceneInput.EPSILON || input.mode == ProcessMode.Quick)
                         ctx.Stop(dst);
                     else
                         ctx.tween.SetStartValue(p)
@@ -968,8 +968,7 @@ namespace game.ai.scenetree
         private bool check()
         {
             var v = BridgeCallLua.GetThing(source, sourceId);
-            var r = v.Compare(value, compare);
-            return r;
+            return v.Compare(value, compare);
         }
     }
 
@@ -1059,8 +1058,7 @@ namespace game.ai.scenetree
         {
             if (forHost)
             {
-                var en = SceneCenter.followTarget as IModelEntity;
-                return en;
+                return SceneCenter.followTarget as IModelEntity;
             }
             return input.host;
         }

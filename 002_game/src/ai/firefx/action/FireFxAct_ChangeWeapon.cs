@@ -71,10 +71,10 @@ namespace game.ai.firefx.action
         /// </summary>
         private IEnumerator Pick( Context ctx )
         {
-            var loader = AssetUtils.Load<GameObject>( prefab , (AssetLife)10 );
+            var loader = AssetUtils.Load<GameObject>( prefab , AssetLife.SceneLife );
             while( !loader.isDone ) yield return null;
 
-            var p = loader.asset as GameObject;
+            var p = loader.asset;
 
             if( !p )
             {

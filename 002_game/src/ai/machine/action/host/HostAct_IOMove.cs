@@ -38,7 +38,7 @@ namespace game.ai.machine.action.host
             var controller = input.control;
             // Only entities whose type overlaps clickTargetType become the target. Any other click
             // becomes a ground destination.
-            if (en != null && (((ISceneObject) en).entityType & clickTargetType) != 0)
+            if (en != null && (en.entityType & clickTargetType) != 0)
             {
                 model.targets.Set(TargetType.Current, en);
                 controller.GetParam().SetInt(AIMachineParameter.MOVE_MODE, 4);
@@ -56,7 +56,7 @@ namespace game.ai.machine.action.host
             var col = model.operation;
             if (!col.TryGet(OperationCode.Move, out OperationVO io)) return;
             // Hold marks a press in progress, and moving remembers it from the previous tick.
-            var clicked = ((IOAction) io.io & IOAction.Hold) != 0;
+            var clicked = (io.io & IOAction.Hold) != 0;
             if (clicked)
             {
                 if (!ctx.moving)
@@ -69,7 +69,7 @@ namespace game.ai.machine.action.host
             else if (ctx.moving)
             {
                 // Up arriving after a press is treated as a click.
-                var clickStart = ((IOAction) io.io & IOAction.Up) != 0;
+                var clickStart = (io.io & IOAction.Up) != 0;
                 if (clickStart)
                 {
                     on_click(io, model, input);
@@ -101,7 +101,7 @@ namespace game.ai.machine.action.host
             var ctx = GetContext<Context>(input);
             IModelEntity model = input.GetEntity<IModelEntity>();
             move_next(ctx, model, input);
-            return ((CompStatus) ctx.status).Get();
+            return ctx.status.Get();
         }
     }
 }

@@ -83,7 +83,7 @@ namespace game.ai.machine.action.host
                     // The speed is refreshed each tick so speed changes apply in the middle of a
                     // segment.
                     source.origin = model.speed;
-                    ((ITicker) _runner).Tick(input.now);
+                    _runner.Tick(input.now);
                     if (_runner.Done)
                     {
                         MoveNext(input);
@@ -122,7 +122,7 @@ namespace game.ai.machine.action.host
                     // previous one ends.
                     if (_runner != null)
                     {
-                        ((ITicker) _runner).Tick(input.now);
+                        _runner.Tick(input.now);
                     }
                 }
                 else
@@ -164,11 +164,11 @@ namespace game.ai.machine.action.host
             {
                 source = me.position,
                 destiny = dst,
-                radius = ((IMovable)me).radius,
+                radius = me.radius,
                 loopAdd = me.data.pathFindLoopAdd,
             };
             // ps is read only after the FoundInScene bit is checked.
-            PathFoundResult result = ((IMovable)me).navScene.FindPath(pfc, out NavCppPath[] ps);
+            PathFoundResult result = me.navScene.FindPath(pfc, out NavCppPath[] ps);
             if ((result& PathFoundResult.FoundInScene) == 0 || ps.Length == 0)
             {
                 ctx.status = CompStatus.COMPLETE;
@@ -187,7 +187,7 @@ namespace game.ai.machine.action.host
             {
                 ctx.Tick(input);
             }
-            return ((CompStatus) ctx.status).Get();
+            return ctx.status.Get();
         }
         
     }
