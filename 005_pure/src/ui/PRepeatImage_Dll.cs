@@ -365,7 +365,7 @@ namespace pure.ui
 								clipped.x = uvMin.x + (uvMax.x - uvMin.x) * (xMax - x1) / (x2 - x1);
 								x2 = xMax;
 							}
-							AddQuad(toFill, new Vector2(x1, y1) + (Vector2)pixelAdjustedRect.position, new Vector2(x2, y2) + (Vector2)pixelAdjustedRect.position, color, uvMin, clipped);
+							AddQuad(toFill, new Vector2(x1, y1) + pixelAdjustedRect.position, new Vector2(x2, y2) + pixelAdjustedRect.position, color, uvMin, clipped);
 						}
 					}
 				}
@@ -386,8 +386,8 @@ namespace pure.ui
 							clipped.y = uvMin.y + (float)((uvMax.y - uvMin.y) * (yMax - y1) / (y2 - y1));
 							y2 = yMax;
 						}
-						AddQuad(toFill, new Vector2(0f, y1) + (Vector2)pixelAdjustedRect.position, new Vector2(xMin, y2) + (Vector2)pixelAdjustedRect.position, color, new Vector2(outerUV.x, uvMin.y), new Vector2(uvMin.x, clipped.y));
-						AddQuad(toFill, new Vector2(xMax, y1) + (Vector2)pixelAdjustedRect.position, new Vector2(pixelAdjustedRect.width, y2) + (Vector2)pixelAdjustedRect.position, color, new Vector2(uvMax.x, uvMin.y), new Vector2(outerUV.z, clipped.y));
+						AddQuad(toFill, new Vector2(0f, y1) + pixelAdjustedRect.position, new Vector2(xMin, y2) + pixelAdjustedRect.position, color, new Vector2(outerUV.x, uvMin.y), new Vector2(uvMin.x, clipped.y));
+						AddQuad(toFill, new Vector2(xMax, y1) + pixelAdjustedRect.position, new Vector2(pixelAdjustedRect.width, y2) + pixelAdjustedRect.position, color, new Vector2(uvMax.x, uvMin.y), new Vector2(outerUV.z, clipped.y));
 					}
 					clipped = uvMax;
 					for (int col = 0; col < nTilesW; col++)
@@ -404,14 +404,14 @@ namespace pure.ui
 							clipped.x = uvMin.x + (float)((uvMax.x - uvMin.x) * (xMax - x1) / (x2 - x1));
 							x2 = xMax;
 						}
-						AddQuad(toFill, new Vector2(x1, 0f) + (Vector2)pixelAdjustedRect.position, new Vector2(x2, yMin) + (Vector2)pixelAdjustedRect.position, color, new Vector2(uvMin.x, outerUV.y), new Vector2(clipped.x, uvMin.y));
-						AddQuad(toFill, new Vector2(x1, yMax) + (Vector2)pixelAdjustedRect.position, new Vector2(x2, pixelAdjustedRect.height) + (Vector2)pixelAdjustedRect.position, color, new Vector2(uvMin.x, uvMax.y), new Vector2(clipped.x, outerUV.w));
+						AddQuad(toFill, new Vector2(x1, 0f) + pixelAdjustedRect.position, new Vector2(x2, yMin) + pixelAdjustedRect.position, color, new Vector2(uvMin.x, outerUV.y), new Vector2(clipped.x, uvMin.y));
+						AddQuad(toFill, new Vector2(x1, yMax) + pixelAdjustedRect.position, new Vector2(x2, pixelAdjustedRect.height) + pixelAdjustedRect.position, color, new Vector2(uvMin.x, uvMax.y), new Vector2(clipped.x, outerUV.w));
 					}
 					// The four corners are drawn once, unscaled apart from the fitting above.
-					AddQuad(toFill, new Vector2(0f, 0f) + (Vector2)pixelAdjustedRect.position, new Vector2(xMin, yMin) + (Vector2)pixelAdjustedRect.position, color, new Vector2(outerUV.x, outerUV.y), new Vector2(uvMin.x, uvMin.y));
-					AddQuad(toFill, new Vector2(xMax, 0f) + (Vector2)pixelAdjustedRect.position, new Vector2(pixelAdjustedRect.width, yMin) + (Vector2)pixelAdjustedRect.position, color, new Vector2(uvMax.x, outerUV.y), new Vector2(outerUV.z, uvMin.y));
-					AddQuad(toFill, new Vector2(0f, yMax) + (Vector2)pixelAdjustedRect.position, new Vector2(xMin, pixelAdjustedRect.height) + (Vector2)pixelAdjustedRect.position, color, new Vector2(outerUV.x, uvMax.y), new Vector2(uvMin.x, outerUV.w));
-					AddQuad(toFill, new Vector2(xMax, yMax) + (Vector2)pixelAdjustedRect.position, new Vector2(pixelAdjustedRect.width, pixelAdjustedRect.height) + (Vector2)pixelAdjustedRect.position, color, new Vector2(uvMax.x, uvMax.y), new Vector2(outerUV.z, outerUV.w));
+					AddQuad(toFill, new Vector2(0f, 0f) + pixelAdjustedRect.position, new Vector2(xMin, yMin) + pixelAdjustedRect.position, color, new Vector2(outerUV.x, outerUV.y), new Vector2(uvMin.x, uvMin.y));
+					AddQuad(toFill, new Vector2(xMax, 0f) + pixelAdjustedRect.position, new Vector2(pixelAdjustedRect.width, yMin) + pixelAdjustedRect.position, color, new Vector2(uvMax.x, outerUV.y), new Vector2(outerUV.z, uvMin.y));
+					AddQuad(toFill, new Vector2(0f, yMax) + pixelAdjustedRect.position, new Vector2(xMin, pixelAdjustedRect.height) + pixelAdjustedRect.position, color, new Vector2(outerUV.x, uvMax.y), new Vector2(uvMin.x, outerUV.w));
+					AddQuad(toFill, new Vector2(xMax, yMax) + pixelAdjustedRect.position, new Vector2(pixelAdjustedRect.width, pixelAdjustedRect.height) + pixelAdjustedRect.position, color, new Vector2(uvMax.x, uvMax.y), new Vector2(outerUV.z, outerUV.w));
 					return;
 				}
 				return;
@@ -427,7 +427,7 @@ namespace pure.ui
 			{
 				uvScale.x = 1f;
 			}
-			AddQuad(toFill, new Vector2(xMin, yMin) + (Vector2)pixelAdjustedRect.position, new Vector2(xMax, yMax) + (Vector2)pixelAdjustedRect.position, color, Vector2.Scale(uvMin, uvScale), Vector2.Scale(uvMax, uvScale));
+			AddQuad(toFill, new Vector2(xMin, yMin) + pixelAdjustedRect.position, new Vector2(xMax, yMax) + pixelAdjustedRect.position, color, Vector2.Scale(uvMin, uvScale), Vector2.Scale(uvMax, uvScale));
 		}
 
 		/// <summary>
