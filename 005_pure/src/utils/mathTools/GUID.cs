@@ -208,7 +208,7 @@ using System.Collections;
         {
             long hashcode = 0;
             for (int i = 0; i < str.Length; i++)
-                hashcode = (hashcode * 31) + (char)str[i];
+                hashcode = (hashcode * 31) + str[i];
             return hashcode;
         }
 
@@ -223,7 +223,7 @@ using System.Collections;
             // from the 64-bit version.
             int hashcode = 0;
             for (int i = 0; i < str.Length; i++)
-                hashcode = (hashcode * 31) + (char)str[i];
+                hashcode = (hashcode * 31) + str[i];
             return hashcode;
         }
  
@@ -240,7 +240,7 @@ using System.Collections;
             foreach (var s in list)
             {
                 for (int i = 0; i < s.Length; i++)
-                    hashcode = (hashcode * 31) + (char)s[i];
+                    hashcode = (hashcode * 31) + s[i];
             }
             return hashcode;
         }
