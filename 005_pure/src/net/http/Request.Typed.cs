@@ -59,8 +59,7 @@ namespace pure.net.http
         {
             if(storage == null)
             {
-                var r = new MemoryLoader_Http(this);
-                return r;
+                return new MemoryLoader_Http(this);
             }
             return storage.GetLoader(this);
         }
