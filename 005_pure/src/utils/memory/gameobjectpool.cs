@@ -57,10 +57,10 @@ namespace pure.utils.memory
             var bybank = bank[mode];
 
             using (var temp = new RecycleListVO<GameObject>())
-            using (var temp2 = new RecycleListVO<GameObjectPool>())
+            using (var invalidTemp = new RecycleListVO<GameObjectPool>())
             {
                 var tempList = temp.list;
-                var invalidPool = temp2.list;
+                var invalidPool = invalidTemp.list;
                 foreach (var pair in bybank)
                 {
                     if (pair.Value.prefab)
@@ -105,8 +105,7 @@ namespace pure.utils.memory
                     bybank.Add(prefab.name, pool);
                 }
 
-                var go = pool.Get();
-                return go;
+                return pool.Get();
             }
 
             return null;
@@ -227,8 +226,8 @@ namespace pure.utils.memory
             Dictionary<string, GameObjectPool> bybank;
             if (bank.TryGetValue(mode, out bybank))
             {
-                foreach (var kp in bybank.Values)
-                    kp.clear();
+                foreach (var pool in bybank.Values)
+                    pool.clear();
                 bybank.Clear();
             }
         }
@@ -242,18 +241,18 @@ namespace pure.utils.memory
             if (!bank.TryGetValue(mode, out bybank))
                 return;
 
-            var keyToRemove = new List<GameObjectPool>();
-            foreach (var kp in bybank.Values)
+            var poolsToRemove = new List<GameObjectPool>();
+            foreach (var pool in bybank.Values)
             {
-                if (!kp.prefab)
+                if (!pool.prefab)
                 {
-                    keyToRemove.Add(kp);
+                    poolsToRemove.Add(pool);
                 }
             }
 
-            for (int i = 0; i < keyToRemove.Count; i++)
+            for (int i = 0; i < poolsToRemove.Count; i++)
             {
-                var pool = keyToRemove[i];
+                var pool = poolsToRemove[i];
                 bybank.Remove(pool._name);
                 pool.clear();
             }
