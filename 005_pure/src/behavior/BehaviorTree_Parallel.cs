@@ -26,9 +26,9 @@ namespace pure.behavior
             var context = GetContext<DefaultComponentContext>(input);
 
             bool hasRunning = false;
-            // Despite its name this flag stays true only if no enabled child succeeded or is
+            // This flag stays true only if no enabled child succeeded or is
             // running.
-            bool successAll = true;
+            bool noneSucceeded = true;
             for (int i = 0, n = numChildren; i < n; i++)
             {
                 BehaviorTree<T1, T2> bt = GetChildAt(i);
@@ -46,7 +46,7 @@ namespace pure.behavior
                 if (bs == CompStatus.COMPLETE)
                 {
                     // An earlier success counts toward the group's success.
-                    successAll = false;
+                    noneSucceeded = false;
                     continue;
                 }
                 var result = bt.Update(input, output);
@@ -55,13 +55,13 @@ namespace pure.behavior
                     case BehaviorStatus.Success:
                         {
                             bt.Stop(input, output);
-                            successAll = false;
+                            noneSucceeded = false;
                             break;
                         }
                     case BehaviorStatus.Running:
                         {
                             hasRunning = true;
-                            successAll = false;
+                            noneSucceeded = false;
                             break;
                         }
                     case BehaviorStatus.Failure:
@@ -82,7 +82,7 @@ namespace pure.behavior
             {
                 st = BehaviorStatus.Running;
             }
-            else if (successAll)
+            else if (noneSucceeded)
             {
                 context.status = CompStatus.FAILURE;
                 st = BehaviorStatus.Failure;

@@ -90,11 +90,11 @@ namespace pure.ui
 			if(this.graphic != null)
 			{
 				// An animation that leaves the graphic visible is taken as on.
-				var dif = !Mathf.Approximately(this.graphic.canvasRenderer.GetColor().a, 0.0f);
-				if(this._isOn != dif)
+				var visible = !Mathf.Approximately(this.graphic.canvasRenderer.GetColor().a, 0.0f);
+				if(this._isOn != visible)
 				{
-					this._isOn = dif;
-					Set(!dif, true);
+					this._isOn = visible;
+					Set(!visible, true);
 				}
 			}
 			base.OnDidApplyAnimationProperties();

@@ -432,16 +432,16 @@ namespace pure.net.http
             }
             web.ContentType = $"application/x-www-form-urlencoded";
             StringBuilder str = new StringBuilder();
-            // "first" really marks whether a field was written already, so '&' goes only between
+            // wroteField marks whether a field was written already, so '&' goes only between
             // fields.
-            bool first = false;
+            bool wroteField = false;
             foreach (KeyValuePair<string, JsonNode> kv in obj)
             {
-                if (first)
+                if (wroteField)
                 {
                     str.Append("&");
                 }
-                first = true;
+                wroteField = true;
 
                 string val = (string)kv.Value;
                 str.AppendFormat("{0}={1}", Uri.EscapeDataString(kv.Key), Uri.EscapeDataString(val));
