@@ -15,7 +15,7 @@ namespace pure.ui
         public Texture mainTexture => _page == null ? null : _page.texture;
         public Texture associatedAlphaSplitTexture => _page == null ? null : _page.associatedAlphaSplitTexture;
 
-        private bool agv;
+        private bool _disposed;
         private int _referenceCount;
         private ThisAtlas _altas;
         private readonly Sprite _source;
@@ -28,7 +28,7 @@ namespace pure.ui
         public Vector4 padding => _padding;
         public Vector4 border => _border;
         public bool done { get; private set; }
-        private bool disposed { set { agv = value; } }
+        private bool disposed { set { _disposed = value; } }
         private DynamicAtlasPage _page;
         public int id => _id;
         internal bool active => _referenceCount > 0;

@@ -17,9 +17,9 @@ namespace pure.net.oss
     {
         public   bool  error { get; private set; }
         public   bool  fatal { get { return false; } }
-        public long byteLoaded { get { return aks; } }
+        public long byteLoaded { get { return _byteLoaded; } }
         /// <summary>
-        /// Starts at 1 and is never updated, so progress reads 0 of 1 until aks is set.
+        /// Starts at 1 and is never updated, so progress reads 0 of 1 until _byteLoaded is set.
         /// </summary>
         public   long  byteTotal  { get;           set; }
         public   byte[] data { get; private set; }
@@ -38,7 +38,7 @@ namespace pure.net.oss
             }
         }
 
-        private long aks;
+        private long _byteLoaded;
         
         private bool _cancel;
         private bool _done;
@@ -100,10 +100,10 @@ namespace pure.net.oss
                     }
                     data = new byte[ns.Length];
                     ns.Seek(0, SeekOrigin.Begin);
-                    int size2 = ns.Read(data, 0, data.Length);
-                    if (size2 != ns.Length)
+                    int readSize = ns.Read(data, 0, data.Length);
+                    if (readSize != ns.Length)
                     {
-                        throw new Exception($"mem want:{ns.Length}, get:{size2}");
+                        throw new Exception($"mem want:{ns.Length}, get:{readSize}");
                     }
 
                     ns.Dispose();
