@@ -17,18 +17,18 @@ namespace pure.stateMachine.machine
             {
                 var names = lr.list;
                 var retVal = new Dictionary<string, CpxController>();
-                IByteReader b1 = new ByteReader(bytes);
-                var nm = b1.ReadChild();
+                IByteReader reader = new ByteReader(bytes);
+                var nm = reader.ReadChild();
                 while (nm.ByteAvailable())
                     names.Add(nm.ReadString());
-                var b2 = b1.ReadChild();
-                while (b2.ByteAvailable())
+                var blocks = reader.ReadChild();
+                while (blocks.ByteAvailable())
                 {
-                    var b3 = b2.ReadChild();
+                    var block = blocks.ReadChild();
                     var cpx = new CpxController();
                     try
                     {
-                        cpx.ReadByte(b3, names);
+                        cpx.ReadByte(block, names);
                     }
                     catch (Exception e)
                     {
@@ -52,13 +52,13 @@ namespace pure.stateMachine.machine
             using (RecycleListVO<string> lr = default(RecycleListVO<string>))
             {
                 var names = lr.list;
-                IByteReader b1 = new ByteReader(bytes);
-                var nm = b1.ReadChild();
+                IByteReader reader = new ByteReader(bytes);
+                var nm = reader.ReadChild();
                 while (nm.ByteAvailable())
                     names.Add(nm.ReadString());
-                var b2 = b1.ReadChild();
+                var block = reader.ReadChild();
                 var cpx = new CpxController();
-                cpx.ReadByte(b2, names);
+                cpx.ReadByte(block, names);
                 return cpx;
             }
         }

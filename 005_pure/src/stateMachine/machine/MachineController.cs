@@ -73,11 +73,11 @@ namespace pure.stateMachine.machine
                 var p = new CpxParameter();
                 p.ReadByte(child.ReadChild(), stringpool, id);
                 var key  = p.uuid;
-                var key2 = p.nameHash;
+                var nameKey = p.nameHash;
                 // HashMap.Add is given every key, so two parameters with the same uuid or the same
                 // name hash go through Add twice with one key.
                 this._param_id_indexer.Add(key, p);
-                this._param_name_indexer.Add(key2, p);
+                this._param_name_indexer.Add(nameKey, p);
                 parameters[i] = p;
             }
 

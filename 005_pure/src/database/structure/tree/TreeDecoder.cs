@@ -28,19 +28,19 @@ namespace pure.database.structure.tree
                 {
                     // The buffer holds exactly two child blocks in this order: first the string
                     // pool, then the canvases.
-                    var ba1 = myBa.ReadChild();
-                    var ba2 = myBa.ReadChild();
+                    var baStrings = myBa.ReadChild();
+                    var baCanvases = myBa.ReadChild();
 
-                    while (ba1.byteAvailable > 0)
+                    while (baStrings.byteAvailable > 0)
                     {
                         // Strings are appended in read order; later string reads refer to entries
                         // of this pool.
-                        stringPool.Add(ba1.ReadString());
+                        stringPool.Add(baStrings.ReadString());
                     }
 
-                    while (ba2.byteAvailable > 0)
+                    while (baCanvases.byteAvailable > 0)
                     {
-                        var baCanvas = ba2.ReadChild();
+                        var baCanvas = baCanvases.ReadChild();
                         parse_canvas(ref baCanvas, stringPool, file2Tree);
                     }
                 }
@@ -94,15 +94,15 @@ namespace pure.database.structure.tree
         /// </summary>
         private static TreeCore read_node(ref IByteReader ba, IList<string> stringPool, ref int index)
         {
-            var nt = ba.ReadInt();
+            var nodeType = ba.ReadInt();
             // The registered reader consumes the node's own fields before the loop reads the
             // remaining bytes as child blocks.
-            var node = TreeFactory.CreateInstance(nt, ba, stringPool);
+            var node = TreeFactory.CreateInstance(nodeType, ba, stringPool);
             if (node == null)
             {
                 // An unknown node type is dropped along with its whole subtree, since its children
                 // are never read.
-                GlobalLogger.Error($"Tree cell {nt}  no found");
+                GlobalLogger.Error($"Tree cell {nodeType}  no found");
                 return null;
             }
 
@@ -117,9 +117,9 @@ namespace pure.database.structure.tree
                 while (ba.ByteAvailable())
                 {
                     var child = ba.ReadChild();
-                    var cc = read_node(ref child, stringPool, ref index);
-                    if (cc != null)
-                        childs.Add(cc);
+                    var childNode = read_node(ref child, stringPool, ref index);
+                    if (childNode != null)
+                        childs.Add(childNode);
                 }
 
                 node.SetChildren(childs);
