@@ -93,25 +93,25 @@ namespace pure.record
                     {
                         return;
                     }
-                    var int32 = new byte[4096];
+                    var buffer = new byte[4096];
 
                     using (stream)
                     {
                         // Response layout: a 4-byte total size, a 4-byte record count, then for
                         // each record a 29-byte head followed by its content.
-                        readFully(stream, int32, 8); //read total file size
-                        total = BitConverter.ToInt32(int32, 0);
-                        var count = BitConverter.ToInt32(int32, 4);
+                        readFully(stream, buffer, 8); //read total file size
+                        total = BitConverter.ToInt32(buffer, 0);
+                        var count = BitConverter.ToInt32(buffer, 4);
                         loaded += 8;
                         for (var i = 0; i < count; i++)
                         {
                             // Head is a type byte, three longs (account, rec, scene) and an int
                             // content length: 1+8+8+8+4 = 29.
-                            int l = readFully(stream, int32, 29); // read head
+                            int l = readFully(stream, buffer, 29); // read head
                             loaded += l;
                             int flen;
                             RecordVO vo;
-                            fixed (byte* p = int32)
+                            fixed (byte* p = buffer)
                             {
                                 var reader = new UnsafeByteReader(p, 0, 29);
                                 var type = (RecType)reader.ReadByte();
@@ -138,11 +138,11 @@ namespace pure.record
                                 // is used up.
                                 while (flen > 0)
                                 {
-                                    l = stream.Read(int32, 0, Math.Min(flen, int32.Length));
+                                    l = stream.Read(buffer, 0, Math.Min(flen, buffer.Length));
                                     if (l <= 0) throw new EndOfStreamException();
                                     flen -= l;
                                     loaded += l;
-                                    os.Write(int32, 0, l);
+                                    os.Write(buffer, 0, l);
                                 }
                             }
                         }

@@ -290,8 +290,8 @@ namespace pure.record
         {
             this.disposed = true;
             // Folder name is the account id in hex, matching the folder in fileURI.
-            var dir2 = string.Format("{0}{1:X}",FileTools.persistentSavePath,id);
-            if(Directory.Exists(dir2))Directory.Delete(dir2, true);
+            var dir = string.Format("{0}{1:X}",FileTools.persistentSavePath,id);
+            if(Directory.Exists(dir))Directory.Delete(dir, true);
             dbase.GetSheet(RecType.Record).ForEach<RecVO_Record>(delete_records);
         }
 

@@ -463,9 +463,9 @@ namespace pure.scene
         static IEnumerator do_update()
         {
             yield return null;
-            using (var var = new RecycleListVO<Texture2D>())
+            using (var vo = new RecycleListVO<Texture2D>())
             {
-                var list = var.list;
+                var list = vo.list;
                 try
                 {
                     // Lightmaps from every loaded instance are merged in first-seen order with

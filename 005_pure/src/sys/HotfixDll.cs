@@ -73,13 +73,13 @@ namespace pure.sys
 
                 // Assemblies load in the given order; an assembly that refers to another should
                 // come after it.
-                Assembly ly = Assembly.Load(buffer);
-                if (ly == null)
+                Assembly loaded = Assembly.Load(buffer);
+                if (loaded == null)
                 {
                     throw new Exception(string.Format("Assembly [{0}] from buffer fail", assembly));
                 }
 
-                hotAssemblies.Add(ly);
+                hotAssemblies.Add(loaded);
             }
         }
 

@@ -153,15 +153,15 @@ namespace pure.ticker
             if (config && config.logicFrameRate < 30)
             {
                 // 游戏不是按照帧模式来的
-                var _ = (int) ((time - s_logic_time)/s_interval);
-                if (_ <= 0)
+                var steps = (int) ((time - s_logic_time)/s_interval);
+                if (steps <= 0)
                 {
                     return;
                 }
 
                 // Several elapsed intervals still produce only one frameCount increment and one
                 // callback.
-                s_logic_time += s_interval*_;
+                s_logic_time += s_interval*steps;
             }
             else
             {
