@@ -720,17 +720,17 @@ namespace pure.ui
         private static void calc_position(NumberField_Dll field, out float startx, out float scale, out Rect rect,
             out Vector2 pivot)
         {
-            var a = field._font;
+            var font = field._font;
             rect = field.rectTransform.rect;
             startx = 0;
             // The same fit-to-height scale that column.FillMesh uses. Margin x is the top margin
             // and y is the bottom margin.
-            scale = (rect.height - field._margin.x - field._margin.y) / a.fontHeight;
+            scale = (rect.height - field._margin.x - field._margin.y) / font.fontHeight;
 
             var renderCount = field.renderCount;
             // Total width of the drawn glyph cells plus the gaps between them, used to align the
             // text within the rect.
-            var width = renderCount * a.size.x * scale + (renderCount - 1) * field._letterSpace;
+            var width = renderCount * font.size.x * scale + (renderCount - 1) * field._letterSpace;
             switch (field._alignment)
             {
                 case TextAlignment.Left:

@@ -59,7 +59,7 @@ namespace pure.utils.polygen
             if (tc == 1)
                 return tris[0];
 
-            var los = new float[tc];
+            var thresholds = new float[tc];
             var sum = 0f;
 
             for (int i = 0; i < tc; i++)
@@ -71,19 +71,19 @@ namespace pure.utils.polygen
 
                 var ca = Vector3.Cross(b - a, c - a);
                 var mag = ca.magnitude;
-                // los becomes a running total, e.g. weights 2, 6 give 2, 8; after dividing by 8
+                // thresholds becomes a running total, e.g. weights 2, 6 give 2, 8; after dividing by 8
                 // the thresholds are 0.25 and 1.
-                los[i] = mag + sum;
+                thresholds[i] = mag + sum;
                 sum += mag;
             }
 
             // With no Random given, Unity's global Random is used, so results are not reproducible
             // from a seed.
             var pos = rand != null ? (float) rand.NextDouble() : Random.value;
-            for (int i = 0; i < los.Length; i++)
+            for (int i = 0; i < thresholds.Length; i++)
             {
-                los[i] /= sum;
-                if (pos < los[i])
+                thresholds[i] /= sum;
+                if (pos < thresholds[i])
                 {
                     return tris[i];
                 }
@@ -372,7 +372,7 @@ namespace pure.utils.polygen
             Vector2 point = corners.OrderBy(a => a.x).ToList()[0]; //获取起始点
 
             Vector2 orient = Vector2.zero;
-            var point1 = point;
+            var start = point;
             var init = new Vector2(0, 1);
             var temp = Vector2.zero;
             openList.Add(point);
@@ -410,7 +410,7 @@ namespace pure.utils.polygen
                 init.y = orient.y - point.y;
                 point = orient;
                 orient = Vector2.zero; //方向归零
-            } while (point != point1);
+            } while (point != start);
 
             return openList;
         }

@@ -73,7 +73,7 @@ namespace pure.utils.tween
 
             // Captures the current tweenComplete; calling OnComplete after Chain overwrites this
             // node and the chained tween no longer plays.
-            var rttt = new ChainNode()
+            var node = new ChainNode()
             {
                 tween = tween,
                 action = initFunc,
@@ -83,7 +83,7 @@ namespace pure.utils.tween
 
             // Wraps the existing complete callback instead of replacing it, so earlier handlers
             // still run before the chained tween starts.
-            tweenComplete = rttt.Create;
+            tweenComplete = node.Create;
             // Returns the chained tween, not this one, so further calls configure the next link.
             return tween;
         }
