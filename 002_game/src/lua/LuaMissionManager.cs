@@ -74,7 +74,7 @@ namespace game.lua
 				yield return null;
 			}
 
-			GameObject o = GameObject.Instantiate (loader.asset) as GameObject;
+			GameObject o = GameObject.Instantiate (loader.asset);
 			ui.Layer ly = get_layer ();
 			mono.mono.SoloAudioListner_Dll.UnLockSound ();
 

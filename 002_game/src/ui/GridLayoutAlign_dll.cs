@@ -139,7 +139,7 @@ namespace game.ui
         {
             if (!nested)
             {
-                calc_content_size(this, ((IDataList) pane).length, ref output);
+                calc_content_size(this, pane.length, ref output);
                 return;
             }
             update_nest();

@@ -46,8 +46,8 @@ namespace game.ui
         private void CalcRowFirst(ISelectableItem item)
         {
             // m is the cell count in the last partial row; 0 when rows are full.
-            var m = ((IDataList) pane).length % size;
-            var row = Mathf.CeilToInt(((IDataList) pane).length / (float) size);
+            var m = pane.length % size;
+            var row = Mathf.CeilToInt(pane.length / (float) size);
             // c is the row count in this item's column: columns left of m have one extra row.
             var c = (m == 0 || item.column < m) ? row : row - 1;
             // mm is the cell count in this item's row: a partial last row has m, others size.

@@ -92,7 +92,7 @@ namespace game.ui
                 {
                     var item = arr[i];
                     if(item.name != n) continue;
-                    var actin = this._item.itemAction as IItemAction;
+                    var actin = this._item.itemAction;
                     // Dispatch goes through the item's IItemAction rather than calling Lua
                     // directly.
                     actin.OnClosureClick(this._item, this._item.data, item.call);

@@ -54,7 +54,7 @@ namespace game.ui {
 				_children = GetComponentsInChildren<IMapControl>();
 			}
 			if(!_image) {
-				_image = GetComponentInChildren(typeof(IImage)) as Component;
+				_image = GetComponentInChildren(typeof(IImage));
 			}
 			if(SceneCenter.camCtrl != null && SceneCenter.followTarget != null) {
 				set_control(SceneCenter.camCtrl);

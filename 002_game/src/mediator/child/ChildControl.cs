@@ -64,7 +64,7 @@ namespace game.mediator.child
         /// </summary>
         public int GetTransformIndex(string childName)
         {
-            RectTransform result = mediator.transform as RectTransform;
+            RectTransform result = mediator.transform;
             // Walks the children ordered before childName from last to first, so the sibling index
             // returned is one past the nearest earlier child already under this transform; e.g. that
             // child at sibling 3 gives 4. Otherwise it takes the sibling index of the nearest later

@@ -285,7 +285,7 @@ namespace game.mono.manager
                 // The followed entity is never disposed, even if it is server controlled.
                 if ((object)iEntity == (object)SceneCenter.followTarget) continue;
                 if (!ce.serverControl) continue;
-                ((IDisposable)ce).Dispose();
+                ce.Dispose();
             }
         }
 

@@ -139,7 +139,7 @@ namespace game.mono.mono
                 var prefab = slot;
                 if (prefab.rdisplay == RenderDisplay.DisplayAnimation)
                 {
-                    set_animator(prefab.bone,(float)prefab.prefab.m3);
+                    set_animator(prefab.bone,prefab.prefab.m3);
                 }else if ((prefab.rdisplay & (RenderDisplay.DisplayBone | RenderDisplay.DisplayAux | RenderDisplay.DisplayMain)) != 0)
                 {
                     // Each slot matches exactly one display kind; the || stops at the first kind

@@ -106,7 +106,7 @@ namespace game.mono.mono
 
             for (int i = 0; i < _paths.Count; i++)
             {
-                var pathp = ((NavCppPath)_paths[i]).paths[0].ToVec3();
+                var pathp = _paths[i].paths[0].ToVec3();
                 var dis = (pathp -p).sqrMagnitude;
                 // The first path is always taken, then replaced only by strictly closer ones, so
                 // ties keep the earlier path.

@@ -202,7 +202,7 @@ namespace game.mono.mono
                 Aux_SceneTreeRunner runner;
                 if (runner_map.TryGetValue(plotId, out runner))
                 {
-                    ((IComplexEntity)runner.entity).Detach(runner);
+                    runner.entity.Detach(runner);
                     runner_map.Remove(plotId);
                 }   
             }

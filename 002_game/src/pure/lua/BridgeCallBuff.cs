@@ -232,7 +232,7 @@ namespace pure.lua
                 vo.target = entityB;
                 // The target position is copied at queue time, so later movement of the target
                 // does not change where the skill lands.
-                vo.position = ((IMovable)entityB).position;
+                vo.position = entityB.position;
             }
             // Unlike PlaySkill, this queues the attack on the entity instead of attaching it as a
             // skill that runs now.

@@ -61,7 +61,7 @@ namespace pure.lua
             while (!loader.isDone) {
                 yield return null;
             }
-            var o = UnityEngine.Object.Instantiate(loader.asset) as UnityEngine.GameObject;
+            var o = UnityEngine.Object.Instantiate(loader.asset);
             var ly = get_layer();
             game.mono.mono.SoloAudioListner_Dll.UnLockSound();
             o.transform.SetParent(ly.transform, false);

@@ -159,7 +159,7 @@ public abstract class NpcInstance_Dll:MonoBehaviour,game.mono.interfaces.IAwaker
 		// Assumes the runtime controller is an RpxCore; the cast throws otherwise.
 		if(machineData){
 			var c=machineData.GetControl();
-			((RpxCore)entity.runtimeController).instanceID=gameObject.GetInstanceID();
+			entity.runtimeController.instanceID=gameObject.GetInstanceID();
 			entity.runtimeController.ChangeSource(c);
 		}
 
