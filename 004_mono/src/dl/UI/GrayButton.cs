@@ -21,7 +21,7 @@ namespace dl.UI
 			m_isNotGray = val;
 			for(int i=0; i<components.Length; i++)
 			{
-				IValueField<bool> valueComponent = components[i] as IValueField<bool>;
+				IValueField<bool> valueComponent = components[i];
 				if(valueComponent != null)
 				{
                     valueComponent.SetValue(val);

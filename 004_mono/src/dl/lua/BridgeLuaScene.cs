@@ -19,7 +19,7 @@ namespace dl.lua
 				return null;
 			// An unknown entity gives null. A found entity must carry an Aux_SceneTreeRunner whose
 			// input is a SceneInput.
-			return (((SceneActRunnerBase)e.GetAttach<Aux_SceneTreeRunner>()).input as SceneInput).plot;
+			return (e.GetAttach<Aux_SceneTreeRunner>().input as SceneInput).plot;
 		}
 	}
 }

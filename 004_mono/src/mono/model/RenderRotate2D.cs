@@ -29,7 +29,7 @@ namespace mono.model
         /// </summary>
         void IEntityWatcher.OnEntityAwake(IModelEntity entity)
         {
-            IComplexEntity complex = (IComplexEntity)entity;
+            IComplexEntity complex = entity;
             if (complex.GetAttach<aux_rotate>() == null)
             {
                 // The parameter name is hashed once here, and later edits to parameter do not
@@ -77,7 +77,7 @@ namespace mono.model
                 float halfStep = step * 0.5f;
                 // The half-step shift centres sector 0 on angle zero. With step 45, orientation 10
                 // gives 32.5/45, so 0; orientation 30 gives 52.5/45, so 1.
-                int dir = (int)(Mathf.Repeat(((IRotatable)_entity).orientation + halfStep, 360f) / step) + _offset;
+                int dir = (int)(Mathf.Repeat(_entity.orientation + halfStep, 360f) / step) + _offset;
                 // Wraps after the offset so the result stays in 0..maxDir-1, for example 7+1
                 // becomes 0.
                 dir = (int)Mathf.Repeat(dir, _max);

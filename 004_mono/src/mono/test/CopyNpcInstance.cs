@@ -33,7 +33,7 @@ namespace mono.test
 
             for(int i = 0; i < count; i++)
             {
-                GameObject go = UnityEngine.Object.Instantiate(npc.gameObject) as GameObject;
+                GameObject go = UnityEngine.Object.Instantiate(npc.gameObject);
                 NpcInstance_Dll item = go.GetComponent<NpcInstance_Dll>();
                 // Each clone gets its own GUID.GenerateInt64 id and runs OnSceneStart before it is
                 // activated.

@@ -11,7 +11,7 @@ namespace mono.test
         
         public void Start()
         {
-            GameObject go           = GameObject.Instantiate( prefab ) as GameObject;
+            GameObject go           = GameObject.Instantiate( prefab );
             go.name                 = prefab.name + "__clone0__";
             
             Renderer render         = go.GetComponentInChildren<Renderer>();
