@@ -67,7 +67,7 @@ namespace game.ai.firefx.hit
 					{
 						list[i].OnHit();
 					}
-					// In Keep mode status stays Running, but this call returns Fail, not Running.
+					// In Keep mode status stays Running and so does the node, to hit again on later ticks.
 					if (mode==Mode.Once)
 					{
 						ctx.status=CompStatus.COMPLETE;
@@ -75,7 +75,7 @@ namespace game.ai.firefx.hit
 					}
 				}
 			}
-			return ctx.status==CompStatus.COMPLETE?BehaviorStatus.Success:BehaviorStatus.Failure;
+			return ctx.status==CompStatus.COMPLETE?BehaviorStatus.Success:BehaviorStatus.Running;
 		}
 		
 		
