@@ -39,8 +39,9 @@ namespace game.ai.firefx.action
         }
 
         /// <summary>
-        /// Fails when no bone name is set or the host has no bone of that name. Otherwise it starts
-        /// a coroutine that loads the prefab and assigns it to that bone container.
+        /// Fails when no bone name is set, the host has no bone of that name, or the prefab is not set
+        /// or not registered. Otherwise it starts a coroutine that loads the prefab and assigns it to
+        /// that bone container.
         /// </summary>
         protected override void OnStart( FireFxInput input , FireFxOutput output )
         {
@@ -57,6 +58,7 @@ namespace game.ai.firefx.action
                 if( string.IsNullOrEmpty( prefab ) || !AssetUtils.Contains<GameObject>( prefab ) )
                 {
                     ctx.status = CompStatus.FAILURE;
+                    return;
                 }
 
                 ctx.itor = Pick( ctx );
@@ -94,7 +96,8 @@ namespace game.ai.firefx.action
         }
 
         /// <summary>
-        /// Keeps running while the coroutine has more steps, then reports Success.
+        /// Keeps running while the coroutine has more steps, then reports Success, or Failure when the
+        /// coroutine failed.
         /// </summary>
         protected override BehaviorStatus OnUpdate( FireFxInput input , FireFxOutput output )
         {
@@ -108,6 +111,7 @@ namespace game.ai.firefx.action
             else
             {
                 ctx.itor = null;
+                if( ctx.status == CompStatus.FAILURE ) return BehaviorStatus.Failure;
                 ctx.status = CompStatus.COMPLETE;
                 return BehaviorStatus.Success;
             }
