@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Reflection;
 using mono.ui.elements;
 using pure.ui;
 using UnityEngine;
@@ -52,6 +54,26 @@ namespace tests.pure
             for (var i = 0; i < 4; i++) PlayerLoopStandIn.Step();
             go.SetActive(false);
             Assert.Equal(100, field.value);
+        }
+
+        // a pixel-disperse image made twice as wide spreads its cells over the new width
+        [Fact]
+        public void PixelDisperImageFollowsAResize()
+        {
+            PlayerLoopStandIn.Reset();
+            var canvas = new GameObject("canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            var go = new GameObject("image", typeof(RectTransform));
+            go.transform.SetParent(canvas.transform, false);
+            var rt = (RectTransform)go.transform;
+            rt.sizeDelta = new Vector2(100, 100);
+            var image = go.AddComponent<PixelDisperImage>();
+            image.preserveAspect = false;
+            image.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero, 100, 0, SpriteMeshType.Tight, Vector4.zero);
+            PlayerLoopStandIn.Step();
+            rt.sizeDelta = new Vector2(200, 100);
+            PlayerLoopStandIn.Step();
+            var mesh = (Mesh)typeof(Graphic).GetProperty("workerMesh", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Equal(100f, mesh.vertices.Max(v => v.x));
         }
     }
 }

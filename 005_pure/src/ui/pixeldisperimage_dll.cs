@@ -33,8 +33,8 @@ namespace pure.ui
         private Material _material;
 
         /// <summary>
-        /// The mesh is rebuilt only while this is set, and only sprite, preserveAspect and Awake
-        /// set it. Other vertex-dirty causes reuse the cached lists.
+        /// The mesh is rebuilt only while this is set; Awake and every vertex-dirty mark set it
+        /// (sprite, preserveAspect, a resize, SetVerticesDirty after a pixels change).
         /// </summary>
         private bool _dirty;
 
@@ -106,6 +106,12 @@ namespace pure.ui
             // The shader reads uv1, so the canvas must pass extra texture channels. This setting
             // applies to the whole canvas.
             canvas.additionalShaderChannels = AdditionalCanvasShaderChannels.TexCoord1 | AdditionalCanvasShaderChannels.TexCoord2;
+        }
+
+        public override void SetVerticesDirty()
+        {
+            _dirty = true;
+            base.SetVerticesDirty();
         }
 
         protected override void UpdateGeometry()
