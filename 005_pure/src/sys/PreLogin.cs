@@ -136,8 +136,6 @@ namespace pure.sys
                              return;
                          }
 
-                         System.Threading.Interlocked.Increment(ref _done);
-
                          if (loader.errno != 0)
                          {
                              error = true;
@@ -148,6 +146,9 @@ namespace pure.sys
                          {
                              a.storge = AssetStorge.Persist;
                          }
+
+                         // Counted last, so the coroutine that polls _done sees this file's error.
+                         System.Threading.Interlocked.Increment(ref _done);
                      }
                 );
             loader.Load();
