@@ -25,6 +25,33 @@ namespace tests.gameai
     [Collection("UnityPlayerLoop")]
     public class AIMachineTests
     {
+        class ActTree : TreeSource<SceneActRoot>
+        {
+            public override SceneActRoot GetControl() => new SceneActRoot();
+        }
+
+        class ThinkTree : TreeSource<PersonalityRoot>
+        {
+            internal PersonalityRoot root;
+            public override PersonalityRoot GetControl() => root;
+        }
+
+        class AttackTask : NpcTask
+        {
+            public override ActionMode type => ActionMode.Attack;
+        }
+
+        class Decide : PersonalityBase
+        {
+            protected override void OnStart(PersonalityInput input, PersonalityOutput output) { }
+
+            protected override BehaviorStatus OnUpdate(PersonalityInput input, PersonalityOutput output)
+            {
+                output.nextTask = new AttackTask();
+                return BehaviorStatus.Success;
+            }
+        }
+
         // The only idle one around is a player, who turns the alarm down where it stands: the call
         // ends at once instead of chasing nobody.
         [Fact]
@@ -53,6 +80,25 @@ namespace tests.gameai
                 EntityManager.Remove(npc);
                 EntityManager.Remove(player);
             }
+        }
+
+        // An alarm taken: the (empty) Accept tree plays, then the task the think chose is carried out.
+        [Fact]
+        public void Received_message_runs_the_task_after_the_accept_tree()
+        {
+            PlayerLoopStandIn.Reset();
+            var npc = new NativeEntity { mode = ActionMode.ReceiveAlarm };
+            var go = new GameObject("npc");
+            var think = go.AddComponent<ThinkTree>();
+            think.root = new PersonalityRoot();
+            think.root.SetChildren(new TreeCore[] { new Decide { hierarchyId = 1 } });
+            npc.thinkCollection.Set(new[] { new SourceThink { mode = ThinkPhase.ReceiveAlarm, source = think } });
+            npc.actionCollection.Set(new[] { new SourceScene { mode = ActionType.ReceiveAlarm, phase = ActionPhase.Accept, source = go.AddComponent<ActTree>() } });
+            var act = new AIAct_ReceiveMessage { think = ThinkPhase.ReceiveAlarm, action = ActionType.ReceiveAlarm };
+            var input = new CpxInput { entity = npc, workData = new BtWorkData(1), now = 1 };
+
+            Assert.Equal(BehaviorStatus.Success, act.Update(input, new CpxOutput()));
+            Assert.Equal(ActionMode.Attack, npc.mode);
         }
     }
 }

@@ -124,8 +124,8 @@ namespace game.ai.machine
 
                     private void run_task()
                     {
-                        // The task or Idle mode is applied only when no result tree was played.
-                        // After a played result tree, movenext only sets Success.
+                        // The task or Idle mode is applied once no result tree is playing: at
+                        // once when none was played, or from movenext when the played one ends.
                         if (status == CompStatus.COMPLETE)
                         {
                             if (_nextTask != null)
@@ -151,6 +151,7 @@ namespace game.ai.machine
                         else
                         {
                             status = CompStatus.COMPLETE;
+                            run_task();
                         }
                     }
 
