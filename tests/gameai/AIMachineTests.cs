@@ -52,6 +52,23 @@ namespace tests.gameai
             }
         }
 
+        class Source : IAttackSource
+        {
+            public object fxlist => new string[0];
+            public float minRange => 0;
+            public float maxRange => 1;
+            public float animSpeed => 1;
+            public float fireRangeMul => 1;
+            public int canBreak(IAttackSource other) => 0;
+            public int locateMode => 0;
+            public string locatePrefab => "";
+            public long skillId => 1;
+            public int typeSkillId => 1;
+            public int fireMode => 0;
+            public float getBuffProperty(int type) => 0;
+            public void setStyle(int type, string style) { }
+        }
+
         // The only idle one around is a player, who turns the alarm down where it stands: the call
         // ends at once instead of chasing nobody.
         [Fact]
@@ -99,6 +116,29 @@ namespace tests.gameai
 
             Assert.Equal(BehaviorStatus.Success, act.Update(input, new CpxOutput()));
             Assert.Equal(ActionMode.Attack, npc.mode);
+        }
+
+        // An attack is under way and the interval runs out on a frame without fire; a press just
+        // after goes on to look its skill up.
+        [Fact]
+        public void Attack_input_pressed_after_the_interval_reaches_the_skill_lookup()
+        {
+            PlayerLoopStandIn.Reset();
+            LuaManager.Init();
+            LuaManager.luaState.AddLoader((ref string path) => path == "skill_bridge"
+                ? Encoding.UTF8.GetBytes("local b = { asked = 0 } function b.tryGetSkillByIO(io) b.asked = b.asked + 1 end return b")
+                : null);
+            var host = new NativeEntity();
+            host.attackCollection.Force(new AttackVO(new Source(), true));
+            host.attackCollection.TryGet(out _);
+            var act = new HostAct_IOAttack { mode = HostAct_IOAttack.Mode.TryAsNoSkill, interval = 1 };
+            var input = new CpxInput { entity = host, workData = new BtWorkData(1), now = 10 };
+            act.Update(input, new CpxOutput());
+
+            host.operation.Set(OperationCode.Fire, new OperationVO { opcode = OperationCode.Fire, io = IOAction.Down, slot = 1 });
+            input.now = 10.5;
+            act.Update(input, new CpxOutput());
+            Assert.Equal(1, LuaManager.Require<LuaTable>("skill_bridge").Get<int>("asked"));
         }
     }
 }

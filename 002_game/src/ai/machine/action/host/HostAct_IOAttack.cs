@@ -98,14 +98,14 @@ namespace game.ai.machine.action.host
         
         /// <summary>
         /// The interval applies only while an attack is current or a ready one is queued. With
-        /// nothing pending, a pick goes through at once and resets the timer.
+        /// nothing pending, a pick goes through at once. The timer restarts only when pick queues
+        /// an attack.
         /// </summary>
         private bool check_interval(Context ctx, IModelEntity model, double now)
         {
             if (!is_attack_empty(model) && now - ctx.time < interval) {
                 return false;
             }
-            ctx.time = now;
             return true;
         }
 
@@ -177,6 +177,7 @@ namespace game.ai.machine.action.host
             atc.slot = ioa.slot;
             // 填充到技能队列
             model.attackCollection.Add(atc);
+            ctx.time = now;
             var aux = model.data as Aux_Host;
             aux?.EnterAttacking();
             if (mode == Mode.StopAsSkillGet) {
