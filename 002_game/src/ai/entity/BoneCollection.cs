@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using pure.database.structure;
 using pure.scene.asset;
+using pure.utils.mathTools;
 using UnityEngine;
 
 namespace game.ai.entity {
@@ -32,8 +33,8 @@ namespace game.ai.entity {
 
         public Slot GetSlot(string bone) {
             // Null or empty names map to key 0, which GetSlot treats as main. Lookups compare
-            // string.GetHashCode with nameHash, so both must come from the same hash.
-            int key = string.IsNullOrEmpty(bone) ? 0 : bone.GetHashCode();
+            // GUID.GetHashCode with nameHash, so both must come from the same hash.
+            int key = string.IsNullOrEmpty(bone) ? 0 : GUID.GetHashCode(bone);
             return GetSlot(key);
         }
 
@@ -44,7 +45,7 @@ namespace game.ai.entity {
         }
 
         public FbxBone_Dll Select(string bone) {
-            int key = string.IsNullOrEmpty(bone) ? 0 : bone.GetHashCode();
+            int key = string.IsNullOrEmpty(bone) ? 0 : GUID.GetHashCode(bone);
             return Select(key);
         }
 
