@@ -31,8 +31,8 @@ namespace game.ai.scenetree
         public TargetObject[] excludeList;
 
         /// <summary>
-        /// The count is checked again on every tick until it matches. Both branches keep the node
-        /// Running, so untilSuccess has no effect.
+        /// The count is checked again on every tick until it matches; without it one mismatch fails
+        /// the node.
         /// </summary>
         public bool untilSuccess;
 
@@ -74,7 +74,7 @@ namespace game.ai.scenetree
                 }
                 else if(!untilSuccess)
                 {
-                    context.status = CompStatus.RUNING;
+                    context.status = CompStatus.FAILURE;
                 }
             }
 
