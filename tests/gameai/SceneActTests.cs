@@ -1,3 +1,4 @@
+using game.ai.entity;
 using game.ai.scenetree;
 using pure.behavior;
 using pure.utils.enumeration;
@@ -20,6 +21,16 @@ namespace tests.gameai
             var act = new SceneAct_CountOnNavLayer { hierarchyId = 0, layer = 3, compare = ValueCompareType.Equal,
                 count = 1, excludeList = new TargetObject[0] };
             Assert.Equal(BehaviorStatus.Failure, act.Update(input(), new SceneOutput()));
+        }
+
+        [Fact]
+        public void Dissolve_in_quick_mode_leaves_the_host_at_the_target_visibility()
+        {
+            var host = new NativeEntity { visible = true };
+            var run = input(ProcessMode.Quick);
+            run.host = host;
+            Assert.Equal(BehaviorStatus.Success, new SceneAct_Dissovle { hierarchyId = 0, duration = 1 }.Update(run, new SceneOutput()));
+            Assert.False(host.visible);
         }
     }
 }

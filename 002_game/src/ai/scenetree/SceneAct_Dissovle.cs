@@ -49,9 +49,10 @@ namespace game.ai.scenetree
         protected override void OnStart(SceneInput input, SceneOutput output)
         {
             var ctx= GetContext<Context>(input);
-            // In step mode the effect is skipped entirely and visibility is left untouched.
+            // In step mode the effect is skipped and the host takes the target visibility at once.
             if (input.mode == ProcessMode.Quick)
             {
+                if (input.host != null) input.host.visible = show;
                 ctx.status = CompStatus.COMPLETE;
                 return;
             }
