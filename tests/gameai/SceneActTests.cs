@@ -1,7 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using game.ai.entity;
 using game.ai.scenetree;
+using mono.scene;
 using pure.behavior;
+using pure.scene;
 using pure.utils.enumeration;
+using pure.utils.memory;
+using pure.utils.polygen;
+using pure.utils.tween;
+using UnityEngine;
 using Xunit;
 
 namespace tests.gameai
@@ -31,6 +40,44 @@ namespace tests.gameai
             run.host = host;
             Assert.Equal(BehaviorStatus.Success, new SceneAct_Dissovle { hierarchyId = 0, duration = 1 }.Update(run, new SceneOutput()));
             Assert.False(host.visible);
+        }
+
+        // A scene's id collection holding a path along +x from the origin under id 1, as a scene
+        // prefab holds it.
+        static InstanceIDCollection scene_path(params float[] xs)
+        {
+            PlayerLoopStandIn.Reset();
+            var go = new GameObject("scene");
+            var path = go.AddComponent<PathWayPoint>();
+            path.paths = new List<Vertex>();
+            foreach (var x in xs) path.paths.Add(new Vertex { x = x });
+            var pair = typeof(InstanceIdCollection_Dll).GetNestedType("InstancePair", BindingFlags.NonPublic);
+            var list = Array.CreateInstance(pair, 1);
+            var one = Activator.CreateInstance(pair);
+            pair.GetField("id").SetValue(one, 1);
+            pair.GetField("obj").SetValue(one, path);
+            list.SetValue(one, 0);
+            var ids = go.AddComponent<InstanceIDCollection>();
+            typeof(InstanceIdCollection_Dll).GetField("_list", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ids, list);
+            return ids;
+        }
+
+        [Fact]
+        public void Looping_path_stays_running_while_it_waits_for_the_next_leg()
+        {
+            var ids = scene_path(0, 1);
+            var act = new SceneAct_Path { hierarchyId = 0, path = 1, speed = 10, wrapMode = TweenWrapMode.Loop, loops = 2, interval = 1 };
+            var run = input();
+            run.host = new NativeEntity();
+            var seen = new List<BehaviorStatus>();
+            for (int i = 0; i <= 20; i++)
+            {
+                run.now = i * 0.1;
+                seen.Add(act.Update(run, new SceneOutput()));
+            }
+            GameObjectUtils.Remove(ids);
+            Assert.DoesNotContain(BehaviorStatus.Failure, seen);
+            Assert.Equal(BehaviorStatus.Success, seen[seen.Count - 1]);
         }
     }
 }

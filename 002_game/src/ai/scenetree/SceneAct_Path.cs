@@ -198,8 +198,8 @@ namespace game.ai.scenetree
                 
             }
 
-            // Only COMPLETE maps to Success; FAILURE and WAIT map to Failure.
-            return ctx.status == CompStatus.RUNING ? BehaviorStatus.Running : 
+            // Only COMPLETE maps to Success and FAILURE to Failure; WAIT between legs stays Running.
+            return ctx.status == CompStatus.RUNING || ctx.status == CompStatus.WAIT ? BehaviorStatus.Running : 
                 ctx.status == CompStatus.COMPLETE ? BehaviorStatus.Success : BehaviorStatus.Failure;
         }
 
