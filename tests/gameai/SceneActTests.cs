@@ -79,5 +79,14 @@ namespace tests.gameai
             Assert.DoesNotContain(BehaviorStatus.Failure, seen);
             Assert.Equal(BehaviorStatus.Success, seen[seen.Count - 1]);
         }
+
+        [Fact]
+        public void Speak_panel_that_cannot_be_opened_ends_the_act()
+        {
+            var run = input();
+            run.host = new NativeEntity();
+            var act = new SceneAct_SpeakPanel { hierarchyId = 0, panel = "NoSuchSpeakPanel" };
+            Assert.Equal(BehaviorStatus.Success, act.Update(run, new SceneOutput()));
+        }
     }
 }

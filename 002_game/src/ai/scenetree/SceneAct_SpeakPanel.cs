@@ -5,7 +5,8 @@ using pure.database.structure.tree;
 namespace game.ai.scenetree
 {
     /// <summary>
-    /// Opens a panel for the host and keeps returning Running until that panel is no longer active.
+    /// Opens a panel for the host and keeps returning Running until that panel has shown and is no
+    /// longer active.
     /// </summary>
     public sealed class SceneAct_SpeakPanel : SceneActBase
     {
@@ -18,16 +19,15 @@ namespace game.ai.scenetree
             ctx.med = PanelManager.Open(panel, input.host.id, null);
             if (ctx.med != null)
             {
-                // opened stays false if the panel is not active right after Open. In that case
-                // OnUpdate returns Running on every tick and never completes.
+                // opened stays false while the panel is still loading after Open; OnUpdate sets it
+                // once the panel shows.
                 ctx.opened = ctx.med.active;
                 ctx.status = CompStatus.RUNING;
 
             }
             else
             {
-                // If Open returns null, the status is set to COMPLETE, but OnUpdate returns Running
-                // while opened is false.
+                // If Open returns null, the status is set to COMPLETE and OnUpdate succeeds at once.
                 ctx.status = CompStatus.COMPLETE;
             }
         }
@@ -37,6 +37,9 @@ namespace game.ai.scenetree
             var ctx = GetContext<Context>(input);
             if (!ctx.opened)
             {
+                // A panel that could not be opened or failed to load ends the act.
+                if (ctx.med == null || ctx.med.error) return BehaviorStatus.Success;
+                ctx.opened = ctx.med.active;
                 return BehaviorStatus.Running;
             }
             if (ctx.med != null && ctx.med.active)
