@@ -119,6 +119,8 @@ namespace dl.UI
             }
 
             _fx.SetActive(true);
+            // A pooled instance may come back frozen by an earlier time limit.
+            _sg.timeScale = 1f;
             // Removing first keeps a reused pooled instance from calling the handler twice.
             _sg.AnimationState.Complete -= animationCompelete;
             _sg.AnimationState.Complete += animationCompelete;

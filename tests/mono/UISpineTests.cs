@@ -1,0 +1,43 @@
+// A UI Spine animation (dl.UI.UISpine) played from the pool: a loop stopped by its duration and
+// given back, then played again on the same pooled instance.
+using dl.UI;
+using pure.utils.memory;
+using Spine.Unity;
+using UnityEngine;
+using Xunit;
+
+namespace tests.mono
+{
+    [Collection("UnityPlayerLoop")]
+    public class UISpineTests
+    {
+        [Fact]
+        public void A_loop_ended_by_its_duration_plays_again_on_the_reused_instance()
+        {
+            PlayerLoopStandIn.Reset();
+            GameObjectPool.ClearPool(LifeMode.LongLife);
+            var prefab = new GameObject("spine_fx", typeof(SkeletonGraphic));
+            prefab.SetActive(false);
+            var go = new GameObject("spine", typeof(RectTransform));
+            var spine = go.AddComponent<UISpine>();
+            spine.prefab = prefab;
+            spine.animName = "idle";
+            spine.isLoop = true;
+            spine.duration = 0.1f;
+            spine.disableOnComplete = true;
+
+            spine.Play();
+            var sg = go.GetComponentInChildren<SkeletonGraphic>();
+            for (var i = 0; i < 10; i++) PlayerLoopStandIn.Step();
+            Assert.False(go.activeSelf);
+
+            go.SetActive(true);
+            spine.Play();
+            Assert.Same(sg, go.GetComponentInChildren<SkeletonGraphic>());
+            var loops = 0;
+            sg.AnimationState.Complete += _ => loops++;
+            PlayerLoopStandIn.Step();
+            Assert.Equal(1, loops);
+        }
+    }
+}
