@@ -170,6 +170,9 @@ namespace dl.sequence.entity
                 inst = go.GetComponent<NpcInstance_Dll>();
             }
 
+            // Turned on first: a scene instance or a reused pooled object comes back inactive, and
+            // the component lookups below skip inactive objects.
+            GameObjectUtils.SetActive(model, true);
             _animator = model.GetComponentInChildren<SeqAnimator_Dll>();
             if (last && _animator)
             {
@@ -190,7 +193,6 @@ namespace dl.sequence.entity
                 _meshr.visible = true;
             }
 
-            GameObjectUtils.SetActive(model, true);
             // The collections are reset so update_shader and update_animator apply everything
             // again to the new model.
             _sc.Reset();
