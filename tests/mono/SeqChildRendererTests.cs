@@ -53,5 +53,26 @@ namespace tests.mono
             show(e, new SeqChildRenderer { name = "body", setting = ChildRendererSetting.AnimatorSync }).Tick(0);
             Assert.Equal(2f, body.speed);
         }
+
+        [Fact]
+        public void The_follow_frame_part_shows_the_frame_the_main_frame_part_shares()
+        {
+            PlayerLoopStandIn.Reset();
+            var e = new CharacterEntity();
+            var main = part(e, "body", 921, 10);
+            var follow = part(e, "wing", 922, 1);
+            var ticker = show(e, new SeqChildRenderer { name = "body", frameType = ChildRendererFrameType.MainFrame },
+                new SeqChildRenderer { name = "wing", frameType = ChildRendererFrameType.FollowFrame });
+            for (var i = 0; i < 12; i++)
+            {
+                ticker.Tick(0);
+                PlayerLoopStandIn.Step(0.1f);
+            }
+            // the main part shares its frame on a tick, and the follower shows it on its next update
+            var shared = main.frame;
+            ticker.Tick(0);
+            PlayerLoopStandIn.Step(0.1f);
+            Assert.Equal(shared, follow.frame);
+        }
     }
 }

@@ -117,16 +117,15 @@ namespace dl.sequence.entity
                 _animator.SetMainFrame(-1);
                 return;
             }
-            // A part without MainFrame publishes its frame to the context, and later parts can
-            // follow it.
-            if ((frameType & ChildRendererFrameType.MainFrame) == 0)
+            // A MainFrame part publishes its frame to the context, and later parts can follow it.
+            if ((frameType & ChildRendererFrameType.MainFrame) != 0)
             {
                 ctx.frame = _animator.frame;
                 return;
             }
 
-            // A MainFrame part follows the context frame unless FollowFrame is also set.
-            if ((frameType & ChildRendererFrameType.FollowFrame) == 0)
+            // A FollowFrame part follows the context frame; a part with neither flag keeps its own.
+            if ((frameType & ChildRendererFrameType.FollowFrame) != 0)
             {
                 _animator.SetMainFrame(ctx.frame);
             }
