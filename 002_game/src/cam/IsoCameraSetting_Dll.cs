@@ -102,13 +102,17 @@ namespace game.cam
             int mask = _camera.cullingMask;
             // Removes the ignored layers from the culling mask and keeps every other layer as it
             // was.
-            mask &= ~this.data.ignoreLayers;
+            if (this.data) mask &= ~this.data.ignoreLayers;
             _camera.cullingMask = mask;
 
 
             //摄像机初始大小
             this.rawOrthsize = _camera.orthographicSize;
             _currentSize = _camera.orthographicSize;
+
+            // Without a data asset there is no height or distance to place the camera by, nor a
+            // type to publish.
+            if (!this.data) return;
 
             //刷新
             this.move_camera_to(Vector3.zero, true);
