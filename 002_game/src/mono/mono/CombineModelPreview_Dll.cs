@@ -186,8 +186,8 @@ namespace game.mono.mono
         {
             // Calling again with the current index neither restarts nor stops the skill.
             if (index == _currentIndex)return;
-            _currentIndex = index;
             remove_action();
+            _currentIndex = index;
             // An index out of range leaves no current skill, which stops playback.
             _current = index>=0 && index<_skills.Length?_skills[index]:null;
             play_action();
