@@ -148,7 +148,10 @@ namespace game.ui
 
             PrefabLoader loader = new PrefabLoader();
             var e = loader.Load(_prefab, AssetLife.SceneLife);
+            // Dirty until the load returns, so a disable that cancels it lets OnEnable restart it.
+            _isDirty = true;
             while (e.MoveNext()) yield return null;
+            _isDirty = false;
             if (!loader.prefab)
             {
                 error(_entity, _prefab);
@@ -172,8 +175,8 @@ namespace game.ui
 
         protected override void OnDisable()
         {
-            // Stopping here cancels any load in progress. Because _isDirty was already cleared,
-            // re-enabling does not restart it unless the prefab changes.
+            // Stopping here cancels any load in progress; load_process keeps _isDirty set while it
+            // waits, so re-enabling restarts it.
             StopAllCoroutines();
         }
 
