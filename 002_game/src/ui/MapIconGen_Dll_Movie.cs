@@ -99,9 +99,9 @@ namespace game.ui
 
             public override bool UpdateNow(double now, IModelEntity host)
             {
-                // A shown quest marker keeps the icon visible even while its module is closed;
-                // only the base image hides then.
-                var vis = (_index >= 0 || moduleOpen) && is_visible(host);
+                // A quest marker keeps the icon visible even while its module is closed; only the
+                // base image hides then.
+                var vis = (entity.missionSymbol >= 0 || moduleOpen) && is_visible(host);
                 active = vis;
                 if (vis)
                 {
