@@ -93,7 +93,7 @@ namespace game.ui
         
         private IEnumerator play_fx()
         {
-            _fx = GameObjectPool.Get(prefab,LifeMode.SceneLife);
+            var fx = _fx = GameObjectPool.Get(prefab,LifeMode.SceneLife);
             _fx.transform.SetParent(_container,false);
             _fx.transform.localPosition = Vector3.zero;
             _fx.SetActive(true); 
@@ -112,8 +112,8 @@ namespace game.ui
                 yield return null;
             }
 
-            GameObjectPool.Back(_fx);
-            _fx = null;
+            GameObjectPool.Back(fx);
+            if (_fx == fx) _fx = null;
 
             playing = false;
 
