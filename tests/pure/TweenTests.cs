@@ -1,4 +1,5 @@
 using pure.utils.tween;
+using UnityEngine;
 using Xunit;
 
 namespace tests.pure
@@ -30,6 +31,42 @@ namespace tests.pure
 			tw.Stop();
 			Assert.False(wait.MoveNext());
 			tw.Release();
+		}
+
+		// Plays a TweenData's tween for one second and returns the value read at the half and at the end,
+		// rounded to three places.
+		static float[] PlayForOneSecond(TweenData data, System.Func<float> read)
+		{
+			var tw = data.GetTween();
+			Assert.NotNull(tw);
+			tw.SetSelfTick(true);
+			var clock = new TweenManager();
+			clock.Tick(100);
+			tw.Play();
+			tw.Update();
+			clock.Tick(100.5);
+			tw.Update();
+			var half = (float)System.Math.Round(read(), 3);
+			clock.Tick(101.5);
+			tw.Update();
+			return new[] { half, (float)System.Math.Round(read(), 3) };
+		}
+
+		// A TweenData left at restoreAsComplete false moves its target to the end and keeps it there;
+		// with restoreAsComplete set the start value comes back on completion.
+		[Fact]
+		public void DataTweenAnimatesAndRestoresOnlyWhenAsked()
+		{
+			var go = new GameObject("tweened", typeof(CanvasGroup));
+			var group = go.GetComponent<CanvasGroup>();
+			var rotate = new TweenData { parameter = TweenParamater.RotateZ, vector = new Vector3(0, 0, 90), duration = 1, transform = go.transform };
+			Assert.Equal(new[] { 45f, 90f }, PlayForOneSecond(rotate, () => go.transform.eulerAngles.z));
+			var move = new TweenData { parameter = TweenParamater.X, vector = new Vector3(4, 0, 0), duration = 1, transform = go.transform };
+			Assert.Equal(new[] { 2f, 4f }, PlayForOneSecond(move, () => go.transform.position.x));
+			var fade = new TweenData { parameter = TweenParamater.Alpha, value = 0.5f, duration = 1, canvasGroup = group };
+			Assert.Equal(new[] { 0.75f, 0.5f }, PlayForOneSecond(fade, () => group.alpha));
+			fade = new TweenData { parameter = TweenParamater.Alpha, value = 0f, duration = 1, canvasGroup = group, restoreAsComplete = true };
+			Assert.Equal(new[] { 0.25f, 0.5f }, PlayForOneSecond(fade, () => group.alpha));
 		}
 	}
 }

@@ -139,7 +139,7 @@ namespace pure.utils.tween {
             }
         }
         void OnPositionComplete(TweenCore t) {
-            if(!transform) return;
+            if(!transform || !restoreAsComplete) return;
             var rectTransform = transform as RectTransform;
             if(rectTransform && (UnityEngine.Object)rectTransform != null) {
                 rectTransform.anchoredPosition = _cacheVector;
@@ -189,7 +189,7 @@ namespace pure.utils.tween {
         }
 
         private TweenCore get_rotate() {
-            if(!transform || !restoreAsComplete)return null;
+            if(!transform)return null;
             TweenLite<Vector3> tween = TweenLite<Vector3>.Obtain();
             Vector3 rotation = useLocal ? transform.localEulerAngles : transform.eulerAngles;
             if(mode == TweenTargetMode.Type1_From) {
@@ -260,12 +260,12 @@ namespace pure.utils.tween {
             return tween;
         }
         private void on_alpha_update(float a) {
-            if(canvasGroup && restoreAsComplete) {
+            if(canvasGroup) {
                 canvasGroup.alpha = a;
             }
         }
         private void on_alpha_complete(TweenCore t) {
-            if(canvasGroup) {
+            if(canvasGroup && restoreAsComplete) {
                 canvasGroup.alpha = _cacheFloat;
             }
         }
