@@ -3,6 +3,7 @@ using System.Reflection;
 using mono.ui.elements;
 using pure.ui;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -26,6 +27,23 @@ namespace tests.pure
             group.AddListener(n => changes++);
             first.isOn = true;
             Assert.Equal(1, changes);
+        }
+
+        // a group switched off and on again while its toggles stay enabled still takes their clicks
+        [Fact]
+        public void ToggleGroupReenabledKeepsItsToggles()
+        {
+            PlayerLoopStandIn.Reset();
+            var group = new GameObject("group", typeof(RectTransform)).AddComponent<ToggleGroup>();
+            var first = new GameObject("first", typeof(RectTransform)).AddComponent<PToggle>();
+            var second = new GameObject("second", typeof(RectTransform)).AddComponent<PToggle>();
+            first.group = group;
+            second.group = group;
+            group.enabled = false;
+            group.enabled = true;
+            second.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
+            Assert.True(second.isOn);
+            Assert.False(first.isOn);
         }
 
         // a coloured text that fits its rect is shown whole, not cut to "a..."

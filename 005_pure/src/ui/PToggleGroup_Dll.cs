@@ -159,9 +159,9 @@ namespace pure.ui
 
 		protected override void OnDisable()
 		{
-			// Toggles re-register from their own OnEnable, so the list is rebuilt when the group
-			// comes back.
-			_toggles.Clear();
+			// Only toggles that are disabled too drop out; they re-register from their own OnEnable.
+			// Toggles that stay enabled never re-register, so they are kept.
+			_toggles.RemoveAll(x => !x.IsActive());
 		}
 
 		string IUIElement.name
