@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Reflection;
 using mono.ui.controls;
 using mono.ui.elements;
 using mono.ui.hud;
+using pure.assetdb;
 using pure.ui;
 using pure.utils.memory;
 using UnityEngine;
@@ -84,6 +86,43 @@ namespace tests.pure
             combo.rowCount = 5;
             PlayerLoopStandIn.Step();
             Assert.Equal(100f, combo.GetComponentInChildren<PDropdown>().template.sizeDelta.x);
+        }
+
+        class ImageItem : ILabelData, IImageData
+        {
+            public string GetLabel() => "Sword";
+            public string GetImage() => "Assets/Res/Icon/sword.png";
+        }
+
+        // an item with a label and an image keeps its label and shows the catalogue's sprite
+        [Fact]
+        public void ComboboxItemKeepsLabelAndShowsImage()
+        {
+            reset();
+            var db = new AssetDB();
+            var asset = new Asset_Sprite { file = "Assets/Res/Icon/sword.png" };
+            db.Add(AssetType.Sprite, asset);
+            db.MakeCurrent();
+            // the stand-in bundles hold no sprites, so the catalogue entry is given its loaded sprite
+            var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero, 100, 0, SpriteMeshType.Tight, Vector4.zero);
+            typeof(UnityAsset<Sprite>).GetProperty("nativeAsset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(asset, sprite);
+            var prefab = new GameObject("combo", typeof(RectTransform));
+            var dropdown = prefab.AddComponent<PDropdown>();
+            var template = (RectTransform)new GameObject("template", typeof(RectTransform)).transform;
+            template.SetParent(prefab.transform, false);
+            var content = new GameObject("content", typeof(RectTransform));
+            content.transform.SetParent(template, false);
+            var item = new GameObject("item", typeof(RectTransform));
+            item.transform.SetParent(content.transform, false);
+            item.AddComponent(typeof(PDropDown_Dll).Assembly.GetType("pure.ui.PDropDownItem"));
+            dropdown.template = template;
+            var combo = make<UICombobox>(prefab);
+            combo.datas = new object[] { new ImageItem() };
+            combo.gameObject.SetActive(true);
+            PlayerLoopStandIn.Step();
+            var option = combo.GetComponentInChildren<PDropdown>().options[0];
+            Assert.Equal("Sword", option.text);
+            Assert.Same(sprite, option.image);
         }
 
         // a stored range above the prefab slider's value: binding keeps the stored value

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using pure.assetdb;
 using pure.utils.task;
 using System;
 using XLua;
@@ -159,10 +160,9 @@ namespace pure.ui
 					option.text = (d as ILabelData).GetLabel ();
 				}
 
-				// When an item implements both ILabelData and IImageData, the image value replaces
-				// the label, because this check runs second.
+				// The image value names the sprite asset, read from the catalogue; the label stays.
 				if (d is IImageData) {
-					option.text = (d as IImageData).GetImage ();
+					option.image = AssetUtils.Read<Sprite> ((d as IImageData).GetImage ());
 				}
 
 				list.Add (option);
