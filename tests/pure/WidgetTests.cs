@@ -93,5 +93,19 @@ namespace tests.pure
             var mesh = (Mesh)typeof(Graphic).GetProperty("workerMesh", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             Assert.Equal(100f, mesh.vertices.Max(v => v.x));
         }
+
+        // a pixel-disperse image of a sprite cut from a sheet asks its layout for the sprite's size
+        [Fact]
+        public void PixelDisperImageLayoutSizeIsItsSprite()
+        {
+            PlayerLoopStandIn.Reset();
+            var canvas = new GameObject("canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            var go = new GameObject("image", typeof(RectTransform));
+            go.transform.SetParent(canvas.transform, false);
+            var image = go.AddComponent<PixelDisperImage>();
+            image.sprite = Sprite.Create(new Texture2D(256, 256), new Rect(64, 0, 48, 32), Vector2.zero, 100, 0, SpriteMeshType.Tight, Vector4.zero);
+            Assert.Equal(48f, LayoutUtility.GetPreferredWidth((RectTransform)go.transform));
+            Assert.Equal(32f, LayoutUtility.GetPreferredHeight((RectTransform)go.transform));
+        }
     }
 }

@@ -316,7 +316,7 @@ namespace pure.ui
                 }
 
                 // Example: a sprite at 200 pixels per unit on a canvas at 100 gives 2, so the
-                // preferred size is half the texture size.
+                // preferred size is half the sprite size.
                 return spritePixelsPerUnit / referencePixelsPerUnit;
             }
         }
@@ -355,7 +355,7 @@ namespace pure.ui
                     return 0;
                 }
 
-                return sprite.texture.width / pixelsPerUnit;
+                return sprite.rect.width / pixelsPerUnit;
             }
         }
 
@@ -378,7 +378,7 @@ namespace pure.ui
                     return 0;
                 }
 
-                return sprite.texture.height / pixelsPerUnit;
+                return sprite.rect.height / pixelsPerUnit;
             }
         }
 
