@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -39,6 +41,33 @@ namespace tests.pure
 				Thread.Sleep(10);
 
 			Assert.Equal("a=1&b=x%26y%3Dz", req.asset);
+		}
+
+		[Fact]
+		public void ChunkedAnswerWithoutLengthIsReadWhole()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+			probe.Stop();
+			using var server = new HttpListener();
+			server.Prefixes.Add(url);
+			server.Start();
+			server.GetContextAsync().ContinueWith(t =>
+			{
+				var res = t.Result.Response;
+				res.SendChunked = true;
+				res.OutputStream.Write(Encoding.UTF8.GetBytes("hello "));
+				res.OutputStream.Flush();
+				res.OutputStream.Write(Encoding.UTF8.GetBytes("chunks"));
+				res.Close();
+			});
+			var req = new Req_String { url = url, method = HttpMethod.Get };
+			var run = req.CreateRunner().Start();
+			for (int i = 0; i < 1000 && run.MoveNext(); i++)
+				Thread.Sleep(10);
+
+			Assert.Equal("hello chunks", req.asset);
 		}
 	}
 }

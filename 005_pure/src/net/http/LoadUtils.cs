@@ -461,8 +461,8 @@ namespace pure.net.http
                     {
                         throw new Exception($"Respsonce Stream is null");
                     }
-                    // Content-Length is -1 when absent; then the loop below never runs and the
-                    // length check fails.
+                    // Content-Length is -1 when absent (e.g. chunked); then the body is read until
+                    // the stream ends and its length becomes the total.
                     this.byteTotal    = response.ContentLength;
                     _contentType      = response.ContentType;
                     
@@ -471,9 +471,9 @@ namespace pure.net.http
                     byte[] bytes = new byte[4096];
                     System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
                     MemoryStream ns = new MemoryStream();
-                    // Reading stops at the announced length, so the body must match Content-Length
-                    // exactly.
-                    while (this.byteLoaded < this.byteTotal)
+                    // With a known length, reading stops there, so the body must match
+                    // Content-Length exactly.
+                    while (this.byteTotal < 0 || this.byteLoaded < this.byteTotal)
                     {
                         if (_cancel)
                         {
@@ -496,6 +496,10 @@ namespace pure.net.http
                         }
                         sw.Reset();
                         sw.Start();
+                    }
+                    if (byteTotal < 0)
+                    {
+                        byteTotal = byteLoaded;
                     }
                     if (byteLoaded != byteTotal)
                     {
