@@ -98,8 +98,13 @@ namespace game.ai.firefx.bullet
         }
 
         protected override void OnStop(input.BulletInput input, input.BulletOutput output) {
+            // The fire-fx runner's own stop also reaches this node, without a bullet input; the
+            // chain belongs to the bullet's run only.
+            if (input == null) return;
             var ctx    = GetContext<Context>(input);
             build_go(0, ctx);
+            if (ctx.container) GameObject.Destroy(ctx.container.gameObject);
+            ctx.container = null;
             ctx.status = CompStatus.IDLE;
         }
     }
