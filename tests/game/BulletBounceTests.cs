@@ -72,25 +72,31 @@ namespace tests.game
 			runner.Dispose();
 		}
 
-		// A normal emitter with no start delay and a duration of 0.5 s: it fires its one bullet at
-		// once and then holds the tree for the duration before it ends.
+		// A normal and a line emitter with no start delay and a duration of 0.5 s: each fires its
+		// one bullet at once and then holds the tree for the duration before it ends.
 		[Fact]
-		public void UndelayedNormalEmitterHoldsForItsDuration()
+		public void UndelayedEmittersHoldForTheirDuration()
 		{
 			PlayerLoopStandIn.Reset();
 			LuaManager.Init();
-			var root = new FireFxRoot();
-			root.SetChildren(new TreeCore[] { new BulletEmitter_Normal { hierarchyId = 1, numParticle = 1, maxDistance = 20,
-				duration = 0.5f, startMode = BulletPositionMode.Host, destinyMode = BulletPositionMode.Target } });
-			var host = entity(new Vector3(10, 0, 5));
-			var runner = new Runner(host, root) { targetPos = new Vector3(14, 0, 5) };
-			double t = 1;
-			runner.Tick(t);
-			Assert.Equal(1, runner.bullets);
-			for (int i = 1; i <= 20 && !runner.Done; i++) runner.Tick(t = 1 + i * 0.05);
-			Assert.Equal(1, runner.bullets);
-			Assert.InRange(t, 1.5, 1.6);
-			runner.Dispose();
+			foreach (BulletEmitBase emitter in new BulletEmitBase[] {
+				new BulletEmitter_Normal { hierarchyId = 1, numParticle = 1, maxDistance = 20, duration = 0.5f,
+					startMode = BulletPositionMode.Host, destinyMode = BulletPositionMode.Target },
+				new BulletEmitter_Line { hierarchyId = 1, numParticle = 1, maxDistance = 20, duration = 0.5f,
+					startMode = BulletPositionMode.Host, destinyMode = BulletPositionMode.Target } })
+			{
+				var root = new FireFxRoot();
+				root.SetChildren(new TreeCore[] { emitter });
+				var host = entity(new Vector3(10, 0, 5));
+				var runner = new Runner(host, root) { targetPos = new Vector3(14, 0, 5) };
+				double t = 1;
+				runner.Tick(t);
+				Assert.Equal(1, runner.bullets);
+				for (int i = 1; i <= 20 && !runner.Done; i++) runner.Tick(t = 1 + i * 0.05);
+				Assert.Equal(1, runner.bullets);
+				Assert.InRange(t, 1.5, 1.6);
+				runner.Dispose();
+			}
 		}
 	}
 }

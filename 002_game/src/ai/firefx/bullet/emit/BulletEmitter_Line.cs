@@ -47,7 +47,7 @@ namespace game.ai.firefx.bullet.emit {
       var ctx = GetContext<Context>(input);
       if (time.Equals(0)) {
         do_emit(ctx, input, output);
-        ctx.status = CompStatus.COMPLETE;
+        if (duration.Equals(0)) ctx.status = CompStatus.COMPLETE;
       }
       else {
         ctx.prevTime = input.now;
