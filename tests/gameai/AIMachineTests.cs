@@ -140,5 +140,27 @@ namespace tests.gameai
             act.Update(input, new CpxOutput());
             Assert.Equal(1, LuaManager.Require<LuaTable>("skill_bridge").Get<int>("asked"));
         }
+
+        // The act tree of a call for help plays out and no one idle is in reach: the NPC goes on to
+        // the investigation the call came from.
+        [Fact]
+        public void Call_help_after_its_act_tree_with_no_one_in_reach_goes_on_to_investigate()
+        {
+            PlayerLoopStandIn.Reset();
+            var npc = new NativeEntity { entityType = EntityType.Npc, mode = ActionMode.CallHelp };
+            var aux = npc.Attach(new Aux_Npc());
+            // The task types are internal to game.
+            var tasks = typeof(NpcTask).Assembly;
+            var investigate = (NpcTask)System.Activator.CreateInstance(tasks.GetType("game.ai.personality.task.NpcTask_Investigate"), true);
+            var call = (NpcTask)System.Activator.CreateInstance(tasks.GetType("game.ai.personality.task.NpcTask_CallHelp"), true);
+            call.GetType().GetField("source").SetValue(call, investigate);
+            aux.nextTask = call;
+            npc.actionCollection.Set(new[] { new SourceScene { mode = ActionType.CallHelp, phase = ActionPhase.Normal, source = new GameObject("npc").AddComponent<ActTree>() } });
+            var input = new CpxInput { entity = npc, workData = new BtWorkData(1), now = 1 };
+
+            Assert.Equal(BehaviorStatus.Success, new AIAct_CallHelp().Update(input, new CpxOutput()));
+            Assert.Equal(ActionMode.Investigate, npc.mode);
+            Assert.Same(investigate, aux.nextTask);
+        }
     }
 }

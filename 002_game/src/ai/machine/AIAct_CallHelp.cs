@@ -119,13 +119,14 @@ namespace game.ai.machine
                         ctx.runner = new SceneActRunner_Normal(scene);
                         ctx.runner.SetEntity(model);
                         // The act tree plays before any message is sent. When it completes, the
-                        // help call goes out; if nobody was found, the action ends as Success
-                        // without switching to investigate.
+                        // help call goes out; if nobody was found, the NPC switches to investigate.
                         ctx.runner.completeEvent.AddListener(r =>
                         {
                             remove_tree(ctx);
-                            ctx.status = call_help(ctx, model) ? 
-                                CompStatus.RUNING : CompStatus.COMPLETE;
+                            if (call_help(ctx, model))
+                                ctx.status = CompStatus.RUNING;
+                            else
+                                goto_investigate(ctx, model);
                         });
 
                         ctx.runner.Enter();
