@@ -1,15 +1,18 @@
 using System.Text;
 using game.ai.entity;
+using game.ai.machine;
 using game.ai.machine.action.host;
 using game.ai.machine.action.npc;
 using game.ai.machine.vo;
 using game.ai.personality;
 using game.ai.personality.core;
 using game.ai.personality.task;
+using game.ai.runner;
 using game.ai.scenetree;
 using game.manager;
 using game.mono.ai;
 using game.mono.data;
+using game.physic;
 using pure.behavior;
 using pure.database.structure.tree;
 using pure.lua;
@@ -35,6 +38,8 @@ namespace tests.gameai
             internal PersonalityRoot root;
             public override PersonalityRoot GetControl() => root;
         }
+
+        class Tile : NavTile_Dll { }
 
         class AttackTask : NpcTask
         {
@@ -161,6 +166,40 @@ namespace tests.gameai
             Assert.Equal(BehaviorStatus.Success, new AIAct_CallHelp().Update(input, new CpxOutput()));
             Assert.Equal(ActionMode.Investigate, npc.mode);
             Assert.Same(investigate, aux.nextTask);
+        }
+
+        // A walk along a found path is cut off midway: the segment's runner is let go.
+        [Fact]
+        public void Move_path_stopped_midway_lets_its_segment_runner_go()
+        {
+            PlayerLoopStandIn.Reset();
+            var go = new GameObject("tile");
+            go.SetActive(false);
+            var tile = go.AddComponent<Tile>();
+            tile.layer = 7;
+            tile.storeData = System.BitConverter.GetBytes(NavTile_Dll.MAGIC);
+            go.SetActive(true);
+            try
+            {
+                var host = new NativeEntity();
+                host.navLayer = 7;
+                host.Attach(new Aux_Npc());
+                // The walking runner that the move will take from the pool.
+                var walker = MoveRunner_Path3D.Get();
+                RunnerPool<MoveRunner_Path3D>.Release(walker);
+                var act = new HostAct_MovePath();
+                var input = new CpxInput { entity = host, control = new RpxController(), workData = new BtWorkData(1), now = 1 };
+                input.blackboard.Set(AIMachineParameter.BB_DESTINY, new Vector3(20, 0, 0));
+                Assert.Equal(BehaviorStatus.Running, act.Update(input, new CpxOutput()));
+                Assert.False(walker.Done);
+
+                act.Stop(input, new CpxOutput());
+                Assert.True(walker.Done);
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+            }
         }
     }
 }

@@ -51,9 +51,9 @@ namespace game.ai.machine.action.host
             protected override void Clean()
             {
                 _currentIndex = 0;
+                clear_runner();
                 _runner = null;
                 _path = null;
-                clear_runner();
                 clear_task();
             }
 
