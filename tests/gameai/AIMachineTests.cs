@@ -2,6 +2,7 @@ using System.Text;
 using game.ai.entity;
 using game.ai.machine;
 using game.ai.machine.action.host;
+using game.ai.machine.action.htask;
 using game.ai.machine.action.npc;
 using game.ai.machine.vo;
 using game.ai.personality;
@@ -199,6 +200,64 @@ namespace tests.gameai
             finally
             {
                 Object.DestroyImmediate(go);
+            }
+        }
+
+        static (HostAct_TaskGoPosition act, CpxInput input) go_position(NativeEntity host)
+        {
+            var input = new CpxInput { entity = host, control = new RpxController(), workData = new BtWorkData(1), now = 1 };
+            return (new HostAct_TaskGoPosition(), input);
+        }
+
+        // The host is sent to the point where it already stands: the task is reported done.
+        [Fact]
+        public void Go_position_to_where_the_host_stands_reports_the_task_done()
+        {
+            PlayerLoopStandIn.Reset();
+            HostTaskManager.ClearTask();
+            var host = new NativeEntity();
+            host.MoveTo(new Vector3(3, 0, 4));
+            bool? done = null;
+            HostTaskManager.GotoPosition(new Vector3(3, 0, 4));
+            HostTaskManager.Peek().Callback(ok => done = ok);
+            var (act, input) = go_position(host);
+
+            Assert.Equal(BehaviorStatus.Success, act.Update(input, new CpxOutput()));
+            Assert.True(done);
+            Assert.True(HostTaskManager.IsEmpty());
+        }
+
+        // A go-position task fails on the way: the next task queued behind it is walked to.
+        [Fact]
+        public void Go_position_after_a_failed_task_takes_the_next_one()
+        {
+            PlayerLoopStandIn.Reset();
+            HostTaskManager.ClearTask();
+            try
+            {
+                var host = new NativeEntity();
+                HostTaskManager.GotoPosition(new Vector3(10, 0, 0));
+                var failed = HostTaskManager.Peek();
+                var (act, input) = go_position(host);
+                Assert.Equal(BehaviorStatus.Running, act.Update(input, new CpxOutput()));
+                failed.Abort();
+                Assert.Equal(BehaviorStatus.Success, act.Update(input, new CpxOutput()));
+                act.Stop(input, new CpxOutput());
+                HostTaskManager.GotoPosition(new Vector3(0, 0, 10));
+                var next = HostTaskManager.GetQueue().ToArray()[1];
+                // The machine starts the node again on each of its passes.
+                for (int i = 0; i < 2; i++)
+                {
+                    act.Reset(input, new CpxOutput());
+                    act.Update(input, new CpxOutput());
+                    act.Stop(input, new CpxOutput());
+                }
+                Assert.Same(next, HostTaskManager.Peek());
+                Assert.Equal(CompStatus.RUNING, next.GetStatus());
+            }
+            finally
+            {
+                HostTaskManager.ClearTask();
             }
         }
     }

@@ -50,13 +50,14 @@ namespace game.ai.machine.action.htask
                 return false;
             }
             
-            // Finished tasks are left in the queue here, unlike the entity variant, which removes
-            // them.
-            if (task.GetStatus() == CompStatus.COMPLETE || task.GetStatus() == CompStatus.FAILURE)
+            // Finished tasks left at the head of the queue are removed instead of restarted.
+            if (task.GetStatus() == CompStatus.COMPLETE || task.GetStatus() == CompStatus.FAILURE) {
+                HostTaskManager.Remove(task);
                 return false;
-            // Already within 0.1 units: the task is aborted, not accomplished, and removed.
+            }
+            // Already within 0.1 units: the task is accomplished and removed.
             if ((model.position - pos).magnitude < 0.1f) {
-                task.Abort();
+                task.Accomplish();
                 HostTaskManager.Remove(task);
                 return false;
             }
