@@ -81,6 +81,24 @@ namespace tests.gameai
         }
 
         [Fact]
+        public void Path_with_one_waypoint_fails_and_a_quick_pass_without_a_host_completes()
+        {
+            var ids = scene_path(0);
+            foreach (var mode in new[] { ProcessMode.Normal, ProcessMode.Quick })
+            {
+                var run = input(mode);
+                run.host = new NativeEntity();
+                Assert.Equal(BehaviorStatus.Failure, new SceneAct_Path { hierarchyId = 0, path = 1, speed = 10 }.Update(run, new SceneOutput()));
+            }
+            GameObjectUtils.Remove(ids);
+
+            ids = scene_path(0, 1);
+            var quick = input(ProcessMode.Quick);
+            Assert.Equal(BehaviorStatus.Success, new SceneAct_Path { hierarchyId = 0, path = 1, speed = 10 }.Update(quick, new SceneOutput()));
+            GameObjectUtils.Remove(ids);
+        }
+
+        [Fact]
         public void Speak_panel_that_cannot_be_opened_ends_the_act()
         {
             var run = input();

@@ -98,6 +98,7 @@ namespace game.ai.scenetree
             if (ctx.path.paths.Count < 2) {
                 GlobalLogger.Error($"Path {path} has only one waypoint");
                 ctx.status = CompStatus.FAILURE;
+                return;
             }
 
             ctx.dst = ctx.path.tailPos;
@@ -171,7 +172,8 @@ namespace game.ai.scenetree
         {
             var ctx = GetContext<Context>(input);
 
-            if (input.mode == ProcessMode.Quick) {
+            // A start that ended before a player was taken has nothing to move.
+            if (input.mode == ProcessMode.Quick && ctx.player != null) {
                 quick_stop(ctx);
             }
                         
