@@ -99,6 +99,18 @@ namespace tests.gameai
         }
 
         [Fact]
+        public void Look_at_once_turns_and_finishes_while_forever_keeps_tracking()
+        {
+            var run = input();
+            run.host = new NativeEntity();
+            var self = new TargetObject { mode = TargetMode.Self };
+            Assert.Equal(BehaviorStatus.Success, new SceneAct_LookAt { hierarchyId = 0, targetObj = self, runMode = RunMode.Once }.Update(run, new SceneOutput()));
+            run = input();
+            run.host = new NativeEntity();
+            Assert.Equal(BehaviorStatus.Running, new SceneAct_LookAt { hierarchyId = 0, targetObj = self, runMode = RunMode.Forever }.Update(run, new SceneOutput()));
+        }
+
+        [Fact]
         public void Speak_panel_that_cannot_be_opened_ends_the_act()
         {
             var run = input();

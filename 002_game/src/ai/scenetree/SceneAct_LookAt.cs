@@ -29,9 +29,9 @@ namespace game.ai.scenetree
             }
             else
             {
-                // Once means keep tracking while RUNNING, and it never completes outside quick
-                // mode. Any other mode turns once and finishes.
-                context.status = runMode == RunMode.Once ? CompStatus.RUNING : CompStatus.COMPLETE;
+                // Once turns once and finishes. Forever keeps tracking while RUNNING, and it never
+                // completes outside quick mode.
+                context.status = runMode == RunMode.Once ? CompStatus.COMPLETE : CompStatus.RUNING;
             }
         }
         protected override BehaviorStatus OnUpdate(SceneInput input, SceneOutput output)
