@@ -197,6 +197,7 @@ namespace game.manager
 					s_undermouse = value;
                     if (s_undermouse != null)
 					    s_undermouse.mouseEvent.Invoke(TouchEventType.Over);
+					onUnderMouseChanged.Invoke(s_undermouse);
 				}
 			}
 		}
