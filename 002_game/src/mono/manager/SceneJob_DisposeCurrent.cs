@@ -21,9 +21,10 @@ namespace game.mono.manager
         }
 
         /// <summary>
-        /// The Lua function is cast to a delegate so Lua callers share the Action path.
+        /// The Lua function is cast to a delegate so Lua callers share the Action path; a null
+        /// function gives no callback.
         /// </summary>
-        public SceneJob_DisposeCurrent(LuaFunction call) : this(call.Cast<Action>())
+        public SceneJob_DisposeCurrent(LuaFunction call) : this(call?.Cast<Action>())
         {
         }
 
