@@ -21,8 +21,8 @@ namespace game.asset
         public static AssetLoadMethod loadMethod = AssetLoadMethod.Read;
         
         /// <summary>
-        /// One entry per override controller, keyed by controller name. It tracks each clip state
-        /// and the loads still in progress.
+        /// One entry per override controller, keyed by the controller itself. It tracks each clip
+        /// state and the loads still in progress.
         /// </summary>
         private class RuntimeController
         {
@@ -311,12 +311,12 @@ namespace game.asset
             }
         }
 
-        private static Dictionary<string, RuntimeController> runtimeCache =
-            new Dictionary<string, RuntimeController>();
+        private static Dictionary<AnimatorOverrideController, RuntimeController> runtimeCache =
+            new Dictionary<AnimatorOverrideController, RuntimeController>();
     
         public static AnimationClip GetClip(AnimatorOverrideController ctrl, int name)
         {
-            return runtimeCache.TryGetValue(ctrl.name, out var r) ? r.GetClip(name) : null;
+            return runtimeCache.TryGetValue(ctrl, out var r) ? r.GetClip(name) : null;
         }
 
         public static void Update()
@@ -345,7 +345,7 @@ namespace game.asset
                 
                 for (var i = 0; i < removeList.Count; i++)
                 {
-                    runtimeCache.Remove(removeList[i].name);
+                    runtimeCache.Remove(removeList[i].controller);
                 }
             }
         }
@@ -363,10 +363,10 @@ namespace game.asset
                 return null;
             }
             
-            if (!runtimeCache.TryGetValue(ctrl.name, out var runtime))
+            if (!runtimeCache.TryGetValue(ctrl, out var runtime))
             {
                 runtime = new RuntimeController(ctrl);
-                runtimeCache.Add(runtime.name, runtime);
+                runtimeCache.Add(ctrl, runtime);
             }
             return runtime.Enter(info);
         }
