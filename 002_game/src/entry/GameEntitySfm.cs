@@ -225,10 +225,10 @@ namespace game.entry {
                         }
                     }
                     stream.db.SetStorage(StoragePath.Persist);
-                    // Both writes target AssetDB.cacheFile, so the version buffer written second
-                    // replaces the database just written.
+                    // The database goes to AssetDB.cacheFile and the version beside it, to
+                    // AssetDB.cacheVersionFile.
                     new AssetDBWriter(AssetDB.cacheFile, stream.db).Write();
-                    FileTools.WriteFile(AssetDB.cacheFile, stream.ver.ToBuffer());
+                    FileTools.WriteFile(AssetDB.cacheVersionFile, stream.ver.ToBuffer());
                 } else {
                     // On error the error code is shown and the step ends without changing any
                     // records.
