@@ -1,8 +1,10 @@
 using System.Reflection;
 using game.ai.entity;
+using game.ai.entity.avatar;
 using game.mono.mono;
 using game.ui;
 using mono.scene;
+using pure.utils.mathTools;
 using UnityEngine;
 using Xunit;
 
@@ -43,6 +45,30 @@ namespace tests.game
 			Assert.False(go.activeSelf);
 			Object.DestroyImmediate(go);
 			foreach (var s in skills) Object.DestroyImmediate(s.gameObject);
+		}
+
+		// A built preview given only an animation slot: the value reaches the model's Animator.
+		[Fact]
+		public void AnimationSlotAloneSetsTheAnimatorValue()
+		{
+			PlayerLoopStandIn.Reset();
+			var go = new GameObject("preview");
+			var preview = go.AddComponent<CombineModelPreview>();
+			var fields = BindingFlags.Instance | BindingFlags.NonPublic;
+			var model = new GameObject("model");
+			model.AddComponent<Animator>();
+			((AvatarCombiner)typeof(CombineModelPreview_Dll).GetField("_avatar", fields).GetValue(preview)).ChangeModel(model);
+			for (int i = 0; i < 3; i++) PlayerLoopStandIn.Step();
+			var anim = go.GetComponentInChildren<Animator>();
+			anim.runtimeAnimatorController = new AnimatorOverrideController();
+			var speed = Animator.StringToHash("speed");
+			anim.SetFloat("speed", 0);
+
+			preview.ChangeRenderer(new[] { new RenderSlot { display = (int)RenderDisplay.DisplayAnimation, bone = speed, prefab = new HashCode(0, 0, 0, 3) } });
+			for (int i = 0; i < 3; i++) PlayerLoopStandIn.Step();
+			Assert.Equal(3f, anim.GetFloat("speed"));
+			Object.DestroyImmediate(go);
+			Object.DestroyImmediate(model);
 		}
 	}
 }

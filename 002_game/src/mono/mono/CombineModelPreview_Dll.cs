@@ -220,11 +220,16 @@ namespace game.mono.mono
                 Invalidate(InvalidateType.State,false);
             }
             
-            // Only Combine starts a build; Hidden reaches this point because the step above sets
+            // Combine starts a build; Hidden reaches this point because the step above sets
             // Combine along with it.
             if (IsInvalidate(InvalidateType.Mesh))
             {
                 draw_style();
+            }
+            // Act alone applies the animator values at once, without stopping a build in progress.
+            else if (IsInvalidate(InvalidateType.State))
+            {
+                build_process();
             }
         }
 
