@@ -1,4 +1,5 @@
 using game.ai.entity;
+using game.manager;
 using game.mono.range;
 using game.ui;
 using mono.ui.elements;
@@ -39,6 +40,39 @@ namespace tests.game
 			Object.DestroyImmediate(control.gameObject);
 			Object.DestroyImmediate(gen.gameObject);
 			Object.DestroyImmediate(skin);
+		}
+
+		// A map as high as its viewport (wider than it): centring on the followed target scrolls
+		// across and leaves the height where it is.
+		[Fact]
+		public void MapAsHighAsItsViewCentresOnTheTarget()
+		{
+			PlayerLoopStandIn.Reset();
+			var camera = new GameObject("camera", typeof(Camera));
+			camera.SetActive(false);
+			camera.AddComponent<global::mono.persp.CameraSetting>().data = new global::mono.persp.CameraData();
+			camera.SetActive(true);
+			var hero = new NativeEntity();
+			hero.MoveTo(new Vector3(5, 0, 0));
+			SceneCenter.followTarget = hero;
+			var view = new GameObject("view", typeof(RectTransform));
+			((RectTransform)view.transform).sizeDelta = new Vector2(200, 100);
+			var content = new GameObject("map", typeof(RectTransform)).GetComponent<RectTransform>();
+			content.SetParent(view.transform, false);
+			content.anchorMin = content.anchorMax = content.pivot = new Vector2(0, 1);
+			content.sizeDelta = new Vector2(400, 100);
+			var scroll = view.AddComponent<ScrollView>();
+			scroll.content = content;
+			scroll.viewport = (RectTransform)view.transform;
+			content.gameObject.AddComponent<MapControl>().scroll = scroll;
+
+			PlayerLoopStandIn.Step();
+			Assert.Equal(new Vector2(-100, 0), content.anchoredPosition);
+			SceneCenter.followTarget = null;
+			SceneCenter.camCtrl = null;
+			SceneCenter.mainCamera = null;
+			Object.DestroyImmediate(view);
+			Object.DestroyImmediate(camera);
 		}
 	}
 }

@@ -117,9 +117,10 @@ namespace game.ui {
 
 			var rect = scroll.viewport.rect;
 			var cmpSize = srect.size - rect.size;
-			// When content and viewport are the same size this divides by zero.
-			cmpSize.x              =  pos.x / cmpSize.x;
-			cmpSize.y              =  pos.y / cmpSize.y;
+			// An axis where content and viewport are the same size has nothing to scroll; it
+			// stays at 0.
+			cmpSize.x              =  cmpSize.x != 0 ? pos.x / cmpSize.x : 0;
+			cmpSize.y              =  cmpSize.y != 0 ? pos.y / cmpSize.y : 0;
 			scroll.normalizedPosition = cmpSize;
 		}
 
