@@ -39,5 +39,34 @@ namespace tests.mono
             PlayerLoopStandIn.Step();
             Assert.Equal(1, loops);
         }
+
+        // One element's one-shot is cut off by disabling it; the pooled instance then plays for
+        // another element, whose one-shot ends as usual and hides it.
+        [Fact]
+        public void An_instance_given_back_mid_play_serves_the_next_element_alone()
+        {
+            PlayerLoopStandIn.Reset();
+            GameObjectPool.ClearPool(LifeMode.LongLife);
+            var prefab = new GameObject("spine_fx", typeof(SkeletonGraphic));
+            prefab.SetActive(false);
+            UISpine make(string name)
+            {
+                var spine = new GameObject(name, typeof(RectTransform)).AddComponent<UISpine>();
+                spine.prefab = prefab;
+                spine.animName = "show";
+                spine.disableOnComplete = true;
+                return spine;
+            }
+            var first = make("first");
+            var second = make("second");
+
+            first.Play();
+            var sg = first.GetComponentInChildren<SkeletonGraphic>();
+            first.gameObject.SetActive(false);
+            second.Play();
+            Assert.Same(sg, second.GetComponentInChildren<SkeletonGraphic>());
+            PlayerLoopStandIn.Step();
+            Assert.False(second.gameObject.activeSelf);
+        }
     }
 }

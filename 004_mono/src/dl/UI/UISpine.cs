@@ -152,10 +152,11 @@ namespace dl.UI
         }
         protected void OnDisable()
         {
-            // Returns the instance to the pool. StopAllCoroutines also cancels any running time
-            // limit.
+            // Returns the instance to the pool without this element's Complete handler.
+            // StopAllCoroutines also cancels any running time limit.
             if (_fx)
             {
+                if (_sg) _sg.AnimationState.Complete -= animationCompelete;
                 GameObjectPool.Back(_fx);
                 _fx = null;
             }
