@@ -61,7 +61,7 @@ namespace game.ai.entity {
         }
 
         /// <summary>
-        /// Clears every target except Owner.
+        /// Clears every target except Follow (the owner that a summoned assist follows).
         /// </summary>
         public TargetCollection Back() {
             for (var i = 0; i < LENGTH; i++) {
