@@ -60,6 +60,18 @@ namespace game.ai.firefx.io
 
         }
 
+        protected override void OnStop(FireFxInput input, FireFxOutput output)
+        {
+            Context _Context = GetContext<Context>(input);
+            // Stopped while still held: release the attack area; COMPLETE keeps a later stop from
+            // releasing it again.
+            if (_Context.status == CompStatus.RUNING)
+            {
+                input.host.attackCollection.Unlock();
+                _Context.status = CompStatus.COMPLETE;
+            }
+        }
+
         private class Context : BTContext
         {
             internal double prevTime;
