@@ -48,9 +48,9 @@ internal class IsoRenderMethod_RawBackground {
 		if (!this._replaceShader) {
 			this._replaceShader = this._setting.shader;
 		}
+		//hide layer on main camera
+		main.cullingMask &= ~this.mask;
 		if (!this._rawCamera) {
-			//hide layer on main camera
-			main.cullingMask &= ~this.mask;
 			GameObject rawCamera = new GameObject("__RAW_BACKGROUND_CAMERA__") {hideFlags = HideFlags.DontSaveInEditor | HideFlags.DontSaveInBuild};
 			this._rawCamera = rawCamera.AddComponent<Camera>();
 			// Disabled so it renders only through the explicit Render call in do_render.
