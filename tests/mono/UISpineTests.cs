@@ -68,5 +68,27 @@ namespace tests.mono
             PlayerLoopStandIn.Step();
             Assert.False(second.gameObject.activeSelf);
         }
+
+        // A one-shot that stays shown after it ends is played again: the first instance goes
+        // back to the pool, so only one instance stays under the element.
+        [Fact]
+        public void Playing_again_gives_the_held_instance_back_first()
+        {
+            PlayerLoopStandIn.Reset();
+            GameObjectPool.ClearPool(LifeMode.LongLife);
+            var prefab = new GameObject("spine_fx", typeof(SkeletonGraphic));
+            prefab.SetActive(false);
+            var go = new GameObject("spine", typeof(RectTransform));
+            var spine = go.AddComponent<UISpine>();
+            spine.prefab = prefab;
+            spine.animName = "show";
+
+            spine.Play();
+            var sg = go.GetComponentInChildren<SkeletonGraphic>();
+            PlayerLoopStandIn.Step();
+            spine.Play();
+            Assert.Same(sg, go.GetComponentInChildren<SkeletonGraphic>(true));
+            Assert.Single(go.GetComponentsInChildren<SkeletonGraphic>(true));
+        }
     }
 }
