@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using mono.ui.elements;
+using mono.ui.so;
 using pure.ui;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -72,6 +73,24 @@ namespace tests.pure
             for (var i = 0; i < 4; i++) PlayerLoopStandIn.Step();
             go.SetActive(false);
             Assert.Equal(100, field.value);
+        }
+
+        // a number field showing 0 with the separator on (the default) lays out one digit, not an empty text
+        [Fact]
+        public void NumberFieldShowsZeroWithSeparator()
+        {
+            PlayerLoopStandIn.Reset();
+            var canvas = new GameObject("canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            var go = new GameObject("gold", typeof(RectTransform));
+            go.transform.SetParent(canvas.transform, false);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(100, 20);
+            var digits = new SpriteCollection();
+            digits.sprites = new[] { new SpriteInfo { key = "0", sprite = Sprite.Create(new Texture2D(10, 20), new Rect(0, 0, 10, 20), Vector2.zero, 100, 0, SpriteMeshType.Tight, Vector4.zero) } };
+            var field = go.AddComponent<NumberField>();
+            field.supportChars = "0";
+            field.asset = digits;
+            PlayerLoopStandIn.Step();
+            Assert.Equal(10f, LayoutUtility.GetPreferredWidth((RectTransform)go.transform));
         }
 
         // a pixel-disperse image made twice as wide spreads its cells over the new width

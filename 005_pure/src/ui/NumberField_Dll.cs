@@ -793,9 +793,8 @@ namespace pure.ui
                 }
             }
 
-            // "##,###" prints nothing for zero, so a value of 0 gives an empty string and no
-            // digits are drawn.
-            return !_useSeperator ? _value.ToString() : _value.ToString("##,###");
+            // "#,##0" keeps the group separators and still prints a 0 for zero.
+            return !_useSeperator ? _value.ToString() : _value.ToString("#,##0");
         }
 
         private void draw_data()
@@ -891,7 +890,7 @@ namespace pure.ui
             stop_process();
             // Must use the same formatting as get_string_value, so the roll targets match the
             // characters that are later drawn.
-            var str = _useSeperator ? _targetValue.ToString("##,###") : _targetValue.ToString();
+            var str = _useSeperator ? _targetValue.ToString("#,##0") : _targetValue.ToString();
 
             if (str.Length != _renderCount)
             {
