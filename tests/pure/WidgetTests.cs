@@ -113,6 +113,20 @@ namespace tests.pure
             Assert.Equal(100f, mesh.vertices.Max(v => v.x));
         }
 
+        // a pixel-disperse image on a canvas that passes normals and tangents keeps them and adds its uv channels
+        [Fact]
+        public void PixelDisperImageKeepsTheCanvasChannels()
+        {
+            PlayerLoopStandIn.Reset();
+            var canvas = new GameObject("canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            canvas.additionalShaderChannels = AdditionalCanvasShaderChannels.Normal | AdditionalCanvasShaderChannels.Tangent;
+            var go = new GameObject("image", typeof(RectTransform));
+            go.transform.SetParent(canvas.transform, false);
+            go.AddComponent<PixelDisperImage>();
+            Assert.Equal(AdditionalCanvasShaderChannels.Normal | AdditionalCanvasShaderChannels.Tangent
+                | AdditionalCanvasShaderChannels.TexCoord1 | AdditionalCanvasShaderChannels.TexCoord2, canvas.additionalShaderChannels);
+        }
+
         // a pixel-disperse image of a sprite cut from a sheet asks its layout for the sprite's size
         [Fact]
         public void PixelDisperImageLayoutSizeIsItsSprite()

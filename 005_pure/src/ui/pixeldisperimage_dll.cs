@@ -103,9 +103,9 @@ namespace pure.ui
         {
             base.Awake();
             _dirty = true;
-            // The shader reads uv1, so the canvas must pass extra texture channels. This setting
-            // applies to the whole canvas.
-            canvas.additionalShaderChannels = AdditionalCanvasShaderChannels.TexCoord1 | AdditionalCanvasShaderChannels.TexCoord2;
+            // The shader reads uv1, so the canvas must pass extra texture channels. They are added
+            // to the channels the canvas already passes for its other graphics.
+            canvas.additionalShaderChannels |= AdditionalCanvasShaderChannels.TexCoord1 | AdditionalCanvasShaderChannels.TexCoord2;
         }
 
         public override void SetVerticesDirty()
