@@ -84,14 +84,9 @@ namespace dl.UI
                 transform.position = ((Component) pos).transform.position;
             }
 
-            // An instance still held from an earlier Play goes back first, as in OnDisable, and
-            // that Play's time limit stops so it does not act on the new instance.
-            if (_fx)
-            {
-                if (_sg) _sg.AnimationState.Complete -= animationCompelete;
-                GameObjectPool.Back(_fx);
-                StopAllCoroutines();
-            }
+            // An instance still held from an earlier Play goes back first, and that Play's time
+            // limit stops so it does not act on the new instance: the same release as OnDisable.
+            OnDisable();
             StartCoroutine(play_spine());
         }
         void animationCompelete(Spine.TrackEntry track){
